@@ -1,20 +1,20 @@
 using System;
-using bririlin.unity.m3d4;
+using kairo.unity.m3d4;
 using java.lang;
 using java.util;
 using java.io;
 using main;
 using data;
-using bririlin.unity.ui;
+using kairo.unity.ui;
 using game;
 using field;
 using form.dialog;
 using status;
-using bririlin.unity.m3d4.util3d;
+using kairo.unity.m3d4.util3d;
 using surface;
-using bririlin.unity.math;
-using bririlin.unity.surface;
-using bririlin.unity.util;
+using kairo.unity.math;
+using kairo.unity.surface;
+using kairo.unity.util;
 
 namespace form
 {

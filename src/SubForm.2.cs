@@ -35,7 +35,7 @@ namespace form
 				{
 					select_ = (select_ - 1 + selectButtons_.Length) % selectButtons_.Length;
 				}
-				else if (canvas_.CheckKeyPulse(1048576) || bririlin.common.cfg.Config.DEBUG_CMD && canvas_.CheckKeyState(64))
+				else if (canvas_.CheckKeyPulse(1048576) || kairo.common.cfg.Config.DEBUG_CMD && canvas_.CheckKeyState(64))
 				{
 					result_ = select_;
 					return Pop();
@@ -74,7 +74,7 @@ namespace form
 					if (value3_ > 0)
 					{
 						int value3_old = value4_;
-						value3_old = bririlin.unity.graph.Graph.Easing(0, apdat_.stageMap_.GetExp(), 20, frame_, 80);
+						value3_old = kairo.unity.graph.Graph.Easing(0, apdat_.stageMap_.GetExp(), 20, frame_, 80);
 						addExp = value3_old - value4_;
 						int nextExp = apdat_.GetNextExp() - apdat_.GetExp();
 						if (addExp > nextExp)
@@ -260,13 +260,13 @@ namespace form
 			else if (type_ == 21)
 			{
 				frame_ = (frame_ + 1) % int.MaxValue;
-				if (canvas_.CheckKeyPulse(1048576) || bririlin.common.cfg.Config.DEBUG_CMD && canvas_.CheckKeyState(64))
+				if (canvas_.CheckKeyPulse(1048576) || kairo.common.cfg.Config.DEBUG_CMD && canvas_.CheckKeyState(64))
 				{
 					if (frame_ >= 20)
 					{
 						apdat_.SetStamina(apdat_.GetStaminaMax());
 						apdat_.AddResearchPoint(apdat_.GetResearchPointMax());
-						apdat_.staminaSecond_ = new bririlin.unity.util.SecureInt(0);
+						apdat_.staminaSecond_ = new kairo.unity.util.SecureInt(0);
 						if (!apdat_.CheckAlreadyEvent(71))
 						{
 							apdat_.ExecEvent(71, null, null);
@@ -302,7 +302,7 @@ namespace form
 						return Pop();
 					}
 				}
-				if (canvas_.CheckKeyPulse(1048576) || bririlin.common.cfg.Config.DEBUG_CMD && canvas_.CheckKeyState(64))
+				if (canvas_.CheckKeyPulse(1048576) || kairo.common.cfg.Config.DEBUG_CMD && canvas_.CheckKeyState(64))
 				{
 					if (select_ == 0)
 					{
@@ -348,7 +348,7 @@ namespace form
 								hoge.InitBattle();
 								hoge.InitSkill();
 								hoge.SetHp(hoge.GetHpMax());
-								if (bririlin.unity.util.BitUtil.Check(hoge.flag_, 32768))
+								if (kairo.unity.util.BitUtil.Check(hoge.flag_, 32768))
 								{
 									hoge.ChangeState(2);
 									hoge.InitRobot();
@@ -466,7 +466,7 @@ namespace form
 				{
 					select_ = (select_ - 1 + selectButtons_.Length) % selectButtons_.Length;
 				}
-				else if (canvas_.CheckKeyPulse(1048576) || bririlin.common.cfg.Config.DEBUG_CMD && canvas_.CheckKeyState(64))
+				else if (canvas_.CheckKeyPulse(1048576) || kairo.common.cfg.Config.DEBUG_CMD && canvas_.CheckKeyState(64))
 				{
 					if (select_ == 1)
 					{
@@ -480,7 +480,7 @@ namespace form
 						apdat_.save_.ints[TYPE_ZIGYOU_TOP] = main.AppData.ClampMax(apdat_.save_.ints[TYPE_ZIGYOU_TOP] + 1, int.MaxValue);
 						system.BririlinService.GetInstance().AccessCounter(0, "stamina", 1, true);
 						apdat_.AddStamina(apdat_.GetStaminaMax());
-						apdat_.staminaSecond_ = new bririlin.unity.util.SecureInt(0);
+						apdat_.staminaSecond_ = new kairo.unity.util.SecureInt(0);
 						Push(new form.SubForm(25));
 					}
 					result_ = select_;
@@ -827,13 +827,13 @@ namespace form
 							}
 							apdat_.PlayJingle(33);
 							frame2_ = 1;
-							textLay_ = new bririlin.unity.ui.TextLayout();
+							textLay_ = new kairo.unity.ui.TextLayout();
 							textLay_.SetSize(280, 25);
 							textLay_.SetSpeed(10);
 							textLay_.SetColor(main.AppData.COLOR_WHITE);
 							textLay_.SetLineSpace(4);
 							textLay_.SetAnchor(34);
-							string str = bririlin.unity.util.StringUtil.Replace(MyFormBase.LT("レベルアップが<0>まで可能になった!"), java.lang.JString.ValueOf(main.AppData.ClampMax(e.level_ + e.GetKakuseiSpan(), e.equipData_.levelLimit_)));
+							string str = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("レベルアップが<0>まで可能になった!"), java.lang.JString.ValueOf(main.AppData.ClampMax(e.level_ + e.GetKakuseiSpan(), e.equipData_.levelLimit_)));
 							textLay_.SetText(str);
 						}
 						else if (textLay_.IsEnd())
@@ -943,7 +943,7 @@ namespace form
 								}
 								h.hp_ = h.GetBattleHp(true);
 								h.henshinPoint_ = 0;
-								h.flag_ = bririlin.unity.util.BitUtil.Off(h.flag_, 32768);
+								h.flag_ = kairo.unity.util.BitUtil.Off(h.flag_, 32768);
 							}
 						}
 						apdat_.SubStamina(apdat_.currentStage_.stamina_);
@@ -1360,7 +1360,7 @@ namespace form
 								if (item.Check(8388608))
 								{
 									apdat_.SetStamina(apdat_.GetStaminaMax());
-									apdat_.staminaSecond_ = new bririlin.unity.util.SecureInt(0);
+									apdat_.staminaSecond_ = new kairo.unity.util.SecureInt(0);
 									apdat_.ExecEvent(TYPE_HENSHIN_DETAIL, null, null);
 								}
 								else if (item.Check(67108864))
@@ -1414,7 +1414,7 @@ namespace form
 				int max = item_.haveMax_ - item_.have_;
 				if (canvas_.CheckKeyRepeat(262144))
 				{
-					int delay = bririlin.unity.graph.Graph.Easing(10, 1, 20, frame2_, 10);
+					int delay = kairo.unity.graph.Graph.Easing(10, 1, 20, frame2_, 10);
 					if (frame2_ % delay == 0)
 					{
 						value1_ = main.AppData.Clamp(value1_ + 1, min, max);
@@ -1423,7 +1423,7 @@ namespace form
 				}
 				else if (canvas_.CheckKeyRepeat(65536))
 				{
-					int delay = bririlin.unity.graph.Graph.Easing(10, 1, 20, frame2_, 10);
+					int delay = kairo.unity.graph.Graph.Easing(10, 1, 20, frame2_, 10);
 					if (frame2_ % delay == 0)
 					{
 						value1_ = main.AppData.Clamp(value1_ - 1, min, max);

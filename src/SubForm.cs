@@ -1,7 +1,7 @@
 using java.lang;
-using bririlin.common.cfg;
-using bririlin.unity.ui;
-using bririlin.unity.util;
+using kairo.common.cfg;
+using kairo.unity.ui;
+using kairo.unity.util;
 using main;
 using system.friend;
 
@@ -46,7 +46,7 @@ namespace form
 			subForm.textLay_.SetColor(Graphics.GetColorOfRGB(TYPE_STAGE_FAILE, 35, 54));
 			subForm.textLay_.SetLineSpace(4);
 			subForm.textLay_.SetText(subForm.textAry_[subForm.textIdx_]);
-			if (global::bririlin.common.cfg.Config.DEBUG)
+			if (global::kairo.common.cfg.Config.DEBUG)
 			{
 				subForm.textLay_.SetTextCheckSize(-1);
 			}
@@ -81,7 +81,7 @@ namespace form
 			subForm.textLay_.SetColor(Graphics.GetColorOfRGB(TYPE_STAGE_FAILE, 35, 54));
 			subForm.textLay_.SetLineSpace(4);
 			subForm.textLay_.SetText(text);
-			if (global::bririlin.common.cfg.Config.DEBUG)
+			if (global::kairo.common.cfg.Config.DEBUG)
 			{
 				subForm.textLay_.SetTextCheckSize(-1);
 			}

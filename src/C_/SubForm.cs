@@ -1,5 +1,5 @@
 namespace form {
-using bririlin.unity.form;
+using kairo.unity.form;
 public partial class SubForm: MyFormBase {
 	//*****************************************************************************
 	public bool Init2() {
@@ -16,7 +16,7 @@ public partial class SubForm: MyFormBase {
 		}
 		else if (type_ == TYPE_SOUBI_KAIHATSU)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 
@@ -94,7 +94,7 @@ public partial class SubForm: MyFormBase {
 		}
 		else if (type_ == TYPE_SOUBI_KAIHATSU2)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 
@@ -146,7 +146,7 @@ public partial class SubForm: MyFormBase {
 		}
 		else if (type_ == TYPE_SOUBI_KAIHATSU3)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{3};
 			SetEvent(0);
 
@@ -182,13 +182,13 @@ public partial class SubForm: MyFormBase {
 		}
 		else if (type_ == TYPE_ZIGYOU_TOP)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 		}
 		else if (type_ == TYPE_ZIGYOU_BAISYUU)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 
@@ -219,7 +219,7 @@ public partial class SubForm: MyFormBase {
 		else if (type_ == 58
 			  || type_ == 60)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 
@@ -271,7 +271,7 @@ public partial class SubForm: MyFormBase {
 		else if (type_ == TYPE_ZIGYOU_SKILL_LIST
 			  || type_ == TYPE_ZIGYOU_SKILL_LIST2)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 
@@ -330,7 +330,7 @@ public partial class SubForm: MyFormBase {
 		}
 		else if (type_ == TYPE_ZIGYOU_BAISYUU_START)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 		}
@@ -344,7 +344,7 @@ public partial class SubForm: MyFormBase {
 		}
 		else if (type_ == 61)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 
@@ -412,7 +412,7 @@ public partial class SubForm: MyFormBase {
 		}
 		else if (type_ == TYPE_ZIGYOU_SETSUMEI)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 			select_ = -1;
@@ -420,7 +420,7 @@ public partial class SubForm: MyFormBase {
 		}
 		else if (type_ == TYPE_EDIT_TEAM_SETSUMEI)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 			select_ = -1;
@@ -429,7 +429,7 @@ public partial class SubForm: MyFormBase {
 		else if (type_ == TYPE_EDIT_TEAM_RESIDENT_LIST
 			  || type_ == TYPE_EDIT_TEAM_LIST_FRIEND)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 			if (type_ == TYPE_EDIT_TEAM_RESIDENT_LIST)
@@ -449,7 +449,7 @@ public partial class SubForm: MyFormBase {
 					{
 						var human = apdat_.humans_.ElementAt(i);
 						if (human.type_ != game.Human.TYPE_RESIDENT) continue;
-						if (bririlin.unity.util.BitUtil.Check(human.flag_,game.Human.RESIDENT_WANDERING)) continue;
+						if (kairo.unity.util.BitUtil.Check(human.flag_,game.Human.RESIDENT_WANDERING)) continue;
 						if (human.friend_ == null) continue;
 						ary1_.AddElement(human);
 					}
@@ -487,7 +487,7 @@ public partial class SubForm: MyFormBase {
 		}
 		else if (type_ == TYPE_EDIT_CHARA_VISIT_LIST)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 			
@@ -537,7 +537,7 @@ public partial class SubForm: MyFormBase {
 		}
 		else if (type_ == TYPE_FRIND_LIST)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 			
@@ -585,7 +585,7 @@ public partial class SubForm: MyFormBase {
 			  || type_ == TYPE_RESIDENT_LIST_RESIZE
 			  || type_ == TYPE_RESIDENT_OWAKARE_LIST)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 			
@@ -621,7 +621,7 @@ public partial class SubForm: MyFormBase {
 		}
 		else if (type_ == TYPE_PATROL_RESIDENT_LIST)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 			var vec1 = new java.util.Vector(); 
@@ -632,7 +632,7 @@ public partial class SubForm: MyFormBase {
 			{
 				var human = apdat_.humans_.ElementAt(i);
 				if (human.type_ != game.Human.TYPE_RESIDENT) continue;
-				if (bririlin.unity.util.BitUtil.Check(human.flag_,game.Human.RESIDENT_WANDERING)) continue;
+				if (kairo.unity.util.BitUtil.Check(human.flag_,game.Human.RESIDENT_WANDERING)) continue;
 
 				var added = false;
 				for (var j = 0; j < apdat_.editResidents_.Length; j++)
@@ -687,7 +687,7 @@ public partial class SubForm: MyFormBase {
 		}
 		else if (type_ == TYPE_STAGE_QUEST_LIST)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 			
@@ -719,7 +719,7 @@ public partial class SubForm: MyFormBase {
 
 				ary1_.AddElement(apdat_.koseiData_[i]);
 			}
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 		}
@@ -760,7 +760,7 @@ public partial class SubForm: MyFormBase {
 			listBoxHeight_ = SYUMI_LIST_STEP_Y-2;
 			space_ = (1);
 			touchScroll_ = 0;
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 		}
@@ -770,13 +770,13 @@ public partial class SubForm: MyFormBase {
 		else if (type_ == TYPE_CHARA_MAKE
 			  || type_ == TYPE_CHARA_LOGO)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 		for (var i = 0; i < apdat_.characters_.Length; i++)
 		{
 			if (apdat_.characters_[i] == null) continue;
-			if (!apdat_.characters_[i].Check(bririlin.data.Data.FLAG_OPEN)) continue;
+			if (!apdat_.characters_[i].Check(kairo.data.Data.FLAG_OPEN)) continue;
 			human_ = new game.Human(game.Human.TYPE_PLAYER, i);
 			human_.gender_ = game.Human.SEX_MAIL;
 			human_.RandomCloth();
@@ -809,7 +809,7 @@ public partial class SubForm: MyFormBase {
 		}
 		else if (type_ == TYPE_CHARA_CLOTH_LIST)
 		{
-			resEvents_ = new bririlin.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
+			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 

@@ -1,7 +1,7 @@
-using bririlin.unity.graph;
-using bririlin.unity.surface;
-using bririlin.unity.ui;
-using bririlin.unity.util;
+using kairo.unity.graph;
+using kairo.unity.surface;
+using kairo.unity.ui;
+using kairo.unity.util;
 
 namespace form
 {

@@ -1,8 +1,8 @@
 using System;
-using bririlin.unity.ui;
-using bririlin.unity.form;
-using bririlin.unity.util;
-using bririlin.common.cfg;
+using kairo.unity.ui;
+using kairo.unity.form;
+using kairo.unity.util;
+using kairo.common.cfg;
 using system;
 using main;
 using data;

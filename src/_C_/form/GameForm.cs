@@ -1,7 +1,7 @@
 using System;
-using bririlin.unity.ui;
-using bririlin.unity.util;
-using bririlin.unity.surface;
+using kairo.unity.ui;
+using kairo.unity.util;
+using kairo.unity.surface;
 using java.util;
 using data;
 using main;

@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
-using bririlin.unity.graph;
-using bririlin.unity.math;
-using bririlin.unity.ui;
-using bririlin.unity.util;
+using kairo.unity.graph;
+using kairo.unity.math;
+using kairo.unity.ui;
+using kairo.unity.util;
 using game;
 using main;
 using UnityEngine;
@@ -498,7 +498,7 @@ namespace form
                                             int seb_index = chip_model.seb_;
                                             if (chip_model.id_ == 256)
                                             {
-                                                if (!bririlin.unity.util.BitUtil.Check(apdat_.save_.ints[6], 2))
+                                                if (!kairo.unity.util.BitUtil.Check(apdat_.save_.ints[6], 2))
                                                 {
                                                     seb_index = 304;
                                                     brect = apdat_.GetBRectSeb(apdat_.resChip_.seb[STATE_ITEM_USE], bx, by, frame);
@@ -646,7 +646,7 @@ namespace form
                                                 apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth, seb_index, frame, isox, isoy, z_sort, -1, alpha);
                                             }
                                             //アンテナ
-                                            if (enlarge && bririlin.unity.util.BitUtil.Check(chip_model.flag_, 8192))
+                                            if (enlarge && kairo.unity.util.BitUtil.Check(chip_model.flag_, 8192))
                                             {
                                                 apdat_.InsertGameObject(0, 5, chip_model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth + 16, seb_index, mapchip.GetFrame(), isox, isoy, z_sort, -1, alpha);
                                             }

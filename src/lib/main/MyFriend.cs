@@ -5,9 +5,9 @@ using java.lang;
 using java.util;
 
 using game;
-using bririlin.unity.system;
-using bririlin.unity.util;
-using bririlin.common.cfg;
+using kairo.unity.system;
+using kairo.unity.util;
+using kairo.common.cfg;
 using main;
 using system.friend.ui;
 

@@ -1,9 +1,9 @@
 using java.lang;
 using java.util;
 using game;
-using bririlin.unity.ui;
-using bririlin.unity.form;
-using bririlin.unity.util;
+using kairo.unity.ui;
+using kairo.unity.form;
+using kairo.unity.util;
 
 namespace form
 {
@@ -1321,13 +1321,13 @@ namespace form
 			return new string[][][]{new string[][]{new string[]{" page" + (page_ + 1) + "/" + PAGE_MAX, "左右ｷｰでページ送り"}, new string[]{"ｺｲﾝ", apdat_.GetMedal() + " 枚"}, new string[]{"資金", main.AppData.CommaSeparate(apdat_.GetMoney()) + " 円"}, new string[]{"お肉", apdat_.GetResearchPoint() + " P"}, new string[]{"ﾌﾚﾝﾄﾞﾎﾟｲﾝﾄ", apdat_.GetFriendPoint() + " pt"}, new string[]{"ｽﾀﾐﾅの回復", "決定キー"}, new string[]{"時間調整DLG", ""}, new string[]{"ｵｰﾄｾｰﾌﾞ", apdat_.save_.ints[(int)(49)] == 0 ? "○" : "×"}, new string[]{"装備開発ﾀﾞﾐｰﾌﾚﾝﾄﾞ", apdat_.save_.ints[(int)(50)] == 0 ? "×" : "○"}, new string[]{"ｱﾄﾞﾓﾌﾞOFF", ""}, new string[]{"ｽﾃｰｼﾞALL", ""}, new string[]{"装備ALL", ""}, new string[]{"装備LVMAX", ""}, new string[]{"装備開発ALL", ""}, new string[]{"建物ALL", ""}, new string[]{"建築LVMAX", ""}, new string[]{"基地装備ALL", ""}, new string[]{"実績ALL", ""}, new string[]{"会社ALL", ""}, new string[]{"相性ALL", ""}, new string[]{"ｱｲﾃﾑALL", ""}, new string[]{"ｲﾍﾞﾝﾄALLOFF", ""}, new string[]{"趣味LVMAX", ""}, new string[]{"BGM " + (bgm_ + 1) + "/" + main.AppData.BGM.Length, apdat_.resSound_.list_[(int)(2)][main.AppData.BGM[bgm_]]}, new string[]{"SE " + (se_ + 1) + "/" + main.AppData.SE.Length, apdat_.resSound_.list_[(int)(2)][main.AppData.SE[se_]]}, new string[]{"会話", (talk_ + 1) + "/" + main.AppData.talks_.Length}, new string[]{"ｲﾍﾞﾝﾄﾒｯｾｰｼﾞ", (eventMsg_ + 1) + "/" + apdat_.eventMsgs_.Length}, new string[]{"ﾆｭｰｽ", (news_ + 1) + "/" + apdat_.newsTexts_.Length}, new string[]{"ｹﾞｰﾑｽﾋﾟｰﾄﾞ", apdat_.save_.ints[(int)(11)] == 0 ? "普通" : "高速"}, new string[]{"改造ポイントFULL", ""}, new string[]{"改造LVMAX", ""}, new string[]{"装備ﾎﾞｯｸｽ+500", ""}, new string[]{"攻めるMAP全部表示", ""}, new string[]{"ﾗﾝｸ", "" + apdat_.GetRank()}, new string[]{"ﾏｯﾌﾟ拡張", ""}, new string[]{"ハズレ券", ""}, new string[]{"客ALL", ""}, new string[]{"ヒーローパス", ""}}, new string[][]{new string[]{" page" + (page_ + 1) + "/" + PAGE_MAX, "左右ｷｰでページ送り"}, new string[]{"ﾏｯﾌﾟﾁｯﾌﾟ", apdat_.chipModels_[chip_].name_ + "(" + chip_ + "/" + apdat_.chipModels_.Length + ")"}, }, new string[][]{new string[]{" page" + (page_ + 1) + "/" + PAGE_MAX, "左右ｷｰでページ送り"}, new string[]{"髪 ", "" + hair_ + "/" + GetSize((int)(0))}, new string[]{"体 ", "" + body_ + "/" + GetSize((int)(3))}, new string[]{"足 ", "" + foot_ + "/" + GetSize((int)(4))}, new string[]{"ｱｸｾｻﾘ1 ", "" + accessory1_ + "/" + GetSize((int)(1))}, new string[]{"ｱｸｾｻﾘ2 ", "" + accessory2_ + "/" + GetSize((int)(2))}, new string[]{"向き", DIR_TEXT[dir_]}}, new string[][]{new string[]{" page" + (page_ + 1) + "/" + PAGE_MAX, "左右ｷｰでページ送り"}, new string[]{"キャラ", "" + battleBody_ + "/" + battleBodys_.Size()}, new string[]{"頭の位置", "" + ((data.EquipData)battleBodys_.ElementAt(battleBody_)).GetBattleBodyHead()}, new string[]{"向き", DIR_TEXT[dir_]}, new string[]{"目の位置 X", "" + ((data.EquipData)battleBodys_.ElementAt(battleBody_)).GetBattleBodyEyeX()}, new string[]{"目の位置 Y", "" + ((data.EquipData)battleBodys_.ElementAt(battleBody_)).GetBattleBodyEyeY()}, new string[]{"X座標オフセット", "" + ((data.EquipData)battleBodys_.ElementAt(battleBody_)).GetOffX()}, new string[]{"Y座標オフセット", "" + ((data.EquipData)battleBodys_.ElementAt(battleBody_)).GetOffY()}, }, new string[][]{new string[]{" page" + (page_ + 1) + "/" + PAGE_MAX, "左右ｷｰでページ送り"}, new string[]{"装備", "" + acs_ + "/" + accessory_.Size()}, new string[]{"X座標オフセット", "" + ((data.EquipData)accessory_.ElementAt(acs_)).GetOffX()}, new string[]{"Y座標オフセット", "" + ((data.EquipData)accessory_.ElementAt(acs_)).GetOffY()}, }, new string[][]{new string[]{" page" + (page_ + 1) + "/" + PAGE_MAX, "左右ｷｰでページ送り"}, }, new string[][]{new string[]{" page" + (page_ + 1) + "/" + PAGE_MAX, "左右ｷｰでページ送り"}, new string[]{"キャラ", "" + footIndex_ + "/" + foots_.Size()}, new string[]{"向き", DIR_TEXT[dir_]}, }, new string[][]{new string[]{" page" + (page_ + 1) + "/" + PAGE_MAX, "左右ｷｰでページ送り"}, new string[]{"装備BOX一杯", ""}, new string[]{"同じガチャ引く", ""}, new string[]{"ﾌﾚﾝﾄﾞﾎﾞｰﾅｽ", ""}, new string[]{"ﾌﾚﾝﾄﾞﾎﾞｰﾅｽ2", ""}, new string[]{"ルーレット", ""}, new string[]{"スペシャルルーレット", ""}, new string[]{"趣味一覧", ""}, new string[]{"個性一覧", ""}, new string[]{"ランクアップ画面", ""}, new string[]{"ステージクリア", ""}, new string[]{"ステージ敗北", ""}, new string[]{"コンティニュー確認", ""}, new string[]{"趣味のレベルアップ", ""}, new string[]{"ニューヒーロー", ""}, new string[]{"ニューゲーム", ""}, new string[]{"新しい施設", "" + chip_}, new string[]{"新しいアイテム", ""}, new string[]{"新しい商品", ""}, new string[]{"新しい買い物客", ""}, new string[]{"新しい装備品", ""}, new string[]{"新しいお助けコマンド", ""}, new string[]{"初めてフレンド来訪", ""}, new string[]{"ｲﾍﾞﾝﾄ初期化", ""}, new string[]{"ﾒﾆｭｰﾌﾗｸﾞON", ""}, }, new string[][]{new string[]{" page" + (page_ + 1) + "/" + PAGE_MAX, "左右ｷｰでページ送り"}, new string[]{"背景", (selectBG_ + 1) + "/" + bgList_.Size()}, new string[]{"技" + (selectSkill_ + 1) + " " + apdat_.skillData_[((JInteger)skillList_.ElementAt(selectSkill_)).IntValue()].name_, "決定ｷｰで使う"}, }, new string[][]{new string[]{" page" + (page_ + 1) + "/" + PAGE_MAX, "左右ｷｰでページ送り"}, new string[]{"ｺｲﾝ有効期間180日", "決定ｷｰ"}, new string[]{"ｺｲﾝ有効期間1日", "決定ｷｰ"}, new string[]{"ｺｲﾝ有効期間1分", "決定ｷｰ"}, new string[]{"ｺｲﾝ有効期間30秒", "決定ｷｰ"}, }, new string[][]{new string[]{" page" + (page_ + 1) + "/" + PAGE_MAX, "左右ｷｰでページ送り"}, new string[]{"敵", "" + enemy_ + "/" + battleBodys_.Size()}, new string[]{"  X座標オフセット", "" + ((data.EquipData)battleBodys_.ElementAt(enemy_)).kyodaikaOffX_}, new string[]{"  Y座標オフセット", "" + ((data.EquipData)battleBodys_.ElementAt(enemy_)).kyodaikaOffY_}, new string[]{"味方", "" + robo_ + "/" + battleBodys_.Size()}, new string[]{"  X座標オフセット", "" + ((data.EquipData)battleBodys_.ElementAt(robo_)).kyodaikaOffX_}, new string[]{"  Y座標オフセット", "" + ((data.EquipData)battleBodys_.ElementAt(robo_)).kyodaikaOffY_}, }, new string[][]{new string[]{" page" + (page_ + 1) + "/" + PAGE_MAX, "左右ｷｰでページ送り"}, new string[]{"吹き出し", (main.AppData.FUKI)((int)fukidashi_ + 1) + "/" + 58}, } };
 		}
 		
-		public override void Draw(bririlin.unity.ui.Graphics g)
+		public override void Draw(kairo.unity.ui.Graphics g)
 		{
 			base.Draw(g);
-			g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(0), (int)(0), (int)(0)));
+			g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB((int)(0), (int)(0), (int)(0)));
 			g.FillRect((int)(0), (int)(0), (int)(view_.GetGameWidth()), (int)(view_.GetGameHeight()));
 			if (page_ != 0 && page_ != 4) {
-				g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(12), (int)(106), (int)(122)));
+				g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB((int)(12), (int)(106), (int)(122)));
 				g.FillRect((int)(0), (int)(0), (int)(view_.GetGameWidth()), (int)(view_.GetGameHeight()));
 			}
 			string[][] text = GetText()[(int)(page_)];
@@ -1346,20 +1346,20 @@ namespace form
 			}
 			if (page_ == 5) {
 				int[] wide;
-				wide = apdat_.DrawWindow00(g, (int)(5), (int)(20), (int)(110), (int)(view_.GetGameHeight() - 40), (int)(main.AppData.COLOR_BLACK), (int)(main.AppData.COLOR_WHITE), (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(240), (int)(230), (int)(181))));
+				wide = apdat_.DrawWindow00(g, (int)(5), (int)(20), (int)(110), (int)(view_.GetGameHeight() - 40), (int)(main.AppData.COLOR_BLACK), (int)(main.AppData.COLOR_WHITE), (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(240), (int)(230), (int)(181))));
 				TextLayout.Draw(g, "ｻﾝﾌﾟﾙｳｨﾝﾄﾞｳ1", (int)(wide[0] + 4), (int)(wide[1] + 4), (int)(wide[2] - 8), (int)(wide[3] - 8), (int)(main.AppData.COLOR_BLACK), (int)(0), (int)(18));
 				apdat_.DrawVerticalScroll00(g, (int)(95), (int)(50), (int)(8), (int)(130), (int)(0), (int)(10), (int)(5));
-				wide = apdat_.DrawWindow01(g, (int)(view_.GetGameWidth() - 115), (int)(20), (int)(110), (int)(view_.GetGameHeight() - 40), (int)(main.AppData.COLOR_BLACK), (int)(main.AppData.COLOR_WHITE), (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(250), (int)(245), (int)(226))), (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(255), (int)(249), (int)(134))));
+				wide = apdat_.DrawWindow01(g, (int)(view_.GetGameWidth() - 115), (int)(20), (int)(110), (int)(view_.GetGameHeight() - 40), (int)(main.AppData.COLOR_BLACK), (int)(main.AppData.COLOR_WHITE), (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(250), (int)(245), (int)(226))), (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(255), (int)(249), (int)(134))));
 				TextLayout.Draw(g, "ｻﾝﾌﾟﾙｳｨﾝﾄﾞｳ2", (int)(wide[0] + 4), (int)(wide[1] + 4), (int)(wide[2] - 8), (int)(wide[3] - 8), (int)(main.AppData.COLOR_BLACK), (int)(0), (int)(18));
 				apdat_.DrawVerticalScroll01(g, (int)(wide[0] + wide[2] - 10), (int)(50), (int)(8), (int)(32), (int)(1), (int)(5));
-				wide = apdat_.DrawWindow03(g, (int)(120), (int)(20), (int)(80), (int)(40), (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(0), (int)(0), (int)(0))), (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(64), (int)(64), (int)(64))), (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(128), (int)(128), (int)(128))), (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(255), (int)(255), (int)(255))));
+				wide = apdat_.DrawWindow03(g, (int)(120), (int)(20), (int)(80), (int)(40), (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(0), (int)(0), (int)(0))), (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(64), (int)(64), (int)(64))), (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(128), (int)(128), (int)(128))), (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(255), (int)(255), (int)(255))));
 				TextLayout.Draw(g, "ｻﾝﾌﾟﾙｳｨﾝﾄﾞｳ3", (int)(wide[0] + 4), (int)(wide[1] + 4), (int)(wide[2] - 8), (int)(wide[3] - 8), (int)(main.AppData.COLOR_BLACK), (int)(0), (int)(18));
 				wide = apdat_.DrawWindow04(g, (int)(120), (int)(80), (int)(80), (int)(40), (int)(main.AppData.COLOR_BLACK), (int)(main.AppData.COLOR_WHITE), (int)(main.AppData.COLOR_BLACK), (int)(192));
 				TextLayout.Draw(g, "ｻﾝﾌﾟﾙｳｨﾝﾄﾞｳ4", (int)(wide[0] + 4), (int)(wide[1] + 4), (int)(wide[2] - 8), (int)(wide[3] - 8), (int)(main.AppData.COLOR_WHITE), (int)(0), (int)(18));
 				apdat_.DrawCommandButton01(g, "ｻﾝﾌﾟﾙﾎﾞﾀﾝ1", (int)(10), (int)(50), (int)(80), (int)(28));
-				apdat_.DrawCommandButton02(g, "ｻﾝﾌﾟﾙﾎﾞﾀﾝ2", (int)(10), (int)(84), (int)(80), (int)(28), (int)(main.AppData.COLOR_BLACK), (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(232), (int)(248), (int)(184))), (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(34), (int)(177), (int)(76))));
-				apdat_.DrawCommandButton03(g, "ｻﾝﾌﾟﾙﾎﾞﾀﾝ3", (int)(10), (int)(118), (int)(80), (int)(28), (int)(main.AppData.COLOR_WHITE), (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(146), (int)(146), (int)(146))), (int)(main.AppData.COLOR_BLACK), (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(64), (int)(188), (int)(88))), (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(34), (int)(177), (int)(76))), (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(232), (int)(248), (int)(184))));
-				apdat_.DrawCommandButton04(g, "ｻﾝﾌﾟﾙﾎﾞﾀﾝ4", (int)(10), (int)(152), (int)(80), (int)(28), (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(58), (int)(41), (int)(25))), (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(255), (int)(255), (int)(255))), (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(198), (int)(242), (int)(213))), (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(41), (int)(194), (int)(90))));
+				apdat_.DrawCommandButton02(g, "ｻﾝﾌﾟﾙﾎﾞﾀﾝ2", (int)(10), (int)(84), (int)(80), (int)(28), (int)(main.AppData.COLOR_BLACK), (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(232), (int)(248), (int)(184))), (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(34), (int)(177), (int)(76))));
+				apdat_.DrawCommandButton03(g, "ｻﾝﾌﾟﾙﾎﾞﾀﾝ3", (int)(10), (int)(118), (int)(80), (int)(28), (int)(main.AppData.COLOR_WHITE), (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(146), (int)(146), (int)(146))), (int)(main.AppData.COLOR_BLACK), (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(64), (int)(188), (int)(88))), (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(34), (int)(177), (int)(76))), (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(232), (int)(248), (int)(184))));
+				apdat_.DrawCommandButton04(g, "ｻﾝﾌﾟﾙﾎﾞﾀﾝ4", (int)(10), (int)(152), (int)(80), (int)(28), (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(58), (int)(41), (int)(25))), (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(255), (int)(255), (int)(255))), (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(198), (int)(242), (int)(213))), (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(41), (int)(194), (int)(90))));
 			}
 			if (page_ == 6) {
 				DrawFootCharacter(g, (int)(24), (int)(115));
@@ -1398,7 +1398,7 @@ namespace form
 			g.SetColor(main.AppData.COLOR_BLACK);
 			g.DrawString("決定", (int)(view_.GetGameWidth() - 30), (int)(y + 9 - 20 - 40), (int)(2));
 			global::surface.GameView.AddTouch(g, (int)(5), (int)(view_.GetGameWidth() - 60), (int)(y - 20 - 40), (int)(60), (int)(30));
-			g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(255), (int)(255), (int)(255)));
+			g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB((int)(255), (int)(255), (int)(255)));
 			for (int i = 0; i < 15; ++i) {
 				int n = (int)(scrollValue_ + i);
 				if (n < text.Length) {
@@ -1410,17 +1410,17 @@ namespace form
 				}
 			}
 			if (wait_-- > 0) {
-				g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(0), (int)(255), (int)(255)));
+				g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB((int)(0), (int)(255), (int)(255)));
 				g.DrawString(text_, (int)(2), (int)(view_.GetGameHeight() - 14));
 			}
 			apdat_.DrawSoftMenu(g, canvas_.GetSoftLabelL(), canvas_.GetSoftLabelR());
 		}
 		
-		public void DrawAccessory(bririlin.unity.ui.Graphics g, int left, int top)
+		public void DrawAccessory(kairo.unity.ui.Graphics g, int left, int top)
 		{
 			data.EquipData eq = (data.EquipData)accessory_.ElementAt(acs_);
-			int fontColor = (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(75), (int)(175), (int)(234)));
-			int fontColor2 = (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(147), (int)(235), (int)(252)));
+			int fontColor = (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(75), (int)(175), (int)(234)));
+			int fontColor2 = (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(147), (int)(235), (int)(252)));
 			int[] wide = apdat_.DrawEquipBack(g, (int)(left), (int)(top), (float)(50), (float)(50), (int)(main.AppData.COLOR_BLACK), (int)(main.AppData.COLOR_WHITE), (int)(fontColor), (int)(fontColor2));
 			g.ClipRect((int)(wide[0] + 3), (int)(0), (int)(wide[2] - 3), (int)(wide[1] + 3 + wide[3] - 6), (bool)(true));
 			int offX = (int)(eq.GetOffX());
@@ -1432,12 +1432,12 @@ namespace form
 		
 		
 		// page 3
-		public void DrawCharaSeb(bririlin.unity.ui.Graphics g)
+		public void DrawCharaSeb(kairo.unity.ui.Graphics g)
 		{
 			DrawCharaSeb(g, (int)(60), (int)(135), (int)(80), (int)(80));
 		}
 		
-		public void DrawCharaSeb(bririlin.unity.ui.Graphics g, int left, int top, int hspan, int vspan)
+		public void DrawCharaSeb(kairo.unity.ui.Graphics g, int left, int top, int hspan, int vspan)
 		{
 			int x = (int)(left);
 			int y = (int)(top + vspan * 0);
@@ -1457,7 +1457,7 @@ namespace form
 					int[][] avsps = (int[][])apdat_.resBodyBattle_.seb[eqs[num] + option].GetSprites(frame_ % max);
 					int[] sps = avsps[(int)(avsps.Length - 1)];
 					int height = (int)((sps[7] + eq.GetBattleBodyHead()) * eq.GetBattleBodyScale() / 100);
-					apdat_.DrawSebScale2(g, (float)(x), (float)(0 + y + height + 16), apdat_.resCom_.seb[230], (int)(dir_), (int)(eq.GetBattleBodyScale()), (java.util.Vector<bririlin.unity.ui.Matrix>)(null), (int[])null);
+					apdat_.DrawSebScale2(g, (float)(x), (float)(0 + y + height + 16), apdat_.resCom_.seb[230], (int)(dir_), (int)(eq.GetBattleBodyScale()), (java.util.Vector<kairo.unity.ui.Matrix>)(null), (int[])null);
 				}
 			}
 			x = (int)(left);
@@ -1470,8 +1470,8 @@ namespace form
 			y = (int)(140);
 			x += hspan;
 			int[] wide;
-			int fontColor = (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(75), (int)(175), (int)(234)));
-			int fontColor2 = (int)(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(147), (int)(235), (int)(252)));
+			int fontColor = (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(75), (int)(175), (int)(234)));
+			int fontColor2 = (int)(kairo.unity.ui.Graphics.GetColorOfRGB((int)(147), (int)(235), (int)(252)));
 			wide = apdat_.DrawEquipBack(g, (int)(x), (int)(y), (float)(50), (float)(50), (int)(main.AppData.COLOR_BLACK), (int)(main.AppData.COLOR_WHITE), (int)(fontColor), (int)(fontColor2));
 			g.ClipRect((int)(wide[0] + 3), (int)(0), (int)(wide[2] - 3), (int)(wide[1] + 3 + wide[3] - 6), (bool)(true));
 			int SCALE = (int)(100);
@@ -1483,12 +1483,12 @@ namespace form
 		}
 		
 		// page 2
-		public void DrawCharacter(bririlin.unity.ui.Graphics g, int left, int top)
+		public void DrawCharacter(kairo.unity.ui.Graphics g, int left, int top)
 		{
 			DrawCharacter(g, (int)(left), (int)(top), (int)(48), (int)(48));
 		}
 		
-		public void DrawCharacter(bririlin.unity.ui.Graphics g, int left, int top, int hspan, int vspan)
+		public void DrawCharacter(kairo.unity.ui.Graphics g, int left, int top, int hspan, int vspan)
 		{
 			int x, y;
 			x = (int)(left);
@@ -1516,17 +1516,17 @@ namespace form
 					int foot = (int)(foot_ != -1 ? apdat_.clothData_[foot_].GetData((int)(0)) : -1);
 					int acce1 = (int)(accessory1_ != -1 ? apdat_.clothData_[accessory1_].GetData((int)(0)) : -1);
 					int acce2 = (int)(accessory2_ != -1 ? apdat_.clothData_[accessory2_].GetData((int)(0)) : -1);
-					apdat_.DrawCharacter(g, (int)(10), (int)(x), (int)(y), (int)(bodys[num]+option), (int)(frame_ % max), (int)(0), (int)(body), (int)(head_), (int)(hair), (int)(foot), (int)(dress), (int)(acce1), (int)(acce2), (int)(100), (int)(body != -1 ? 0 : -1), (java.util.Vector<bririlin.unity.ui.Matrix>)(null));
+					apdat_.DrawCharacter(g, (int)(10), (int)(x), (int)(y), (int)(bodys[num]+option), (int)(frame_ % max), (int)(0), (int)(body), (int)(head_), (int)(hair), (int)(foot), (int)(dress), (int)(acce1), (int)(acce2), (int)(100), (int)(body != -1 ? 0 : -1), (java.util.Vector<kairo.unity.ui.Matrix>)(null));
 				}
 			}
 		}
 		
-		public void DrawFootCharacter(bririlin.unity.ui.Graphics g, int left, int top)
+		public void DrawFootCharacter(kairo.unity.ui.Graphics g, int left, int top)
 		{
 			DrawFootCharacter(g, (int)(left), (int)(top), (int)(48), (int)(48));
 		}
 		
-		public void DrawFootCharacter(bririlin.unity.ui.Graphics g, int left, int top, int hspan, int vspan)
+		public void DrawFootCharacter(kairo.unity.ui.Graphics g, int left, int top, int hspan, int vspan)
 		{
 			int x, y;
 			x = (int)(left);
@@ -1551,14 +1551,14 @@ namespace form
 					int foot = (int)(c.clothFoot_ != -1 ? apdat_.clothData_[c.clothFoot_].GetData((int)(0)) : -1);
 					int acce1 = (int)(c.clothAccessory1_ != -1 ? apdat_.clothData_[c.clothAccessory1_].GetData((int)(0)) : -1);
 					int acce2 = (int)(c.clothAccessory2_ != -1 ? apdat_.clothData_[c.clothAccessory2_].GetData((int)(0)) : -1);
-					apdat_.DrawCharacter(g, (int)(c.id_), (int)(x), (int)(y), (int)(bodys[num]+option), (int)(frame_ % max), (int)(0), (int)(body), (int)(-1), (int)(hair), (int)(foot), (int)(dress), (int)(acce1), (int)(acce2), (int)(100), (int)(body != -1 ? 0 : -1), (java.util.Vector<bririlin.unity.ui.Matrix>)(null));
+					apdat_.DrawCharacter(g, (int)(c.id_), (int)(x), (int)(y), (int)(bodys[num]+option), (int)(frame_ % max), (int)(0), (int)(body), (int)(-1), (int)(hair), (int)(foot), (int)(dress), (int)(acce1), (int)(acce2), (int)(100), (int)(body != -1 ? 0 : -1), (java.util.Vector<kairo.unity.ui.Matrix>)(null));
 				}
 			}
 		}
 		
 		
 		// 表示
-		public void DrawKyodaika(bririlin.unity.ui.Graphics g)
+		public void DrawKyodaika(kairo.unity.ui.Graphics g)
 		{
 			for (int i = 0; i < view_.GetGameWidth(); i += (int)(120)) {
 				apdat_.resStageBG_.seb[200].DrawFrame(g, (int)(i), (int)(view_.GetGameHeight() - 35), apdat_.resStageBG_.img, (int)(0), (int)(0));
@@ -1599,17 +1599,17 @@ namespace form
 			g.FillRect((int)(view_.GetGameWidth() - 70), (int)(0), (int)(70), (int)(view_.GetGameHeight()));
 		}
 		
-		public void DrawChip(bririlin.unity.ui.Graphics g)
+		public void DrawChip(kairo.unity.ui.Graphics g)
 		{
 			int left = (int)(60);
 			int top = (int)(160);
 			apdat_.DrawChipModel(g, apdat_.chipModels_[chip_], (int)(left), (int)(top), (bool)(false));
 		}
 		
-		public void DrawResidents(bririlin.unity.ui.Graphics g)
+		public void DrawResidents(kairo.unity.ui.Graphics g)
 		{
 			apdat_.DrawVerticalScroll(g, (int)(232), (int)(1), (int)(3), (int)(238), (int)(scrollValue_), (int)(ary1_.Size()), (int)(15));
-			g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB((int)(255), (int)(255), (int)(255)));
+			g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB((int)(255), (int)(255), (int)(255)));
 			for (int i = 0; i < ary1_.Size(); ++i) {
 				int n = (int)(scrollValue_ + i + 1);
 				data.Character c = (data.Character)ary1_.ElementAt(i);

@@ -1,4 +1,4 @@
-using bririlin.unity.util;
+using kairo.unity.util;
 
 namespace analytics {
 	//
@@ -27,7 +27,7 @@ namespace analytics {
 				}
 				path += p[i];
 			}
-			bririlin.unity.analytics.AnalyticsTracker.TrackPageView(packageName, id, new string[]{path});
+			kairo.unity.analytics.AnalyticsTracker.TrackPageView(packageName, id, new string[]{path});
 		}
 
 		public static void DispatchPageView () {

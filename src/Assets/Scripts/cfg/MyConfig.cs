@@ -1,5 +1,5 @@
 using java.lang;
-using bririlin.common.cfg;
+using kairo.common.cfg;
 using UnityEngine;
 
 namespace cfg {

@@ -1,10 +1,10 @@
 using java.util;
-using bririlin.unity.graphics;
-using bririlin.unity.location;
-using bririlin.unity.ui;
+using kairo.unity.graphics;
+using kairo.unity.location;
+using kairo.unity.ui;
 using System;
-using bririlin.unity.util;
-using bririlin.unity.app;
+using kairo.unity.util;
+using kairo.unity.app;
 
 namespace form
 {

@@ -2,9 +2,9 @@ namespace game {
 	using System;
 	using main;
 	using data;
-	using bririlin.unity.graph;
-	using bririlin.unity.ui;
-	using bririlin.unity.util;
+	using kairo.unity.graph;
+	using kairo.unity.ui;
+	using kairo.unity.util;
 	using surface;
 
 	public class StageMap
@@ -820,7 +820,7 @@ namespace game {
 				{
 					if (treasure.state_ == 5)
 					{
-						coin += bririlin.unity.graph.Graph.Easing(0, treasure.value_, 10, treasure.frame_, 0);
+						coin += kairo.unity.graph.Graph.Easing(0, treasure.value_, 10, treasure.frame_, 0);
 					}
                 }
             }
@@ -1419,7 +1419,7 @@ namespace game {
 					int element = array[4];
 					int dirIndex = array[5];
 					int[] array2 = new int[2];
-					int iScale = bririlin.unity.graph.Graph.Easing(0, 4096, 20, frame, 80);
+					int iScale = kairo.unity.graph.Graph.Easing(0, 4096, 20, frame, 80);
 					int ex = x - 60;
 					int iMy = gattaiwazaGaugeMiddle + (gattaiwazaGaugeMiddle - y) / 2;
 					if (dirIndex % 2 == 0)
@@ -1427,12 +1427,12 @@ namespace game {
 						iMy *= -1;
 						iMy = y - (gattaiwazaGaugeMiddle - y) / 2;
 					}
-					bririlin.unity.graph.Graph.Bezier(x, y, ex, iMy, gattaiwazaGaugeRight, gattaiwazaGaugeMiddle, iScale, array2);
+					kairo.unity.graph.Graph.Bezier(x, y, ex, iMy, gattaiwazaGaugeRight, gattaiwazaGaugeMiddle, iScale, array2);
 					float px = (float)array2[0];
 					float py = (float)array2[1];
 					int fadeFrame = frame - 20;
-					int scale = bririlin.unity.graph.Graph.Easing(100, 75, 20, fadeFrame, -80);
-					int alpha = bririlin.unity.graph.Graph.Easing(255, 32, 20, fadeFrame, 80);
+					int scale = kairo.unity.graph.Graph.Easing(100, 75, 20, fadeFrame, -80);
+					int alpha = kairo.unity.graph.Graph.Easing(255, 32, 20, fadeFrame, 80);
 					g.SetRenderMode(1, alpha, 255 - alpha);
 					if (element == 0)
 					{

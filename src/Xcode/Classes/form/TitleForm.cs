@@ -1,10 +1,10 @@
 namespace form {
 
-    using bririlin.unity.form;
-    using bririlin.unity.graph;
-    using bririlin.unity.io;
-    using bririlin.unity.ui;
-    using bririlin.unity.util;
+    using kairo.unity.form;
+    using kairo.unity.graph;
+    using kairo.unity.io;
+    using kairo.unity.ui;
+    using kairo.unity.util;
     using java.lang;
     using java.util;
     using main;
@@ -14,7 +14,7 @@ namespace form {
         
         private AppData apdat_;
 
-        private bririlin.unity.ui.Canvas canvas_;
+        private kairo.unity.ui.Canvas canvas_;
         
         private FormManager formMan_;
         
@@ -149,10 +149,10 @@ namespace form {
             player.SetMute(1, this.apdat_.sysSave_.ints[4] == 0);
             this.POUND_PRESS_CNT = 0;
             this.STAR = false;
-            if (bririlin.common.cfg.Config.PRINT) {
+            if (kairo.common.cfg.Config.PRINT) {
                 Log.Info("total:" + JRuntime.GetRuntime().TotalMemory(), null);
             }
-            if (bririlin.common.cfg.Config.PRINT) {
+            if (kairo.common.cfg.Config.PRINT) {
                 Log.Info("free:" + JRuntime.GetRuntime().FreeMemory(), null);
             }
             return true;
@@ -182,8 +182,8 @@ namespace form {
                 this.POUND_PRESS_CNT = 0;
             }
             if (this.state_ == 0) {
-                if (((bririlin.common.cfg.Config.DEBUG_CMD_DEV && (this.POUND_PRESS_CNT == 0)) && (0 < press_cnt)) && ((press_cnt < 20) && !bririlin.common.cfg.Config.PTW)) {
-                    this.apdat_.sysSave_.ints[1] = bririlin.unity.util.BitUtil.Off(this.apdat_.sysSave_.ints[1], 1);
+                if (((kairo.common.cfg.Config.DEBUG_CMD_DEV && (this.POUND_PRESS_CNT == 0)) && (0 < press_cnt)) && ((press_cnt < 20) && !kairo.common.cfg.Config.PTW)) {
+                    this.apdat_.sysSave_.ints[1] = kairo.unity.util.BitUtil.Off(this.apdat_.sysSave_.ints[1], 1);
                     this.apdat_.sysSave_.ints[2] = 0;
                     RecordStore store = null;
                     try {
@@ -192,7 +192,7 @@ namespace form {
                         this.apdat_.SaveSystem();
                     }
                     catch (System.Exception exception) {
-                        if (bririlin.common.cfg.Config.PRINT) {
+                        if (kairo.common.cfg.Config.PRINT) {
                             Log.Info(exception);
                         }
                     }
@@ -231,7 +231,7 @@ namespace form {
                         return this.formMan_.RemoveAllForms();
                     } else if ((dialog_.value1_ == 1) && (dialog_.result_ == 0)) {
                         this.dialog_ = null;
-                        Canvas.OpenBrowser(bririlin.common.cfg.Config.URL_SITE);
+                        Canvas.OpenBrowser(kairo.common.cfg.Config.URL_SITE);
                     }
                     this.dialog_ = null;
                 }
@@ -244,7 +244,7 @@ namespace form {
 
                 if (apdat_.IsPushSoftLabel(11)) {
                     // プライバシーポリシーへ
-                    Canvas.OpenBrowser(bririlin.common.cfg.Config.URL_SITE);
+                    Canvas.OpenBrowser(kairo.common.cfg.Config.URL_SITE);
                     return true;
                 }
 
@@ -302,7 +302,7 @@ namespace form {
                             }
                             catch (System.Exception inner) {
                                 this.apdat_.save_ = null;
-                                if (bririlin.common.cfg.Config.PRINT) {
+                                if (kairo.common.cfg.Config.PRINT) {
                                     Log.Info(inner);
                                 }
                                 this.formMan_.Push(SubForm.MakeDialog("ロードに失敗しました"));
@@ -310,7 +310,7 @@ namespace form {
                         }
                         if (!isLoaded) {
                             this.apdat_.save_ = null;
-                            if (bririlin.common.cfg.Config.PRINT) {
+                            if (kairo.common.cfg.Config.PRINT) {
                                 Log.Info(originalException);
                             }
                             this.formMan_.Push(SubForm.MakeDialog(LT("ロードに失敗しました")));
@@ -319,7 +319,7 @@ namespace form {
                 }
                 catch (System.Exception exception3) {
                     this.apdat_.save_ = null;
-                    if (bririlin.common.cfg.Config.PRINT) {
+                    if (kairo.common.cfg.Config.PRINT) {
                         Log.Info(exception3);
                     }
                     this.formMan_.Push(SubForm.MakeDialog(LT("ロードに失敗しました")));
@@ -339,7 +339,7 @@ namespace form {
             }
             catch (System.Exception exception) {
                 this.apdat_.save_ = null;
-                if (bririlin.common.cfg.Config.PRINT) {
+                if (kairo.common.cfg.Config.PRINT) {
                     Log.Info(exception);
                 }
                 this.apdat_.save_ = null;
@@ -457,7 +457,7 @@ namespace form {
                     surface.GameView.AddTouch(2);
                 }
 
-                if (bririlin.common.cfg.Config.DEBUG && bririlin.common.cfg.Config.SHOW_DEBUG && !this.formMan_.IsCapturing()) {
+                if (kairo.common.cfg.Config.DEBUG && kairo.common.cfg.Config.SHOW_DEBUG && !this.formMan_.IsCapturing()) {
                     string lang = Language.GetLanguageCode();
                     if (lang == null) {
                         lang = " null ";
@@ -465,14 +465,14 @@ namespace form {
                     g.SetColor(Graphics.GetColorOfRGB(255, 0, 0));
                     g.DrawString("DEBUG MODE["+lang+"]", 24, 39, 1);
                     g.DrawStringBold("2020/02/21 15:20:27", (float)(lcdW - 2), 39, Graphics.GetColorOfRGB(255, 255, 255), 4);
-                    g.DrawString(bririlin.common.cfg.Config.UNITY_EDITOR ? "UNITY_EDITOR" : "JIKKI", lcdW / 2, 2, 2);
+                    g.DrawString(kairo.common.cfg.Config.UNITY_EDITOR ? "UNITY_EDITOR" : "JIKKI", lcdW / 2, 2, 2);
                 }
             }
             if (this.STAR) {
                 g.SetColor(Graphics.GetColorOfRGB(0xff, 0, 0));
                 g.DrawString(LT("☆"), 2, 16);
             }
-            if (bririlin.common.cfg.Config.TRIAL_VERSION) {
+            if (kairo.common.cfg.Config.TRIAL_VERSION) {
                 g.SetColor(Graphics.GetColorOfRGB(0xff, 0xff, 0xff));
                 g.DrawStringBold(LT("Lite版"), 235, 5, Graphics.GetColorOfRGB(0, 0, 0), 4);
             }
@@ -573,8 +573,8 @@ namespace form {
             }
         }
 
-        public override bool OnTouchEvent(bririlin.unity.surface.TouchEvent e) {
-            bririlin.unity.surface.TouchComponent com = e.component;
+        public override bool OnTouchEvent(kairo.unity.surface.TouchEvent e) {
+            kairo.unity.surface.TouchComponent com = e.component;
 
             if (!system.form.LanguageForm.OnTouchEvent(e)) {
                 return false;
@@ -606,7 +606,7 @@ namespace form {
 
             if (com.id == 30) {
                 if (e.type == 5) {
-                    Canvas.OpenBrowser(bririlin.common.cfg.Config.URL_SITE);
+                    Canvas.OpenBrowser(kairo.common.cfg.Config.URL_SITE);
                 }
 
                 var fm = FormManager.GetInstance();
@@ -632,7 +632,7 @@ namespace form {
             return true;
         }
 
-        public int[] DrawTVWaku(bririlin.unity.ui.Graphics g, int x, int y, int w, int h, bririlin.unity.ui.Seb seb) {
+        public int[] DrawTVWaku(kairo.unity.ui.Graphics g, int x, int y, int w, int h, kairo.unity.ui.Seb seb) {
             g.SetColor(main.AppData.COLOR_BLACK);
             g.FillRect(x + w - 2, y, 4, h + 4);
             g.FillRect(x, y + h - 2, w + 4, 4);
@@ -713,7 +713,7 @@ namespace form {
                 }
                 #endregion
             } catch (System.Exception e) {
-                bririlin.unity.util.Log.Info(e);
+                kairo.unity.util.Log.Info(e);
             }
         }
 
@@ -755,8 +755,8 @@ namespace form {
                 this.threadState_ = THSTATE_SUCCESS;
             }
             catch (System.Exception e) {
-                if (bririlin.common.cfg.Config.PRINT) {
-                    bririlin.unity.util.Log.Info(e);
+                if (kairo.common.cfg.Config.PRINT) {
+                    kairo.unity.util.Log.Info(e);
                 }
                 base.Push(MyFormBase.MakeErrorDialog(Http.PopErrorText(), null));
                 this.threadState_ = THSTATE_FAILURE;

@@ -1,6 +1,6 @@
 using System;
-using bririlin.common.cfg;
-using bririlin.unity.ui.menu;
+using kairo.common.cfg;
+using kairo.unity.ui.menu;
 using main;
 
 namespace data
@@ -79,7 +79,7 @@ namespace data
 			}
 
 			int cnt = 0;
-			String[] sp = bririlin.unity.util.StringUtil.Split(src, "\t");
+			String[] sp = kairo.unity.util.StringUtil.Split(src, "\t");
 			id_				  = java.lang.JInteger.ParseInt(sp[cnt++]);
 			text_	  		  = sp[cnt++];
 			text2_	  		  = sp[cnt++];
@@ -99,12 +99,12 @@ namespace data
 		
 		public void Serialize(java.io.OutputStream os)
 		{
-			bririlin.unity.util.StreamUtil.WriteShort(os, (short)state_);
+			kairo.unity.util.StreamUtil.WriteShort(os, (short)state_);
 		}
 		
 		public void Deserialize(java.io.InputStream stream)
 		{
-			state_ = bririlin.unity.util.StreamUtil.ReadShort(stream);
+			state_ = kairo.unity.util.StreamUtil.ReadShort(stream);
 		}
 	}
 }

@@ -1,6 +1,6 @@
 using System;
-using bririlin.unity.ui;
-using bririlin.unity.util;
+using kairo.unity.ui;
+using kairo.unity.util;
 using main;
 
 namespace data
@@ -141,7 +141,7 @@ namespace data
 			}
 
 			int cnt = 0;
-			String[] sp = bririlin.unity.util.StringUtil.Split(src, "\t");
+			String[] sp = kairo.unity.util.StringUtil.Split(src, "\t");
 			id_					= java.lang.JInteger.ParseInt(sp[cnt++]);
 			name_				= sp[cnt++];
 
@@ -182,16 +182,16 @@ namespace data
 		
 		public void Serialize(java.io.OutputStream os)
 		{
-			bririlin.unity.util.StreamUtil.WriteShort(os, (short)state_);
-			bririlin.unity.util.StreamUtil.WriteInt(os, num_);
-			bririlin.unity.util.StreamUtil.WriteBoolean(os, new_);
+			kairo.unity.util.StreamUtil.WriteShort(os, (short)state_);
+			kairo.unity.util.StreamUtil.WriteInt(os, num_);
+			kairo.unity.util.StreamUtil.WriteBoolean(os, new_);
 		}
 		
 		public void Deserialize(java.io.InputStream stream)
 		{
-			state_ = bririlin.unity.util.StreamUtil.ReadShort(stream);
-			num_ = bririlin.unity.util.StreamUtil.ReadInt(stream);
-			new_ = bririlin.unity.util.StreamUtil.ReadBoolean(stream);
+			state_ = kairo.unity.util.StreamUtil.ReadShort(stream);
+			num_ = kairo.unity.util.StreamUtil.ReadInt(stream);
+			new_ = kairo.unity.util.StreamUtil.ReadBoolean(stream);
 		}
 		
 		public void Draw(Graphics g, int x, int y, int seb, int frame)

@@ -1,10 +1,10 @@
 namespace form {
 
 using System;
-using bririlin.common.cfg;
-using bririlin.unity.math;
-using bririlin.unity.ui;
-using bririlin.unity.util;
+using kairo.common.cfg;
+using kairo.unity.math;
+using kairo.unity.ui;
+using kairo.unity.util;
 using java.lang;
 
 public partial class GameForm : MyFormBase {
@@ -42,7 +42,7 @@ public partial class GameForm : MyFormBase {
 		int topIdx = FormManager.GetInstance().GetFormIndex(this);
 		int formNum = FormManager.GetInstance().GetFormsNum();
 		for (int i = formNum - 1; i > topIdx; i--) {
-			bririlin.unity.form.FormBase form = FormManager.GetInstance().GetForm(i);
+			kairo.unity.form.FormBase form = FormManager.GetInstance().GetForm(i);
 			if (form.GetId() == 7) {
 				isShowTV = true;
 				break;
@@ -83,7 +83,7 @@ public partial class GameForm : MyFormBase {
 		if (Config.SHOW_DEBUG) {
 			if (surface.GamePad.debugButtonMode_ == 1) {
 				if (!formMan_.IsCapturing()) {
-					g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(255, 0, 0));
+					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(255, 0, 0));
 					int hour = main.AppData.GetHour();
 					int min = main.AppData.GetMinute();
 					int sec = main.AppData.GetSecond();
@@ -157,7 +157,7 @@ public partial class GameForm : MyFormBase {
 				|| state_ == 6 || state_ == 9 || state_ == 5 || state_ == STATE_ITEM_USE){
 				if (view_.CheckFirstTouch(17)) {
 					surface.GameView.AddTouch(g, 17, -1000, -1000, 2000, 2000,
-						0, bririlin.unity.surface.TouchOption.Drag(1, 1).Flag(40));
+						0, kairo.unity.surface.TouchOption.Drag(1, 1).Flag(40));
 				} else {
 					int touchH = VIEW_H;
 					if (VIEW_W < VIEW_H) {
@@ -165,7 +165,7 @@ public partial class GameForm : MyFormBase {
 						touchH -= 35;
 					}
 					surface.GameView.AddTouch(g, 17, 0, 0, VIEW_W, touchH,
-						0, bririlin.unity.surface.TouchOption.Drag(1, 1));
+						0, kairo.unity.surface.TouchOption.Drag(1, 1));
 				}
 			}
 			
@@ -194,7 +194,7 @@ public partial class GameForm : MyFormBase {
 						touchBuildDragFrame_++;
 						int cursorAlpha = 255;
 						if (touchBuildDragFrame_ > 20) {
-							cursorAlpha = bririlin.unity.graph.Graph.Easing(
+							cursorAlpha = kairo.unity.graph.Graph.Easing(
 								255, 0, 20, touchBuildDragFrame_ - 20, 0);
 						}
 						int tx = view_.lastTouchX;
@@ -254,7 +254,7 @@ public partial class GameForm : MyFormBase {
 								flx - 15, fly, apdat_.resInterface_.img, 7, -1);
 							surface.GameView.AddTouch(g, 27,
 								(int)(flx) - 15, (int)(fly), 30, 30, 20,
-								bririlin.unity.surface.TouchOption.Create(4).Margin(0, 0, 0, 0));
+								kairo.unity.surface.TouchOption.Create(4).Margin(0, 0, 0, 0));
 						}
 					}
 				}
@@ -302,7 +302,7 @@ public partial class GameForm : MyFormBase {
 								surface.GameView.AddTouch(g, 35,
 									drawX2, drawY2,
 									w, h, 133073,
-									bririlin.unity.surface.TouchOption.Create(4)
+									kairo.unity.surface.TouchOption.Create(4)
 									.Margin(0, 0, 0, 0));
 							}
 							if (BitUtil.Check(apdat_.save_.ints[6], 2048)
@@ -313,7 +313,7 @@ public partial class GameForm : MyFormBase {
 								surface.GameView.AddTouch(g, 40,
 									drawX2 + w - 5, drawY2 - STATE_ITEM_USE,
 									50, 20, 135072,
-									bririlin.unity.surface.TouchOption.Create(4)
+									kairo.unity.surface.TouchOption.Create(4)
 									.Margin(20, 20, 20, 20));
 							}
 						} else {
@@ -326,7 +326,7 @@ public partial class GameForm : MyFormBase {
 										drawX2, drawY2, apdat_.resInterface_.img, 0, -1);
 									surface.GameView.AddTouch(g, 35,
 										drawX2, drawY2, w, h,
-										131072, bririlin.unity.surface.TouchOption.Create(4)
+										131072, kairo.unity.surface.TouchOption.Create(4)
 										.Margin(0, 0, 0, 0));
 									if (b.GetModel().level_ < b.GetModel().levelMax_) {
 										// レベル上げるマーク
@@ -336,7 +336,7 @@ public partial class GameForm : MyFormBase {
 											x3, y3, apdat_.resGame_.img, 0, -1);
 										surface.GameView.AddTouch(g, 40,
 											x3, y3, 153, 19,
-											131072, bririlin.unity.surface.TouchOption.Create(4)
+											131072, kairo.unity.surface.TouchOption.Create(4)
 											.Margin(20, 20, 20, 20));
 										
 										int priceFont = 4;
@@ -411,7 +411,7 @@ public partial class GameForm : MyFormBase {
 					surface.GameView.AddTouch(g, 27,
 						(int)sumix - 0, (int)sumiy - 0, 30, 30,
 						851971,
-						bririlin.unity.surface.TouchOption.Create(4)
+						kairo.unity.surface.TouchOption.Create(4)
 						.Margin(0, 0, 0, 0));
 					
 					// ＯＫボタン
@@ -420,7 +420,7 @@ public partial class GameForm : MyFormBase {
 						sumix, sumiy, apdat_.resInterface_.img, 1, -1);
 					surface.GameView.AddTouch(g, 35,
 						(int)(sumix), (int)(sumiy), 30, 30, 20,
-						bririlin.unity.surface.TouchOption.Create(4)
+						kairo.unity.surface.TouchOption.Create(4)
 						.Margin(0, 0, 0, 0));
 					
 					if (reserveModel != null && reserveModel.IsRotateModel()) {
@@ -431,7 +431,7 @@ public partial class GameForm : MyFormBase {
 						surface.GameView.AddTouch(g, 27,
 							(int)sumix - 0, (int)sumiy - 0, 30, 30,
 							851981,
-							bririlin.unity.surface.TouchOption.Create(4)
+							kairo.unity.surface.TouchOption.Create(4)
 							.Margin(0, 0, 0, 0));
 					}
 				}
@@ -445,7 +445,7 @@ public partial class GameForm : MyFormBase {
 				surface.GameView.AddTouch(g, 27,
 					(int)fooX - 0, (int)fooY - 0, 30, 30,
 					851971,
-					bririlin.unity.surface.TouchOption.Create(4)
+					kairo.unity.surface.TouchOption.Create(4)
 					.Margin(0, 0, 0, 0));
 				
 				// ＯＫボタン
@@ -454,7 +454,7 @@ public partial class GameForm : MyFormBase {
 					fooX, fooY, apdat_.resInterface_.img, 1, -1);
 				surface.GameView.AddTouch(g, 35,
 					(int)(fooX), (int)(fooY), 30, 30, 20,
-					bririlin.unity.surface.TouchOption.Create(4)
+					kairo.unity.surface.TouchOption.Create(4)
 					.Margin(0, 0, 0, 0));
 			} else if (state_ == STATE_ITEM_USE) {
 				
@@ -467,7 +467,7 @@ public partial class GameForm : MyFormBase {
 				surface.GameView.AddTouch(g, 27,
 					(int)fooX - 0, (int)fooY - 0, 30, 30,
 					851971,
-					bririlin.unity.surface.TouchOption.Create(4)
+					kairo.unity.surface.TouchOption.Create(4)
 					.Margin(0, 0, 0, 0));
 				
 				// ＯＫボタン
@@ -476,7 +476,7 @@ public partial class GameForm : MyFormBase {
 					fooX, fooY, apdat_.resInterface_.img, 1, -1);
 				surface.GameView.AddTouch(g, 35,
 					(int)fooX, (int)fooY, 30, 30, 20,
-					bririlin.unity.surface.TouchOption.Create(4)
+					kairo.unity.surface.TouchOption.Create(4)
 					.Margin(0, 0, 0, 0));
 			}
 		}
@@ -504,14 +504,14 @@ public partial class GameForm : MyFormBase {
 				int effW = 216;
 				int effX = (VIEW_W - effW) / 2;
 				int effY = VIEW_H - 54 +
-					bririlin.unity.graph.Graph.Easing(STATE_ENLARGE, 0, 8, effFrame, 80);
-				int alpha = bririlin.unity.graph.Graph.Easing(0, 255, 8, effFrame, 80);
+					kairo.unity.graph.Graph.Easing(STATE_ENLARGE, 0, 8, effFrame, 80);
+				int alpha = kairo.unity.graph.Graph.Easing(0, 255, 8, effFrame, 80);
 				g.SetRenderMode(1, alpha,
 					255 - alpha);
 				int[] cprtpt = apdat_.FillCaption2(g, 
 					effX, effY, effW, 21,
-					bririlin.unity.ui.Graphics.GetColorOfRGB(178, 192, 255),
-					bririlin.unity.ui.Graphics.GetColorOfRGB(84, 115, 255));
+					kairo.unity.ui.Graphics.GetColorOfRGB(178, 192, 255),
+					kairo.unity.ui.Graphics.GetColorOfRGB(84, 115, 255));
 				main.AppData.DrawString(g, LT("戦闘チームを入れ替えた!"),
 					cprtpt[0] + cprtpt[2] / 2,
 					cprtpt[1] + cprtpt[3] / 2,
@@ -561,7 +561,7 @@ public partial class GameForm : MyFormBase {
 							continue;
 						}
 						int dx = bx + (effInfo[2]) * ofsX + eachW / 2;
-						int dy = drawX - bririlin.unity.graph.Graph.Easing(0, STATE_ENLARGE, STATE_ITEM_USE, effInfo[1], 80);
+						int dy = drawX - kairo.unity.graph.Graph.Easing(0, STATE_ENLARGE, STATE_ITEM_USE, effInfo[1], 80);
 						
 						int newNum = 20;
 						if (effInfo[3] < 0) {
@@ -628,7 +628,7 @@ public partial class GameForm : MyFormBase {
 						surface.GameView.AddTouch(g, 42,
 							drawX2 - 35 - 32, drawY2,
 							peinW, peinH, 131072 | i,
-							bririlin.unity.surface.TouchOption.Create(4)
+							kairo.unity.surface.TouchOption.Create(4)
 							.Margin(0, 0, 0, 0));
 					} else if (BririlinMath.CheckHitLine(human.x_, human.y_,
 						cx, cy, lx, ly, lx, ly + lhd, intersectP)) {
@@ -648,7 +648,7 @@ public partial class GameForm : MyFormBase {
 						surface.GameView.AddTouch(g, 42,
 							drawX2 + 35 + 32, drawY2,
 							peinW, peinH, 131072 | i,
-							bririlin.unity.surface.TouchOption.Create(4)
+							kairo.unity.surface.TouchOption.Create(4)
 							.Margin(0, 0, 0, 0));
 					} else if (BririlinMath.CheckHitLine(human.x_, human.y_ - 20,
 						cx, cy, lx, ly, lx + lwd, ly, intersectP)) {
@@ -668,7 +668,7 @@ public partial class GameForm : MyFormBase {
 						surface.GameView.AddTouch(g, 42,
 							drawX2, drawY2 + 32,
 							peinW, peinH, 131072 | i,
-							bririlin.unity.surface.TouchOption.Create(4)
+							kairo.unity.surface.TouchOption.Create(4)
 							.Margin(0, 0, 0, 0));
 					} else if (BririlinMath.CheckHitLine(human.x_, human.y_,
 						cx, cy, lx, ly + lhd, lx + lwd, ly + lhd, intersectP)) {
@@ -688,7 +688,7 @@ public partial class GameForm : MyFormBase {
 						surface.GameView.AddTouch(g, 42,
 							drawX2, drawY2 - 32,
 							peinW, peinH, 131072 | i,
-							bririlin.unity.surface.TouchOption.Create(4)
+							kairo.unity.surface.TouchOption.Create(4)
 							.Margin(0, 0, 0, 0));
 					} else {
 						// 画面内
@@ -706,7 +706,7 @@ public partial class GameForm : MyFormBase {
 						surface.GameView.AddTouch(g, 42,
 							drawX2, drawY2,
 							peinW, peinH, 131072 | i,
-							bririlin.unity.surface.TouchOption.Create(4)
+							kairo.unity.surface.TouchOption.Create(4)
 							.Margin(0, 0, 0, 0));
 					}
 				}

@@ -6,11 +6,11 @@ using game;
 using java.io;
 using java.lang;
 using java.util;
-using bririlin.common;
-using bririlin.common.cfg;
-using bririlin.unity.ui;
-using bririlin.unity.ui.anim;
-using bririlin.unity.util;
+using kairo.common;
+using kairo.common.cfg;
+using kairo.unity.ui;
+using kairo.unity.ui.anim;
+using kairo.unity.util;
 using system.advertisement;
 using system.billing;
 using system.cloudsave;
@@ -22,7 +22,7 @@ using surface;
 using system;
 using system.json;
 
-using Graphics = bririlin.unity.ui.Graphics;
+using Graphics = kairo.unity.ui.Graphics;
 
 namespace main
 {

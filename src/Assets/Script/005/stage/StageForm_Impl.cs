@@ -1,11 +1,11 @@
 using System;
 using game;
 using data;
-using bririlin.unity.ui;
-using bririlin.unity.math;
-using bririlin.unity.util;
+using kairo.unity.ui;
+using kairo.unity.math;
+using kairo.unity.util;
 using main;
-using bririlin.unity.graph;
+using kairo.unity.graph;
 
 namespace form
 {
@@ -15,7 +15,7 @@ namespace form
 		/// <summary>
 		/// ゲーム画面の描画.
 		/// </summary>
-		public bool RenderGameScreen(Graphics g, bririlin.unity.graphics.Offscreen offscreen) {
+		public bool RenderGameScreen(Graphics g, kairo.unity.graphics.Offscreen offscreen) {
 			if(apdat_.resumeThread_ != null) {
 				return true;
 			}
@@ -26,7 +26,7 @@ namespace form
 				//sub_conversation か dlg_expedition が上にあるときは残像を描画する
 				bool enableResidue = false;
 				for(int ownIndex = FormManager.GetInstance().GetFormIndex(this), i = FormManager.GetInstance().GetFormsNum() - 1; i > ownIndex; --i) {
-					bririlin.unity.form.FormBase subform = FormManager.GetInstance().GetForm(i);
+					kairo.unity.form.FormBase subform = FormManager.GetInstance().GetForm(i);
 					if(subform.GetId() == 7) {
 						enableResidue = true;
 						break;
@@ -162,7 +162,7 @@ namespace form
 								}
 							}
 							//“巨大化中で無敵”を表示
-							if(apdat_.stageMap_.kyodaika_ && bririlin.unity.util.BitUtil.Check(human.flag_, 8192) && state_ != 9) {
+							if(apdat_.stageMap_.kyodaika_ && kairo.unity.util.BitUtil.Check(human.flag_, 8192) && state_ != 9) {
 								if(human.type_ == 1) {
 									apdat_.InsertGameObject(3, 22, human.GetDrawHp(), paintInfo[2] + 2000, human.GetHpMax(), human.GetElement(), 15 + (view_.GetGameWidth() - STAGE_W) / 2 + 61, 150 + (VIEW_H - 218));
 								} else {
@@ -249,7 +249,7 @@ namespace form
 						apdat_.InsertGameObject(3, 20, i, shadowZDepth + 1, 0, 0, drawx, shadowdrawy, additionalOffsetY, -1, uiAlpha);
 					} else if(treasure.type_ == 1) {
 						if(treasure.state_ == 4) {
-							int seintai = bririlin.unity.graph.Graph.Easing(10, 2, 190, frame, 80);
+							int seintai = kairo.unity.graph.Graph.Easing(10, 2, 190, frame, 80);
 							if(frame_ % seintai == 0) {
 								uiAlpha = 64;
 							}
@@ -271,9 +271,9 @@ namespace form
 					ChipModel model = apdat_.stageMap_.taihou_.GetModel();
 					apdat_.stageMap_.taihou_.rotate_ = 180;
 					//大砲スライド移動
-					drawx += bririlin.unity.graph.Graph.Easing(80, 0, 10, apdat_.stageMap_.taihouFrame_, 80);
+					drawx += kairo.unity.graph.Graph.Easing(80, 0, 10, apdat_.stageMap_.taihouFrame_, 80);
 					if(apdat_.stageMap_.taihouFrame_ >= 90) {
-						int move2 = bririlin.unity.graph.Graph.Easing(0, 80, 10, apdat_.stageMap_.taihouFrame_ - 90, 80);
+						int move2 = kairo.unity.graph.Graph.Easing(0, 80, 10, apdat_.stageMap_.taihouFrame_ - 90, 80);
 						drawx += move2;
 					}
 					int modelFrame = apdat_.stageMap_.taihouFrame_;
@@ -345,10 +345,10 @@ namespace form
 					}
 				}
 				if(apdat_.stageMap_.backSeb_ != -1) {
-					int alpha = bririlin.unity.graph.Graph.Easing(0, 255, 10, apdat_.stageMap_.backFrame_, 80);
+					int alpha = kairo.unity.graph.Graph.Easing(0, 255, 10, apdat_.stageMap_.backFrame_, 80);
 					if(alpha != 0) {
 						if(apdat_.stageMap_.backFrame_ >= apdat_.stageMap_.backFrameEnd_ - 10) {
-							alpha = bririlin.unity.graph.Graph.Easing(255, 0, 10, apdat_.stageMap_.backFrame_ - 10, 80);
+							alpha = kairo.unity.graph.Graph.Easing(255, 0, 10, apdat_.stageMap_.backFrame_ - 10, 80);
 						}
 						g.SetRenderMode(1, alpha, 255 - alpha);
 						int bottomBarTop2 = GetBottomBarTop();
@@ -362,7 +362,7 @@ namespace form
 					int alpha = 255;
 					if (apdat_.stageMap_.backFrame_ >= apdat_.stageMap_.backFrameEnd_ - 10)
 					{
-						alpha = bririlin.unity.graph.Graph.Easing(255, 0, 10, apdat_.stageMap_.backFrame_ - 10, 80);
+						alpha = kairo.unity.graph.Graph.Easing(255, 0, 10, apdat_.stageMap_.backFrame_ - 10, 80);
 					}
 					if (alpha != 0) {
 						g.SetRenderMode(1, alpha, 255 - alpha);
@@ -402,9 +402,9 @@ namespace form
 					int drawx = 0;
 					int drawy = VIEW_H - 36 - 1;
 					ChipModel model = building.GetModel();
-					drawx -= bririlin.unity.graph.Graph.Easing(80, 0, 10, destroyBuildingFrameCounter, 80);
+					drawx -= kairo.unity.graph.Graph.Easing(80, 0, 10, destroyBuildingFrameCounter, 80);
 					if(destroyBuildingFrameCounter >= 90) {
-						int move2 = bririlin.unity.graph.Graph.Easing(0, 80, 10, destroyBuildingFrameCounter - 90, 80);
+						int move2 = kairo.unity.graph.Graph.Easing(0, 80, 10, destroyBuildingFrameCounter - 90, 80);
 						drawx -= move2;
 					}
 					//ボックス描画
@@ -491,8 +491,8 @@ namespace form
 					if(apdat_.stageMap_.addScoreFrame_ > 17) {
 						padding = -2;
 					}
-					drawScore = bririlin.unity.graph.Graph.Easing(apdat_.stageMap_.oldScore_, apdat_.stageMap_.score_, 10L, (long)frame, 0);
-					drawAddScore = bririlin.unity.graph.Graph.Easing(apdat_.stageMap_.addScore_, 0, 10, frame, 0);
+					drawScore = kairo.unity.graph.Graph.Easing(apdat_.stageMap_.oldScore_, apdat_.stageMap_.score_, 10L, (long)frame, 0);
+					drawAddScore = kairo.unity.graph.Graph.Easing(apdat_.stageMap_.addScore_, 0, 10, frame, 0);
 				}
                 //for 1.6 スコア表示
                 apdat_.DrawNumImage(g, 16, "", drawScore, "", barleft - 3, bartop - 16, 0, 4);

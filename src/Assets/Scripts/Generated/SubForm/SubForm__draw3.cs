@@ -1,14 +1,14 @@
 namespace form {
     using data;
     using game;
-    using bririlin.unity.surface;
-    using bririlin.unity.ui;
-    using bririlin.unity.util;
+    using kairo.unity.surface;
+    using kairo.unity.ui;
+    using kairo.unity.util;
     using surface;
-    using StringUtil = bririlin.unity.util.StringUtil;
+    using StringUtil = kairo.unity.util.StringUtil;
 
     public partial class SubForm : MyFormBase {
-        private void _draw3(bririlin.unity.ui.Graphics g) {
+        private void _draw3(kairo.unity.ui.Graphics g) {
             if (type_ == 12 || type_ == 14 || type_ == 16 || type_ == TYPE_HIKKOSHI_RESIDENT || type_ == 128 || type_ == 142) {
                 string title = null;
                 if (type_ == 12) {
@@ -157,13 +157,13 @@ namespace form {
                 }
 
                 int offx2 = 9;
-                if (bririlin.unity.util.Language.English())
+                if (kairo.unity.util.Language.English())
                     offx2 = 9;
-                main.AppData.DrawStringShadow(g, EquipData.TYPE_NAME[0], rect[0] + 2, rect[1] + 2, bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), main.AppData.COLOR_WHITE, 1, offx2);
+                main.AppData.DrawStringShadow(g, EquipData.TYPE_NAME[0], rect[0] + 2, rect[1] + 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), main.AppData.COLOR_WHITE, 1, offx2);
                 if (human_.equip_[0] != null) {
                     apdat_.resCom_.seb[25].DrawFrame(g, rect[0], rect[1] + rect[3] - 16, apdat_.resCom_.img, human_.equip_[0].equipData_.GetElement(), -1);
-                    main.AppData.DrawString(g, human_.equip_[0].GetName(), rect[0] + rect[2] - 2, rect[1] + rect[3] - 2, bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), TYPE_EMPLOY_MENU, 9);
-                    if (bririlin.unity.util.Language.Japanese()) {
+                    main.AppData.DrawString(g, human_.equip_[0].GetName(), rect[0] + rect[2] - 2, rect[1] + rect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), TYPE_EMPLOY_MENU, 9);
+                    if (kairo.unity.util.Language.Japanese()) {
                         apdat_.resCom_.seb[34].DrawFrame(g, rect[0] + 16, rect[1] + rect[3] - 12, apdat_.resCom_.img, human_.equip_[0].equipData_.rank_, -1);
                     } else {
                         apdat_.resCom_.seb[34].DrawFrame(g, rect[0] + 16 - 6, rect[1] + rect[3] - 12 - 5, apdat_.resCom_.img, human_.equip_[0].equipData_.rank_, -1);
@@ -203,15 +203,15 @@ namespace form {
                     }
                 }
 
-                main.AppData.DrawStringShadow(g, EquipData.TYPE_NAME[1], rect[0] + 2, rect[1] + 2, bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), main.AppData.COLOR_WHITE, 1, offx2);
-                main.AppData.DrawString(g, veName, rect[0] + rect[2] - 2, rect[1] + rect[3] - 2, bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), TYPE_EMPLOY_MENU, 9);
+                main.AppData.DrawStringShadow(g, EquipData.TYPE_NAME[1], rect[0] + 2, rect[1] + 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), main.AppData.COLOR_WHITE, 1, offx2);
+                main.AppData.DrawString(g, veName, rect[0] + rect[2] - 2, rect[1] + rect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), TYPE_EMPLOY_MENU, 9);
 
                 g.SetColor(main.AppData.COLOR_WHITE);
                 g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
                 g.FillRect(rect[0] + 2, rect[1] + 13, 43, 21);
                 g.SetRenderMode(0, 255, 0);
                 g.SetColor(main.AppData.COLOR_BLACK);
-                int rufix = bririlin.unity.util.Language.English() ? 14 : 0;
+                int rufix = kairo.unity.util.Language.English() ? 14 : 0;
                 main.AppData.DrawString(g, MyFormBase.LT("速さ"), rect[0] + 2, rect[1] + 13 + 1, main.AppData.COLOR_BLACK, 1, 10);
                 apdat_.DrawWalkSpeedGauge(g, rect[0] + 24 + rufix, rect[1] + 13 + 1 + 1, human_.GetWalkSpeed());
                 main.AppData.DrawString(g, MyFormBase.LT("距離"), rect[0] + 2, rect[1] + 13 + 1 + 10, main.AppData.COLOR_BLACK, 1, 10);
@@ -246,8 +246,8 @@ namespace form {
                     }
                 }
 
-                main.AppData.DrawStringShadow(g, EquipData.TYPE_NAME[2], rect[0] + 2, rect[1] + 2, bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), main.AppData.COLOR_WHITE, 1, offx2);
-                main.AppData.DrawString(g, clName, rect[0] + rect[2] - 2, rect[1] + rect[3] - 2, bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), TYPE_EMPLOY_MENU, 9);
+                main.AppData.DrawStringShadow(g, EquipData.TYPE_NAME[2], rect[0] + 2, rect[1] + 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), main.AppData.COLOR_WHITE, 1, offx2);
+                main.AppData.DrawString(g, clName, rect[0] + rect[2] - 2, rect[1] + rect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), TYPE_EMPLOY_MENU, 9);
 
                 if (!canEditEquip) {
                     g.SetRenderMode(0, 192, 63);
@@ -278,8 +278,8 @@ namespace form {
                     }
                 }
 
-                main.AppData.DrawStringShadow(g, EquipData.TYPE_NAME[3], rect[0] + 2, rect[1] + 2, bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), main.AppData.COLOR_WHITE, 1, offx2);
-                main.AppData.DrawString(g, adName, rect[0] + rect[2] - 2, rect[1] + rect[3] - 2, bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), TYPE_EMPLOY_MENU, 9);
+                main.AppData.DrawStringShadow(g, EquipData.TYPE_NAME[3], rect[0] + 2, rect[1] + 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), main.AppData.COLOR_WHITE, 1, offx2);
+                main.AppData.DrawString(g, adName, rect[0] + rect[2] - 2, rect[1] + rect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), TYPE_EMPLOY_MENU, 9);
 
                 // 名前等
 
@@ -289,10 +289,10 @@ namespace form {
                 g.DrawString(MyFormBase.LF("8,-8,+2"), MyFormBase.LT("個性"), textX + 10, textY + 32, 1);
                 g.SetColor(main.AppData.COLOR_BLACK);
 
-                int isEnglishOffsetX = bririlin.unity.util.Language.English() ? 4 : 0;
+                int isEnglishOffsetX = kairo.unity.util.Language.English() ? 4 : 0;
                 int isEnglishSize = 12;
                 int isEnglishOffsetY = 0;
-                if (bririlin.unity.util.Language.English()) {
+                if (kairo.unity.util.Language.English()) {
                     isEnglishSize = 10;
                     isEnglishOffsetY = 1;
                 }
@@ -310,8 +310,8 @@ namespace form {
                 textY = rect[1] + 8;
 
                 for (int i = 0; i < 4; i++) {
-                    apdat_.resCom_.seb[164].DrawFrame(g, rect[0] + 6 + (bririlin.unity.util.Language.English() ? (-2) : (0)), textY + 15 * i, apdat_.resCom_.img, i, -1);
-                    apdat_.resCom_.seb[TYPE_ADD_TEAM_PATROL].DrawFrame(g, rect[0] + 6 + 12 + (bririlin.unity.util.Language.English() ? (-7) : (0)), textY + 15 * i - 1, apdat_.resCom_.img, i, -1);
+                    apdat_.resCom_.seb[164].DrawFrame(g, rect[0] + 6 + (kairo.unity.util.Language.English() ? (-2) : (0)), textY + 15 * i, apdat_.resCom_.img, i, -1);
+                    apdat_.resCom_.seb[TYPE_ADD_TEAM_PATROL].DrawFrame(g, rect[0] + 6 + 12 + (kairo.unity.util.Language.English() ? (-7) : (0)), textY + 15 * i - 1, apdat_.resCom_.img, i, -1);
                     apdat_.DrawNumImage(g, 20, "", human_.GetParamBattle(i), "", rect[0] + rect[2] - 6, textY + 15 * i, 0, 4);
                 }
 
@@ -320,7 +320,7 @@ namespace form {
                 rect = apdat_.DrawWindow00(g, windowX, rect[1] + rect[3] + 1, w1, 34, Graphics.GetColorOfRGB(TYPE_HENSHIN_DETAIL, 23, 0), main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(240, 230, 181));
                 g.SetRenderMode(0, 255, 0);
 
-                if (bririlin.unity.util.Language.Japanese()) {
+                if (kairo.unity.util.Language.Japanese()) {
                     textY = rect[1] + 11;
                     main.AppData.DrawStringBold(g, MyFormBase.LT("得意"), rect[0] + 6, textY + 1, main.AppData.COLOR_WHITE, main.AppData.COLOR_BLACK, 1, 10, false);
                     apdat_.resCom_.seb[GUIDE_BOOK_LIST_H].DrawFrame(g, rect[0] + 47, textY, apdat_.resCom_.img, human_.GetSyumi().tokui_, -1);
@@ -410,11 +410,11 @@ namespace form {
                 if (type_ == 12 && human_.friend_ != null) {
                     if (hint != null) {
                         if (draw_ / 10 % 2 == 0) {
-                            bririlin.unity.ui.TextLayout.Draw(g, hint, (float) (WND_W / 2 - TYPE_SOUBI_KAIHATSU_ENTYOU), VIEW_H - 22, 280, 18, main.AppData.COLOR_RED, 0, 34);
+                            kairo.unity.ui.TextLayout.Draw(g, hint, (float) (WND_W / 2 - TYPE_SOUBI_KAIHATSU_ENTYOU), VIEW_H - 22, 280, 18, main.AppData.COLOR_RED, 0, 34);
                         }
                     }
                 } else if (hint != null) {
-                    bririlin.unity.ui.TextLayout.Draw(g, hint, (float) (WND_W / 2 - TYPE_SOUBI_KAIHATSU_ENTYOU), VIEW_H - 22, 280, 18, main.AppData.COLOR_BLACK, 0, 34);
+                    kairo.unity.ui.TextLayout.Draw(g, hint, (float) (WND_W / 2 - TYPE_SOUBI_KAIHATSU_ENTYOU), VIEW_H - 22, 280, 18, main.AppData.COLOR_BLACK, 0, 34);
                 }
             } else if (type_ == 40) {
                 // 黒
@@ -454,13 +454,13 @@ namespace form {
                 string s = "";
                 s = StringUtil.Replace(MyFormBase.LT("ｱﾄ <0>"), main.AppData.CommaSeparate(apdat_.GetNextExp() - apdat_.save_.ints[22]));
                 main.AppData.DrawString(g, s, rect2[0] + rect2[2] - 6, rect2[1] + 18 + 8, main.AppData.COLOR_WHITE, 4, 9);
-                s = bririlin.unity.util.StringUtil.Replace("<0>/<1>", main.AppData.CommaSeparate(apdat_.GetMoney()) + "\t" + main.AppData.CommaSeparate(apdat_.GetMoneyMax()));
+                s = kairo.unity.util.StringUtil.Replace("<0>/<1>", main.AppData.CommaSeparate(apdat_.GetMoney()) + "\t" + main.AppData.CommaSeparate(apdat_.GetMoneyMax()));
                 main.AppData.DrawString(g, s, rect2[0] + rect2[2] - 6, rect2[1] + 18 + 22, main.AppData.COLOR_WHITE, 4, 9);
-                s = bririlin.unity.util.StringUtil.Replace("<0>/<1>", apdat_.GetResearchPoint() + "\t" + apdat_.GetResearchPointMax());
+                s = kairo.unity.util.StringUtil.Replace("<0>/<1>", apdat_.GetResearchPoint() + "\t" + apdat_.GetResearchPointMax());
                 main.AppData.DrawString(g, s, rect2[0] + rect2[2] - 6, rect2[1] + 18 + 36, main.AppData.COLOR_WHITE, 4, 9);
-                s = bririlin.unity.util.StringUtil.Replace(MyFormBase.LT("<0>人"), java.lang.JString.ValueOf(apdat_.GetResidentList().Size()));
+                s = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("<0>人"), java.lang.JString.ValueOf(apdat_.GetResidentList().Size()));
                 main.AppData.DrawString(g, s, rect2[0] + rect2[2] - 6, rect2[1] + 18 + 50, main.AppData.COLOR_WHITE, 4, 9);
-                s = bririlin.unity.util.StringUtil.Replace(MyFormBase.LT("<0>個"), java.lang.JString.ValueOf(apdat_.GetBuildingList().Size()));
+                s = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("<0>個"), java.lang.JString.ValueOf(apdat_.GetBuildingList().Size()));
                 main.AppData.DrawString(g, s, rect2[0] + rect2[2] - 6, rect2[1] + 18 + 64, main.AppData.COLOR_WHITE, 4, 9);
                 int total = 0;
                 for (int i = 0; i < apdat_.syumiData_.Length; i++) {
@@ -469,7 +469,7 @@ namespace form {
                     total = total + apdat_.syumiData_[i].level_;
                 }
 
-                s = bririlin.unity.util.StringUtil.Replace(MyFormBase.LT("<0>人"), java.lang.JString.ValueOf(total));
+                s = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("<0>人"), java.lang.JString.ValueOf(total));
                 main.AppData.DrawString(g, s, rect2[0] + rect2[2] - 6, rect2[1] + 18 + 78, main.AppData.COLOR_WHITE, 4, 9);
 
                 int iw = TYPE_SOUBI_IPPAI;
@@ -576,18 +576,18 @@ namespace form {
                                 }
                             }
 
-                            string s6 = bririlin.unity.util.StringUtil.Replace(MyFormBase.LT("出動  <0>/<1>件"), run + "\t" + active);
-                            bririlin.unity.ui.TextLayout.Draw(g, s6, x2, y2, fw - 4, f_h - 4, Graphics.GetColorOfRGB(255, 255, 0), 0, TYPE_EMPLOY_MENU);
+                            string s6 = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("出動  <0>/<1>件"), run + "\t" + active);
+                            kairo.unity.ui.TextLayout.Draw(g, s6, x2, y2, fw - 4, f_h - 4, Graphics.GetColorOfRGB(255, 255, 0), 0, TYPE_EMPLOY_MENU);
                         }
                     }
 
                     string title = txts[i];
                     if (shinkin) {
                         apdat_.resInterface_.seb[42].DrawFrame(g, x2 + 3, y2 + 12, apdat_.resInterface_.img, i, -1);
-                        if (bririlin.unity.util.Language.Japanese()) {
-                            bririlin.unity.ui.TextLayout.Draw(g, title, x2 + 30, y2, fw - 30, f_h, main.AppData.COLOR_WHITE, 0, 34);
+                        if (kairo.unity.util.Language.Japanese()) {
+                            kairo.unity.ui.TextLayout.Draw(g, title, x2 + 30, y2, fw - 30, f_h, main.AppData.COLOR_WHITE, 0, 34);
                         } else {
-                            bririlin.unity.ui.TextLayout.Draw(g, title, x2 + 30, y2, fw - 34, f_h, main.AppData.COLOR_WHITE, 4, 34);
+                            kairo.unity.ui.TextLayout.Draw(g, title, x2 + 30, y2, fw - 34, f_h, main.AppData.COLOR_WHITE, 4, 34);
                         }
                     }
                     if (i == 0) {
@@ -607,7 +607,7 @@ namespace form {
                     if (!shinkin) {
                         // 解放
                         title = MyFormBase.LT("隊員7人で解放");
-                        bririlin.unity.ui.TextLayout.Draw(g, title, x2 + 24, y2, fw - 28, f_h, main.AppData.COLOR_WHITE, 0, 34);
+                        kairo.unity.ui.TextLayout.Draw(g, title, x2 + 24, y2, fw - 28, f_h, main.AppData.COLOR_WHITE, 0, 34);
                         apdat_.resCom_.seb[TYPE_GATYA_TOP].DrawFrame(g, x2 + 3, y2 + 10, apdat_.resCom_.img, 0, -1);
                     } else {
                         GameView.AddTouch(g, 35, x2, y2, fw, f_h, 131072 | (i + 1), TouchOption.Create().Margin(0, 0, 0, 0));
@@ -617,8 +617,8 @@ namespace form {
                     }
                 }
 
-                if (apdat_.CheckAlreadyEvent(403) && bririlin.unity.util.Language.Japanese()) {
-                    int[] pm = apdat_.FillCaption3(g, (VIEW_W - 212) / 2, VIEW_H - 22, 212, 20, bririlin.unity.ui.Graphics.GetColorOfRGB(70, 73, TYPE_KAIZOU_POINT_GET), bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_ADD_TEAM_BATTLE, 211, 219), bririlin.unity.ui.Graphics.GetColorOfRGB(235, 253, 254));
+                if (apdat_.CheckAlreadyEvent(403) && kairo.unity.util.Language.Japanese()) {
+                    int[] pm = apdat_.FillCaption3(g, (VIEW_W - 212) / 2, VIEW_H - 22, 212, 20, kairo.unity.ui.Graphics.GetColorOfRGB(70, 73, TYPE_KAIZOU_POINT_GET), kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_ADD_TEAM_BATTLE, 211, 219), kairo.unity.ui.Graphics.GetColorOfRGB(235, 253, 254));
                     TextLayout.Draw(g, MyFormBase.LT("チャットでフレンド募集"), pm[0], pm[1], pm[2], pm[3], main.AppData.COLOR_BLACK, 0, 34);
                     GameView.AddTouch(g, 2, pm[0], pm[1], pm[2], pm[3], 132072, TouchOption.Create(256).Margin(10, 10, 10, 10));
                 }
@@ -644,12 +644,12 @@ namespace form {
                 }
 
                 int offsetY = 0;
-                int hoohoColor = bririlin.unity.ui.Graphics.GetColorOfRGB(250, 245, 226);
-                int waku1Color = bririlin.unity.ui.Graphics.GetColorOfRGB(255, 249, TYPE_LOGIN_BONUS2);
+                int hoohoColor = kairo.unity.ui.Graphics.GetColorOfRGB(250, 245, 226);
+                int waku1Color = kairo.unity.ui.Graphics.GetColorOfRGB(255, 249, TYPE_LOGIN_BONUS2);
 
                 if (type_ == TYPE_BUILD_CONFIRM || type_ == TYPE_BUILD_INFO2) {
-                    hoohoColor = bririlin.unity.ui.Graphics.GetColorOfRGB(198, 243, 214);
-                    waku1Color = bririlin.unity.ui.Graphics.GetColorOfRGB(43, 196, 91);
+                    hoohoColor = kairo.unity.ui.Graphics.GetColorOfRGB(198, 243, 214);
+                    waku1Color = kairo.unity.ui.Graphics.GetColorOfRGB(43, 196, 91);
                     offsetY = 12;
                 }
 
@@ -661,8 +661,8 @@ namespace form {
                 apdat_.DrawWindow01(g, (VIEW_W - 256) / 2, (VIEW_H - 176) / 2 + offsetY, 256, by1, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, hoohoColor, waku1Color);
                 apdat_.DrawWindow01(g, (VIEW_W - 256) / 2, (VIEW_H - 176) / 2 + 18 + offsetY, 256, by2, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, hoohoColor, waku1Color);
                 // 見出し
-                bririlin.unity.ui.TextLayout.Draw(g, title, baseX, baseY + 4, 256, 12, main.AppData.COLOR_BLACK, 0, 2);
-                int[] rect = apdat_.DrawBoxCaption2(g, baseX + 16, baseY + 22, 256 - 32, TYPE_SOUBI_LEVEL_UP, bririlin.unity.ui.Graphics.GetColorOfRGB(128, 64, 0), bririlin.unity.ui.Graphics.GetColorOfRGB(255, 216, 176));
+                kairo.unity.ui.TextLayout.Draw(g, title, baseX, baseY + 4, 256, 12, main.AppData.COLOR_BLACK, 0, 2);
+                int[] rect = apdat_.DrawBoxCaption2(g, baseX + 16, baseY + 22, 256 - 32, TYPE_SOUBI_LEVEL_UP, kairo.unity.ui.Graphics.GetColorOfRGB(128, 64, 0), kairo.unity.ui.Graphics.GetColorOfRGB(255, 216, 176));
                 // ボタン
                 if (ary2_ != null && ary2_.Size() > 0) {
 
@@ -748,7 +748,7 @@ namespace form {
                     }
 
                     if (title1 != null) {
-                        bririlin.unity.ui.TextLayout.Draw(g, title1, infoRect[0] + 4, infoRect[1] + 4, 116, 12, main.AppData.COLOR_BLACK, 0, 1);
+                        kairo.unity.ui.TextLayout.Draw(g, title1, infoRect[0] + 4, infoRect[1] + 4, 116, 12, main.AppData.COLOR_BLACK, 0, 1);
                     }
 
                     if (chipModel_.sozaiId_ == 0) {
@@ -777,7 +777,7 @@ namespace form {
                     }
 
                     if (title2 != null) {
-                        bririlin.unity.ui.TextLayout.Draw(g, title2, infoRect[0] + 4, infoRect[1] + 4 + 28, infoRect[2] - 8, 28, main.AppData.COLOR_BLACK, 0, 34);
+                        kairo.unity.ui.TextLayout.Draw(g, title2, infoRect[0] + 4, infoRect[1] + 4 + 28, infoRect[2] - 8, 28, main.AppData.COLOR_BLACK, 0, 34);
                     }
 
                     if (paramss != null) {
@@ -815,9 +815,9 @@ namespace form {
                         sss = null;
                     }
 
-                    infoRect = apdat_.DrawBoxCaption2(g, btw, bty, bbx, btx, bririlin.unity.ui.Graphics.GetColorOfRGB(199, 221, 238), bririlin.unity.ui.Graphics.GetColorOfRGB(233, 255, 253));
+                    infoRect = apdat_.DrawBoxCaption2(g, btw, bty, bbx, btx, kairo.unity.ui.Graphics.GetColorOfRGB(199, 221, 238), kairo.unity.ui.Graphics.GetColorOfRGB(233, 255, 253));
                     if (sss != null) {
-                        bririlin.unity.ui.TextLayout.Draw(g, sss, btw, bty, bbx, btx, main.AppData.COLOR_BLACK, 1, 34);
+                        kairo.unity.ui.TextLayout.Draw(g, sss, btw, bty, bbx, btx, main.AppData.COLOR_BLACK, 1, 34);
                     }
 
                     if (b3 != null && b3.resident_ != null && chipModel_.type_ == 16) {
@@ -848,10 +848,10 @@ namespace form {
                                 apdat_.resCom_.seb[34].DrawFrame(g, hmx + 1, hmy + 1, apdat_.resCom_.img, obj.GetSyouhinData().rank_, -1);
                             } else {
                                 apdat_.FillCaption3(g, hmx, hmy, hx, hy, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(192, 192, 192));
-                                bririlin.unity.ui.TextLayout.Draw(g, MyFormBase.LT("空き"), hmx, hmy, hx, hy, main.AppData.COLOR_BLACK, 0, 34);
+                                kairo.unity.ui.TextLayout.Draw(g, MyFormBase.LT("空き"), hmx, hmy, hx, hy, main.AppData.COLOR_BLACK, 0, 34);
                             }
                         }
-                        main.AppData.DrawStringBold(g, MyFormBase.LT("商品"), infoRect[0] + 2, infoRect[1] + 2, bririlin.unity.ui.Graphics.GetColorOfRGB(255, 0, 0), main.AppData.COLOR_WHITE, 1, false);
+                        main.AppData.DrawStringBold(g, MyFormBase.LT("商品"), infoRect[0] + 2, infoRect[1] + 2, kairo.unity.ui.Graphics.GetColorOfRGB(255, 0, 0), main.AppData.COLOR_WHITE, 1, false);
                     }
                 } else if (page_ == 1) {
                     // ページ2
@@ -863,7 +863,7 @@ namespace form {
 
                     g.SetColor(main.AppData.COLOR_BLACK);
                     g.DrawString(MyFormBase.LT("周囲の施設との相性"), rect[0] + rect[2] / 2, rect[1] + 4, 2);
-                    int[] listRect = apdat_.DrawBoxCaption2(g, hx1, hy1, hx2, hy3, bririlin.unity.ui.Graphics.GetColorOfRGB(199, 221, 238), bririlin.unity.ui.Graphics.GetColorOfRGB(233, 255, 253));
+                    int[] listRect = apdat_.DrawBoxCaption2(g, hx1, hy1, hx2, hy3, kairo.unity.ui.Graphics.GetColorOfRGB(199, 221, 238), kairo.unity.ui.Graphics.GetColorOfRGB(233, 255, 253));
                     int base3, base4;
                     base3 = listRect[1] + 5;
                     base4 = listRect[0] + 3;
@@ -901,7 +901,7 @@ namespace form {
                             int baseY2 = itemY;
 
                             g.SetColor(main.AppData.COLOR_BLACK);
-                            if (bririlin.unity.util.Language.English() && draw_ / 10 % 2 == 0) {
+                            if (kairo.unity.util.Language.English() && draw_ / 10 % 2 == 0) {
                                 oikiFlag = false;
                             }
 
@@ -1005,7 +1005,7 @@ namespace form {
                         g.SetRenderMode(0, 255, 0);
 
                     if (chipModel_.levelMax_ > 0 && chipModel_.level_ < chipModel_.levelMax_) {
-                        bririlin.unity.ui.TextLayout.Draw(g, MyFormBase.LT("レベルアップ"), rect[0], baseY2 + 4, baseX1, baseY1, main.AppData.COLOR_BLACK, 0, 2);
+                        kairo.unity.ui.TextLayout.Draw(g, MyFormBase.LT("レベルアップ"), rect[0], baseY2 + 4, baseX1, baseY1, main.AppData.COLOR_BLACK, 0, 2);
                         int cc3 = 4;
                         if (apdat_.GetMoney() < chipModel_.GetLevelUpPrice()) {
                             cc3 = 9;
@@ -1014,11 +1014,11 @@ namespace form {
                         apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g, lvDrawx - 18, baseY2 + 19 - 1, apdat_.resCom_.img, 0, -1);
                         GameView.AddTouch(g, 40, rect[0], baseY2, baseX1, baseY1, 131072, TouchOption.Create(4).Margin(0, 0, 0, 0));
                     } else {
-                        bririlin.unity.ui.TextLayout.Draw(g, MyFormBase.LT("レベルアップ"), rect[0], baseY2, baseX1, baseY1, main.AppData.COLOR_BLACK, 0, 34);
+                        kairo.unity.ui.TextLayout.Draw(g, MyFormBase.LT("レベルアップ"), rect[0], baseY2, baseX1, baseY1, main.AppData.COLOR_BLACK, 0, 34);
                     }
 
                     apdat_.resInterface_.seb[17].DrawFrame(g, rect[0] + rect[2] - baseX1, baseY2, apdat_.resInterface_.img, 0, -1);
-                    bririlin.unity.ui.TextLayout.Draw(g, MyFormBase.LT("建築する"), rect[0] + rect[2] - baseX1, baseY2 + 4, baseX1, baseY1, main.AppData.COLOR_BLACK, 0, 2);
+                    kairo.unity.ui.TextLayout.Draw(g, MyFormBase.LT("建築する"), rect[0] + rect[2] - baseX1, baseY2 + 4, baseX1, baseY1, main.AppData.COLOR_BLACK, 0, 2);
                     int cc2 = 4;
                     if (apdat_.GetMoney() < chipModel_.GetPrice()) {
                         cc2 = 9;
@@ -1037,7 +1037,7 @@ namespace form {
                         g.SetRenderMode(0, 255, 0);
 
                     if (chipModel_.levelMax_ > 0 && chipModel_.level_ < chipModel_.levelMax_) {
-                        bririlin.unity.ui.TextLayout.Draw(g, MyFormBase.LT("レベルアップ"), rect[0] + (rect[2] - baseX1) / 2, baseY2 + 4, baseX1, baseY1, main.AppData.COLOR_BLACK, 0, 2);
+                        kairo.unity.ui.TextLayout.Draw(g, MyFormBase.LT("レベルアップ"), rect[0] + (rect[2] - baseX1) / 2, baseY2 + 4, baseX1, baseY1, main.AppData.COLOR_BLACK, 0, 2);
                         int cc3 = 4;
                         if (apdat_.GetMoney() < chipModel_.GetLevelUpPrice()) {
                             cc3 = 9;
@@ -1046,7 +1046,7 @@ namespace form {
                         apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g, drawx - 18, baseY2 + 19 - 1, apdat_.resCom_.img, 0, -1);
                         GameView.AddTouch(g, 40, rect[0] + (rect[2] - baseX1) / 2, baseY2, baseX1, baseY1, 131072, TouchOption.Create(4).Margin(0, 0, 0, 0));
                     } else {
-                        bririlin.unity.ui.TextLayout.Draw(g, MyFormBase.LT("レベルアップ"), rect[0] + (rect[2] - baseX1) / 2, baseY2, baseX1, baseY1, main.AppData.COLOR_BLACK, 0, 34);
+                        kairo.unity.ui.TextLayout.Draw(g, MyFormBase.LT("レベルアップ"), rect[0] + (rect[2] - baseX1) / 2, baseY2, baseX1, baseY1, main.AppData.COLOR_BLACK, 0, 34);
                     }
                 } else if (mapchip_ != null && b3 != null && b3.resident_ == null && chipModel_.type_ == 16) {
                     string[] z = new string[1];
@@ -1060,7 +1060,7 @@ namespace form {
 
                     for (int i = 0; i < z.Length; i++) {
                         apdat_.resInterface_.seb[29].DrawFrame(g, iX + iW2 * i, iY, apdat_.resInterface_.img, 0, -1);
-                        bririlin.unity.ui.TextLayout.Draw(g, z[i], iX + iW2 * i, iY, iW, iH, Graphics.GetColorOfRGB(0, 0, 0), 4, 34);
+                        kairo.unity.ui.TextLayout.Draw(g, z[i], iX + iW2 * i, iY, iW, iH, Graphics.GetColorOfRGB(0, 0, 0), 4, 34);
                         GameView.AddTouch(g, 36, iX + iW2 * i, iY, iW, iH, 786432 | i, TouchOption.Create().Margin(0, 0, 0, 0));
                     }
                 } else if(mapchip_ != null && b3 != null && !b3.IsConstructing() && chipModel_.type_ == 16) {
@@ -1079,7 +1079,7 @@ namespace form {
 
                     for (int i = 0; i < z.Length; i++) {
                         apdat_.resInterface_.seb[29].DrawFrame(g, iX + iW2 * i, iY, apdat_.resInterface_.img, 0, -1);
-                        bririlin.unity.ui.TextLayout.Draw(g, z[i], iX + iW2 * i, iY, iW, iH, Graphics.GetColorOfRGB(0, 0, 0), 4, 34);
+                        kairo.unity.ui.TextLayout.Draw(g, z[i], iX + iW2 * i, iY, iW, iH, Graphics.GetColorOfRGB(0, 0, 0), 4, 34);
                         GameView.AddTouch(g, 36, iX + iW2 * i, iY, iW, iH, 786432 | i, TouchOption.Create().Margin(0, 0, 0, 0));
 
                         if (i == 1 && apdat_.save_.ints[43] == 0) {
@@ -1112,7 +1112,7 @@ namespace form {
 
                     for (int i = 0; i < z.Length; i++) {
                         apdat_.resInterface_.seb[29].DrawFrame(g, adfo1 + offset1 * i, adfo2, apdat_.resInterface_.img, 0, -1);
-                        bririlin.unity.ui.TextLayout.Draw(g, z[i], adfo1 + offset1 * i, adfo2, button1Width, button1Height, bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), 4, 34);
+                        kairo.unity.ui.TextLayout.Draw(g, z[i], adfo1 + offset1 * i, adfo2, button1Width, button1Height, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), 4, 34);
                         GameView.AddTouch(g, 36, adfo1 + offset1 * i, adfo2, button1Width, button1Height, 786432 | i, TouchOption.Create().Margin(0, 0, 0, 0));
 
                         if (i == 1 && apdat_.save_.ints[43] == 0) {
@@ -1136,7 +1136,7 @@ namespace form {
                     int iY = GetBoxFooterY(rect[1] + rect[3]);
                     for (int i = 0; i < z.Length; i++) {
                         apdat_.resInterface_.seb[29].DrawFrame(g, iX + iW2 * i, iY, apdat_.resInterface_.img, 0, -1);
-                        bririlin.unity.ui.TextLayout.Draw(g, z[i], iX + iW2 * i, iY, iW, iH, Graphics.GetColorOfRGB(0, 0, 0), 4, 34);
+                        kairo.unity.ui.TextLayout.Draw(g, z[i], iX + iW2 * i, iY, iW, iH, Graphics.GetColorOfRGB(0, 0, 0), 4, 34);
                         GameView.AddTouch(g, 36, iX + iW2 * i, iY, iW, iH, 786432 | i, TouchOption.Create().Margin(0, 0, 0, 0));
                     }
                 } else {
@@ -1146,7 +1146,7 @@ namespace form {
                     int iX = rect[0] + (rect[2] - iW) / 2;
                     int iY = GetBoxFooterY(rect[1] + rect[3]);
                     apdat_.resInterface_.seb[29].DrawFrame(g, iX, iY, apdat_.resInterface_.img, 0, -1);
-                    bririlin.unity.ui.TextLayout.Draw(g, closeTitle, iX, iY, iW, iH, Graphics.GetColorOfRGB(0, 0, 0), 4, 34);
+                    kairo.unity.ui.TextLayout.Draw(g, closeTitle, iX, iY, iW, iH, Graphics.GetColorOfRGB(0, 0, 0), 4, 34);
                     GameView.AddTouch(g, 36, iX, iY, iW, iH, 786432, TouchOption.Create().Margin(0, 0, 0, 0));
                 }
 
@@ -1171,9 +1171,9 @@ namespace form {
                 int hx1 = (VIEW_W - 286) / 2;
                 int hy1 = (VIEW_H - 176) / 2;
                 int hx2 = 286;
-                apdat_.DrawWindow01(g, (VIEW_W - 286) / 2, (VIEW_H - 176) / 2, 286, 26, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, bririlin.unity.ui.Graphics.GetColorOfRGB(250, 245, 226), bririlin.unity.ui.Graphics.GetColorOfRGB(255, 249, TYPE_LOGIN_BONUS2));
-                apdat_.DrawWindow01(g, (VIEW_W - 286) / 2, (VIEW_H - 176) / 2 + 18, 286, 158, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, bririlin.unity.ui.Graphics.GetColorOfRGB(250, 245, 226), bririlin.unity.ui.Graphics.GetColorOfRGB(255, 249, TYPE_LOGIN_BONUS2));
-                bririlin.unity.ui.TextLayout.Draw(g, MyFormBase.LT("自動設定"), hx1, hy1 + 4, hx2, 12, main.AppData.COLOR_BLUE, 0, 2);
+                apdat_.DrawWindow01(g, (VIEW_W - 286) / 2, (VIEW_H - 176) / 2, 286, 26, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, kairo.unity.ui.Graphics.GetColorOfRGB(250, 245, 226), kairo.unity.ui.Graphics.GetColorOfRGB(255, 249, TYPE_LOGIN_BONUS2));
+                apdat_.DrawWindow01(g, (VIEW_W - 286) / 2, (VIEW_H - 176) / 2 + 18, 286, 158, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, kairo.unity.ui.Graphics.GetColorOfRGB(250, 245, 226), kairo.unity.ui.Graphics.GetColorOfRGB(255, 249, TYPE_LOGIN_BONUS2));
+                kairo.unity.ui.TextLayout.Draw(g, MyFormBase.LT("自動設定"), hx1, hy1 + 4, hx2, 12, main.AppData.COLOR_BLUE, 0, 2);
 
                 int xyw = 254;
                 int xyh = TYPE_GATYA;
@@ -1230,7 +1230,7 @@ namespace form {
                             rect2 = apdat_.FillCaption2(g, dx, dy, btnW2, btnH2, Graphics.GetColorOfRGB(66, TYPE_EMPLOY_MENU, 65), Graphics.GetColorOfRGB(181, 181, 181));
                         }
                         g.SetColor(main.AppData.COLOR_BLACK);
-                        bririlin.unity.ui.TextLayout.Draw(g, titles[i], rect2[0] + 6, rect2[1] + 4, rect2[2] - 12, rect2[3] - 8, main.AppData.COLOR_BLACK, 1, 34);
+                        kairo.unity.ui.TextLayout.Draw(g, titles[i], rect2[0] + 6, rect2[1] + 4, rect2[2] - 12, rect2[3] - 8, main.AppData.COLOR_BLACK, 1, 34);
                         if (apdat_.save_.ints[30] == 0) {
                             GameView.AddTouch(g, 35, rect2[0], rect2[1], rect2[2], rect2[3], 131072 | DLGID_TICKET + i);
                         }
@@ -1250,9 +1250,9 @@ namespace form {
                             SozaiData sd = v.ElementAt(i);
 
                             int c3 = Graphics.GetColorOfRGB(0, 255, 0);
-                            int c4 = bririlin.unity.ui.Graphics.GetColorOfRGB(255, 255, 255);
-                            int c5 = bririlin.unity.ui.Graphics.GetColorOfRGB(248, 248, 248);
-                            int c6 = bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_KIYAKU, 238, TYPE_ZISSEKI);
+                            int c4 = kairo.unity.ui.Graphics.GetColorOfRGB(255, 255, 255);
+                            int c5 = kairo.unity.ui.Graphics.GetColorOfRGB(248, 248, 248);
+                            int c6 = kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_KIYAKU, 238, TYPE_ZISSEKI);
 
                             int x1 = hx1 + 4 + xw * i;
                             int y1 = hy1 + 47 + xh * t;
@@ -1270,7 +1270,7 @@ namespace form {
                                     main.AppData.DrawStringBold(g, "OFF", x1 + w1 / 2, y1 + 1, main.AppData.COLOR_WHITE, main.AppData.COLOR_DARK_BLUE, 2, 9, false);
                                 }
                             } else {
-                                apdat_.DrawBoxCaption(g, x1, y1, w1, h1, bririlin.unity.ui.Graphics.GetColorOfRGB(65, 116, TYPE_NEW_SYOUHIN));
+                                apdat_.DrawBoxCaption(g, x1, y1, w1, h1, kairo.unity.ui.Graphics.GetColorOfRGB(65, 116, TYPE_NEW_SYOUHIN));
                                 apdat_.resCom_.seb[186].DrawFrame(g, x1 + w1 / 2, y1 + h1 / 2, apdat_.resCom_.img, 3, -1);
                             }
                         }
@@ -1287,7 +1287,7 @@ namespace form {
                     }
                 }
                 int[] rect3 = apdat_.FillCaption2(g, (VIEW_W - 256) / 2, VIEW_H - 19, 256, 19, Graphics.GetColorOfRGB(8, 66, TYPE_SOUBI_LEVEL_UP), Graphics.GetColorOfRGB(239, 255, 255));
-                bririlin.unity.ui.TextLayout.Draw(g, MyFormBase.LT("すべての施設に適用されます"), rect3[0], rect3[1], rect3[2], rect3[3], main.AppData.COLOR_BLACK, 0, 34);
+                kairo.unity.ui.TextLayout.Draw(g, MyFormBase.LT("すべての施設に適用されます"), rect3[0], rect3[1], rect3[2], rect3[3], main.AppData.COLOR_BLACK, 0, 34);
             } else {
                 _draw4(g);
             }

@@ -1,18 +1,18 @@
-using bririlin.unity.ui;
-using bririlin.unity.sound;
-using bririlin.unity.builtin;
-using bririlin.unity.common;
-using bririlin.unity.ui.animation;
-using bririlin.unity.ui.asyncmessage;
-using bririlin.unity.ui.components;
-using bririlin.unity.ui.drawable;
-using bririlin.unity.ui.graphics;
-using bririlin.unity.ui.resources;
-using bririlin.unity.ui.unitaily;
-using bririlin.unity.ui.unitable;
-using bririlin.util;
+using kairo.unity.ui;
+using kairo.unity.sound;
+using kairo.unity.builtin;
+using kairo.unity.common;
+using kairo.unity.ui.animation;
+using kairo.unity.ui.asyncmessage;
+using kairo.unity.ui.components;
+using kairo.unity.ui.drawable;
+using kairo.unity.ui.graphics;
+using kairo.unity.ui.resources;
+using kairo.unity.ui.unitaily;
+using kairo.unity.ui.unitable;
+using kairo.util;
 using bririlin;
-using bririlin.unity.ui.forms;
+using kairo.unity.ui.forms;
 
 namespace main
 {

@@ -1,9 +1,9 @@
 using System;
-using bririlin.common.cfg;
-using bririlin.unity.graph;
-using bririlin.unity.surface;
-using bririlin.unity.ui;
-using bririlin.unity.util;
+using kairo.common.cfg;
+using kairo.unity.graph;
+using kairo.unity.surface;
+using kairo.unity.ui;
+using kairo.unity.util;
 using main;
 
 namespace form

@@ -6,10 +6,10 @@ namespace game
     using java.io;
     using java.lang;
     using java.util;
-    using bririlin.unity.graph;
-    using bririlin.unity.m3d4.util3d;
-    using bririlin.unity.ui;
-    using bririlin.unity.util;
+    using kairo.unity.graph;
+    using kairo.unity.m3d4.util3d;
+    using kairo.unity.ui;
+    using kairo.unity.util;
     using main;
     using surface;
     using system.friend.ui;
@@ -1629,7 +1629,7 @@ namespace game
         public void UpdatePaintInfo(int offsetX, int offsetY)
         {
             data.Character character = this.GetCharacter();
-            bririlin.unity.ui.ResourceManager resource = apdat_.GetBodyResource(this.characterIndex_);
+            kairo.unity.ui.ResourceManager resource = apdat_.GetBodyResource(this.characterIndex_);
             int drawX = this.GetDrawX();
             int drawY = this.GetDrawY();
             int scale = this.GetScale(true);
@@ -1793,12 +1793,12 @@ namespace game
             }
         }
 
-        public void DrawHumanScale(bririlin.unity.ui.Graphics g, int x, int y, int seb, int frame, int scale)
+        public void DrawHumanScale(kairo.unity.ui.Graphics g, int x, int y, int seb, int frame, int scale)
         {
             this.DrawHumanScale(g, x, y, seb, frame, scale, true, true);
         }
 
-        public void DrawHumanScale(bririlin.unity.ui.Graphics g, int x, int y, int seb, int frame, int scale, bool shadow, bool draw_effect)
+        public void DrawHumanScale(kairo.unity.ui.Graphics g, int x, int y, int seb, int frame, int scale, bool shadow, bool draw_effect)
         {
             data.Character character = this.GetCharacter();
             int height = character.height_;
@@ -1851,7 +1851,7 @@ namespace game
             {
                 if ((this.IsHenshin() && (this.GetDrawMp() == this.GetMpMax())) || (drawState == 15))
                 {
-                    bririlin.unity.ui.ResourceManager resource = apdat_.GetBodyResource(this.characterIndex_);
+                    kairo.unity.ui.ResourceManager resource = apdat_.GetBodyResource(this.characterIndex_);
                     int[] sprite = resource.seb[seb].GetSprite(0, 3);
                     int baseX = sprite[6];
                     sprite = resource.seb[seb].GetSprite(frame, 3);
@@ -1863,7 +1863,7 @@ namespace game
                         auraScale *= 2;
                     }
                     int auraX = x + (((frameX - baseX) * scale) / 100);
-                    apdat_.DrawSebScale2(g, (float) auraX, (float) y, apdat_.resCom_.seb[12], auraFrame, auraScale, (Vector<bririlin.unity.ui.Matrix>) null, (int[]) null);
+                    apdat_.DrawSebScale2(g, (float) auraX, (float) y, apdat_.resCom_.seb[12], auraFrame, auraScale, (Vector<kairo.unity.ui.Matrix>) null, (int[]) null);
                 }
             }
             if ((drawState == 4) || (drawState == 5) || this.IsPiyoPiyo())
@@ -1893,12 +1893,12 @@ namespace game
                         offX = 13 * sign;
                         offY = -7;
                     }
-                    Vector<bririlin.unity.ui.Matrix> matrices = new Vector<bririlin.unity.ui.Matrix>();
-                    matrices.AddElement(bririlin.unity.ui.Matrix.Translate((float) (x + offX), (float) (y + offY)));
-                    matrices.AddElement(bririlin.unity.ui.Matrix.Rotate((float) ((this.dir_ == 2) ? 90 : 270), 0f, 0f));
+                    Vector<kairo.unity.ui.Matrix> matrices = new Vector<kairo.unity.ui.Matrix>();
+                    matrices.AddElement(kairo.unity.ui.Matrix.Translate((float) (x + offX), (float) (y + offY)));
+                    matrices.AddElement(kairo.unity.ui.Matrix.Rotate((float) ((this.dir_ == 2) ? 90 : 270), 0f, 0f));
                     if (scale != 100)
                     {
-                        matrices.AddElement(bririlin.unity.ui.Matrix.Scale(scale / 100f, scale / 100f, 0f, 0f));
+                        matrices.AddElement(kairo.unity.ui.Matrix.Scale(scale / 100f, scale / 100f, 0f, 0f));
                     }
                     int fade = 255;
                     if ((drawState == 5) && (this.frame_ >= 30) && !BitUtil.Check(this.flag_, FLAG_KYODAIKA_PRE))
@@ -1929,7 +1929,7 @@ namespace game
                 }
                 if (draw_effect && this.IsPiyoPiyo())
                 {
-                    apdat_.DrawSebScale2(g, (float) x, (float) (y + (this.headOffY_ / 2)), apdat_.resStageObj_.seb[130], this.frameAura_ % apdat_.resStageObj_.seb[130].GetMaxFrame(), scale, (Vector<bririlin.unity.ui.Matrix>) null, (int[]) null);
+                    apdat_.DrawSebScale2(g, (float) x, (float) (y + (this.headOffY_ / 2)), apdat_.resStageObj_.seb[130], this.frameAura_ % apdat_.resStageObj_.seb[130].GetMaxFrame(), scale, (Vector<kairo.unity.ui.Matrix>) null, (int[]) null);
                 }
             }
             else
@@ -1949,7 +1949,7 @@ namespace game
                 }
                 if (!this.IsHenshin())
                 {
-                    apdat_.DrawCharacter(g, this.characterIndex_, (float) x, (float) y, seb, frame, height, body, this.human_.head_, hair, foot, bodySub, accessory1, accessory2, this.human_.eye_, this.human_.mouth_, -1, scale, shadowType, (Vector<bririlin.unity.ui.Matrix>) null, (int[]) null);
+                    apdat_.DrawCharacter(g, this.characterIndex_, (float) x, (float) y, seb, frame, height, body, this.human_.head_, hair, foot, bodySub, accessory1, accessory2, this.human_.eye_, this.human_.mouth_, -1, scale, shadowType, (Vector<kairo.unity.ui.Matrix>) null, (int[]) null);
                 }
                 else
                 {
@@ -1979,7 +1979,7 @@ namespace game
                 }
                 if (pinchMark)
                 {
-                    apdat_.DrawSebScale2(g, (float) x, (float) ((y + this.headOffY_) + 10), apdat_.resCom_.seb[230], this.dir_, scale, (Vector<bririlin.unity.ui.Matrix>) null, (int[]) null);
+                    apdat_.DrawSebScale2(g, (float) x, (float) ((y + this.headOffY_) + 10), apdat_.resCom_.seb[230], this.dir_, scale, (Vector<kairo.unity.ui.Matrix>) null, (int[]) null);
                 }
                 if (dangerMark)
                 {
@@ -2007,18 +2007,18 @@ namespace game
                         offY = -7;
                     }
                     int maxFrame = apdat_.resCom_.seb[231].GetMaxFrame();
-                    apdat_.DrawSebScale2(g, (float) (x + offX), (float) (((y + this.headOffY_) + offY) + 10), apdat_.resCom_.seb[231], this.frame_ % maxFrame, scale, (Vector<bririlin.unity.ui.Matrix>) null, (int[]) null);
+                    apdat_.DrawSebScale2(g, (float) (x + offX), (float) (((y + this.headOffY_) + offY) + 10), apdat_.resCom_.seb[231], this.frame_ % maxFrame, scale, (Vector<kairo.unity.ui.Matrix>) null, (int[]) null);
                 }
                 if (draw_effect)
                 {
                     if ((this.type_ == 0) && (this.GetHp() > 0) && (this.GetHenshinPoint() == this.GetHenshinPointMax()) && !this.IsHenshin())
                     {
                         int maxFrame = apdat_.resStageObj_.seb[111 + (this.GetSize() / 2)].GetMaxFrame();
-                        apdat_.DrawSebScale2(g, (float) x, (float) y, apdat_.resStageObj_.seb[111 + (this.GetSize() / 2)], this.frameAura_ % maxFrame, scale, (Vector<bririlin.unity.ui.Matrix>) null, (int[]) null);
+                        apdat_.DrawSebScale2(g, (float) x, (float) y, apdat_.resStageObj_.seb[111 + (this.GetSize() / 2)], this.frameAura_ % maxFrame, scale, (Vector<kairo.unity.ui.Matrix>) null, (int[]) null);
                     }
                     if (this.IsPiyoPiyo())
                     {
-                        apdat_.DrawSebScale2(g, (float) x, (float) (y + this.headOffY_), apdat_.resStageObj_.seb[130], this.frameAura_ % apdat_.resStageObj_.seb[130].GetMaxFrame(), scale, (Vector<bririlin.unity.ui.Matrix>) null, (int[]) null);
+                        apdat_.DrawSebScale2(g, (float) x, (float) (y + this.headOffY_), apdat_.resStageObj_.seb[130], this.frameAura_ % apdat_.resStageObj_.seb[130].GetMaxFrame(), scale, (Vector<kairo.unity.ui.Matrix>) null, (int[]) null);
                     }
                 }
             }
@@ -2041,7 +2041,7 @@ namespace game
             }
         }
 
-        public void Draw(bririlin.unity.ui.Graphics g, int x, int y, int seb, int frame, int[] clip_area = null)
+        public void Draw(kairo.unity.ui.Graphics g, int x, int y, int seb, int frame, int[] clip_area = null)
         {
             data.Character character = this.GetCharacter();
             int height = character.height_;
@@ -2070,7 +2070,7 @@ namespace game
             int accessory2 = (this.human_.GetClothAccessory2() != -1) ? apdat_.clothData_[this.human_.GetClothAccessory2()].GetData(0) : -1;
             if (!this.IsHenshin())
             {
-                apdat_.DrawCharacter(g, this.characterIndex_, (float) x, (float) y, seb, frame, height, body, this.human_.head_, hair, foot, bodySub, accessory1, accessory2, this.human_.eye_, this.human_.mouth_, -1, 100, shadowType, (Vector<bririlin.unity.ui.Matrix>) null, clip_area);
+                apdat_.DrawCharacter(g, this.characterIndex_, (float) x, (float) y, seb, frame, height, body, this.human_.head_, hair, foot, bodySub, accessory1, accessory2, this.human_.eye_, this.human_.mouth_, -1, 100, shadowType, (Vector<kairo.unity.ui.Matrix>) null, clip_area);
             }
             else
             {
@@ -2079,7 +2079,7 @@ namespace game
             }
         }
 
-        public void DrawScale(bririlin.unity.ui.Graphics g, int x, int y, int seb, int frame, int scale)
+        public void DrawScale(kairo.unity.ui.Graphics g, int x, int y, int seb, int frame, int scale)
         {
             data.Character character = this.GetCharacter();
             int height = character.height_;
@@ -2108,7 +2108,7 @@ namespace game
             int accessory2 = (this.human_.GetClothAccessory2() != -1) ? apdat_.clothData_[this.human_.GetClothAccessory2()].GetData(0) : -1;
             if (!this.IsHenshin())
             {
-                apdat_.DrawCharacter(g, this.characterIndex_, (float) x, (float) y, seb, frame, height, body, this.human_.head_, hair, foot, bodySub, accessory1, accessory2, this.human_.eye_, this.human_.mouth_, -1, scale, shadowType, (Vector<bririlin.unity.ui.Matrix>) null, (int[]) null);
+                apdat_.DrawCharacter(g, this.characterIndex_, (float) x, (float) y, seb, frame, height, body, this.human_.head_, hair, foot, bodySub, accessory1, accessory2, this.human_.eye_, this.human_.mouth_, -1, scale, shadowType, (Vector<kairo.unity.ui.Matrix>) null, (int[]) null);
             }
             else
             {

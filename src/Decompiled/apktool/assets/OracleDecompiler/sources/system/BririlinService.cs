@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using java.lang;
-using bririlin.common.cfg;
+using kairo.common.cfg;
 using main;
 using system.billing;
 using system.friend;
@@ -12,11 +12,11 @@ using system.coin;
 using system.notification;
 using form;
 using system.billing.ui;
-using bririlin.unity.system;
+using kairo.unity.system;
 
-using bririlin.unity.ui;
+using kairo.unity.ui;
 
-using bririlin.unity.util;
+using kairo.unity.util;
 
 namespace system {
 
@@ -74,9 +74,9 @@ public class BririlinService : BririlinBase {
                 ));
             formm.Push(dialog);
             while(dialog.CheckUsable()) { try{ JThread.Sleep(10); }catch(Exception e){} }
-            string package = bririlin.unity.ui.IApplication
+            string package = kairo.unity.ui.IApplication
                 .GetCurrentApp().GetPackageName();
-            bririlin.unity.ui.Canvas.OpenBrowser(
+            kairo.unity.ui.Canvas.OpenBrowser(
                 "market://details?id=" + package +
                 "&referrer=utm_source%3Dappli%26utm_medium%3Dhouse_ad%26utm_content%3D" +
                 package + "_lite%26utm_campaign%3Dbanner");
@@ -146,7 +146,7 @@ public class BririlinService : BririlinBase {
             return;
         }
         //画面遷移したら
-        bririlin.unity.form.FormBase topForm = formm.GetForm(0);
+        kairo.unity.form.FormBase topForm = formm.GetForm(0);
 
         //アイテム消費中（バックグラウンド実行）画面を表示する
         if(autoProvision_ && provideThread_ == null)
@@ -262,13 +262,13 @@ public class BririlinService : BririlinBase {
     void OnLoadGame(java.io.InputStream stream) {
         //ロード
         billing_.LoadGame(
-            bririlin.unity.util.StreamUtil.Read(stream, true));
+            kairo.unity.util.StreamUtil.Read(stream, true));
         friend_.LoadGame(
-            bririlin.unity.util.StreamUtil.Read(stream, true));
+            kairo.unity.util.StreamUtil.Read(stream, true));
         if(Check(FLAG_INSTALL_BONUS_GAME_SAVE_DATA))
         {
             install_.LoadGame(
-                bririlin.unity.util.StreamUtil.Read(stream, true));
+                kairo.unity.util.StreamUtil.Read(stream, true));
         }
         //update save data
         if(stream.Available() > 0) {
@@ -280,11 +280,11 @@ public class BririlinService : BririlinBase {
     protected override
     void OnWriteGame(java.io.OutputStream os) {
         //セーブ
-        bririlin.unity.util.StreamUtil.Write(os,
+        kairo.unity.util.StreamUtil.Write(os,
             billing_.WriteGame(), true);
-        bririlin.unity.util.StreamUtil.Write(os,
+        kairo.unity.util.StreamUtil.Write(os,
             friend_.WriteGame(), true);
-        bririlin.unity.util.StreamUtil.Write(os,
+        kairo.unity.util.StreamUtil.Write(os,
             install_.WriteGame(), true);
         //update save data
         StreamUtil.Write(os,

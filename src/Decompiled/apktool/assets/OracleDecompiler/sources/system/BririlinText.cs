@@ -1,6 +1,6 @@
 using System;
 using java.lang;
-using bririlin.unity.util;
+using kairo.unity.util;
 
 namespace system{
 public class BririlinText {

@@ -1,8 +1,8 @@
 using java.io;
 using java.lang;
 using main;
-using bririlin.common.cfg;
-using bririlin.unity.util;
+using kairo.common.cfg;
+using kairo.unity.util;
 
 namespace system.billing.ui{
 public class ConsumeInfo {

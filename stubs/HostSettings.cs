@@ -1,0 +1,27 @@
+// Settings of the machine the game runs on: where the data, the saves and the game's server are.
+// Each comes from an environment variable, else its default; the host example and the tests may set them before the game starts.
+using System;
+using System.IO;
+
+namespace kairo
+{
+	public static class HostSettings
+	{
+		// Folder of the resources (.dat files and the tables): HEROPOLIS_DATA, else the nearest res/ folder above the program.
+		public static string DataDir = Environment.GetEnvironmentVariable("HEROPOLIS_DATA") ?? FindDataDir();
+		// Folder of the saves (RecordStore records, preferences, storage files): HEROPOLIS_SAVE, else save/ in the working folder.
+		public static string SaveDir = Environment.GetEnvironmentVariable("HEROPOLIS_SAVE") ?? Path.Combine(Directory.GetCurrentDirectory(), "save");
+		// Base address of the game's server stand-in on this machine: HEROPOLIS_SERVER.
+		public static string ServerUrl = Environment.GetEnvironmentVariable("HEROPOLIS_SERVER") ?? "http://127.0.0.1:8642/";
+
+		static string FindDataDir()
+		{
+			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+			{
+				string p = Path.Combine(d.FullName, "res");
+				if (Directory.Exists(p)) return p;
+			}
+			return Path.Combine(Directory.GetCurrentDirectory(), "res");
+		}
+	}
+}
