@@ -4,7 +4,6 @@ using java.lang;
 using java.io;
 using main;
 using form;
-using sound;
 
 namespace data
 {

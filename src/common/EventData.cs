@@ -3,7 +3,6 @@ using kairo.unity.util;
 using java.lang;
 using main;
 using form;
-using resource;
 
 namespace data
 {

@@ -4,14 +4,7 @@ using java.lang;
 using java.io;
 using main;
 using form;
-using sound;
-using resource;
-using effect;
 using system;
-using quest;
-using enemy;
-using item;
-using wind;
 
 namespace data
 {

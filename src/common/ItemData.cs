@@ -5,10 +5,7 @@ using java.lang;
 using java.io;
 using main;
 using form;
-using resource;
 using data;
-using sound;
-using item;
 
 namespace data
 {

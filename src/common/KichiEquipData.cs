@@ -4,9 +4,6 @@ using java.lang;
 using java.io;
 using main;
 using form;
-using sound;
-using resource;
-using effect;
 using system.friend;
 
 namespace data

@@ -1,12 +1,10 @@
 using UnityEngine;
-using kairo.unity.resource;
 using kairo.unity.ui;
 using kairo.unity.util;
 using java.lang;
 using java.io;
 using main;
 using form;
-using sound;
 
 namespace data
 {

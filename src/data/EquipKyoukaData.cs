@@ -2,6 +2,7 @@ using kairo.unity.ui;
 using java.io;
 using java.lang;
 using java.util;
+using kairo.unity.util;
 
 namespace data
 {

@@ -5,7 +5,7 @@ namespace form
 	using BitUtil = kairo.unity.util.BitUtil;
 	using StringUtil = kairo.unity.util.StringUtil;
 
-	public class SubForm : form.MyFormBase
+	public partial class SubForm : form.MyFormBase
 	{
 //-------------------------------------------------------------------
 

@@ -141,6 +141,32 @@ namespace main {
 			return result;
 		}
 
+		private static int[][] NewSRect(int num) {
+			int[][] rects=new int[num][];
+			for(int i=0;i < num;i++) {
+				rects[i]=new int[4];
+			}
+			return rects;
+		}
+
+		//左右が半円の角丸矩形を塗る
+		public void FillArcRect(Graphics g,int x,int y,int w,int h,int r) {
+			g.FillRect((float)(x + r),(float)(y),(float)(w - r * 2),(float)(h));
+			g.FillArc((float)(x),(float)(y),(float)(r * 2),(float)(h),90.0f,180.0f);
+			g.FillArc((float)(x + w - r * 2),(float)(y),(float)(r * 2),(float)(h),270.0f,180.0f);
+		}
+
+		//上下が半円の角丸矩形を塗る
+		public void FillArcRectH(Graphics g,int x,int y,int w,int h,int r) {
+			g.FillRect((float)(x),(float)(y + r),(float)(w),(float)(h - r * 2));
+			g.FillArc((float)(x),(float)(y),(float)(w),(float)(r * 2),0.0f,180.0f);
+			g.FillArc((float)(x),(float)(y + h - r * 2),(float)(w),(float)(r * 2),180.0f,180.0f);
+		}
+
+		public void DrawVerticalScroll(Graphics g,int x,int y,int w,int h,int value,int maximum,int largeChange) {
+			this.DrawVerticalScroll00(g,x,y,w,h,value,maximum,largeChange);
+		}
+
 		public void DrawVerticalScroll00(Graphics g,int x,int y,int w,int h,int value,int maximum,int largeChange) {
 			if(maximum < largeChange - 1) {
 				maximum = largeChange - 1;

@@ -7,13 +7,7 @@ using kairo.unity.util;
 using main;
 using data;
 using game;
-using user;
-using field;
 using form;
-using err;
-using menu;
-using menu.wedding;
-using menu.suggest;
 
 
 namespace form

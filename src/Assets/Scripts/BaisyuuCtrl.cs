@@ -4,10 +4,7 @@ using kairo.unity.ui;
 using kairo.unity.util;
 using main;
 using data;
-using at;
 using form;
-using map;
-using view;
 using java.util;
 
 namespace game

@@ -63,7 +63,7 @@ namespace form
                     {
                         if (this.apdat_.currentStage_ != null)
                         {
-                            return this.Push(this.MakeDialog(MyFormBase.LT("ﾊﾞﾄﾙ中は建築できません。")));
+                            return this.Push(MakeDialog(MyFormBase.LT("ﾊﾞﾄﾙ中は建築できません。")));
                         }
                         this.Push(new SubForm(10));
                     }
@@ -169,12 +169,12 @@ namespace form
                     {
                         if (n == 5)
                         {
-                            this.dialog_ = this.MakeDialog(MyFormBase.LT("ゲームを終了します"), SubForm.BUTTONSTR_HAI_IIE, 1);
+                            this.dialog_ = MakeDialog(MyFormBase.LT("ゲームを終了します"), SubForm.BUTTONSTR_HAI_IIE, 1);
                             return this.Push(this.dialog_);
                         }
                         if (n == 6)
                         {
-                            this.dialog_ = this.MakeDialog(MyFormBase.En() ? "Return to the title screen without saving?" : MyFormBase.LT("ゲームを保存せず\nタイトルへ戻りますか？"), SubForm.BUTTONSTR_HAI_IIE, 1);
+                            this.dialog_ = MakeDialog(MyFormBase.En() ? "Return to the title screen without saving?" : MyFormBase.LT("ゲームを保存せず\nタイトルへ戻りますか？"), SubForm.BUTTONSTR_HAI_IIE, 1);
                             this.dialog_.dialogId_ = 100;
                             return this.Push(this.dialog_);
                         }
@@ -591,7 +591,7 @@ namespace form
                             this.select2_ = -1;
                             if (this.apdat_.currentStage_ != null)
                             {
-                                return this.Push(this.MakeDialog(MyFormBase.LT("ﾊﾞﾄﾙ中はﾚﾍﾞﾙｱｯﾌﾟ\nできません。")));
+                                return this.Push(MakeDialog(MyFormBase.LT("ﾊﾞﾄﾙ中はﾚﾍﾞﾙｱｯﾌﾟ\nできません。")));
                             }
                             SubForm subForm7 = new SubForm(95);
                             subForm7.chipModel_ = this.chipModel_;
@@ -632,7 +632,7 @@ namespace form
                             this.select2_ = -1;
                             if (this.apdat_.currentStage_ != null)
                             {
-                                return this.Push(this.MakeDialog(MyFormBase.LT("ﾊﾞﾄﾙ中はﾚﾍﾞﾙｱｯﾌﾟ\nできません。")));
+                                return this.Push(MakeDialog(MyFormBase.LT("ﾊﾞﾄﾙ中はﾚﾍﾞﾙｱｯﾌﾟ\nできません。")));
                             }
                             SubForm subForm9 = new SubForm(95);
                             subForm9.chipModel_ = this.chipModel_;
@@ -698,7 +698,7 @@ namespace form
                                 this.select2_ = -1;
                                 if (this.apdat_.currentStage_ != null && this.apdat_.currentStage_ != null)
                                 {
-                                    return this.Push(this.MakeDialog(MyFormBase.LT("ﾊﾞﾄﾙ中はﾚﾍﾞﾙｱｯﾌﾟ\nできません。")));
+                                    return this.Push(MakeDialog(MyFormBase.LT("ﾊﾞﾄﾙ中はﾚﾍﾞﾙｱｯﾌﾟ\nできません。")));
                                 }
                                 SubForm subForm11 = new SubForm(95);
                                 subForm11.chipModel_ = this.chipModel_;
@@ -837,12 +837,12 @@ namespace form
                         if (chipModel_2.Check(64) && this.apdat_.haveChipModels_[chipModel_2.id_] <= 0)
                         {
                             this.Pop();
-                            return this.Push(this.MakeDialog(MyFormBase.LT("数が足りません\n既存の設置物を撤去して下さい")));
+                            return this.Push(MakeDialog(MyFormBase.LT("数が足りません\n既存の設置物を撤去して下さい")));
                         }
                         if (price > 0 && price > this.apdat_.GetMoney())
                         {
                             this.Pop();
-                            return this.Push(this.MakeDialog(MyFormBase.LT("資金が足りません")));
+                            return this.Push(MakeDialog(MyFormBase.LT("資金が足りません")));
                         }
                         this.apdat_.RemoveAllSubForms();
                         this.apdat_.frmGame_.buildEffectWait_ = 0;
@@ -858,13 +858,13 @@ namespace form
                         }
                         if (this.apdat_.frmGame_.state_ == 1 && !BitUtil.Check(this.apdat_.save_.ints[6], 268435456))
                         {
-                            this.Push(this.MakeTalkForm(0, MyFormBase.LT("画面をスクロールしながら建てる場所を選びます。建物をタッチしながら動かせば細かい調整もできます。"), string.Empty));
+                            this.Push(MakeTalkForm(0, MyFormBase.LT("画面をスクロールしながら建てる場所を選びます。建物をタッチしながら動かせば細かい調整もできます。"), string.Empty));
                             this.apdat_.save_.ints[6] |= 268435456;
 
                         }
                         else if (this.apdat_.frmGame_.state_ == 6 && !BitUtil.Check(this.apdat_.save_.ints[6], 536870912))
                         {
-                            this.Push(this.MakeTalkForm(0, MyFormBase.LT("これから道を敷きます!!<br>敷き始めたい場所をタッチで決めると、そのままドラッグで道を伸ばせます。"), string.Empty));
+                            this.Push(MakeTalkForm(0, MyFormBase.LT("これから道を敷きます!!<br>敷き始めたい場所をタッチで決めると、そのままドラッグで道を伸ばせます。"), string.Empty));
                             this.apdat_.save_.ints[6] |= 536870912;
                         }
                         

@@ -259,6 +259,57 @@ namespace main{
 	        if(v1 < v2)return v1;
 	        else		    return v2;
 	    }
+		// 乱数 0 ～ n-1
+		public static int Random(int n){
+			if(n <= 0)return 0;
+			lock(random_)return random_.Next(n);
+		}
+		// 乱数 -(n-1) ～ n-1
+		public static int Random2(int n){
+			int a = Random(n);
+			if(Random(2) == 0)a = -a;
+			return a;
+		}
+		public static string CommaSeparate(long value){
+			return value.ToString("#,0", System.Globalization.CultureInfo.InvariantCulture);
+		}
+		public static int Color(int rgb){ return rgb & 0xFFFFFF; }
+		public static int ColorRGB(int rgb){ return Color(rgb); }
+		public static int Color(int r, int g, int b){ return Graphics.GetColorOfRGB(r, g, b); }
+		public static int Color(int r, int g, int b, int a){ return (a & 0xFF) << 24 | Graphics.GetColorOfRGB(r, g, b); }
+		public static void Gc(){ java.lang.JSystem.Gc(); }
+		// 姓→名の順で漢字を使う言語
+		public static bool IsJapaneseStyle(){ return Language.Japanese() || IsChineseStyle(); }
+		public static bool IsChineseStyle(){ return Language.GetLanguageCode().StartsWith("zh"); }
+		public static bool IsSC(){
+			string code = Language.GetLanguageCode();
+			return IsChineseStyle() && (code.Contains("CN") || code.Contains("Hans") || code.Contains("SG"));
+		}
+		public static bool IsTC(){ return IsChineseStyle() && !IsSC(); }
+		// 線分(x1,y1)-(x2,y2)が矩形に掛かるか
+		public static bool CheckHitLineRect(float x1, float y1, float x2, float y2, float rx, float ry, float rw, float rh){
+			float t0 = 0, t1 = 1;
+			float[] p = { x1 - x2, x2 - x1, y1 - y2, y2 - y1 };
+			float[] q = { x1 - rx, rx + rw - x1, y1 - ry, ry + rh - y1 };
+			for(int i = 0; i < 4; i++){
+				if(p[i] == 0){
+					if(q[i] < 0)return false;
+					continue;
+				}
+				float t = q[i] / p[i];
+				if(p[i] < 0){
+					if(t > t1)return false;
+					if(t > t0)t0 = t;
+				}else{
+					if(t < t0)return false;
+					if(t < t1)t1 = t;
+				}
+			}
+			return true;
+		}
+		public static bool CheckHitLineRect(kairo.unity.m3d4.util3d.Vector3D p1, kairo.unity.m3d4.util3d.Vector3D p2, float rx, float ry, float rw, float rh){
+			return CheckHitLineRect(p1.GetX(), p1.GetZ(), p2.GetX(), p2.GetZ(), rx, ry, rw, rh);
+		}
 		public void InitSystemSaveData(){
 			sysSave_ = new Property(defSysSaveP_,defSysSaveI_,defSysSaveL_,defSysSaveS_,defSysSaveB_);
 

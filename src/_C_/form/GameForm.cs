@@ -15,57 +15,8 @@ namespace form
 	/// <summary>
 	/// ゲーム画面クラス
 	/// </summary>
-	public class GameForm : MyFormBase
+	public partial class GameForm : MyFormBase
 	{
-		/// <summary>
-		/// アプリケーションデータへの参照
-		/// </summary>
-		private AppData apdat_;
-		
-		/// <summary>
-		/// 遷移ステータス：拡大中
-		/// </summary>
-		public const int STATE_ENLARGE = 10;
-		/// <summary>
-		/// 遷移ステータス：拡大中(捕獲用)
-		/// </summary>
-		public const int STATE_CATCH_ENLARGE = 11;
-		
-		public const int STATE_ITEM_USE = 12;
-		
-		/// <summary>
-		/// 遷移ステータス
-		/// </summary>
-		public int state_;
-
-		/// <summary>
-		/// 現在作る建物の種類
-		/// </summary>
-		public int buildNo_;
-
-		/// <summary>
-		/// 現在画面下部に表示している情報パネルの情報がきりかわるまでのクールタイム
-		/// </summary>
-		public int buildEffectWait_;
-		
-		public int frame_;
-		private int destructRoadModel_;
-		private int buildRoadStartX_;
-		private MapChip changeChip_;
-		private MapChip touchChip_;
-		private MapChip infoChip_;
-		private int selectTeam_;
-		public Human focus_;
-
-		public int itemNo_;
-
-		public const int	DLGID_TESTLIMIT	=	 100;
-
-		private int riverFrame_;
-
-		public const int	SCALE_MAX_ZENTAI   =  20;
-		public const int	SCALE_MAX_DEFFALT   =  200;
-		
 		/// <summary>
 		/// ゲーム画面の描画幅
 		/// </summary>
@@ -74,11 +25,6 @@ namespace form
 		/// ゲーム画面の描画高さ
 		/// </summary>
 		public static int VIEW_H;
-		/// <summary>
-		/// 画面下部情報の高さ
-		/// </summary>
-		public const int BOTTOM_INFO_BAR = 22;
-		private bool[][] buildPermissions_;
 		
 		private void AddRiverCornerGObject(int offX,
 		                                   int offY,
@@ -188,6 +134,12 @@ namespace form
 			}
 		}
 
+		/// <summary>
+		/// 上のバーのオフスクリーン更新。バーは DrawTopInfo が毎フレーム直接描くので作る物はない
+		/// </summary>
+		private void UpdateOffscreenTopBar(){
+		}
+		
 		private void DrawTopInfo(Graphics g){
 			if(apdat_.IsTopForm(this)){
 				apdat_.DrawTopInfo(g);

@@ -3,7 +3,7 @@ using main;
 
 namespace form
 {
-	public class SubForm : MyFormBase
+	public partial class SubForm : MyFormBase
 	{
 		private void _draw10(kairo.unity.ui.Graphics g)
 		{

@@ -4,12 +4,9 @@ using java.lang;
 using game;
 using java.util;
 using java.io;
-using kairo.unity.draw;
 using kairo.unity.form;
-using kairo.unity.game;
 using kairo.unity.sound;
 using kairo.unity.util;
-using resource;
 using data;
 
 namespace form

@@ -8,7 +8,6 @@ using kairo.unity.util;
 using kairo.unity.math;
 using kairo.unity.graph;
 using data;
-using kairo.unity.m3d4.math3d;
 using kairo.unity.m3d4.util3d;
 
 namespace game

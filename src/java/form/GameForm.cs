@@ -7,7 +7,6 @@ using kairo.unity.util;
 using game;
 using main;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 namespace form
 {
@@ -1444,6 +1443,42 @@ namespace form
             apdat_.Zsort(0);
             apdat_.Zsort(2);
             zsortMillis2_ = java.lang.JSystem.CurrentTimeMillis() - start;
+        }
+
+        /// <summary>
+        /// 地面（マップチップの下積み）の描画物を作る。オフスクリーンの静止層に描くのでカメラ位置は含めない
+        /// </summary>
+        public void MakeZSortZimen()
+        {
+            apdat_.ClearZSortObjects(1);
+            Map center_map = apdat_.scene_.GetCenterMap();
+            MapChip[][] tiles = center_map.mapchips_;
+            for (int y = 0; y < tiles.Length; y++)
+            {
+                for (int x = 0; x < tiles[y].Length; x++)
+                {
+                    MapChip mapchip = tiles[y][x];
+                    if (!mapchip.visible_)
+                    {
+                        continue;
+                    }
+                    for (int k = mapchip.GetUnderStackSize() - 1; k >= 0; k--)
+                    {
+                        ModelObject obj = mapchip.GetUnderStack(k);
+                        if (obj.model_ == null || obj.parentXi_ != -1)
+                        {
+                            continue;
+                        }
+                        int depth = mapchip.drawY_ - k;
+                        apdat_.InsertGameObject(1, 9, obj.model_.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth, obj.model_.seb_, obj.frame_, mapchip.drawX_, mapchip.drawY_, 0, -1, 255);
+                        if (k == 0 && (obj.model_.type_ == data.ChipModel.TYPE_RIVER || obj.model_.type_ == data.ChipModel.TYPE_GROUND_RIVER))
+                        {
+                            AddRiverCornerGObject(0, 0, mapchip, depth);
+                        }
+                    }
+                }
+            }
+            apdat_.Zsort(1);
         }
     }
 }

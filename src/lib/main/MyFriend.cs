@@ -107,6 +107,30 @@ namespace system.friend
 		}
 
 		//----------------------------------------
+		// フレンド登録（サーバーのレコードのID以降の項目：名前、ランク、リーダーの性別・個性・趣味・装備・服・パラメータ）
+		public void CgiRegist()
+		{
+		AppData appData = AppData.GetInstance();
+		Human leader = appData.humans_.Size() > 0 ? appData.humans_.ElementAt(0) : null;
+		string s = Uri.EscapeDataString(GetFriendName()) + "|" + appData.rank_.Get();
+			for(int i = 6;i <= 8;i++)
+			{
+				s += "|" + friSave_.ints[i].Get();
+			}
+			for(int i = 0;i < 4;i++)
+			{
+				s += "|" + (leader != null && leader.equip_[i] != null ? leader.equip_[i].equipData_.id_ : (i == 0 ? data.EquipData.INIT_HENSHIN[friSave_.ints[9].Get()] : -1));
+			}
+			s += "|" + (leader != null && leader.equip_[0] != null ? leader.equip_[0].level_ : 1) + "|-1|-1|";
+			for(int i = 10;i <= 12;i++)
+			{
+				s += "|" + friSave_.ints[i].Get();
+			}
+			s += leader != null ? "|" + leader.param0_ + "|" + leader.param1_ + "|" + leader.param2_ + "|" + leader.param3_ : "|0|0|0|0";
+			CgiRegist(s);
+		}
+
+		//----------------------------------------
 		public Friend GetFriend(string friendid)
 		{
 			for(int i = 0;i < friends_.Size();i++)
@@ -132,7 +156,7 @@ namespace system.friend
 			}
 
 		string s1 = BririlinBase.MakeQuery("pid", JString.ValueOf(Config.PID));
-		string s2 = BririlinBase.MakeQuery("userid", BririlinService.GetInstance().GetUserId());
+		string s2 = BririlinBase.MakeQuery("userid", KairoService.GetInstance().GetUserId());
 		string s3 = BririlinBase.MakeQuery("ver", JString.ValueOf(214));
 		AppData appData = AppData.GetInstance();
 		string s4 = BririlinBase.MakeQuery("rank", JString.ValueOf(appData.rank_.Get()));
@@ -285,7 +309,7 @@ namespace system.friend
 			}
 
 		string s1 = BririlinBase.MakeQuery("pid", JString.ValueOf(Config.PID));
-		string s2 = BririlinBase.MakeQuery("userid", BririlinService.GetInstance().GetUserId());
+		string s2 = BririlinBase.MakeQuery("userid", KairoService.GetInstance().GetUserId());
 		string s3 = BririlinBase.MakeQuery("ver", JString.ValueOf(214));
 
 			byte[] retBuf = BririlinBase.Connect("friend112/get_surechigai.php" + s1 + s2 + s3);

@@ -8,6 +8,7 @@ namespace kairo.unity.ui
 		readonly int frames_;
 		readonly int[][] sprites_;
 		readonly short[] rect_;
+		int cur_;
 
 		// types: the sprite type of each layer from the first (layers past its end: 0).
 		public Seb(ResourceManager man, int frames, int layers, int w, int h, int image, int[] types)
@@ -42,6 +43,15 @@ namespace kairo.unity.ui
 		public int[] GetBoundingRect()
 		{
 			return new int[] { rect_[0], rect_[1], rect_[2], rect_[3] };
+		}
+
+		// The bank's own animation: Frame() steps it (back to the first after the last), Draw draws its current frame.
+		public void Frame() { cur_ = (cur_ + 1) % frames_; }
+		public void SetCurFrame(int frame) { cur_ = frame; }
+
+		public void Draw(Graphics g, float x, float y, Image[] imgs, int layer = -1)
+		{
+			DrawFrame(g, x, y, imgs, cur_, layer);
 		}
 
 		// Draws the frame's sprites (layer -1: all layers); the renderer stand-in draws no pixels.

@@ -76,7 +76,6 @@ namespace kairo.unity.ad
 		string adUnitId_;
 		public void SetAdUnitId(string id) { adUnitId_ = id; }
 		public void Load() { }
-		public bool IsLoaded() { return false; }
 		public void Show() { }
 		public void Dispose() { }
 	}

@@ -27,7 +27,7 @@ namespace analytics {
 				}
 				path += p[i];
 			}
-			kairo.unity.analytics.AnalyticsTracker.TrackPageView(packageName, id, new string[]{path});
+			// 送信先の解析サービスはない（ページビューはどこにも送らない）
 		}
 
 		public static void DispatchPageView () {

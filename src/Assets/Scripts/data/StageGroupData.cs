@@ -3,7 +3,6 @@ namespace data
 
 using main;
 
-using stage;
 
 using java.lang;
 using java.io;

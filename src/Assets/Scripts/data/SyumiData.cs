@@ -2,7 +2,6 @@ namespace data
 {
 
 using main;
-using stage;
 
 using java.lang;
 using java.io;

@@ -1,10 +1,8 @@
 using java.util;
 using kairo.unity.graphics;
-using kairo.unity.location;
 using kairo.unity.ui;
 using System;
 using kairo.unity.util;
-using kairo.unity.app;
 
 namespace form
 {
@@ -217,6 +215,25 @@ namespace form
 			isBuildTrack_ = false;
 			touchChip_ = null;
 		}
+
+		/// <summary>
+		/// 状態ごとのソフトキー（AppData.softLabels_ の番号 左, 右）。null はそのまま
+		/// </summary>
+		static readonly int[][] softLabels_ = new int[][] {
+			/* STATE_MAIN */				new int[] { main.AppData.SOFT_MENU, main.AppData.SOFT_ZENTAI },
+			/* STATE_BUILD */				new int[] { main.AppData.SOFT_NONE, main.AppData.SOFT_MODORU },
+			/* STATE_DESTRUCT */			new int[] { main.AppData.SOFT_NONE, main.AppData.SOFT_MODORU },
+			/* STATE_CATCH */				null,
+			/* STATE_CATCH2 */				null,
+			/* STATE_CHANGE_CHIP */			new int[] { main.AppData.SOFT_NONE, main.AppData.SOFT_MODORU },
+			/* STATE_BUILD_ROAD */			new int[] { main.AppData.SOFT_NONE, main.AppData.SOFT_MODORU },
+			/* STATE_ZENTAI */				new int[] { main.AppData.SOFT_NONE, main.AppData.SOFT_ZENTAI },
+			/* STATE_BUILD_ATTACHMENT */	new int[] { main.AppData.SOFT_NONE, main.AppData.SOFT_MODORU },
+			/* STATE_BUILD_OUDAN_HODOU */	new int[] { main.AppData.SOFT_NONE, main.AppData.SOFT_MODORU },
+			/* STATE_ENLARGE */				null,
+			/* STATE_CATCH_ENLARGE */		null,
+			/* STATE_ITEM_USE */			new int[] { main.AppData.SOFT_NONE, main.AppData.SOFT_MODORU },
+		};
 
 		public void SetStateSoftLabel(int state)
 		{
@@ -700,6 +717,17 @@ namespace form
 			trackingFocus_ = false;
 			infoChip_ = null;
 		}
+		/// <summary>
+		/// マップチップへカーソルを移す（通常時は凝視、建設系の状態ではそのまま）
+		/// </summary>
+		public void StartCatch2(game.MapChip mc)
+		{
+			if (state_ == STATE_MAIN) {
+				StartCatch3(mc, apdat_.save_.ints[4], apdat_.save_.ints[5]);
+			} else {
+				StartCatch(mc, int.MaxValue, int.MaxValue, -1);
+			}
+		}
 		public void StartCatch3(game.MapChip mc, int cx, int cy)
 		{
 			focus_ = null;
@@ -848,6 +876,93 @@ namespace form
 				}
 			}
 			return list;
+		}
+		/// <returns>道などを置く最後のマス（道連続構築中は始点からの直線上）</returns>
+		public int[] GetBuildRoadLastLocation(int modelId)
+		{
+			data.ChipModel model = apdat_.chipModels_[modelId];
+			int[] cell = GetCurCellLocation();
+			if (model.Check(256)) {
+				cell[0] = cell[0] + (model.GetWidthNum() - 1) - (cell[0] % model.GetWidthNum());
+				cell[1] = cell[1] + (model.GetHeightNum() - 1) - (cell[1] % model.GetHeightNum());
+			}
+			if (state_ == STATE_BUILD_ROAD && buildRoadStartX_ != -1) {
+				if (java.lang.JMath.Abs(cell[0] - buildRoadStartX_) > java.lang.JMath.Abs(cell[1] - buildRoadStartY_)) {
+					cell[1] = buildRoadStartY_;
+				} else {
+					cell[0] = buildRoadStartX_;
+				}
+			}
+			return cell;
+		}
+		/// <returns>座標(x, y)がマス(xi, yi)かその隣のマスなら true</returns>
+		public bool CheckTouchCell(int xi, int yi, int x, int y)
+		{
+			int[] cell = apdat_.scene_.GetCenterMap().GetCellLocation(x, y);
+			return java.lang.JMath.Abs(cell[0] - xi) <= 1 && java.lang.JMath.Abs(cell[1] - yi) <= 1;
+		}
+		/// <returns>座標(x, y)に追加建築物の場所がある建物（buildNo は建てる物、-1 は指定なし）</returns>
+		public game.Building GetAttachParentBuilding(game.Map map, int x, int y, int buildNo)
+		{
+			for (int i = 0; i < map.buildings_.Size(); i++) {
+				game.Building b = map.buildings_.ElementAt(i);
+				if (b.GetChildrenPosInfo(x, y, buildNo) != null) {
+					return b;
+				}
+			}
+			return null;
+		}
+		/// <returns>座標(x, y)の追加建築物の場所が空いていれば true</returns>
+		public bool IsAttachmentBuildOK(game.Map map, int x, int y, int buildNo)
+		{
+			game.Building b = GetAttachParentBuilding(map, x, y, buildNo);
+			if (b == null) {
+				return false;
+			}
+			return b.GetChildBuilding(b.GetChildrenPosInfo(x, y, buildNo)[0]) == null;
+		}
+		/// <returns>座標(x, y)に追加建築物があれば true</returns>
+		public bool IsAttachmentDestructOK(game.Map map, int x, int y)
+		{
+			game.Building b = GetAttachParentBuilding(map, x, y, -1);
+			if (b == null) {
+				return false;
+			}
+			return b.GetChildBuilding(b.GetChildrenPosInfo(x, y, -1)[0]) != null;
+		}
+		/// <summary>
+		/// 建てる向きを、建物が持つ次の向きにする
+		/// </summary>
+		public void UpdateBuildRotate(int no)
+		{
+			data.ChipModel model = apdat_.chipModels_[no];
+			for (int i = 1; i <= data.ChipModel.ROTATE_COUNT; i++) {
+				int r = (buildRotate_ + i) % data.ChipModel.ROTATE_COUNT;
+				if (BitUtil.Check(model.rotateFlag_, 1 << r)) {
+					buildRotate_ = r;
+					return;
+				}
+			}
+		}
+		/// <summary>
+		/// タッチした落とし物を拾う（お金・経験値・お肉はステータスバーへ飛ばす）
+		/// </summary>
+		public void TouchDropObject(java.util.Vector<game.DropObject> drops)
+		{
+			for (int i = 0; i < drops.Size(); i++) {
+				game.DropObject drop = drops.ElementAt(i);
+				if (drop.sozaiId_ != -1) {
+					data.SozaiData sozai = apdat_.sozaiData_[drop.sozaiId_];
+					if (sozai.type_ == 0 || sozai.type_ == 1 || sozai.type_ == 3) {
+						drop.ChangeState(game.DropObject.STATE_TO_STATUS_BAR);
+						continue;
+					}
+					sozai.AddStock(drop.value_);
+				} else if (drop.itemId_ != -1) {
+					apdat_.itemData_[drop.itemId_].AddStock(1);
+				}
+				drop.ChangeState(game.DropObject.STATE_GET);
+			}
 		}
 	}
 }

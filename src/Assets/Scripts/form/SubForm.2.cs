@@ -10,7 +10,6 @@ using data;
 using main;
 using system;
 using system.panel;
-using kfw.panel;
 using system.form;
 using system.friend;
 using system.friend.ui;

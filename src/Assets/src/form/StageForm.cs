@@ -107,6 +107,22 @@ public partial class StageForm : MyFormBase
 	internal long lastKeyTime_;
 	internal long diffKeyTime_;
 	public static int not_capture_width_;
+	/// <summary>ゲーム画面の描画範囲</summary>
+	public static int VIEW_X, VIEW_Y, VIEW_W, VIEW_H;
+	/// <summary>ステージの幅</summary>
+	public static int STAGE_W;
+	/// <summary>コンボルーレットのパネル</summary>
+	public const int PANEL_W = 32;
+	public const int PANEL_H = 36;
+	public const int PANEL_TOP = 90;
+	/// <summary>この FPS に足りない時は更新回数を増やす</summary>
+	private const int BOOST_FPS = 30;
+	/// <summary>状態ごとのソフトキー（AppData.softLabels_ の番号 左, 右）</summary>
+	private static readonly int[][] softLabels_ = new int[][] {
+		new int[2], new int[2], new int[2], new int[2], new int[2],
+		new int[2], new int[2], new int[2], new int[2], new int[2],
+		new int[2], new int[2], new int[2], new int[2], new int[2]
+	};
 	
 	//ゲージの位置を右寄せにした時に表示場所
 	public int gattaiwazaGaugeRight_ = 0;
@@ -228,6 +244,88 @@ public partial class StageForm : MyFormBase
 		height = view_.GetGameHeight() * 100 / 60 + 1;
 		format = Image.Format.NORMAL_PRIORITY;
 		filterMode = Image.Filter.FILTER_NEAREST;
+	}
+
+	/// <returns>拡大率を反映したゲーム画面の幅</returns>
+	public int GetGameWidth()
+	{
+		return view_.GetGameWidth() * 100 / scale_;
+	}
+
+	/// <returns>拡大率を反映したゲーム画面の高さ</returns>
+	public int GetGameHeight()
+	{
+		return view_.GetGameHeight() * 100 / scale_;
+	}
+
+	/// <returns>ステージを描く上端</returns>
+	public static int GetDrawTop()
+	{
+		return VIEW_Y;
+	}
+
+	/// <returns>カメラの左端（ステージが画面の中央に来る位置）</returns>
+	public int GetCameraLeft()
+	{
+		return -(view_.GetGameWidth() - STAGE_W) / 2;
+	}
+
+	public int GetCameraTop()
+	{
+		return 0;
+	}
+
+	public void SetCameraPosition(int x, int y)
+	{
+		camX_ = AppData.Clamp(x, GetCameraLeft(), STAGE_W - VIEW_W);
+		camY_ = y;
+		ResetOffscreen();
+	}
+
+	/// <returns>バトルが始まっている（一度タッチした）なら true</returns>
+	public bool IsStart()
+	{
+		return touchCnt_ > 0;
+	}
+
+	public void IncrementTouchCount()
+	{
+		IncrementTouchCount(true);
+	}
+
+	/// <param name="wait">次の攻撃まで待たせる</param>
+	public void IncrementTouchCount(bool wait)
+	{
+		if (touchCnt_ < int.MaxValue) {
+			touchCnt_++;
+		}
+		if (wait) {
+			touchWait_ = TOUCH_WEAIT_NORMAL;
+		}
+	}
+
+	/// <returns>攻撃ボタンを受け付けるなら true</returns>
+	public bool IsAttackOK()
+	{
+		return state_ == STATE_MAIN && apdat_.stageMap_.IsArriveEnemy()
+			&& apdat_.stageMap_.GetAliveResidentList().Size() > 0 && !apdat_.stageMap_.IsSkill();
+	}
+
+	/// <returns>戦える隊員がいなくなったら true</returns>
+	public bool IsLose()
+	{
+		return apdat_.stageMap_.GetAliveResidentList().Size() == 0;
+	}
+
+	/// <returns>キャラのタッチ判定の幅（GetBoundingRect と同じ大きさ）</returns>
+	public int GetHitHumanW(StageHuman human)
+	{
+		return 60 * human.GetScale(true) / 100;
+	}
+
+	public int GetHitHumanH(StageHuman human)
+	{
+		return 60 * human.GetScale(true) / 100;
 	}
 
 	public bool StaticRender(Graphics g, Offscreen offscreen)

@@ -33,6 +33,8 @@ namespace game
         public const int STATE_STAGE_ITEM = 6;		// ステージ用アイテム
         public const int STATE_TO_STATUS_BAR = 7;   // ステータスバーへ移動
         public const int STATE_TO_MOTONO_ICHI = 8;  // 元の位置にもどる
+        public const int STATE_VISIBLE = STATE_SODATSU;		// 畑に植えた状態
+        public const int STATE_INVISIBLE = STATE_SODATSU;	// 育つ間は畑が描く
 
         private static float[] _appear_point = new float[3];
 

@@ -15,7 +15,7 @@ using system.form;
 
 namespace form
 {
-    public class SubForm : MyFormBase
+    public partial class SubForm : MyFormBase
     {
         public override bool Init()
         {

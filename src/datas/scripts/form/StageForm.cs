@@ -340,7 +340,7 @@ namespace form {
                     GameView.AddTouch(g, 0x2d, -1000, -1000, 0x7d0, 0x7d0, 0, kairo.unity.surface.TouchOption.Drag(1, 1).Flag(40));
                 }
                 else {
-                    GameView.AddTouch(g, 0x2d, sideBarRight - 70, this.GetDrawTop(), VIEW_W, this.GetBottomBarTop(), 0, kairo.unity.surface.TouchOption.Drag(1, 1));
+                    GameView.AddTouch(g, 0x2d, sideBarRight - 70, GetDrawTop(), VIEW_W, this.GetBottomBarTop(), 0, kairo.unity.surface.TouchOption.Drag(1, 1));
                 }
             }
         }
@@ -505,8 +505,8 @@ namespace form {
                             cellPos = chip.GetCellPos(2);
                         }
                         human.flag_ = BitUtil.Off(human.flag_, 0x1000);
-                        human.human_.x_ = (double) cellPos[0];
-                        human.human_.y_ = (double) cellPos[1];
+                        human.human_.x_ = (float) cellPos[0];
+                        human.human_.y_ = (float) cellPos[1];
                         human.human_.z_ = 0f;
                         human.human_.dir_ = 1;
                         human.human_.ChangeState(0);

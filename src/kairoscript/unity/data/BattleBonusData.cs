@@ -1,6 +1,5 @@
 using System;
 using kairo.common.cfg;
-using kairo.unity.ui.menu;
 using main;
 
 namespace data

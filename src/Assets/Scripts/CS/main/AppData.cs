@@ -7,29 +7,16 @@ using java.util;
 using kairo;
 using kairo.unity.ui;
 using kairo.unity.ui.enums;
-using static kairo.unity.ui.AppData;
-using static kairo.unity.ui.MouseManager;
 using kairo.unity.ui.graphics;
 using kairo.unity.util;
-using static java.lang.System;
 
-using main.form;
-using main.util;
-using main.enums;
-using main.game;
-using main.data;
-using static main.Ads;
-using static main.AppFinal;
-using static system.KairoService;
-using static kairo.unity.Effects;
-using jp.welmelia.unity.billing;
-using CalendarElements = common.form.Calendar.CalendarElements;
-using CalendarUtil = common.form.Calendar.CalendarUtil;
+using form;
+using game;
+using data;
 
 #if UNITY_ANDROID
 using TapjoyUnity;
 #endif
-using event_type = system.ga.util.EventConstants.EVENT_TYPE;
 
 
 namespace main
@@ -166,7 +153,7 @@ public partial class AppData : SaveRecorder {
 	public const int RSRES_STAGE_OBJ	= 21;
 	public const int RSRES_CHIP_BG		= 22;
 	
-	public static readonly string[][] RSFILENAMESS;
+	public static readonly string[][] RSFILENAMESS = { null, strDatFileName_ };
 	
 	public ResourceManager resStageBG_;
 	public ResourceManager resVehicle_;
@@ -1774,6 +1761,40 @@ public partial class AppData : SaveRecorder {
 
 	public const int EVENT_PATROL_SETSUMEI = 407;
 
+	//建物から起こすチュートリアル
+	public const int EV_MES_GEIKASHOKEN		= EVENT_HAZIMETE_OKANE_DETEKURU;
+	public const int EV_MES_NORMAL			= EVENT_HAZIMETE_ONIKU_DETEKURU;
+	public const int EV_MES_GEKISOU			= EVENT_HAZIMETE_TAIHOU_DAMAGE_ATAETA;
+	public const int EV_GATHER_UKERU		= EVENT_HATAKE_WO_TOUCHI_SHITE_YASAI_WO_TOROU;
+	public const int EV_FUKIDASHI			= EVENT_HAZIMETE_AISYOU_HASSEI;
+
+	//建物・住人・商品の種類と状態
+	public const int CHIP_TYPE_HATAKE		= ChipModel.TYPE_HATAKE;
+	public const int CHIP_TYPE_OPENEDBALLET	= ChipModel.TYPE_HOME;
+	public const int MODEL_TAIHOU003		= ChipModel.CHIP_TAIHOU003;
+	public const int MODEL_TAIHOU004		= ChipModel.CHIP_TAIHOU004;
+	public const int SOZAI_TYPE_HATAKE		= SozaiData.TYPE_SOZAI;
+	public const int SOZAI_TYPE_FUNEXIST	= SozaiData.TYPE_RESEARCH_POINT;
+	public const int SYOUHIN_STATE_WAIT		= SyouhinObject.STATE_WAIT;
+	public const int SYOUHIN_STATE_OK		= SyouhinObject.STATE_FINISH;
+	public const int PRM_CIRCLE_CODE_M_ONE	= CombinationData.PARAMTYPE_MODEL;
+	public const int PRM_CIRCLE_CODE_M_TYPE	= CombinationData.PARAMTYPE_GROUP;
+	public const int PRM_CIRCLE_STATE_MEET	= CombinationData.STATE_FINDED;
+	public const int HUMAN_STAND			= Human.STATE_NORMAL;
+	public const int HUMAN_VANISH			= Human.STATE_HIDE;
+	public const int HUMAN_RETURN			= Human.STATE_HOME;
+	public const int HUMAN_FWEAK			= Human.STATE_KIZETSU;
+	public const int HUMAN_XDIRECT			= Human.STATE_TAIHOU;
+	public const int HUMAN_BORDER			= -1;	//キャラ番号なし
+	public const int FLAG_KYODAIKA			= Human.FLAG_KYODAIKA;
+	public const int FLAG_KYODAIKA_DONE		= 1 << 16;
+	public const int STAGE_HUMAN_READY		= StageHuman.STATE_KYODAIKA;
+	public const int DEFAULT_EQUIP_LEVEL_MAX	= 500;
+	public const int BIKKURI_DURATION		= 200;
+	public const int LAYER_SAIKUTSU_POS		= 1;
+	public const int EFFECT_SANTEN			= RESGAME_SEB_DESTRUCT_RUN;
+	public const int SE_DAMAGE				= RESSOUND_SND_SE_DAMAGE;
+
 	public string[] eventMsgs_;
 		//イベントメッセージ
 
@@ -2088,7 +2109,7 @@ public partial class AppData : SaveRecorder {
 	//iOS版
 	public const int IOS_BATTLE_TEAM_ADD_RANK = 20;
 	public const int IOS_PATROL_TEAM_ADD_RANK = 50;
-	public string platform_ = set_platform();
+	public string platform_;
 	//：ビルドする時だけ変える
 	public bool alphaRectPossible_;
 
@@ -2097,14 +2118,14 @@ public partial class AppData : SaveRecorder {
 		//エンディング始まる年
 
 	//1マスの大きさ
-	public static readonly int[][] DIRECT1 = {AppFinal.DIRECT1, AppFinal.DIRECT_REVERSE1};
-	public static readonly int[][] DIRECT2 = {AppFinal.DIRECT2, AppFinal.DIRECT_REVERSE2};
-	public static readonly int[][] DIRECT3 = {AppFinal.DIRECT3, AppFinal.DIRECT_REVERSE3};
-	public static readonly int[][] DIRECT4 = {AppFinal.DIRECT4, AppFinal.DIRECT_REVERSE4};
+	public static readonly int[][] DIRECT1 = {AppFinal.DIRECT1, AppFinal.DIRECT_REVERSE1, AppFinal.DIRECT3, AppFinal.DIRECT_REVERSE3};
+	public static readonly int[][] DIRECT2 = {AppFinal.DIRECT2, AppFinal.DIRECT_REVERSE2, AppFinal.DIRECT4, AppFinal.DIRECT_REVERSE4};
+	public static readonly int[][] DIRECT3 = {AppFinal.DIRECT3, AppFinal.DIRECT_REVERSE3, AppFinal.DIRECT2, AppFinal.DIRECT_REVERSE2};
+	public static readonly int[][] DIRECT4 = {AppFinal.DIRECT4, AppFinal.DIRECT_REVERSE4, AppFinal.DIRECT1, AppFinal.DIRECT_REVERSE1};
 
-	public static readonly int[] DIRECT1_DIR = {Main.KEY_RIGHT, Main.KEY_LEFT};
-	public static readonly int[] DIRECT3_DIR = {Main.KEY_UP, Main.KEY_DOWN};
-	public static readonly int[] DIRECT4_DIR = {Main.KEY_DOWN, Main.KEY_UP};
+	public static readonly int[] DIRECT1_DIR = {Main.KEY_RIGHT, Main.KEY_LEFT, Main.KEY_UP, Main.KEY_DOWN};
+	public static readonly int[] DIRECT3_DIR = {Main.KEY_UP, Main.KEY_DOWN, Main.KEY_LEFT, Main.KEY_RIGHT};
+	public static readonly int[] DIRECT4_DIR = {Main.KEY_DOWN, Main.KEY_UP, Main.KEY_RIGHT, Main.KEY_LEFT};
 
 	public static readonly int[][] MOVE_POINT_DIR = {
 		new[] { Main.KEY_RIGHT, Main.KEY_LEFT, Main.KEY_UP, Main.KEY_DOWN},
@@ -2187,15 +2208,15 @@ public partial class AppData : SaveRecorder {
 			,RESSOUND_SND_RENAI_FANFARE
 	};
 
-	private int[] transormTopView_tmp;
-	private int[] transormIsometricView_tmp;
+	private int[] transormTopView_tmp = new int[2];
+	private int[] transormIsometricView_tmp = new int[2];
 
 	private const int SENDSTATE_WAIT	= 0;
 	private const int SENDSTATE_CONNECTING	= 1;
 	private int sendState_ = SENDSTATE_WAIT;
 
 	private int[] crossPointTmp_;
-	private int[][] crossPoint2Tmp_;
+	private int[][] crossPoint2Tmp_ = { new int[2], new int[2] };
 
 	public const int GETSUGAKU_FRIEND_COST_BONUS	= 25;
 	public const int GETSUGAKU_RESEARCH_POINT_BONUS = 25;
@@ -2205,7 +2226,7 @@ public partial class AppData : SaveRecorder {
 	private int _research_point_sub_temp;
 	private int _friend_point_sub_temp;
 	
-	private int[] getOrderPosition_tmp;
+	private int[] getOrderPosition_tmp = new int[3];
 
 	// 0:メニュー表示・メニュー操作・起動反映
 	// 1:メニュー操作・起動反画反映（画面戻る用）
@@ -2216,7 +2237,7 @@ public partial class AppData : SaveRecorder {
 	private const int FUKI_SKILL = 37;
 		//スキルボタンの文字列がwidthが足りなくてprintできない
 
-	private int[] getEvenlyDivisionArea_tmp_;
+	private int[] getEvenlyDivisionArea_tmp_ = new int[4];
 
 	public const int GOBJTYPE_FUKIDASHI			=  0;
 	public const int GOBJTYPE_HUMAN				=  1;
@@ -2337,9 +2358,6 @@ public partial class AppData : SaveRecorder {
 	public const int EFFECT00_MAX_FRAME		= 12;
 	public const int EFFECTFLAG_ALL			= int.MaxValue;
 
-	private static int[] getAroundRect_tmp;
-	public static int[] _bezier_result;
-
 	private kairo.unity.ui.Image imgTemporary_;
 	private kairo.unity.ui.Graphics graTemporary_;
 	private kairo.unity.ui.Graphics bakTemporary_;
@@ -2350,11 +2368,10 @@ public partial class AppData : SaveRecorder {
 	public bool loginAddBonus_;
 	public const int LOGIN_BONUS_MAX		= 100;
 
-	public long gameStartMillSecond_;
 	private long oldSecond_;
 	private long currentSecond_;
 
-	public Vector<SubForm> delayForms_;
+	public Vector<SubForm> delayForms_ = new Vector<SubForm>();
 
 	public const int COST_ONIKU				= 15;
 
@@ -2371,11 +2388,12 @@ public partial class AppData : SaveRecorder {
 	private static bool soft_menu_new_sonota_;
 
 	private static int _srectIndex;
-	private static int[][] _srect;
+	private static int[][] _srect = NewSRect(256);
 
-	public static readonly int[] RANDOM_LIST;
-	public static readonly int[] RANDOM_ADD;
+	public static readonly int[] RANDOM_LIST = { 7, 3, 9, 0, 5, 1, 8, 4, 6, 2 };
+	public static readonly int[] RANDOM_ADD = { 3, 7, 1, 9, 3, 1, 7, 9, 1, 3, 9, 7, 1 };
 	public static int[] _random;
+	private static readonly global::System.Random random_ = new global::System.Random();
 	private static int _hugou;
 	private static int _randoAddIndex;
 
@@ -2383,7 +2401,7 @@ public partial class AppData : SaveRecorder {
 
 	public const int STATUS_W				= 92;
 
-	private static int[] getTimeElements_result;
+	private static int[] getTimeElements_result = new int[5];
 
 	public static bool lineup_;
 	public static bool showAd_;

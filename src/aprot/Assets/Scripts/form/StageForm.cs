@@ -1,12 +1,8 @@
 using kairo.common.cfg;
-using kairo.common.affine;
-using kairo.common.graphics;
 using kairo.unity.ad;
 using kairo.unity.form;
 using kairo.unity.ui;
-using kairo.unity.asset;
 using UnityEngine;
-using stage;
 using main;
 using java.lang;
 using Canvas = kairo.unity.ui.Canvas;
@@ -29,6 +25,50 @@ public partial class StageForm
 	public void InitOffscreen()
 	{
 		ResetOffscreen();
+	}
+
+	// FPS計測をやり直す（セーブなど重い処理の後）
+	public void InitFpsBoost()
+	{
+		nextTime_ = 0;
+		fpsCount_ = 0;
+		fpsAveFocus_ = 0;
+		for( int i = 0 ; i < fpsAve_.Length ; i++ )
+			fpsAve_[i] = 0;
+	}
+
+	// 1秒ごとにFPSを測り、BOOST_FPS に足りない分だけ2回更新するフレームを作る
+	public void CheckFpsBoost()
+	{
+		long t = JSystem.CurrentTimeMillis();
+		if( nextTime_ == 0 )
+		{
+			nextTime_ = t + 1000;
+			return;
+		}
+		fpsCount_++;
+		if( t < nextTime_ )
+			return;
+		nextTime_ = t + 1000;
+		fpsAve_[fpsAveFocus_] = fpsCount_;
+		fpsAveFocus_ = (fpsAveFocus_ + 1) % fpsAve_.Length;
+		fpsCount_ = 0;
+		int sum = 0, num = 0;
+		for( int i = 0 ; i < fpsAve_.Length ; i++ )
+		{
+			if( fpsAve_[i] > 0 )
+			{
+				sum += fpsAve_[i];
+				num++;
+			}
+		}
+		aveFps_ = sum / num;
+		skipFps_ = AppData.Clamp( BOOST_FPS - aveFps_, 0, aveFps_ );
+		frameSkip_ = (skipFps_ > 0);
+		frameSkipList_ = new int[aveFps_];
+		for( int i = 0 ; i < aveFps_ ; i++ )
+			frameSkipList_[i] = ((i + 1) * skipFps_ / aveFps_ != i * skipFps_ / aveFps_) ? 2 : 1;
+		frameSkipCount_ = 0;
 	}
 
 //-----------------------------------------------------------------------------

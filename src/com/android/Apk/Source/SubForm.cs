@@ -19,7 +19,7 @@ namespace form
             {
                 int eventId = this.eventIds_[0];
                 this.resEvents_[eventId].seb[0].DrawFrame(g, (float)(VIEW_W / 2), (float)VIEW_H, this.resEvents_[eventId].img, 0, -1);
-                base.DrawFullTitle(g, LT("研究メニュー"), TYPE_HENSHIN_LIST);
+                this.DrawFullTitle(g, LT("研究メニュー"), TYPE_HENSHIN_LIST);
                 int textW = TYPE_DEBUG_TIMEADVANCE;
                 int iconW = 0x30;
                 int iconH = 0x30;
@@ -178,7 +178,7 @@ namespace form
                 KichiEquipData command = this.apdat_.kichiEquipData_[this.value1_];
                 int eventId = this.eventIds_[0];
                 this.resEvents_[eventId].seb[0].DrawFrame(g, (float)(VIEW_W / 2), (float)VIEW_H, this.resEvents_[eventId].img, 0, -1);
-                int[] titleRect = base.DrawFullTitle(g, LT("お助けコマンドの強化"), TYPE_HENSHIN_LIST);
+                int[] titleRect = this.DrawFullTitle(g, LT("お助けコマンドの強化"), TYPE_HENSHIN_LIST);
                 int panelW = 50;
                 int panelH = 50;
                 int panelStep = panelW + 10;
@@ -434,7 +434,7 @@ namespace form
             {
                 int eventId = this.eventIds_[0];
                 this.apdat_.DrawSebScale2(g, (float)(VIEW_W / 2), (float)VIEW_H, this.resEvents_[eventId].seb[0], 0, TYPE_HENSHIN_LIST, (Vector<Matrix>)null, (int[])null);
-                int[] titleRect = base.DrawFullTitle(g, LT("変身スーツ福引"), TYPE_HENSHIN_LIST);
+                int[] titleRect = this.DrawFullTitle(g, LT("変身スーツ福引"), TYPE_HENSHIN_LIST);
                 int captionW = TYPE_BUILD_CONFIRM;
                 int captionH = 70;
                 int cellW = 0xa8;
@@ -527,7 +527,7 @@ namespace form
                     g.FillRect(0f, 0f, (float)VIEW_W, (float)VIEW_H);
                 }
                 string title = lot.name_;
-                int[] titleRect = base.DrawFullTitle(g, title, TYPE_HENSHIN_LIST);
+                int[] titleRect = this.DrawFullTitle(g, title, TYPE_HENSHIN_LIST);
                 if (lot.costType_ == 0)
                 {
                     int[] friendCaption = this.apdat_.FillCaption2(g, 0f, titleRect[1] + titleRect[3], 115f, 17f, Graphics.GetColorOfRGB(0x42, TYPE_LOGIN_BONUS2, 0), Graphics.GetColorOfRGB(0xe2, 0xff, TYPE_TIME_CAPSUL2));
@@ -736,7 +736,7 @@ namespace form
                 {
                     barId = TYPE_ITEM_USE;
                 }
-                int[] window = base.DrawFullWindow(g, title, barId);
+                int[] window = this.DrawFullWindow(g, title, barId);
                 if (this.type_ == TYPE_SOUBI_LIST_SUTERU)
                 {
                     AppData.DrawStringShadow(g, LT("捨てる装備を選択して下さい"), (float)(window[0] + (window[2] / 2)), (float)(window[1] + 2), AppData.COLOR_WHITE, AppData.COLOR_BLACK, 2);
@@ -1216,7 +1216,7 @@ namespace form
                                 }
                             }
                         }
-                        base.AddScrollListTouch(g, cellX, cellY, SOUBI_LIST3_W, SOUBI_LIST3_H, listTop, viewH, index, 5);
+                        this.AddScrollListTouch(g, cellX, cellY, SOUBI_LIST3_W, SOUBI_LIST3_H, listTop, viewH, index, 5);
                     }
                 }
                 g.PopClip();

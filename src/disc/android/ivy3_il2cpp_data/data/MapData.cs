@@ -91,6 +91,8 @@ namespace data
 
 		public const int FLAG_SEMERU = 4;
 
+		public const int FLAG_BATTLE = FLAG_SEMERU;
+
 		public const int FLAG_YUKI = 8;
 
 		public const int BRIDGE_H = 80;

@@ -218,6 +218,10 @@ namespace data
 
 		public int gender_;
 
+		public const int FAMILY_NAME = 0;
+
+		public const int GIVEN_NAME = 1;
+
 		public const int STATE_UNFINDED = 0;
 
 		public const int STATE_FINDED = 1;

@@ -1582,7 +1582,7 @@ namespace form
 				subForm.InitDialog(KairoText.LT("ｱﾌﾟﾘのﾊﾞｰｼﾞｮﾝｱｯﾌﾟを行います"), string.Empty);
 				return subForm;
 			}
-			return MyFormBase.MakeDialog(msg);
+			return MakeDialog(msg);
 		}
 
 		public Vector<CompanyData> GetBaisyuusakiList()

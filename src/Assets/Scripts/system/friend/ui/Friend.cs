@@ -1,8 +1,5 @@
 using System;
-using kairo.unity.gfx;
-using kairo.unity.gfx.ui;
 using kairo.unity.sound;
-using kairo.unity.text;
 using kairo.unity.util;
 using game;
 using java.lang;

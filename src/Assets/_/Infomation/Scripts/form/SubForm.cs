@@ -13,39 +13,11 @@ using system;
 
 namespace form {
 
-public class SubForm : MyFormBase {
-	public AppData apdat_;
-	FormManager formMan_;
+public partial class SubForm : MyFormBase {
 
 	// ****************************************************
 	// サブフォームタイプ
 	//
-	public  const int TYPE_STAGE_FAILE					= 37;
-	public  const int TYPE_ITEM_SHOP					= 39;
-	public  const int TYPE_GATYA						= 45;
-	public  const int TYPE_SOUBI_KAIHATSU2				= 51;
-	public  const int TYPE_ZIGYOU_TOP					= 55;
-	public  const int TYPE_ZIGYOU_SKILL_LIST			= 59;
-	public  const int TYPE_EMPLOY_MENU					= 68;
-	public  const int TYPE_PATROL1						= 72;
-	public  const int TYPE_PATROL_FINISH				= 76;
-	public  const int TYPE_KAIZOU_MAIN					= 78;
-	public  const int TYPE_ZIGYOU_BAISYUU_WIN			= 82;
-	public  const int TYPE_ZIDOU_SETTEI					= 84;
-	public  const int TYPE_BUILD_CONFIRM				= 94;
-	public  const int TYPE_GATYA_TOP					= 99;
-	public  const int TYPE_HENSHIN_LIST					= 100;
-	public  const int TYPE_HENSHIN_DETAIL				= 101;
-	public  const int TYPE_ITEM_USE						= 103;
-	public  const int TYPE_VERSIONUP					= 106;
-	public  const int TYPE_KIYAKU						= 111;
-	public  const int TYPE_SOUBI_LIST_SUTERU			= 121;
-	public  const int TYPE_HAZIMETE_FRIEND				= 127;
-	public  const int TYPE_ADD_TEAM_BATTLE				= 131;
-	public  const int TYPE_GETSUGAKU_LOGIN_BONUS		= 133;
-	public  const int TYPE_BUILD_INFO2					= 136;
-	public  const int TYPE_TIME_CAPSUL2					= 138;
-	public  const int TYPE_SOUBI_KAIHATSU_ENTYOU		= 140;
 	// ****************************************************
 
 	//**************************************************************************
@@ -586,16 +558,6 @@ public class SubForm : MyFormBase {
 		return true;
 	}
 
-	public int type_;
-	int loopCounter_;
-	public game.Equip equip_;
-	public java.util.Vector ary1_;
-	public DelayEvent delayEvent_;
-
-	kairo.unity.ui.ResourceManager[] resEvents_;
-	const int GUIDE_BOOK_LIST_H = 166;
-	const int KIGYOU_SKILL_LIST_W = 160;
-	public static int VIEW_W;
 }
 
 }

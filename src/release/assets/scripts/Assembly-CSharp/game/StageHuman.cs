@@ -2041,6 +2041,11 @@ namespace game
             }
         }
 
+        public void Draw(kairo.unity.ui.Graphics g, int x, int y, int seb)
+        {
+            this.Draw(g, x, y, seb, 0);
+        }
+
         public void Draw(kairo.unity.ui.Graphics g, int x, int y, int seb, int frame, int[] clip_area = null)
         {
             data.Character character = this.GetCharacter();

@@ -20,7 +20,7 @@ using kairo.unity.util;
 
 namespace system {
 
-public class BririlinService : BririlinBase {
+public class KairoService : BririlinBase {
 
     static private AppData apdat_;
 
@@ -35,7 +35,7 @@ public class BririlinService : BririlinBase {
     private JThread provideThread_;
     private int lastFormId_ = -1;
 
-	private BririlinService() : base() {
+	private KairoService() : base() {
         apdat_ = AppData.GetInstance();
 
         billing_ = MyBilling.GetInstance();
@@ -47,11 +47,11 @@ public class BririlinService : BririlinBase {
         migration_ = MyMigration.GetInstance();
     }
 
-	public static BririlinService GetInstance() {
+	public static KairoService GetInstance() {
 		if (instance_ == null) {
-			instance_ = new BririlinService();
+			instance_ = new KairoService();
 		}
-		return (BririlinService)instance_;
+		return (KairoService)instance_;
 	}
 
     protected override void OnInit(){

@@ -54,7 +54,7 @@ namespace form
 						}
 						if (this.text_.Trim().Length == 0)
 						{
-							base.Push(this.MakeDialog(KairoText.LT("空白以外で入力してください")));
+							base.Push(MakeDialog(KairoText.LT("空白以外で入力してください")));
 						}
 						else if (FriendData.IsEffectiveRegistName(this.text_))
 						{
@@ -69,12 +69,12 @@ namespace form
 								{
 									Log.Info(e);
 								}
-								base.Push(this.MakeDialog(MyFormBase.LT("エラーが発生しました")));
+								base.Push(MakeDialog(MyFormBase.LT("エラーが発生しました")));
 							}
 						}
 						else
 						{
-							base.Push(this.MakeDialog(KairoText.LT("利用できない文字があります")));
+							base.Push(MakeDialog(KairoText.LT("利用できない文字があります")));
 						}
 					});
 					return true;
@@ -190,7 +190,7 @@ namespace form
 							if (this.apdat_.GetResearchPoint() < this.dialog_.value1_)
 							{
 								this.dialog_ = null;
-								return base.Push(this.MakeDialog(MyFormBase.LT("お肉が足りません。")));
+								return base.Push(MakeDialog(MyFormBase.LT("お肉が足りません。")));
 							}
 							this.apdat_.SubResearchPoint(this.dialog_.value1_);
 							this.result_ = 1;
@@ -209,15 +209,15 @@ namespace form
 								this.dialog_ = null;
 								if (human2.friend_ != null && (this.select_ == 0 || this.apdat_.editResidents_[this.value1_].Size() == 0))
 								{
-									return base.Push(this.MakeDialog(MyFormBase.LT("フレンドはチームの\nリーダーに設定できません。")));
+									return base.Push(MakeDialog(MyFormBase.LT("フレンドはチームの\nリーダーに設定できません。")));
 								}
 								if (human2 == this.apdat_.GetOwn())
 								{
-									return base.Push(this.MakeDialog(MyFormBase.LT("最初の隊員は\n変更できません。")));
+									return base.Push(MakeDialog(MyFormBase.LT("最初の隊員は\n変更できません。")));
 								}
 								if (human2.IsPatrol())
 								{
-									return base.Push(this.MakeDialog(MyFormBase.LT("パトロール隊員は\n設定できません。")));
+									return base.Push(MakeDialog(MyFormBase.LT("パトロール隊員は\n設定できません。")));
 								}
 								int num = -1;
 								if (human != null)
@@ -287,7 +287,7 @@ namespace form
 									int num3 = this.apdat_.editResidents_[this.value1_].IndexOf(human);
 									if (num3 == 0 && human2.friend_ != null)
 									{
-										return base.Push(this.MakeDialog(MyFormBase.LT("フレンドはチームの\nリーダーに設定できません。")));
+										return base.Push(MakeDialog(MyFormBase.LT("フレンドはチームの\nリーダーに設定できません。")));
 									}
 									this.apdat_.editResidents_[this.value1_].RemoveElement(human2);
 									this.apdat_.editResidents_[this.value1_].InsertElementAt(human2, this.select_);
@@ -322,7 +322,7 @@ namespace form
 								{
 									if (this.select_ == 0 && human2.friend_ != null)
 									{
-										return base.Push(this.MakeDialog(MyFormBase.LT("フレンドはチームの\nリーダーに設定できません。")));
+										return base.Push(MakeDialog(MyFormBase.LT("フレンドはチームの\nリーダーに設定できません。")));
 									}
 									if (human == null)
 									{
@@ -349,7 +349,7 @@ namespace form
 						{
 							if (this.select_ == 0 && teamBattleData2.id_ == 0)
 							{
-								return base.Push(this.MakeDialog(MyFormBase.LT("最初の隊員は\n変更できません。")));
+								return base.Push(MakeDialog(MyFormBase.LT("最初の隊員は\n変更できません。")));
 							}
 							this.dialog_ = new SubForm(63);
 						}
@@ -373,11 +373,11 @@ namespace form
 						{
 							if (this.select_ == 0 && teamBattleData2.id_ == 0)
 							{
-								return base.Push(this.MakeDialog(MyFormBase.LT("最初の隊員は\n変更できません。")));
+								return base.Push(MakeDialog(MyFormBase.LT("最初の隊員は\n変更できません。")));
 							}
 							if (this.value1_ == 0 && this.apdat_.editResidents_[this.value1_].Size() == 1)
 							{
-								return base.Push(this.MakeDialog(MyFormBase.LT("チームには\n1人必要です。")));
+								return base.Push(MakeDialog(MyFormBase.LT("チームには\n1人必要です。")));
 							}
 							Human human4 = this.apdat_.editResidents_[this.value1_].ElementAt(this.select_);
 							int num4 = 0;
@@ -391,7 +391,7 @@ namespace form
 							}
 							if (num4 == 0 && this.apdat_.editResidents_[this.value1_].Size() > 1)
 							{
-								return base.Push(this.MakeDialog(MyFormBase.LT("フレンド以外の住民が\nチームに1人必要です。")));
+								return base.Push(MakeDialog(MyFormBase.LT("フレンド以外の住民が\nチームに1人必要です。")));
 							}
 							this.apdat_.editResidents_[this.value1_].RemoveElementAt(this.select_);
 							if (this.apdat_.editResidents_[this.value1_].Size() > 0)
@@ -476,7 +476,7 @@ namespace form
 						}
 						if (this.type_ == 108 && this.apdat_.editResidents_[this.value1_].Size() != 5)
 						{
-							return base.Push(this.MakeDialog(MyFormBase.LT("フレンドを４人\n選択してください。")));
+							return base.Push(MakeDialog(MyFormBase.LT("フレンドを４人\n選択してください。")));
 						}
 						this.result_ = 1;
 						return base.Pop();
@@ -527,7 +527,7 @@ namespace form
 						StageShopData stageShopData2 = (StageShopData)this.ary1_.ElementAt(this.select_);
 						if (this.apdat_.GetFriendPoint() < stageShopData2.cost_)
 						{
-							return base.Push(this.MakeDialog(MyFormBase.LT("ﾌﾚﾝﾄﾞﾎﾟｲﾝﾄが\n足りません")));
+							return base.Push(MakeDialog(MyFormBase.LT("ﾌﾚﾝﾄﾞﾎﾟｲﾝﾄが\n足りません")));
 						}
 						this.qlist1_[1][this.select_] = 1;
 						this.apdat_.SubFriendPoint(stageShopData2.cost_, true);
@@ -595,10 +595,10 @@ namespace form
 				if (this.threadState_ == 2)
 				{
 					this.threadState_ = 0;
-					base.SetSoftLabel(AppData.softLabels_[this.configData_[this.type_][0]], AppData.softLabels_[this.configData_[this.type_][1]], null, null);
+					base.SetSoftLabel(AppData.softLabels_[configData_[this.type_][0]], AppData.softLabels_[configData_[this.type_][1]], null, null);
 					if (this.ary1_ == null || this.ary1_.Size() == 0)
 					{
-						return base.Push(this.MakeDialog(MyFormBase.LT("指定したIDのフレンドが\n見つかりませんでした。")));
+						return base.Push(MakeDialog(MyFormBase.LT("指定したIDのフレンドが\n見つかりませんでした。")));
 					}
 					Friend friend = (Friend)this.ary1_.FirstElement();
 					if (!MyFriend.GetInstance().friends_.Contains(friend))
@@ -661,7 +661,7 @@ namespace form
 								this.dialog_ = null;
 								if (this.apdat_.GetFriendPoint() < 25)
 								{
-									return base.Push(this.MakeDialog(MyFormBase.LT("ﾌﾚﾝﾄﾞﾎﾟｲﾝﾄが足りません。")));
+									return base.Push(MakeDialog(MyFormBase.LT("ﾌﾚﾝﾄﾞﾎﾟｲﾝﾄが足りません。")));
 								}
 								this.canvas_.UpdateSoftLabel();
 								this.text_ = string.Empty;
@@ -671,7 +671,7 @@ namespace form
 									{
 										if (ret != null && ret.Equals(MyFriend.GetInstance().GetFriendID()))
 										{
-											base.Push(this.MakeDialog(MyFormBase.LT("あなたのﾌﾚﾝﾄﾞIDです。")));
+											base.Push(MakeDialog(MyFormBase.LT("あなたのﾌﾚﾝﾄﾞIDです。")));
 										}
 										else
 										{
@@ -687,7 +687,7 @@ namespace form
 													Human human8 = friend2.GetHuman();
 													if (human8 != null && human8.type_ == 0)
 													{
-														base.Push(this.MakeDialog(MyFormBase.LT("既に入隊しています。")));
+														base.Push(MakeDialog(MyFormBase.LT("既に入隊しています。")));
 														return;
 													}
 												}
@@ -709,7 +709,7 @@ namespace form
 														}
 														this.threadState_ = 3;
 														base.Pop();
-														base.Push(this.MakeErrorDialog(Http.PopErrorText(), null));
+														base.Push(MakeErrorDialog(Http.PopErrorText(), null));
 													}
 													finally
 													{
@@ -727,7 +727,7 @@ namespace form
 									}
 									finally
 									{
-										base.SetSoftLabel(AppData.softLabels_[this.configData_[this.type_][0]], AppData.softLabels_[this.configData_[this.type_][1]], null, null);
+										base.SetSoftLabel(AppData.softLabels_[configData_[this.type_][0]], AppData.softLabels_[configData_[this.type_][1]], null, null);
 										this.formMan_.DrawAllForms();
 									}
 								});
@@ -768,7 +768,7 @@ namespace form
 						{
 							if (this.apdat_.GetFriendPoint() < 25)
 							{
-								return base.Push(this.MakeDialog(MyFormBase.LT("ﾌﾚﾝﾄﾞﾎﾟｲﾝﾄが足りません。")));
+								return base.Push(MakeDialog(MyFormBase.LT("ﾌﾚﾝﾄﾞﾎﾟｲﾝﾄが足りません。")));
 							}
 							this.dialog_ = this.apdat_.ExecEvent(143, null, null);
 						}
@@ -840,7 +840,7 @@ namespace form
 										Log.Info(e2);
 									}
 									this.threadState_ = 3;
-									base.Push(this.MakeErrorDialog(Http.PopErrorText(), null));
+									base.Push(MakeErrorDialog(Http.PopErrorText(), null));
 								}
 								finally
 								{
@@ -869,7 +869,7 @@ namespace form
 									}
 									if (this.text_.Trim().Length == 0)
 									{
-										base.Push(this.MakeDialog(KairoText.LT("空白以外で入力してください")));
+										base.Push(MakeDialog(KairoText.LT("空白以外で入力してください")));
 									}
 									else if (FriendData.IsEffectiveRegistName(this.text_))
 									{
@@ -878,7 +878,7 @@ namespace form
 									}
 									else
 									{
-										base.Push(this.MakeDialog(KairoText.LT("利用できない文字があります")));
+										base.Push(MakeDialog(KairoText.LT("利用できない文字があります")));
 									}
 								}
 								catch (Exception ex)
@@ -887,8 +887,8 @@ namespace form
 								}
 								finally
 								{
-									int i = this.configData_[this.type_][0];
-									int i2 = this.configData_[this.type_][1];
+									int i = configData_[this.type_][0];
+									int i2 = configData_[this.type_][1];
 									base.SetSoftLabel(AppData.softLabels_[i], AppData.softLabels_[i2], null, null);
 								}
 							});
@@ -952,15 +952,15 @@ namespace form
 							{
 								if (StringEx.Length(this.text_) == 0)
 								{
-									return base.Push(this.MakeDialog(MyFormBase.LT("名前を入力してください")));
+									return base.Push(MakeDialog(MyFormBase.LT("名前を入力してください")));
 								}
 								if (this.value1_ == -1)
 								{
-									return base.Push(this.MakeDialog(MyFormBase.LT("個性を選択してください")));
+									return base.Push(MakeDialog(MyFormBase.LT("個性を選択してください")));
 								}
 								if (this.value2_ == -1)
 								{
-									return base.Push(this.MakeDialog(MyFormBase.LT("趣味を選択してください")));
+									return base.Push(MakeDialog(MyFormBase.LT("趣味を選択してください")));
 								}
 								flag5 = true;
 							}
@@ -1031,7 +1031,7 @@ namespace form
 								{
 									Log.Info(ex2);
 								}
-								return base.Push(this.MakeDialog(MyFormBase.LT("エラーが発生しました")));
+								return base.Push(MakeDialog(MyFormBase.LT("エラーが発生しました")));
 							}
 							global::data.EquipData equipData = this.apdat_.equipData_[global::data.EquipData.INIT_HENSHIN[this.value3_]];
 							Equip equip = new Equip(equipData);

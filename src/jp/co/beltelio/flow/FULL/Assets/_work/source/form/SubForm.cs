@@ -1,6 +1,6 @@
 namespace form {
 	
-	public class SubForm : MyFormBase {
+	public partial class SubForm : MyFormBase {
 		private void _draw4(kairo.unity.ui.Graphics g) {
 			bool is_picture_mode = apdat_.save_ != null && apdat_.save_.ints[10] != 0;
 			
