@@ -427,7 +427,7 @@ namespace form
 						}
 						apdat_.SubMedal(TYPE_HENSHIN_LIST);
 						apdat_.save_.ints[54] = main.AppData.ClampMax(apdat_.save_.ints[54] + 1, int.MaxValue);
-						system.BririlinService.GetInstance().AccessCounter(0, "continue", 1, true);
+						system.KairoService.GetInstance().AccessCounter(0, "continue", 1, true);
 						apdat_.battleBonusLog_ = new java.util.Vector[apdat_.editResidents_.Length];
 						for (int i = 0; i < apdat_.battleBonusLog_.LongLength; i ++)
 						{
@@ -478,7 +478,7 @@ namespace form
 						}
 						apdat_.SubMedal(TYPE_HENSHIN_LIST);
 						apdat_.save_.ints[TYPE_ZIGYOU_TOP] = main.AppData.ClampMax(apdat_.save_.ints[TYPE_ZIGYOU_TOP] + 1, int.MaxValue);
-						system.BririlinService.GetInstance().AccessCounter(0, "stamina", 1, true);
+						system.KairoService.GetInstance().AccessCounter(0, "stamina", 1, true);
 						apdat_.AddStamina(apdat_.GetStaminaMax());
 						apdat_.staminaSecond_ = new kairo.unity.util.SecureInt(0);
 						Push(new form.SubForm(25));

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using kairo.unity.ui;
 using form;
+using kairo.unity.sound;
 
 namespace main
 {
@@ -35,6 +36,7 @@ namespace main
 		{
 			Canvas.GetInstance().HostFrame();
 			formMan_.Update();
+			if (system.KairoService.GetInstance().IsInit()) system.KairoService.GetInstance().Update();
 		}
 
 		public void OnPostRender()
@@ -44,7 +46,7 @@ namespace main
 		}
 
 		// ジングルを鳴らす間 BGM をフェードアウトする
-		public static void SetJingle(object jingle, int fadeFrames)
+		public static void SetJingle(Sound jingle, int fadeFrames)
 		{
 			SoundPlayer.GetInstance().SetJingle(jingle, fadeFrames);
 		}

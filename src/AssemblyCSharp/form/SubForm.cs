@@ -49,7 +49,7 @@ namespace form
                             dialog_ = null;
                             apdat_.SubMedal(teamPatrolData.GetTansyukuTicket());
                             apdat_.save_.ints[56] = AppData.ClampMax(apdat_.save_.ints[56] + 1, int.MaxValue);
-                            BririlinService.GetInstance().AccessCounter(0, "patrol", 1, true);
+                            KairoService.GetInstance().AccessCounter(0, "patrol", 1, true);
                             SubForm subForm = new SubForm(TYPE_PATROL_FINISH);
                             subForm.value1_ = teamPatrolData.id_;
                             return Push(subForm);
@@ -436,7 +436,7 @@ namespace form
                     {
                         apdat_.PlaySe(29);
                         apdat_.save_.lngs[6] = AppData.GetTimeMillis();
-                        BririlinService.GetInstance().SaveAll();
+                        KairoService.GetInstance().SaveAll();
                     }
                     if (step_ == 1)
                     {
@@ -524,7 +524,7 @@ namespace form
                             ItemData itemData = apdat_.itemData_[prize[1]];
                             itemData.AddStock(prize[2]);
                         }
-                        BririlinService.GetInstance().SaveAll();
+                        KairoService.GetInstance().SaveAll();
                         if (prize[0] == 0)
                         {
                             if (equip != null)
@@ -556,7 +556,7 @@ namespace form
                     if (step_ == 0)
                     {
                         apdat_.PlaySe(29);
-                        BririlinService.GetInstance().SaveAll();
+                        KairoService.GetInstance().SaveAll();
                         ItemData ticket = ItemData.GetItemData(134217728);
                         ticket.SubStock(10);
                     }
@@ -830,7 +830,7 @@ namespace form
                         }
                         apdat_.SubMedal(equipData.GetPurchaseTicket());
                         apdat_.save_.ints[58] = AppData.ClampMax(apdat_.save_.ints[58] + 1, int.MaxValue);
-                        BririlinService.GetInstance().AccessCounter(0, "zukan", 1, true);
+                        KairoService.GetInstance().AccessCounter(0, "zukan", 1, true);
                         Equip equip = new Equip(equipData);
                         equip.level_ = equipData.levelHigh_;
                         apdat_.equips_.AddElement(equip);
@@ -1243,7 +1243,7 @@ namespace form
                     }
                     try
                     {
-                        BririlinService.GetInstance().SaveAll();
+                        KairoService.GetInstance().SaveAll();
                     }
                     catch (System.Exception ex)
                     {
@@ -1692,7 +1692,7 @@ namespace form
                         {
                             apdat_.SubMedal(TYPE_HENSHIN_LIST);
                             apdat_.save_.ints[57] = AppData.ClampMax(apdat_.save_.ints[57] + 1, int.MaxValue);
-                            BririlinService.GetInstance().AccessCounter(0, "soubi_box", 1, true);
+                            KairoService.GetInstance().AccessCounter(0, "soubi_box", 1, true);
                             apdat_.AddEquipLimitNum(10);
                             apdat_.ExecEvent(TYPE_TIME_CAPSUL, null, null);
                         }

@@ -389,7 +389,7 @@ namespace form
                 {
                     try
                     {
-                        system.BririlinService.GetInstance().SaveAll();
+                        system.KairoService.GetInstance().SaveAll();
                         this.text_ = MyFormBase.LT("ゲームセーブ完了");
                     }
                     catch (Exception ex3)

@@ -19,7 +19,7 @@ namespace java.lang
 
 		public JInteger(int value) { value_ = value; }
 		public int IntValue() { return value_; }
-		public static int ParseInt(string s) { return int.Parse(s, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture); }
+		public static int ParseInt(string s) { return int.Parse(s, NumberStyles.Integer, CultureInfo.InvariantCulture); }
 		public static int ParseInt(string s, int radix) { return Convert.ToInt32(s, radix); }
 		public static JInteger ValueOf(int v) { return new JInteger(v); }
 		public static JInteger ValueOf(string s) { return new JInteger(ParseInt(s)); }
@@ -32,12 +32,12 @@ namespace java.lang
 	public static class JLong
 	{
 		public const long MAX_VALUE = long.MaxValue;
-		public static long ParseLong(string s) { return long.Parse(s, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture); }
+		public static long ParseLong(string s) { return long.Parse(s, NumberStyles.Integer, CultureInfo.InvariantCulture); }
 	}
 
 	public static class JShort
 	{
-		public static short ParseShort(string s) { return short.Parse(s, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture); }
+		public static short ParseShort(string s) { return short.Parse(s, NumberStyles.Integer, CultureInfo.InvariantCulture); }
 	}
 
 	public static class JFloat
@@ -63,6 +63,7 @@ namespace java.lang
 		public static string New(byte[] b) { return b == null ? null : Encoding.UTF8.GetString(b); }
 		public static string New(byte[] b, int off, int len) { return Encoding.UTF8.GetString(b, off, len); }
 		public static string New(char[] c) { return new string(c); }
+		public static string New(string s) { return s; }
 		public static string ValueOf(object o) { return o == null ? "null" : o.ToString(); }
 		public static string ValueOf(string s) { return s ?? "null"; }
 		public static string ValueOf(int v) { return v.ToString(CultureInfo.InvariantCulture); }
@@ -85,7 +86,7 @@ namespace java.lang
 	public static class StringEx
 	{
 		public static int Length(string s) { return s.Length; }
-		public static char CharAt(string s, int index) { return s[index]; }
+		public static char CharAt(this string s, int index) { return s[index]; }
 		public static byte[] GetBytes(string s) { return Encoding.UTF8.GetBytes(s); }
 		public static string SubstringJ(string s, int begin, int end) { return s.Substring(begin, end - begin); }
 	}

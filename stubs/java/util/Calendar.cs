@@ -39,6 +39,7 @@ namespace java.util
 		public void SetTimeZone(JTimeZone zone) { zone_ = zone.zone_; }
 		public void SetTime(JDate date) { time_ = date.GetTime(); }
 		public long GetTimeInMillis() { return time_; }
+		public JDate GetTime() { return new JDate(time_); }
 		public void SetTimeInMillis(long time) { time_ = time; }
 
 		DateTime Local() { return TimeZoneInfo.ConvertTimeFromUtc(DateTime.UnixEpoch.AddMilliseconds(time_), zone_); }

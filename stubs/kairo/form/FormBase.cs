@@ -20,6 +20,8 @@ namespace kairo.unity.form
 		public int GetId() { return id_; }
 		public int GetProcessMode() { return mode_; }
 		public bool IsAlive() { return mode_ == PROCESS_RUN || mode_ == PROCESS_PAUSE; }
+		// true until the form is taken off the stack
+		public bool CheckUsable() { return global::form.FormManager.GetInstance().GetFormIndex(this) >= 0; }
 
 		public virtual bool Init() { return true; }
 		public virtual bool Update() { return true; }

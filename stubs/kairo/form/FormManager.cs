@@ -169,5 +169,16 @@ namespace form
 				capturing_ = false;
 			}
 		}
+
+		// dims the screen with a colour and shows a loading text in its middle
+		public void DrawLoading(Graphics g, int alpha, int color, string text)
+		{
+			g.SetRenderMode(1, alpha, 255 - alpha);
+			g.SetColor(color);
+			g.FillRect(0, 0, g.Width, g.Height);
+			g.SetRenderMode(0, 255, 0);
+			g.SetColor(0xFFFFFF);
+			g.DrawString(text, g.Width / 2, g.Height / 2, 2 | 32);
+		}
 	}
 }

@@ -132,6 +132,7 @@ namespace kairo.unity.util
 
 		public static string LT(string text) { return TranslateText(text, true); }
 		public static string LT(string text, string args) { return StringUtil.Replace(TranslateText(text, true), args); }
+		public static string LT(string text, long arg) { return LT(text, arg.ToString()); }
 	}
 
 	public static class KairoText

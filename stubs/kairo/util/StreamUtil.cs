@@ -27,8 +27,8 @@ namespace kairo.unity.util
 		}
 
 		public static bool ReadBoolean(InputStream s) { return Next(s) != 0; }
-		public static int ReadByte(InputStream s) { return (sbyte)Next(s); }
-		public static int ReadShort(InputStream s) { return (short)((Next(s) << 8) | Next(s)); }
+		public static sbyte ReadByte(InputStream s) { return (sbyte)Next(s); }
+		public static short ReadShort(InputStream s) { return (short)((Next(s) << 8) | Next(s)); }
 		public static int ReadInt(InputStream s) { return (Next(s) << 24) | (Next(s) << 16) | (Next(s) << 8) | Next(s); }
 		public static long ReadLong(InputStream s) { return ((long)ReadInt(s) << 32) | (uint)ReadInt(s); }
 		public static float ReadFloat(InputStream s) { return BitConverter.Int32BitsToSingle(ReadInt(s)); }

@@ -20,7 +20,7 @@ namespace kairo.unity.util
 		public SecureInt(int value) { value_ = value; }
 		public int Get() { return value_; }
 		public static implicit operator SecureInt(int v) { return new SecureInt(v); }
-		public static explicit operator int(SecureInt v) { return v.value_; }
+		public static implicit operator int(SecureInt v) { return v.value_; }
 		public override string ToString() { return value_.ToString(); }
 	}
 
@@ -31,7 +31,7 @@ namespace kairo.unity.util
 		public SecureLong(long value) { value_ = value; }
 		public long Get() { return value_; }
 		public static implicit operator SecureLong(long v) { return new SecureLong(v); }
-		public static explicit operator long(SecureLong v) { return v.value_; }
+		public static implicit operator long(SecureLong v) { return v.value_; }
 		public override string ToString() { return value_.ToString(); }
 	}
 
@@ -46,8 +46,10 @@ namespace kairo.unity.util
 		public bool StartsWith(string s) { return value_.StartsWith(s, StringComparison.Ordinal); }
 		public bool EndsWith(string s) { return value_.EndsWith(s, StringComparison.Ordinal); }
 		public int IndexOf(string s) { return value_.IndexOf(s, StringComparison.Ordinal); }
+		public int IndexOf(char c) { return value_.IndexOf(c); }
 		public int Length() { return value_.Length; }
 		public static implicit operator string(SecureString s) { return s == null ? null : s.value_; }
+		public static explicit operator SecureString(string s) { return s == null ? null : new SecureString(s); }
 		public override string ToString() { return value_; }
 	}
 

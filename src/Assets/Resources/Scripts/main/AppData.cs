@@ -1023,7 +1023,7 @@ namespace main
 		 */
 		public bool IsSubscriptionBonus(){
 			bool result = false;
-			BririlinService service = BririlinService.GetInstance();
+			KairoService service = KairoService.GetInstance();
 			MyBilling myBilling = MyBilling.GetInstance();
 			if(service.IsInit()){
 				result = myBilling.GetItem(1).CheckProvision(false);

@@ -821,6 +821,202 @@ namespace main
 			return max;
 		}
 
+		#region Stamina
+		public int GetStamina()
+		{
+			return stamina_.Get();
+		}
+
+		public int GetStaminaMax()
+		{
+			return Define.MAX_STAMINA;
+		}
+
+		public void SetStamina( int stamina )
+		{
+			stamina_ = new kairo.unity.util.SecureInt( Clamp( stamina , 0 , GetStaminaMax() ) );
+		}
+
+		public void AddStamina( int add )
+		{
+			SetStamina( GetStamina() + add );
+		}
+
+		/**
+		* スタミナを減らします（スタミナを消耗しない時は減らしません）.
+		*/
+		public void SubStamina( int sub )
+		{
+			if( IsStaminaOff() )
+			{
+				return;
+			}
+			SetStamina( GetStamina() - sub );
+		}
+		#endregion
+
+		#region Rank
+		public int GetRank()
+		{
+			return rank_.Get();
+		}
+
+		public int GetMaxRank()
+		{
+			return rankData_[rankData_.Length - 1].rank_;
+		}
+
+		public void AddRank( int add )
+		{
+			rank_ = new kairo.unity.util.SecureInt( Clamp( GetRank() + add , 1 , GetMaxRank() ) );
+		}
+
+		/**
+		* 今のランクでの経験値.
+		*/
+		public int GetExp()
+		{
+			return exp_.Get();
+		}
+
+		/**
+		* 次のランクまでに必要な経験値.
+		*/
+		public int GetNextExp()
+		{
+			return GetNextExp( GetRank() );
+		}
+
+		public int GetNextExp( int rank )
+		{
+			return rankData_[Clamp( rank , 0 , rankData_.Length - 1 )].exp_;
+		}
+
+		/**
+		* 本部の経験値を加算し、たまったらランクを上げます.
+		*/
+		public void AddExpHonbu( int add )
+		{
+			int exp = GetExp() + add;
+			while( GetRank() < GetMaxRank() && exp >= GetNextExp() )
+			{
+				exp -= GetNextExp();
+				AddRank( 1 );
+			}
+			if( GetRank() >= GetMaxRank() )
+			{
+				exp = ClampMax( exp , GetNextExp() );
+			}
+			exp_ = new kairo.unity.util.SecureInt( exp );
+		}
+
+		/**
+		* チームに入れられるフレンドのコストの上限.
+		*/
+		public int GetCostMax()
+		{
+			return GetCostMax( false );
+		}
+
+		public int GetCostMax( bool friendTeam )
+		{
+			return rankData_[Clamp( GetRank() , 0 , rankData_.Length - 1 )].cost_;
+		}
+
+		public int GetFriendCostOver( bool friendTeam )
+		{
+			TeamBattleData team = teamBattleData_[friendTeam ? TeamBattleData.ID_TEAM_FRIEND : 0];
+			return ClampMin( team.GetFriendCost() - GetCostMax( friendTeam ) , 0 );
+		}
+
+		public bool IsFriendCostOK( bool friendTeam )
+		{
+			return GetFriendCostOver( friendTeam ) == 0;
+		}
+		#endregion
+
+		#region Time
+		/**
+		* ゲーム内の時刻（0時からの秒数）.
+		*/
+		public int GetTime()
+		{
+			return save_.ints[SAVEI_TIME] % ( 24 * 60 * 60 );
+		}
+
+		public bool CheckNightTime()
+		{
+			int hour = GetTime() / 3600;
+			return hour >= 18 || hour < 6;
+		}
+
+		/**
+		* 実時間の経過を反映します（スタミナ回復、建設、採取、商品、大砲、パトロール）.
+		*
+		* @param	second	経過秒数
+		* @param	offline	起動していない間の経過
+		*/
+		public void AddSecond( long second , bool offline )
+		{
+			if( second <= 0 || save_ == null )
+			{
+				return;
+			}
+
+			long rest = staminaSecond_.Get() - second;
+			while( rest < 0 && GetStamina() < GetStaminaMax() )
+			{
+				AddStamina( 1 );
+				rest += STAMINA_RECOVERY_SECOND + 1;
+			}
+			if( GetStamina() >= GetStaminaMax() )
+			{
+				rest = STAMINA_RECOVERY_SECOND;
+			}
+			staminaSecond_ = new kairo.unity.util.SecureInt( (int)rest );
+
+			if( scene_ != null )
+			{
+				for( int i = 0 ; i < scene_.maps_.Size() ; i++ )
+				{
+					Map map = scene_.maps_.ElementAt( i );
+					for( int j = map.buildings_.Size() - 1 ; j >= 0 ; j-- )
+					{
+						AddBuildingSecond( map.buildings_.ElementAt( j ) , second );
+					}
+				}
+			}
+
+			for( int i = 0 ; teamPatrolData_ != null && i < teamPatrolData_.Length ; i++ )
+			{
+				if( teamPatrolData_[i] != null && teamPatrolData_[i].IsRunPatrol() )
+				{
+					teamPatrolData_[i].second_ = ClampMin( teamPatrolData_[i].second_ - second , 0 );
+				}
+			}
+		}
+
+		private void AddBuildingSecond( Building building , long second )
+		{
+			if( building == null )
+			{
+				return;
+			}
+			building.SubBuildSecond( second );
+			building.AddEarningSecond( second );
+			building.SubSaikutsuSecond( second );
+			building.SubTaihouSecond( second );
+			for( int k = 0 ; k < building.syouhin_.Size() ; k++ )
+			{
+				building.syouhin_.ElementAt( k ).SubSecond( second );
+			}
+			for( int k = 0 ; building.children_ != null && k < building.children_.Length ; k++ )
+			{
+				AddBuildingSecond( building.children_[k] , second );
+			}
+		}
+		#endregion
+
 		/**
 		* 研究ポイントの上限数を取得します.
 		*
