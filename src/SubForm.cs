@@ -179,6 +179,31 @@ namespace form
 			return subForm;
 		}
 
+		public static SubForm MakeEvent(string var_event)
+		{
+			return MakeEvent(var_event, null);
+		}
+
+		// ページのイベント絵（event.dat の img<id>/seb<id>）を読み込む
+		internal void SetEvent(int page)
+		{
+			int id = eventIds_[page];
+			if (resEvents_[id] == null)
+			{
+				resEvents_[id] = new ResourceManager("img" + id + ".inf", "seb" + id + ".inf", null, null, null, null, null);
+				resEvents_[id].Load(kairo.unity.io.RecordStore.ReadRecord(1, 4), 3);
+			}
+			frame_ = 0;
+		}
+
+		public static SubForm MakeNotes(string title, string text)
+		{
+			SubForm subForm = MakeDialog(text);
+			subForm.type_ = TYPE_NOTES;
+			subForm.text2_ = title;
+			return subForm;
+		}
+
 		public static SubForm MakeNews(int id, string arg)
 		{
 			AppData appData = AppData.GetInstance();

@@ -418,7 +418,7 @@ public partial class SubForm: MyFormBase {
 			select_ = -1;
 			select2_ = -1;
 		}
-		else if (type_ == TYPE_EDIT_TEAM_SETSUMEI)
+		else if (type_ == TYPE_EDIT_TEAM_SETSUMEI || type_ == TYPE_EDIT_TEAM_FRIEND)
 		{
 			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};

@@ -46,12 +46,10 @@ namespace java.io
 		protected int pos_;
 		protected int count_;
 
-		public ByteArrayInputStream(byte[] buf) : this(buf, 0, buf == null ? 0 : buf.Length) { }
-		public ByteArrayInputStream(byte[] buf, int offset, int length)
+		public ByteArrayInputStream(byte[] buf)
 		{
 			buf_ = buf ?? new byte[0];
-			pos_ = offset;
-			count_ = Math.Min(offset + length, buf_.Length);
+			count_ = buf_.Length;
 		}
 		public override int Read() { return pos_ < count_ ? buf_[pos_++] : -1; }
 		public override int Read(byte[] b, int off, int len)
@@ -76,8 +74,7 @@ namespace java.io
 		protected byte[] buf_;
 		protected int count_;
 
-		public ByteArrayOutputStream() : this(32) { }
-		public ByteArrayOutputStream(int size) { buf_ = new byte[Math.Max(size, 1)]; }
+		public ByteArrayOutputStream() { buf_ = new byte[32]; }
 		void Grow(int need)
 		{
 			if (need <= buf_.Length) return;
@@ -94,8 +91,6 @@ namespace java.io
 			Array.Copy(b, off, buf_, count_, len);
 			count_ += len;
 		}
-		public int Size() { return count_; }
-		public void Reset() { count_ = 0; }
 		public byte[] ToByteArray()
 		{
 			byte[] r = new byte[count_];

@@ -14,13 +14,11 @@ namespace java.lang
 	public class JInteger
 	{
 		public const int MAX_VALUE = int.MaxValue;
-		public const int MIN_VALUE = int.MinValue;
 		readonly int value_;
 
 		public JInteger(int value) { value_ = value; }
 		public int IntValue() { return value_; }
 		public static int ParseInt(string s) { return int.Parse(s, NumberStyles.Integer, CultureInfo.InvariantCulture); }
-		public static int ParseInt(string s, int radix) { return Convert.ToInt32(s, radix); }
 		public static JInteger ValueOf(int v) { return new JInteger(v); }
 		public static JInteger ValueOf(string s) { return new JInteger(ParseInt(s)); }
 		public static explicit operator int(JInteger v) { return v.value_; }
@@ -31,7 +29,6 @@ namespace java.lang
 
 	public static class JLong
 	{
-		public const long MAX_VALUE = long.MaxValue;
 		public static long ParseLong(string s) { return long.Parse(s, NumberStyles.Integer, CultureInfo.InvariantCulture); }
 	}
 
@@ -61,7 +58,6 @@ namespace java.lang
 	public static class JString
 	{
 		public static string New(byte[] b) { return b == null ? null : Encoding.UTF8.GetString(b); }
-		public static string New(byte[] b, int off, int len) { return Encoding.UTF8.GetString(b, off, len); }
 		public static string New(char[] c) { return new string(c); }
 		public static string New(string s) { return s; }
 		public static string ValueOf(object o) { return o == null ? "null" : o.ToString(); }

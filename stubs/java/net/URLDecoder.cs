@@ -6,6 +6,5 @@ namespace java.net
 	public static class URLDecoder
 	{
 		public static string Decode(string s) { return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' ')); }
-		public static string Decode(string s, string enc) { return Decode(s); }
 	}
 }

@@ -40,7 +40,6 @@ namespace java.util
 		public void SetTime(JDate date) { time_ = date.GetTime(); }
 		public long GetTimeInMillis() { return time_; }
 		public JDate GetTime() { return new JDate(time_); }
-		public void SetTimeInMillis(long time) { time_ = time; }
 
 		DateTime Local() { return TimeZoneInfo.ConvertTimeFromUtc(DateTime.UnixEpoch.AddMilliseconds(time_), zone_); }
 		void FromLocal(DateTime local)

@@ -17,7 +17,6 @@ namespace java.util
 		internal Vector(List<object> list) { list_ = list; }
 
 		public int Size() { return list_.Count; }
-		public bool IsEmpty() { return list_.Count == 0; }
 		public T ElementAt(int index) { return (T)list_[index]; }
 		public T FirstElement() { return (T)list_[0]; }
 		public T LastElement() { return (T)list_[list_.Count - 1]; }

@@ -268,6 +268,10 @@ namespace form {
 			return DrawEquipPanel(g, equip, ix, iy, w, h, active, draw_lv, draw_back, true, true, true);
 		}
 		
+		public int[] DrawEquipPanel(Graphics g, Equip equip, int ix, int iy, int w, int h, bool active, bool draw_lv, bool draw_back, bool draw_element) {
+			return DrawEquipPanel(g, equip, ix, iy, w, h, active, draw_lv, draw_back, draw_element, true);
+		}
+		
 		public int[] DrawEquipPanel(Graphics g, Equip equip, int ix, int iy, int w, int h, bool active, bool draw_lv, bool draw_back, bool draw_element, bool draw_star) {
 			return DrawEquipPanel(g, equip, ix, iy, w, h, active, draw_lv, draw_back, draw_element, draw_star, false);
 		}

@@ -1,14 +1,9 @@
 using System;
 using System.IO;
 using kairo.unity.util;
-using kairo.unity.data;
 using kairo.unity.ui;
 using kairo.unity.graph;
 using kairo.unity.surface;
-using kairo.unity.advert;
-using kairo.unity.effect;
-using kairo.unity.purchase;
-using kairo.unity.social;
 
 using java.io;
 using java.lang;

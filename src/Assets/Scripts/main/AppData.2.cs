@@ -7,6 +7,22 @@ namespace main
 	public partial class AppData : kairo.unity.ui.SaveRecorder
 	{
 		// プッシュ
+		public void InsertGameObject( int zlist, int type, int id, int depth, int seb, int frame, int x, int y )
+		{
+			InsertGameObject( zlist, type, id, depth, seb, frame, x, y, 0, -1, 255, 100 );
+		}
+		public void InsertGameObject( int zlist, int type, int id, int depth, int seb, int frame, int x, int y, int flag )
+		{
+			InsertGameObject( zlist, type, id, depth, seb, frame, x, y, flag, -1, 255, 100 );
+		}
+		public void InsertGameObject( int zlist, int type, int id, int depth, int seb, int frame, int x, int y, int flag, int layer )
+		{
+			InsertGameObject( zlist, type, id, depth, seb, frame, x, y, flag, layer, 255, 100 );
+		}
+		public void InsertGameObject( int zlist, int type, int id, int depth, int seb, int frame, int x, int y, int flag, int layer, int alpha )
+		{
+			InsertGameObject( zlist, type, id, depth, seb, frame, x, y, flag, layer, alpha, 100 );
+		}
 		public void InsertGameObject( int zlist, int type, int id, int depth, int seb, int frame, int x, int y, int flag, int layer, int alpha, int scale )
 		{
 			InsertGameObject( zlist, type, id, depth, seb, frame, x, y, x, depth, x, depth, flag, layer, alpha, scale );
@@ -121,6 +137,20 @@ namespace main
 				InsertGameObject( 0,tmp[ 0 ] ,tmp[ 1 ] ,tmp[ 2 ] ,tmp[ 3 ] ,tmp[ 4 ] ,tmp[ 5 ] ,tmp[ 6 ] ,tmp[ 7 ] ,tmp[ 8 ] ,tmp[ 9 ] ,tmp[ 10 ] ,tmp[ 11 ],tmp[12],tmp[13],tmp[14] );
 			}
 			_zsort_tmp_buffer_size = 0;
+		}
+		
+		// 積んだオブジェクトを捨てる
+		public void ClearZSortObjects()
+		{
+			for( int i = 0; i < gameObjectSize_.Length; i++ )
+			{
+				ClearZSortObjects( i );
+			}
+			_zsort_tmp_buffer_size = 0;
+		}
+		public void ClearZSortObjects( int zlist )
+		{
+			gameObjectSize_[ zlist ] = 0;
 		}
 		
 		public int GetGameObjectSize( int zlist )

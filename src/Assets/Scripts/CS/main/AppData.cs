@@ -2291,7 +2291,7 @@ public partial class AppData : SaveRecorder {
 	public const int GOBJP_END			= 15;
 	
 	private int[] gameObjectSize_ = new int[GOBJTYPE_NUM];
-	private int[][][] gameObjects_ = new int[GOBJTYPE_NUM][][];
+	private int[][][] gameObjects_ = JTool.MakeArray<int[][][]>(GOBJTYPE_NUM, 0);
 	
 	public const int ZSCALE						= 100;
 	public const int ZLIST_NORMAL				= 0;
@@ -2311,7 +2311,7 @@ public partial class AppData : SaveRecorder {
 	public bool chip_only_;
 
 	private int _zsort_tmp_buffer_size = 400; //適当です。
-	private int[][] _zsort_tmp_buffer = new int[400][];
+	private int[][] _zsort_tmp_buffer = JTool.MakeArray<int[][]>(400, 15);
 	
 	public static int _ZSORT_CNT = 0;
 	public static int _SQRT_CNT_NOT_HIT;

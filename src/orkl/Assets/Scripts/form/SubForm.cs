@@ -1344,6 +1344,8 @@ namespace form
 
 		private static int STAGE_BONUS_LIST_NUM_Y = 5;
 
+		private const int MENU_W = 120;
+
 		private static object[] getNotes_result = new object[3];
 
 		internal int ScrollListH(int w, int space)
@@ -1410,6 +1412,250 @@ namespace form
 			}
 			this.scrollBarAlpha_ = Graph.Easing(255, 128, 10, this.scrollBarFrame_, -80);
 			return result;
+		}
+
+		private int ScrollList(int h, int space, bool forceScroll)
+		{
+			return this.ScrollList(h, space, forceScroll, true);
+		}
+
+		private int ScrollList(int h, int space, bool forceScroll, bool keyEnable)
+		{
+			int result = 0;
+			if (!this.apdat_.IsTopForm(this))
+			{
+				return result;
+			}
+			if (!this.view_.IsTouch())
+			{
+				this.overTouchScroll_ = this.overTouchScroll_ * 70 / 100;
+			}
+			this.listBoxHeight_ = h;
+			this.space_ = space;
+			int step = h + space;
+			int viewHeight = h * this.numMaxViewH_ + space * (this.numMaxViewH_ - 1);
+			int contentHeight = h * this.GetLinesNum() + space * (this.GetLinesNum() - 1);
+			if (this.listViewH_ != -1 && this.listViewH_ < contentHeight)
+			{
+				viewHeight = this.listViewH_;
+			}
+			int scrolledIndex = JMath.Abs(this.touchScroll_) / step;
+			if (this.touchScrollSpeed_ != 0f)
+			{
+				this.touchScrollDecimal_ += this.touchScrollSpeed_;
+				this.touchScrollSpeed_ /= 1.2f;
+				if (JMath.Abs(this.touchScrollSpeed_) < 0.5f)
+				{
+					this.touchScrollSpeed_ = 0f;
+				}
+				int scrollDelta = (int)this.touchScrollDecimal_;
+				this.touchScrollDecimal_ += (float)(-(float)scrollDelta);
+				this.touchScroll_ -= scrollDelta;
+			}
+			this.scrollValue_ = AppData.Clamp(scrolledIndex, 0, this.numElements_ - this.numMaxViewH_);
+			int maxScroll = contentHeight - viewHeight;
+			if (this.GetLinesNum() < this.numMaxViewH_)
+			{
+				maxScroll = 0;
+			}
+			this.touchScroll_ = AppData.Clamp(this.touchScroll_, -maxScroll, 0);
+			if (this.touchScrollSpeed_ > 0f || this.touchDragCamera_ || (keyEnable && (this.canvas_.CheckKeyState(524288) || this.canvas_.CheckKeyState(131072))))
+			{
+				this.scrollBarFrame_ = -10;
+			}
+			else
+			{
+				this.scrollBarFrame_ += 1;
+				if (this.scrollBarFrame_ > 10)
+				{
+					this.scrollBarFrame_ = 10;
+				}
+			}
+			this.scrollBarAlpha_ = Graph.Easing(255, 128, 10, this.scrollBarFrame_, -80);
+			return result;
+		}
+
+		internal int GetLinesNum()
+		{
+			if (this.numMaxViewW_ == 0)
+			{
+				return 0;
+			}
+			int num = this.numMaxElements_ / this.numMaxViewW_;
+			if (this.numMaxElements_ % this.numMaxViewW_ > 0)
+			{
+				num++;
+			}
+			return num;
+		}
+
+		internal int GetColumnNum()
+		{
+			if (this.numMaxViewH_ == 0)
+			{
+				return 0;
+			}
+			int num = this.numMaxElements_ / this.numMaxViewH_;
+			if (this.numMaxElements_ % this.numMaxViewH_ > 0)
+			{
+				num++;
+			}
+			return num;
+		}
+
+		internal void AddScrollListTouch(Graphics g, int x, int y, int w, int h, int topY, int areaH, int index)
+		{
+			this.AddScrollListTouch(g, x, y, w, h, topY, areaH, index, 5);
+		}
+
+		internal void AddScrollListTouch(Graphics g, int x, int y, int w, int h, int topY, int areaH, int index, int flag)
+		{
+			this.AddScrollListTouch(g, x, y, w, h, topY, areaH, index, flag, 131072);
+		}
+
+		internal void AddScrollListTouch(Graphics g, int x, int y, int w, int h, int topY, int areaH, int index, int flag, int value)
+		{
+			this.AddScrollListTouch(g, x, y, w, h, topY, areaH, index, flag, value, 10);
+		}
+
+		internal void AddScrollListTouch(Graphics g, int x, int y, int w, int h, int topY, int areaH, int index, int flag, int value, int id)
+		{
+			if (!this.listTouchComponentEnable_)
+			{
+				return;
+			}
+			int visibleH = h;
+			int overTop = y - (topY - 2);
+			int overBottom = y + h - (topY - 2 + areaH + 4);
+			// 上下がカットされた時の対応
+			if (overTop < 0)
+			{
+				y = topY - 2;
+				visibleH += overTop;
+			}
+			else if (overBottom > 0)
+			{
+				visibleH -= overBottom;
+			}
+			if (visibleH > 0)
+			{
+				surface.GameView.AddTouch(g, id, x, y, w, visibleH, value | index, TouchOption.Create().Flag(flag).Margin(0, 0, 0, 0));
+			}
+		}
+
+		// メニュー項目（MENU_STRの番号）を追加する
+		internal void AddMenu(int menu, int state)
+		{
+			int num = this.menus_ == null ? 0 : this.menus_.Length;
+			int[][] menus = new int[num + 1][];
+			if (num > 0)
+			{
+				JSystem.Arraycopy(this.menus_, 0, menus, 0, num);
+			}
+			menus[num] = new int[] { menu, state };
+			this.menus_ = menus;
+		}
+
+		internal bool IsMenu()
+		{
+			return this.menus_ != null;
+		}
+
+		// 選択されたメニュー項目 {番号, 状態}、未決定ならnull
+		internal int[] FrameMenu()
+		{
+			if (this.menus_ == null || this.menus_.Length == 0)
+			{
+				return null;
+			}
+			this.select_ = AppData.Clamp(this.select_, 0, this.menus_.Length - 1);
+			if (this.canvas_.CheckKeyRepeat(131072))
+			{
+				this.select_ = (this.select_ - 1 + this.menus_.Length) % this.menus_.Length;
+			}
+			else if (this.canvas_.CheckKeyRepeat(524288))
+			{
+				this.select_ = (this.select_ + 1) % this.menus_.Length;
+			}
+			else if (this.canvas_.CheckKeyPulse(1048576))
+			{
+				return this.menus_[this.select_];
+			}
+			return null;
+		}
+
+		// 画面に収まる行の高さを選ぶ
+		internal void UpdateMenuLayout()
+		{
+			if (this.menus_ == null)
+			{
+				return;
+			}
+			this.menuHeight_ = MENUHEIGHT_L;
+			if (this.y_ + configData_[this.type_][2] + this.menus_.Length * MENUHEIGHT_L > this.view_.GetGameHeight())
+			{
+				this.menuHeight_ = MENUHEIGHT_M;
+			}
+		}
+
+		internal void DrawMenu(Graphics g, int flag)
+		{
+			if (this.menus_ == null)
+			{
+				return;
+			}
+			int w = MENU_W;
+			if (flag != 0)
+			{
+				this.apdat_.DrawWindow(g, -4, -4, w + 8, this.menus_.Length * this.menuHeight_ + 6);
+			}
+			for (int i = 0; i < this.menus_.Length; i++)
+			{
+				int y = i * this.menuHeight_;
+				int[] row = this.apdat_.DrawListRow(g, 0, y, w, i == this.select_);
+				TextLayout.Draw(g, MyFormBase.LT(MENU_STR[this.menus_[i][0]]), row[0], y, w, this.menuHeight_ - 2, this.menus_[i][1] != 0 ? AppData.COLOR_BLACK : AppData.COLOR_GRAY, 0, 34);
+				surface.GameView.AddTouch(g, 2, 0, y, w, this.menuHeight_ - 2, 0x20000 | i, TouchOption.Create().Margin(0, 0, 0, 0));
+			}
+		}
+
+		// 0x20000:選択 0xC0000:２択目 0xE0000:タブ（ページ）
+		public override int GetTouchValue(int type, int index)
+		{
+			switch ((int)(type & 0xffff0000))
+			{
+			case 0x00020000:
+				return this.select_;
+			case 0x000C0000:
+				return this.select2_;
+			case 0x000E0000:
+				return this.page_;
+			}
+			return base.GetTouchValue(type, index);
+		}
+
+		public override void SetTouchValue(int type, int value)
+		{
+			switch ((int)(type & 0xffff0000))
+			{
+			case 0x00020000:
+				this.select_ = value;
+				break;
+			case 0x000C0000:
+				this.select2_ = value;
+				break;
+			case 0x000E0000:
+				this.page_ = value;
+				break;
+			default:
+				base.SetTouchValue(type, value);
+				break;
+			}
+		}
+
+		// この画面のノーツ {タイトル, 本文, フォーム}（ノーツを持つ画面は無い）
+		internal object[] GetNotes()
+		{
+			return null;
 		}
 
 		public void OnTouchCamera(int type, int v, TouchEvent e)

@@ -3,7 +3,6 @@ using main;
 using kairo.unity.form;
 using kairo.unity.ui;
 using data;
-using kairo.unity.res;
 
 using java.lang;
 using kairo.common.cfg;

@@ -3,7 +3,6 @@ using data;
 using java.lang;
 using java.util;
 using kairo.common.cfg;
-using kairo.unity.bind;
 using kairo.unity.form;
 using kairo.unity.io;
 using kairo.unity.ui;

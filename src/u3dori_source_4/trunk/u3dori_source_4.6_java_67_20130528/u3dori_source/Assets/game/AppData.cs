@@ -440,6 +440,11 @@ namespace main
 		#endregion
 
 		#region Sound
+		public int GetMainBGM()
+		{
+			return save_.ints[SAVEI_MAIN_BGM];
+		}
+
 		public void PlayBgm( int bgm )
 		{
 			//既に流れている場合は鳴らさない
@@ -1289,6 +1294,104 @@ namespace main
 		}
 		#endregion
 
+		#region Human
+		public void RemoveHuman( Human human )
+		{
+			humans_.RemoveElement( human );
+		}
+
+		public ResourceManager GetBodyResource( int charaIndex )
+		{
+			return resBody_;
+		}
+
+		/**
+		* 着せかえの一覧（見つけたもの）.
+		*/
+		public Vector<ClothData> GetClothList( int type , int gender )
+		{
+			Vector<ClothData> list = GetClothListAll( type , gender );
+			for( int i = list.Size() - 1 ; i >= 0 ; i-- )
+			{
+				if( list.ElementAt( i ).state_ != ClothData.STATE_FINDED )
+				{
+					list.RemoveElementAt( i );
+				}
+			}
+			return list;
+		}
+
+		public Vector<ClothData> GetClothListAll( int type , int gender )
+		{
+			Vector<ClothData> list = new Vector<ClothData>();
+			for( int i = 0 ; i < clothData_.Length ; i++ )
+			{
+				ClothData cloth = clothData_[i];
+				if( cloth == null || cloth.type_ != type || cloth.Check( ClothData.FLAG_NOT_LIST ) )
+				{
+					continue;
+				}
+				if( cloth.gender_ != gender && cloth.gender_ != ClothData.GENDER_ALL )
+				{
+					continue;
+				}
+				list.AddElement( cloth );
+			}
+			return list;
+		}
+
+		/**
+		* 吹き出しを差し替えてよいか（番号の小さい方が優先）.
+		*/
+		public bool CheckFukidashiPriority( FUKI id , FUKI now )
+		{
+			return now == FUKI.MAX || id <= now;
+		}
+		#endregion
+
+		#region Building
+		public Building[] BuildingVectorToArray( java.util.Vector buildings )
+		{
+			Building[] array = new Building[buildings.Size()];
+			for( int i = 0 ; i < array.Length ; i++ )
+			{
+				array[i] = (Building)buildings.ElementAt( i );
+			}
+			return array;
+		}
+
+		/**
+		* 購入済みの非消費型アイテム（スタミナ・広告）を持ち物に戻します.
+		*/
+		public void RestoreHiSyouhigata()
+		{
+			for( int i = 0 ; i < itemData_.Length ; i++ )
+			{
+				ItemData item = itemData_[i];
+				if( item == null || item.GetStock() > 0 )
+				{
+					continue;
+				}
+				if( ( item.Check( ItemData.FLAG_STAMINA_HERANAI ) && sysSave_.ints[SYSSAVEI_STAMINA_OFF] != 0 ) ||
+					( item.Check( ItemData.FLAG_AD_OFF ) && IsAdmobOff() ) )
+				{
+					item.AddStock( 1 );
+				}
+			}
+		}
+		#endregion
+
+		/**
+		* left～right を num 等分した index 番目の範囲 {始まり, 終わり}（間は margin）.
+		*/
+		public int[] GetEvenlyDivisionArea( int left , int right , int margin , int index , int num )
+		{
+			int width = ( right - left - margin * ( num - 1 ) ) / num;
+			getEvenlyDivisionArea_tmp_[0] = left + index * ( width + margin );
+			getEvenlyDivisionArea_tmp_[1] = getEvenlyDivisionArea_tmp_[0] + width;
+			return getEvenlyDivisionArea_tmp_;
+		}
+
 		#region Script
 		public void UpdatePassiveScript()
 		{
@@ -1296,7 +1399,22 @@ namespace main
 		#endregion  
 
 		#region Form
-		public bool RemoveAllMenuForms()
+		public bool IsTopForm( FormBase form )
+		{
+			return FormManager.GetInstance().GetTopForm() == form;
+		}
+
+		/**
+		* 画質を変えた時、描き置きの画面を作り直します.
+		*/
+		public void ChangeResolution()
+		{
+			if( frmGame_ != null )
+			{
+				frmGame_.ResetOffscreen();
+			}
+		}
+
 		{
 			FormManager formManager = FormManager.GetInstance();
 
@@ -1555,6 +1673,33 @@ namespace main
 				array[i] = GetInt2Array( texts[i] );
 			}
 
+			return array;
+		}
+
+		/**
+		* 読み込んだデータを、id_ の番号の位置に並べ直します（欠番は null）.
+		*
+		* @param	list	読み込んだ順のデータ
+		* @param	kind	データの種類（DATA_～）
+		*/
+		public BaseData[] AdjustDataList( BaseData[] list , int kind )
+		{
+			int max = -1;
+			for( int i = 0 ; i < list.Length ; i++ )
+			{
+				if( list[i] != null && list[i].id_ > max )
+				{
+					max = list[i].id_;
+				}
+			}
+			BaseData[] array = (BaseData[])System.Array.CreateInstance( list.GetType().GetElementType() , max + 1 );
+			for( int i = 0 ; i < list.Length ; i++ )
+			{
+				if( list[i] != null )
+				{
+					array[list[i].id_] = list[i];
+				}
+			}
 			return array;
 		}
 
@@ -1909,6 +2054,39 @@ namespace main
 		public bool UpdateFindItems( int timing )
 		{
 			return UpdateFindItems( timing , true , false );
+		}
+
+		/**
+		* アイテムのレベルに達したアイテムを発見済みにします.
+		*
+		* @param	timing	呼び出し時（-1：ニューゲーム）
+		* @param	message	新着として知らせるか
+		* @param	all		レベルに関係なく全て
+		* @return	発見したアイテムがあったか
+		*/
+		public bool UpdateFindItems( int timing , bool message , bool all )
+		{
+			bool find = false;
+			for( int i = 0 ; i < itemData_.Length ; i++ )
+			{
+				if( itemData_[i] == null || itemData_[i].state_ == ItemData.STATE_FINDED )
+				{
+					continue;
+				}
+				if( !all && itemData_[i].level_ > save_.ints[SAVEI_ITEM_LEVEL] )
+				{
+					continue;
+				}
+				SetFindItem( i , message );
+				find = true;
+			}
+			return find;
+		}
+
+		public void SetFindItem( int index , bool message )
+		{
+			itemData_[index].ChangeState( ItemData.STATE_FINDED );
+			itemData_[index].new_ = message;
 		}
 	}
 }
