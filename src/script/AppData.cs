@@ -1,5 +1,4 @@
 namespace main {
-	using kairo.unity.application;
 	using kairo.unity.ui;
 	using kairo.unity;
 	using kairo;

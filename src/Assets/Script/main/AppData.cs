@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using kairo.unity;
-using kairo.unity.asset;
 using kairo.unity.graph;
 using kairo.unity.native;
 using kairo.unity.ui;

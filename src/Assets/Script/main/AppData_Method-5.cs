@@ -1,13 +1,11 @@
 using System.IO;
 using kairo.unity;
-using kairo.unity.asset;
 using kairo.unity.native;
 using kairo.unity.ui;
 using kairo.unity.util;
 using data;
 using game;
 using surface;
-using scene;
 using java.util;
 using java.lang;
 

@@ -9,18 +9,11 @@ using java.util;
 using kairo.common;
 using kairo.common.cfg;
 using kairo.unity.ui;
-using kairo.unity.ui.anim;
 using kairo.unity.util;
-using system.advertisement;
 using system.billing;
-using system.cloudsave;
 using main;
-using mapstudio;
-using number;
-using sound;
 using surface;
 using system;
-using system.json;
 
 using Graphics = kairo.unity.ui.Graphics;
 

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using java.util;
 using kairo;
 using kairo.unity.ui;
-using kairo.unity.ui.enums;
-using kairo.unity.ui.graphics;
 using kairo.unity.util;
 
 using form;

@@ -1,18 +1,5 @@
 using kairo.unity.ui;
 using kairo.unity.sound;
-using kairo.unity.builtin;
-using kairo.unity.common;
-using kairo.unity.ui.animation;
-using kairo.unity.ui.asyncmessage;
-using kairo.unity.ui.components;
-using kairo.unity.ui.drawable;
-using kairo.unity.ui.graphics;
-using kairo.unity.ui.resources;
-using kairo.unity.ui.unitaily;
-using kairo.unity.ui.unitable;
-using kairo.util;
-using bririlin;
-using kairo.unity.ui.forms;
 
 namespace main
 {

@@ -1,48 +1,19 @@
 using java.util;
 using java.lang;
-using kairo.cocos2dx.impl;
-using kairo.unity.impl;
 using java.io;
 using kairo.unity.util;
-using kairo.common.grp;
 using kairo.unity.ui;
-using kairo.common.square;
-using kairo.unity.ui.tab;
-using kairo.unity.ui.list;
-using kairo.common.io;
 using kairo.unity.io;
-using system.ad;
 using system.coin;
 using kairo.common.cfg;
-using kairo.common.ad;
 using System;
-using kairo.common.sys.ex;
-using util.list;
 using kairo.unity.form;
-using system.billing.concrete;
-using system.notice;
 using system.billing;
-using @base;
 using form;
 using system.billing.ui;
 using data;
-using atm.tapjoy;
-using kairo.common.self;
-using play.item;
-using script;
-using play.map;
 using system;
-using play;
-using play.shop;
-using kairo.unity.form.dialog;
-using kairo.unity.ex;
-using play.taskforce;
 using game;
-using play.statistic;
-using mirrar.core;
-using system.common;
-using play.sns;
-using network.sb2;
 
 namespace main
 {
@@ -1415,6 +1386,7 @@ namespace main
 			}
 		}
 
+		public bool RemoveAllMenuForms()
 		{
 			FormManager formManager = FormManager.GetInstance();
 
