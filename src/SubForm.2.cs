@@ -1253,7 +1253,7 @@ namespace form
 						dialog_ = null;
 						return Push(new system.form.BillingForm(2));
 					}
-					if (dialog_.type_ == form.MyFormBase.TYPE_ITEM_MATOMEGAI)
+					if (dialog_.type_ == TYPE_ITEM_MATOMEGAI)
 					{
 						if (dialog_.result_ != -1)
 						{

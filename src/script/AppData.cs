@@ -7,7 +7,7 @@ namespace main {
 			this.DrawBox(g,(float)(x),(float)(y),(float)(w),(float)(h),edge_color);
 			this.DrawBox(g,(float)(x + 1),(float)(y + 1),(float)(w - 2),(float)(h - 2),color);
 			if(color_from != color_to) {
-				this.DrawGradation(g,(float)(x + 3),(float)(y + 3),(float)(w - 6),(float)(h - 6),color_from,color_to,0.0f);
+				DrawGradation(g,(float)(x + 3),(float)(y + 3),(float)(w - 6),(float)(h - 6),color_from,color_to,0.0f);
 			} else {
 				g.SetColor(color_from);
 				g.FillRect((float)(x + 3),(float)(y + 3),(float)(w - 6),(float)(h - 6));
@@ -246,8 +246,8 @@ namespace main {
 			g.FillRect(x + 2,y + 1,w - 4,(float)1.0);
 			g.SetColor(bottom_color);
 			g.FillRect(x + 2,y + h - 2,w - 4,(float)1.0);
-			if(!this.IsWeakDrawDevice()) {
-				this.DrawGradation(g,x + 1,y + 2,w - 2,h - 4,top_color,bottom_color,0.0f);
+			if(!IsWeakDrawDevice()) {
+				DrawGradation(g,x + 1,y + 2,w - 2,h - 4,top_color,bottom_color,0.0f);
 			} else {
 				g.SetColor(bottom_color);
 				g.FillRect(x + 1,y + 2,w - 2,h - 4);
@@ -278,14 +278,14 @@ namespace main {
 		}
 
 		public int[] DrawWindow01(Graphics g,float x,float y,float w,float h,int edge_color1,int edge_color2,int color_top,int color_bottom) {
-			if(!this.IsWeakDrawDevice()) {
+			if(!IsWeakDrawDevice()) {
 				g.SetRenderMode(1,128,127);
 				this.DrawBox(g,x,y,w,h,edge_color1);
 				g.SetRenderMode(0,255,0);
 				this.DrawBox(g,x + 1,y + 1,w - 2,h - 2,edge_color2);
 				if(color_top != color_bottom) {
-					if(!this.IsWeakDrawDevice()) {
-						this.DrawGradation(g,x + 3,y + 3,w - 6,h - 6,color_top,color_bottom,0.0f);
+					if(!IsWeakDrawDevice()) {
+						DrawGradation(g,x + 3,y + 3,w - 6,h - 6,color_top,color_bottom,0.0f);
 					} else {
 						g.SetColor(color_bottom);
 						g.FillRect(x + 3,y + 3,w - 6,h - 6);
@@ -295,7 +295,7 @@ namespace main {
 					g.FillRect(x + 3,y + 3,w - 6,h - 6);
 				}
 			} else {
-				this.FillRect2(g,x,y,w,h,edge_color1,edge_color2);
+				FillRect2(g,x,y,w,h,edge_color1,edge_color2);
 				g.SetColor(color_bottom);
 				g.FillRect(x + 3,y + 3,w - 6,h - 6);
 			}
@@ -324,17 +324,78 @@ namespace main {
 			return result;
 		}
 
+		public int[] DrawWindow(Graphics g,int x,int y,int w,int h) {
+			return this.DrawWindow00(g,(float)(x),(float)(y),(float)(w),(float)(h),AppData.COLOR_BLACK,AppData.COLOR_WHITE,AppData.COLOR_BTM_WHITE);
+		}
+
+		public void DrawBox(Graphics g,float x1,float y1,float x2,float y2) {
+			this.DrawBox(g,x1,y1,x2,y2,0,AppData.COLOR_BTM_WHITE);
+		}
+
+		//文字の幅に合わせたコマンドボタン
+		public int[] DrawCommand(Graphics g,string str,int x,int y,int anchor,bool active,int margin,bool cursor,kairo.unity.form.FormBase form,int loopCounter) {
+			int w=g.StringWidth(str) + 16 * margin;
+			int h=20;
+			if((anchor & 2) != 0) {
+				x-=w / 2;
+			} else if((anchor & 4) != 0) {
+				x-=w;
+			}
+			int[] rect=this.DrawCommandButton01(g,str,(float)(x),(float)(y),(float)(w),(float)(h));
+			if(cursor && active && loopCounter / 10 % 2 == 0) {
+				g.SetColor(AppData.COLOR_SELECT);
+				g.DrawRect((float)(x),(float)(y),(float)(w),(float)(h));
+			}
+			return rect;
+		}
+
+		//画面下のヒントの吹き出し
+		public void DrawFukidashiBottom(Graphics g,string text,float x,float y,float w,int color) {
+			this.DrawFukidashiEvent(g,(int)(x),(int)(y),(int)(w),20);
+			AppData.DrawString(g,text,x + w / 2,y + 4,color,2,10);
+		}
+
+		public void DrawFukidashiString(Graphics g,float x,float y,string text) {
+			this.DrawFukidashi2(g,text,(int)(x),(int)(y));
+		}
+
+		public void DrawFukidashiString(Graphics g,float x,float y,TextLayout layout,float scroll,float clipW,float offX,float offY) {
+			layout.Draw(g,x + offX - layout.GetRenderingWidth() / 2,y + offY - layout.GetRenderingHeight(),scroll);
+		}
+
+		//共通キャラ（話している間は口パク）
+		public void DrawCommonCharacter(Graphics g,int x,int y,int seb,int talk) {
+			int frame=talk != -1 ? this.drawCounter_ / 8 % 2 : 0;
+			this.resBody_.seb[seb].DrawFrame(g,(float)(x),(float)(y),this.resBody_.img,frame % this.resBody_.seb[seb].GetMaxFrame());
+		}
+
+		//スプライトの当たり矩形 {x, y, 幅, 高さ}
+		public int[] GetBRectSeb(Seb seb,int x,int y,int frame) {
+			short[] r=seb.GetBoundingRect(frame);
+			return new int[]{x + r[0],y + r[1],r[2],r[3]};
+		}
+
+		public int[] GetBRectSeb(Seb seb,int x,int y,int frame,int layer) {
+			int[] s=seb.GetSprite(frame,layer);
+			return new int[]{x + s[6],y + s[7],s[4],s[5]};
+		}
+
+		public int[] GetBRectSebScale(Seb seb,int x,int y,int frame,int scale) {
+			short[] r=seb.GetBoundingRect(frame);
+			return new int[]{x + r[0] * scale / 100,y + r[1] * scale / 100,r[2] * scale / 100,r[3] * scale / 100};
+		}
+
 		public int[] DrawCommandButton01(Graphics g,string txt,float x,float y,float w,float h) {
 			return this.DrawCommandButton01(g,txt,x,y,w,h,AppData.COLOR_BLACK,Graphics.GetColorOfRGB(117,117,117),Graphics.GetColorOfRGB(228,227,225),Graphics.GetColorOfRGB(170,170,169),Graphics.GetColorOfRGB(254,254,254));
 		}
 
 		public int[] DrawCommandButton01(Graphics g,string txt,float x,float y,float w,float h,int edge_color1,int edge_color2,int edge_color3,int edge_color4,int color) {
-			this.DrawRect(g,x,y,w - 1,h - 1,edge_color1);
-			this.DrawRect(g,x + 1,y + 1,w - 3,h - 3,edge_color2);
-			this.DrawRect(g,x + 1,y + 1,w - 4,h - 4,edge_color3);
-			this.DrawRect(g,x + 2,y + 2,w - 5,h - 5,edge_color4);
-			if(!this.IsWeakDrawDevice()) {
-				this.DrawGradation(g,x + 2,y + 2,w - 5,h - 5,edge_color3,color,0.0f);
+			DrawRect(g,x,y,w - 1,h - 1,edge_color1);
+			DrawRect(g,x + 1,y + 1,w - 3,h - 3,edge_color2);
+			DrawRect(g,x + 1,y + 1,w - 4,h - 4,edge_color3);
+			DrawRect(g,x + 2,y + 2,w - 5,h - 5,edge_color4);
+			if(!IsWeakDrawDevice()) {
+				DrawGradation(g,x + 2,y + 2,w - 5,h - 5,edge_color3,color,0.0f);
 			} else {
 				g.SetColor(color);
 				g.FillRect(x + 2,y + 2,w - 5,h - 5);
@@ -352,11 +413,11 @@ namespace main {
 		}
 
 		public int[] DrawCommandButton01a(Graphics g,string txt,float x,float y,float w,float h,int edge_color1,int edge_color2,int edge_color3,int top_color,int bottom_color) {
-			this.DrawRect(g,x,y,w - 1,h - 1,edge_color1);
-			this.DrawRect(g,x + 1,y + 1,w - 3,h - 3,edge_color2);
-			this.DrawRect(g,x + 1,y + 1,w - 4,h - 4,edge_color3);
-			if(!this.IsWeakDrawDevice()) {
-				this.DrawGradation(g,x + 2,y + 2,w - 5,h - 5,top_color,bottom_color,0.0f);
+			DrawRect(g,x,y,w - 1,h - 1,edge_color1);
+			DrawRect(g,x + 1,y + 1,w - 3,h - 3,edge_color2);
+			DrawRect(g,x + 1,y + 1,w - 4,h - 4,edge_color3);
+			if(!IsWeakDrawDevice()) {
+				DrawGradation(g,x + 2,y + 2,w - 5,h - 5,top_color,bottom_color,0.0f);
 			} else {
 				g.SetColor(bottom_color);
 				g.FillRect(x + 2,y + 2,w - 5,h - 5);
@@ -376,8 +437,8 @@ namespace main {
 		public int[] DrawCommandButton02(Graphics g,string txt,float x,float y,float w,float h,int edge_color,int side_color,int center_color) {
 			this.DrawBox(g,x,y,w,h,edge_color);
 			this.DrawBox(g,x + 1,y + 1,w - 2,h - 2,side_color);
-			this.DrawGradation(g,x + 1,y + 3,w - 2,h / 2 - 3,side_color,center_color,0.0f);
-			this.DrawGradation(g,x + 1,y + h / 2,w - 2,h / 2 - 3,center_color,side_color,0.0f);
+			DrawGradation(g,x + 1,y + 3,w - 2,h / 2 - 3,side_color,center_color,0.0f);
+			DrawGradation(g,x + 1,y + h / 2,w - 2,h / 2 - 3,center_color,side_color,0.0f);
 			if(txt != null) {
 				TextLayout.Draw(g,txt,x + 2,y + 2,w - 4,h - 4,Graphics.GetColorOfRGB(0,0,0),0,34);
 			}
@@ -398,7 +459,7 @@ namespace main {
 			g.PushImageClip(x + 1,y + h / 2,w - 2,h / 2 - 1);
 			this.DrawBox(g,x + 1,y + 1,w - 2,h - 2,bottom_color);
 			g.PopImageClip();
-			this.DrawGradation(g,x + 1,y + 3,w - 2,h - 5,top_color,bottom_color,0.0f);
+			DrawGradation(g,x + 1,y + 3,w - 2,h - 5,top_color,bottom_color,0.0f);
 			if(txt != null) {
 				TextLayout.Draw(g,txt,x + 2,y + 2,w - 4,h - 4,Graphics.GetColorOfRGB(0,0,0),0,34);
 			}
@@ -412,12 +473,12 @@ namespace main {
 		}
 
 		public int[] DrawCommandButton03(Graphics g,string txt,float x,float y,float w,float h,int color1,int color2,int color3,int color4,int color5,int color6) {
-			this.DrawRect(g,x,y,w - 1,h - 1,color1);
-			this.DrawRect(g,x + 1,y + 1,w - 3,h - 3,color2);
-			this.DrawRect(g,x + 2,y + 2,w - 5,h - 5,color3);
-			this.FillRect(g,x + 3,y + 3,w - 6,h - 6,color4);
-			if(!this.IsWeakDrawDevice()) {
-				this.DrawGradation(g,x + 3,y + h / 2,w - 6,h / 2 - 3,color5,color6,0.0f);
+			DrawRect(g,x,y,w - 1,h - 1,color1);
+			DrawRect(g,x + 1,y + 1,w - 3,h - 3,color2);
+			DrawRect(g,x + 2,y + 2,w - 5,h - 5,color3);
+			FillRect(g,x + 3,y + 3,w - 6,h - 6,color4);
+			if(!IsWeakDrawDevice()) {
+				DrawGradation(g,x + 3,y + h / 2,w - 6,h / 2 - 3,color5,color6,0.0f);
 			} else {
 				g.SetColor(color6);
 				g.FillRect(x + 3,y + h / 2,w - 6,h / 2 - 3);
@@ -437,7 +498,7 @@ namespace main {
 		public int[] DrawCommandButton04(Graphics g,string txt,float x,float y,float w,float h,int edge_color,int color,int color_from,int color_to) {
 			this.DrawBox(g,x,y,w,h,edge_color);
 			this.DrawBox(g,x + 1,y + 1,w - 2,h - 2,color);
-			this.DrawGradationH(g,x + 3,y + 3,w - 6,h - 6,color_from,color_to,0.0f);
+			DrawGradationH(g,x + 3,y + 3,w - 6,h - 6,color_from,color_to,0.0f);
 			if(txt != null) {
 				TextLayout.Draw(g,txt,x + 2,y + 2,w - 4,h - 4,Graphics.GetColorOfRGB(0,0,0),0,34);
 			}

@@ -13,6 +13,16 @@ namespace main
 {
 	public partial class AppData : SaveRecorder
 	{
+		// 左側の列
+		public void DrawMainMenu(Graphics g, int[] softlabels)
+		{
+			DrawMainMenu(g, softlabels, 0, 0);
+		}
+		// 右側の列
+		public void DrawMainMenu(Graphics g, int[] softlabels, int y)
+		{
+			DrawMainMenu(g, softlabels, surface.GameView.GetInstance().GetGameWidth() - MENU_W, y);
+		}
 		public void DrawMainMenu(Graphics g, int[] softlabels, int x, int y)
 		{
 			
@@ -268,7 +278,7 @@ namespace main
 								{
 									continue;
 								}
-								Vector teamHumans = (editResidents_[j] as Vector);
+								Vector<Human> teamHumans = editResidents_[j];
 								for (int x2 = 0; x2 < teamHumans.Size(); x2++)
 								{
 									Human human = (teamHumans.ElementAt(x2) as Human);

@@ -327,10 +327,10 @@ namespace form
 					panel.Show (canvas_, new MainPanel.OnFinishMethod (
 					(ret) => {
 						try {
-							if (ret != null && ret.Length () > 0) {
+							if (ret != null && ret.Length > 0) {
 								text_ = ret;
 							}
-							if (text_.Trim ().Length () == 0) {
+							if (text_.Trim ().Length == 0) {
 								Push (MakeDialog (KairoText.LT ("空白以外で入力してください")));
 
 								return;
@@ -581,10 +581,10 @@ namespace form
 						panel.Show (canvas_, new MainPanel.OnFinishMethod (
 				(ret) => {
 							try {
-								if (ret != null && ret.Length () > 0) {
+								if (ret != null && ret.Length > 0) {
 									text_ = ret;
 								}
-								if (text_.Trim ().Length () == 0) {
+								if (text_.Trim ().Length == 0) {
 									Push (MakeDialog (KairoText.LT ("空白以外で入力してください")));
 
 									return;

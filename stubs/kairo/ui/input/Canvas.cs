@@ -142,6 +142,7 @@ namespace kairo.unity.ui
 		public SurfaceList GetSurfaceManager() { return surfaces_; }
 
 		public void SetLinearFilterEnable(bool on) { linearFilter_ = on; }
+		public bool IsLinearFilterEnable() { return linearFilter_; }
 
 		// stand-in: no ad banner exists, so there is no ad view to lay out
 		public void UpdateAdMobView() { }

@@ -64,5 +64,6 @@ namespace kairo.unity.ui
 
 		// runs the method on the UI thread (the host's thread); here the caller's
 		public object RunOnUiThread(UIMethod method) { return method(); }
+		public object RunOnUiThread(UIMethod method, bool wait) { return method(); }
 	}
 }

@@ -829,7 +829,7 @@ namespace main
 		public static JTimeZone GetTimeZone()
 		{
 			AppData data = AppData.GetInstance();
-			if( data.sysSave_.strs[5] == null || data.sysSave_.strs[5].Length() <= 0 ){
+			if( data.sysSave_.strs[5] == null || data.sysSave_.strs[5].Length <= 0 ){
 				JTimeZone zone = JTimeZone.GetDefault();
 				data.sysSave_.strs[5] = zone.GetID();
 				if( Config.DEBUG ){

@@ -699,9 +699,9 @@ namespace form
 				if(ary1_.Size() <= 0)
 				{
 					string str_ = LT("お客さんがいません。\nバトルをこなすと見つかるかも");
-					int[] p2_ = apdat_.FillCaption2(g,(VIEW_W - 208) / 2,(VIEW_H - 50) / 2,208,50,Graphics.GetColorOfRGB(228,241,255),Graphics.GetColorOfRGB(123,156,255));
-					TextLayout.Draw(g,str_,p2_[0] + 12,p2_[1],p2_[2] - 24,p2_[3],Graphics.GetColorOfRGB(54,TYPE_ZIGYOU_TOP,TYPE_ZIGYOU_TOP),4,34);
-					apdat_.resCom_.seb[41].DrawFrame(g,p2_[0] + p2_[2] - 10,p2_[1] + p2_[3] - 3,apdat_.resCom_.img);
+					int[] cap_ = apdat_.FillCaption2(g,(VIEW_W - 208) / 2,(VIEW_H - 50) / 2,208,50,Graphics.GetColorOfRGB(228,241,255),Graphics.GetColorOfRGB(123,156,255));
+					TextLayout.Draw(g,str_,cap_[0] + 12,cap_[1],cap_[2] - 24,cap_[3],Graphics.GetColorOfRGB(54,TYPE_ZIGYOU_TOP,TYPE_ZIGYOU_TOP),4,34);
+					apdat_.resCom_.seb[41].DrawFrame(g,cap_[0] + cap_[2] - 10,cap_[1] + cap_[3] - 3,apdat_.resCom_.img);
 					return;
 				}
 				int oh_ = 58;

@@ -21,7 +21,7 @@ namespace form
 			{
 				if (enableAlpha)
 				{
-					g.SetRenderMode(1, 128, MyFormBase.TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
 					g.SetColor(AppData.COLOR_BLACK);
 					g.FillRect(0f, 0f, (float)VIEW_W, (float)VIEW_H);
 					g.SetRenderMode(0, 255, 0);
@@ -168,7 +168,7 @@ namespace form
 									{
 										itemData.Draw(g, cellX, cellY);
 										g.SetColor(AppData.COLOR_WHITE);
-										g.SetRenderMode(1, 128, MyFormBase.TYPE_HAZIMETE_FRIEND);
+										g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
 										int[] caption = apdat_.FillCaption(g, cellX, cellY + cellH - 1 - 10, cellW, 10, AppData.COLOR_WHITE);
 										TextLayout.Draw(g, itemData.name_, (float)caption[0], (float)caption[1], (float)caption[2], (float)caption[3], AppData.COLOR_BLACK, 0, 34);
 										g.SetRenderMode(0, 255, 0);
@@ -248,7 +248,7 @@ namespace form
 						int rowY = listTop + k / numMaxViewW_ * 31 + touchScroll_;
 						if (k >= rewardList.Size())
 						{
-							g.SetRenderMode(0, 128, MyFormBase.TYPE_HAZIMETE_FRIEND);
+							g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
 						}
 						int[] rowBox = apdat_.FillCaption(g, rowX, rowY, 271, 30, Graphics.GetColorOfRGB(184, 235, 255));
 						AppData.DrawGradation(g, rowBox[0] + 1, rowBox[1] + 1, rowBox[2] - 2, rowBox[3] - 2, Graphics.GetColorOfRGB(73, TYPE_SCORE_BONUS, 255), Graphics.GetColorOfRGB(30, TYPE_KAIZOU_POINT_GET, 255));
@@ -435,7 +435,7 @@ namespace form
 				}
 				else if (noiseFrame <= 14)
 				{
-					g.SetRenderMode(1, 128, MyFormBase.TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
 					g.SetColor(AppData.COLOR_BLACK);
 					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP);
 					g.SetRenderMode(0, 255, 0);
@@ -551,7 +551,7 @@ namespace form
 				}
 				else if (noiseFrame <= 14)
 				{
-					g.SetRenderMode(1, 128, MyFormBase.TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
 					g.SetColor(AppData.COLOR_BLACK);
 					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP);
 					g.SetRenderMode(0, 255, 0);
@@ -578,7 +578,7 @@ namespace form
 				DrawTVWaku(g, 0, 0, VIEW_W, VIEW_H, resEvents_[eventId].seb[1]);
 				if (fadeFrame > 0)
 				{
-					g.SetRenderMode(0, 128, MyFormBase.TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
 				}
 				int[][] sprites = resEvents_[eventId].seb[4].GetSprites(0);
 				int baseX = (VIEW_W - sprites[0][4]) / 2;
@@ -695,7 +695,7 @@ namespace form
 				}
 				else if (noiseFrame <= 14)
 				{
-					g.SetRenderMode(1, 128, MyFormBase.TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
 					g.SetColor(AppData.COLOR_BLACK);
 					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP);
 					g.SetRenderMode(0, 255, 0);
@@ -788,7 +788,7 @@ namespace form
 				{
 					int barX = Graph.Easing(VIEW_W, baseX + sprites[2][6], 10, scoreFrame, 80);
 					g.SetColor(AppData.COLOR_WHITE);
-					g.SetRenderMode(1, 128, MyFormBase.TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
 					g.FillRect(barX, baseY + 38, barW, barH);
 					g.SetRenderMode(0, 255, 0);
 					apdat_.resCom_.seb[TYPE_NEW_SYOUHIN].DrawFrame(g, barX + 18, baseY + 38 + 3, apdat_.resCom_.img, 0, -1);
@@ -811,7 +811,7 @@ namespace form
 				{
 					int barX = Graph.Easing(VIEW_W, baseX + sprites[2][6], 10, bonusFrame, 80);
 					g.SetColor(AppData.COLOR_WHITE);
-					g.SetRenderMode(1, 128, MyFormBase.TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
 					g.FillRect(barX, baseY + 38 + barH, barW, barH);
 					g.SetRenderMode(0, 255, 0);
 					apdat_.resCom_.seb[TYPE_ITEM_USE_RESIDENT_LIST].DrawFrame(g, barX + 14, baseY + 38 + barH + 2, apdat_.resCom_.img, 0, -1);
@@ -860,7 +860,7 @@ namespace form
 				}
 				else if (noiseFrame <= 14)
 				{
-					g.SetRenderMode(1, 128, MyFormBase.TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
 					g.SetColor(AppData.COLOR_BLACK);
 					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP);
 					g.SetRenderMode(0, 255, 0);
@@ -949,7 +949,7 @@ namespace form
 				}
 				else if (noiseFrame <= 14)
 				{
-					g.SetRenderMode(1, 128, MyFormBase.TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
 					g.SetColor(AppData.COLOR_BLACK);
 					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP);
 					g.SetRenderMode(0, 255, 0);
@@ -998,7 +998,7 @@ namespace form
 					int[] slot = DrawKichiEquipDataPanel(g, x, y, slotW, slotH, apdat_.kichiEquips_[j]);
 					if (apdat_.kichiEquips_[j] == null)
 					{
-						g.SetRenderMode(1, 128, MyFormBase.TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
 						g.SetColor(AppData.COLOR_BLACK);
 						g.FillRect(slot[0], slot[1], slot[2], slot[3]);
 						g.SetRenderMode(0, 255, 0);
@@ -1079,7 +1079,7 @@ namespace form
 							apdat_.DrawSpeedGauge(g, x + 90 + 10, y + 61 + 14 + 1, robotEquip.GetSpeedSkill(null));
 							apdat_.DrawNumImage(g, 2, string.Empty, (long)robotEquip.GetSpeedSkill(null), string.Empty, x + 90 + 36, y + 61 + 14, 2, 1);
 							g.SetColor(AppData.COLOR_WHITE);
-							g.SetRenderMode(1, 128, MyFormBase.TYPE_HAZIMETE_FRIEND);
+							g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
 							g.FillRect(x + 1, y + height - 16, width - 4, 14f);
 							g.SetRenderMode(1, 255, 0);
 							apdat_.resCom_.seb[163].DrawFrame(g, x + 6, y + height - 13, apdat_.resCom_.img, 0, -1);
@@ -1200,7 +1200,7 @@ namespace form
 					int w = tabW;
 					if (t != page_)
 					{
-						g.SetRenderMode(0, 128, MyFormBase.TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
 					}
 					apdat_.DrawArcBox(g, x, y, w, tabH, Graphics.GetColorOfRGB(58, 41, 25), Graphics.GetColorOfRGB(255, 255, 255), color, color);
 					if (t != page_)

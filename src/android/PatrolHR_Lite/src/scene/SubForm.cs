@@ -501,7 +501,7 @@ namespace form
 					if (i == CONFIG_BGM || i == CONFIG_SE)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString(value, valueLeft - 12, y, 4);
+						g.DrawString(value.ToString(), valueLeft - 12, y, 4);
 						surface.GameView.AddTouch(g, 21, labelRight, y - 6, valueLeft + 20 - labelRight, rowHeight, 0x20000 | i, TouchOption.Create().ExtendValues(0x10010));
 						surface.GameView.AddTouch(g, 20, valueRight - 20, y - 6, 240, rowHeight, 0x20000 | i, TouchOption.Create().ExtendValues(0x10012));
 						surface.GameView.AddTouch(g, 19, valueLeft + 25, y - 6, valueRight - valueLeft - 50, rowHeight, CONFIG_VALUES[i], TouchOption.Drag(g.GetOriginX() + valueLeft + 25, g.GetOriginY(), valueRight - valueLeft - 50, 0, 6, 0).Flag(4).ExtendValues(131072 | i));

@@ -1658,6 +1658,16 @@ namespace form
 			return null;
 		}
 
+		public override bool OnTouchEvent(TouchEvent e)
+		{
+			if (e.component.id == 17)
+			{
+				this.OnTouchCamera(e.type, e.component.value, e);
+				return false;
+			}
+			return true;
+		}
+
 		public void OnTouchCamera(int type, int v, TouchEvent e)
 		{
 			TouchComponent component = e.component;

@@ -896,7 +896,12 @@ namespace main
 
 		public int GetCostMax( bool friendTeam )
 		{
-			return rankData_[Clamp( GetRank() , 0 , rankData_.Length - 1 )].cost_;
+			return GetCostMax( GetRank() );
+		}
+
+		public int GetCostMax( int rank )
+		{
+			return rankData_[Clamp( rank , 0 , rankData_.Length - 1 )].cost_;
 		}
 
 		public int GetFriendCostOver( bool friendTeam )
