@@ -7,7 +7,7 @@ namespace kairo
 {
 	public static class HostSettings
 	{
-		// Folder of the resources (.dat files and the tables): HEROPOLIS_DATA, else the nearest res/ folder above the program.
+		// Folder of the resources (.dat files and the tables): HEROPOLIS_DATA, else the nearest res/ folder above the program or the working folder.
 		public static string DataDir = Environment.GetEnvironmentVariable("HEROPOLIS_DATA") ?? FindDataDir();
 		// Folder of the saves (RecordStore records, preferences, storage files): HEROPOLIS_SAVE, else save/ in the working folder.
 		public static string SaveDir = Environment.GetEnvironmentVariable("HEROPOLIS_SAVE") ?? Path.Combine(Directory.GetCurrentDirectory(), "save");
@@ -16,10 +16,13 @@ namespace kairo
 
 		static string FindDataDir()
 		{
-			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+			foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
 			{
-				string p = Path.Combine(d.FullName, "res");
-				if (Directory.Exists(p)) return p;
+				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+				{
+					string p = Path.Combine(d.FullName, "res");
+					if (File.Exists(Path.Combine(p, "load.dat"))) return p;
+				}
 			}
 			return Path.Combine(Directory.GetCurrentDirectory(), "res");
 		}
