@@ -1450,8 +1450,10 @@ namespace form
         /// </summary>
         public void MakeZSortZimen()
         {
-            apdat_.ClearZSortObjects(1);
-            Map center_map = apdat_.scene_.GetCenterMap();
+            AppData apdat = AppData.GetInstance();
+            apdat.ClearZSortObjects(1);
+            if (apdat.scene_ == null) return;
+            Map center_map = apdat.scene_.GetCenterMap();
             MapChip[][] tiles = center_map.mapchips_;
             for (int y = 0; y < tiles.Length; y++)
             {
@@ -1470,7 +1472,7 @@ namespace form
                             continue;
                         }
                         int depth = mapchip.drawY_ - k;
-                        apdat_.InsertGameObject(1, 9, obj.model_.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth, obj.model_.seb_, obj.frame_, mapchip.drawX_, mapchip.drawY_, 0, -1, 255);
+                        apdat.InsertGameObject(1, 9, obj.model_.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth, obj.model_.seb_, obj.frame_, mapchip.drawX_, mapchip.drawY_, 0, -1, 255);
                         if (k == 0 && (obj.model_.type_ == data.ChipModel.TYPE_RIVER || obj.model_.type_ == data.ChipModel.TYPE_GROUND_RIVER))
                         {
                             AddRiverCornerGObject(0, 0, mapchip, depth);
@@ -1478,7 +1480,7 @@ namespace form
                     }
                 }
             }
-            apdat_.Zsort(1);
+            apdat.Zsort(1);
         }
     }
 }

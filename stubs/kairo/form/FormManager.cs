@@ -110,12 +110,13 @@ namespace form
 				}
 				int mode = top.mode_;
 				if (mode == FormBase.PROCESS_RUN && shown_ == top) return;
-				top.mode_ = FormBase.PROCESS_RUN;
 				shown_ = top;
 				top.ShowSoftLabel();
 				current_ = top;
+				// a form is drawn once its Init has run
 				if (mode == FormBase.PROCESS_NONE) top.Init();
-				else if (mode == FormBase.PROCESS_PAUSE) top.Resume();
+				top.mode_ = FormBase.PROCESS_RUN;
+				if (mode == FormBase.PROCESS_PAUSE) top.Resume();
 			}
 		}
 

@@ -10,7 +10,7 @@
 //   snd A-B [ms=N] [name=S]                                   sounds sound[A..B], one pass lasting N ms (default 1000),
 //                                                             named S (default snd<i>)
 // Each array is as long as its highest declared index + 1; indexes left out below it get the defaults (images 1x1).
-// A sprite is int[8] {type, image (-1 = empty layer), srcX, srcY, width, height, offsetX, offsetY}.
+// A sprite is int[10] {type, image (-1 = empty layer), srcX, srcY, width, height, offsetX, offsetY, flipX, flipY}.
 // list_ holds the names: [0] images, [1] sebs, [2] sounds.
 using System;
 using System.Collections.Generic;

@@ -16,7 +16,7 @@ namespace kairo.unity.ui
 			man_ = man;
 			frames_ = frames;
 			sprites_ = new int[layers][];
-			for (int i = 0; i < layers; i++) sprites_[i] = new int[] { i < types.Length ? types[i] : 0, image, 0, 0, w, h, 0, 0 };
+			for (int i = 0; i < layers; i++) sprites_[i] = new int[] { i < types.Length ? types[i] : 0, image, 0, 0, w, h, 0, 0, 0, 0 };
 			rect_ = new short[] { 0, 0, (short)w, (short)h };
 		}
 

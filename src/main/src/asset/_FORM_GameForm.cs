@@ -72,7 +72,7 @@ public partial class GameForm : MyFormBase {
 			if (Config.DEBUG) {
 				Log.Info("errLine=" + errLine_, null);
 			}
-			throw e;
+			throw new System.Exception("wrap", e);
 		}
 		
 		if (apdat_.IsTopForm(this)) {

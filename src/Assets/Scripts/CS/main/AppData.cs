@@ -988,7 +988,7 @@ public partial class AppData : SaveRecorder {
 		 0,//SYSSAVEI_SCREEN_ORIENTATION
 		 0,//SYSSAVEI_CURRENCY
 		 0, //SYSSAVEI_PADMODE
-		1,//SYSSAVEI_FIRST_BOOT
+		0,//SYSSAVEI_FIRST_BOOT
 		0,//SYSSAVEI_BOOT_NUM
 		0,//SYSSAVEI_ADMOB_OFF
 		0,//SYSSAVEI_STAMINA_OFF
@@ -1422,7 +1422,7 @@ public partial class AppData : SaveRecorder {
 		null,
 	};
 	
-	public Property save_ = Property.Create(defSaveP_, defSaveI_, defSaveL_, defSaveS_, defSaveB_);
+	public Property save_; // NewGame/LoadGame で作る
 	
 	//ここから下はフレーム単位
 	public const int DAY_SECOND		= 18;
