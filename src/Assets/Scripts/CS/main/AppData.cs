@@ -1179,6 +1179,7 @@ public partial class AppData : SaveRecorder {
 
 	public static readonly int[] defSaveI_ = {
 		720	,//ゲーム開始時の知名度
+		0	,0	,0	,//SAVEI_1, SAVEI_2, SAVEI_TIME
 		0	,//カーソルＸ
 		0	,//カーソルＹ
 		1	,//固定費の割当信頼+ズレ率（慣れるフレーム数　＝　）
@@ -1190,6 +1191,7 @@ public partial class AppData : SaveRecorder {
 		1	,//METAN
 		0	,//暗いフレームの最大
 		2	,//
+		0	,//SAVEI_LAMP_FRAME
 		0	,//ラック_集まった金額
 		0	,//研究ポイント
 		1	,//チケット枚数
