@@ -11,6 +11,10 @@ namespace kairo.unity.surface
 	{
 		const int MOVE_SLOP = 8;
 		const int KEY_SELECT = 1 << 20;
+		// TouchOption flag: the finger's down / drag / up on the component also reach the component beneath it, and a tap counts
+		// on it when the finger is let go on it unmoved, though it appeared under the finger after the down (scroll list items
+		// over their drag area)
+		public const int FLAG_THROUGH = 1;
 
 		protected float x_, y_;
 		protected int width_, height_, scale_ = 100;
@@ -18,7 +22,9 @@ namespace kairo.unity.surface
 		bool down_, moved_;
 		int downX_, downY_;
 		protected int touchX_, touchY_;
-		TouchComponent first_, over_;
+		// the components the finger went down on (topmost first, then those beneath reached through), and the one it is over
+		List<TouchComponent> held_ = new List<TouchComponent>();
+		TouchComponent over_;
 
 		public float GetX() { return x_; }
 		public float GetY() { return y_; }
@@ -48,14 +54,16 @@ namespace kairo.unity.surface
 		public void ClearTouchComponent()
 		{
 			lock (components_) components_.Clear();
-			first_ = over_ = null;
+			held_ = new List<TouchComponent>();
+			over_ = null;
 		}
 
 		public bool IsTouch() { return down_; }
 		public bool CheckTouch(int id) { return down_ && over_ != null && over_.id == id; }
 		public bool CheckTouch(int id, int value) { return CheckTouch(id) && over_.value == value; }
-		public bool CheckFirstTouch(int id) { return down_ && first_ != null && first_.id == id; }
-		public bool CheckFirstTouch(int id, int value) { return CheckFirstTouch(id) && first_.value == value; }
+		// the finger went down on a component with that id (or reached it through the one above)
+		public bool CheckFirstTouch(int id) { return down_ && held_.Exists(c => c.id == id); }
+		public bool CheckFirstTouch(int id, int value) { return down_ && held_.Exists(c => c.id == id && c.value == value); }
 
 		public virtual void BeginDraw()
 		{
@@ -66,16 +74,21 @@ namespace kairo.unity.surface
 		{
 		}
 
-		TouchComponent HitTest(int x, int y)
+		// the topmost component at the point, then each one beneath reached through a FLAG_THROUGH one (one per key)
+		List<TouchComponent> HitTest(int x, int y)
 		{
+			List<TouchComponent> hit = new List<TouchComponent>();
 			lock (components_)
 			{
 				for (int i = components_.Count - 1; i >= 0; i--)
 				{
-					if (components_[i].Contains(x, y)) return components_[i];
+					TouchComponent c = components_[i];
+					if (!c.Contains(x, y) || hit.Exists(h => Same(h, c))) continue;
+					hit.Add(c);
+					if ((c.option.flag_ & FLAG_THROUGH) == 0) break;
 				}
 			}
-			return null;
+			return hit;
 		}
 
 		static bool Same(TouchComponent a, TouchComponent b)
@@ -94,18 +107,23 @@ namespace kairo.unity.surface
 				moved_ = false;
 				downX_ = touchX_ = x;
 				downY_ = touchY_ = y;
-				first_ = over_ = HitTest(x, y);
-				if (first_ != null) Send(TouchEvent.DOWN, first_, 0, 0);
+				held_ = HitTest(x, y);
+				over_ = held_.Count > 0 ? held_[0] : null;
+				foreach (TouchComponent c in held_) Send(TouchEvent.DOWN, c, 0, 0);
 				return;
 			}
 			if (!down_) return;
 			touchX_ = x;
 			touchY_ = y;
 			if (Math.Abs(x - downX_) > MOVE_SLOP || Math.Abs(y - downY_) > MOVE_SLOP) moved_ = true;
-			TouchComponent now = HitTest(x, y);
+			List<TouchComponent> hit = HitTest(x, y);
+			TouchComponent now = hit.Count > 0 ? hit[0] : null;
 			if (action == 1)
 			{
-				if (first_ != null && first_.option.drag_) Send(TouchEvent.DRAG, first_, dx * first_.option.dragX_, dy * first_.option.dragY_);
+				foreach (TouchComponent c in held_)
+				{
+					if (c.option.drag_) Send(TouchEvent.DRAG, c, dx * c.option.dragX_, dy * c.option.dragY_);
+				}
 				if (!Same(now, over_))
 				{
 					if (over_ != null) Send(TouchEvent.LEAVE, over_, 0, 0);
@@ -115,17 +133,20 @@ namespace kairo.unity.surface
 				return;
 			}
 			down_ = false;
-			TouchComponent first = first_;
-			first_ = over_ = null;
-			if (now != null) Send(TouchEvent.UP, now, 0, 0);
-			if (Same(first, now) && !(moved_ && first.option.drag_ && first.option.dragArea_ == null)) Send(TouchEvent.CLICK, now, 0, 0);
+			TouchComponent first = held_.Count > 0 ? held_[0] : null;
+			held_ = new List<TouchComponent>();
+			over_ = null;
+			foreach (TouchComponent c in hit) Send(TouchEvent.UP, c, 0, 0);
+			bool tap = Same(first, now) ? !(moved_ && now.option.drag_ && now.option.dragArea_ == null)
+				: now != null && (now.option.flag_ & FLAG_THROUGH) != 0 && !moved_ && !now.option.drag_;
+			if (tap) Send(TouchEvent.CLICK, now, 0, 0);
 			if (first != null) Send(TouchEvent.RELEASE, first, 0, 0);
 		}
 
 		// once a frame with the finger still down
 		internal void Hold()
 		{
-			if (down_ && first_ != null) Send(TouchEvent.HOLD, first_, 0, 0);
+			if (down_ && held_.Count > 0) Send(TouchEvent.HOLD, held_[0], 0, 0);
 		}
 
 		void Send(int type, TouchComponent c, float dx, float dy)
@@ -146,11 +167,19 @@ namespace kairo.unity.surface
 			if (type != TouchEvent.CLICK || o.drag_) return;
 			bool key = Apply(form, c.value);
 			foreach (int v in o.extendValues_) key |= Apply(form, v);
-			if (!key) Canvas.GetInstance().KeyClick(KEY_SELECT);
+			if (!key && (c.value == 0 || Confirms(c.value))) Canvas.GetInstance().KeyClick(KEY_SELECT);
+		}
+
+		// value types whose tap also confirms (SELECT after SetTouchValue): a choice in a list or menu (0x20000) and a second
+		// choice (0xC0000), both read by the forms on SELECT; other types (pages / tabs 0xE0000, commands 0xD0000, settings) only set
+		static bool Confirms(int v)
+		{
+			int type = (int)(v & 0xFFFF0000);
+			return type == 0x20000 || type == 0xC0000;
 		}
 
 		// a tapped value: a key code (type 0) or key input (type 0x10000) presses that key; another type is handed to the
-		// form's SetTouchValue and the tap then decides (SELECT); 0 is no value
+		// form's SetTouchValue; 0 is no value
 		static bool Apply(FormBase form, int v)
 		{
 			if (v == 0) return false;
