@@ -22,6 +22,11 @@ namespace Program.Tests
 			kairo.HostSettings.DataDir = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../res"));
 			kairo.HostSettings.SaveDir = Path.Combine(Path.GetTempPath(), "heropolis-test-" + System.Guid.NewGuid().ToString("N"));
 			if (!kairo.unity.io.RecordStore.Setup()) kairo.unity.io.RecordStore.CreateRecordStore();
+			var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			probe.Start();
+			kairo.HostSettings.ServerUrl = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
+			probe.Stop();
+			Server.GameServer.Stop();
 			Server.GameServer.Start();
 			Runner r = new Runner();
 			TapText(r, "同意してスタート");
@@ -47,14 +52,32 @@ namespace Program.Tests
 			return r;
 		}
 
+		// Boot, terms, title, new game: the town; its save (SubForm 6, as its soft label 7 opens it), then the title's start continues the saved town.
 		[Fact]
-		public void NewGameReachesTheTown()
+		public void NewGameReachesTheTownAndContinueLoadsItsSave()
 		{
 			try
 			{
 				Runner r = NewGame();
 				Assert.True(r.WaitFor("Welcome to Heropolis, Hero!", 900), r.ScreenText());
 				Assert.Same(main.AppData.GetInstance().frmGame_, form.FormManager.GetInstance().GetForm(0));
+				for (int i = 0; i < 3; i++) { r.Step(30); r.Tap(240, 150); }
+				r.Step(30);
+				main.AppData apdat = main.AppData.GetInstance();
+				apdat.AddMoney(1000);
+				long saved = apdat.GetMoney();
+				apdat.frmGame_.Push(new form.SubForm(6));
+				Assert.True(r.WaitFor("ゲームセーブ完了"), r.ScreenText());
+				form.FormManager.GetInstance().ChangeCurrentForm(apdat.frmTitle_, true);
+				apdat.AddMoney(5);
+				Assert.True(r.WaitFor("ver2.14"), r.ScreenText());
+				r.Step(10);
+				r.Tap(240, 160);
+				r.Step(10);
+				r.Tap(240, 160);
+				for (int i = 0; i < 600 && form.FormManager.GetInstance().GetForm(0) != apdat.frmGame_; i++) { r.Step(); System.Threading.Thread.Sleep(2); }
+				Assert.Same(apdat.frmGame_, form.FormManager.GetInstance().GetForm(0));
+				Assert.Equal(saved, apdat.GetMoney());
 			}
 			finally { form.FormManager.GetInstance().RemoveAllForms(); }
 		}
