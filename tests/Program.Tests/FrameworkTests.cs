@@ -295,7 +295,7 @@ namespace Program.Tests
 		{
 			if (surface.GameView.GetInstance() == null) surface.SurfaceManager.Setup();
 			var f = new Probe("f");
-			f.OnDraw = g => { g.PushOrigin(100, 50); surface.GameView.AddTouch(g, 7, 10, 10, 40, 20, 0x00120005); g.PopOrigin(); };
+			f.OnDraw = g => { g.PushOrigin(100, 50); surface.GameView.AddTouch(g, 7, 10, 10, 40, 20, 0x00020005); g.PopOrigin(); };
 			Canvas canvas = Canvas.GetInstance();
 			try
 			{
@@ -309,7 +309,7 @@ namespace Program.Tests
 				canvas.HostTouch(0, 120, 70);
 				canvas.HostTouch(2, 121, 71);
 				canvas.HostFrame();
-				Assert.Equal(new[] { "f.Init", "value 120005 5" }, f.Log);
+				Assert.Equal(new[] { "f.Init", "value 20005 5" }, f.Log);
 				Assert.True(canvas.CheckKeyPulse(1 << 20));
 			}
 			finally
