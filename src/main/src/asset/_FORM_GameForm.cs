@@ -72,7 +72,7 @@ public partial class GameForm : MyFormBase {
 			if (Config.DEBUG) {
 				Log.Info("errLine=" + errLine_, null);
 			}
-			throw new System.Exception("wrap", e);
+			throw e;
 		}
 		
 		if (apdat_.IsTopForm(this)) {
