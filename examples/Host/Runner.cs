@@ -40,6 +40,15 @@ namespace Host
 			Step();
 		}
 
+		// Taps the middle of the button drawn with that touch value (a menu icon, a list row); false when none is on the screen.
+		public bool TapValue(int value)
+		{
+			var c = surface.GameView.GetInstance().GetTouchComponents().FindLast(t => t.value == value);
+			if (c == null) return false;
+			Tap(c.x + c.width / 2, c.y + c.height / 2);
+			return true;
+		}
+
 		public void Key(string name)
 		{
 			int bits = Keys[name];
@@ -78,7 +87,7 @@ namespace Host
 			return Screen().FirstOrDefault(t => t.Text.Contains(part));
 		}
 
-		// Runs one script line: wait N | tap X Y | key NAME | text STRING | screen. Returns false on an unknown command.
+		// Runs one script line: wait N | tap X Y | touch VALUE (hex with 0x) | key NAME | text STRING | screen | buttons. Returns false on an unknown command.
 		public bool Run(string line, TextWriter output)
 		{
 			string[] w = line.Trim().Split(' ', 2);
@@ -87,9 +96,11 @@ namespace Host
 				case "": return true;
 				case "wait": Step(int.Parse(w[1])); return true;
 				case "tap": { string[] p = w[1].Split(' '); Tap(int.Parse(p[0]), int.Parse(p[1])); return true; }
+				case "touch": { string v = w[1].Trim(); if (!TapValue(v.StartsWith("0x") ? Convert.ToInt32(v, 16) : int.Parse(v))) output.WriteLine("no button " + v); return true; }
 				case "key": Key(w[1].Trim()); return true;
 				case "text": system.panel.MainPanel.HostInput.Enqueue(w[1]); return true;
 				case "screen": output.WriteLine("-- frame " + Frame + " --"); output.WriteLine(ScreenText()); return true;
+				case "buttons": output.WriteLine(string.Join(" ", surface.GameView.GetInstance().GetTouchComponents().Select(t => "0x" + t.value.ToString("X") + "@" + t.x + "," + t.y))); return true;
 				default: return line.TrimStart().StartsWith("#");
 			}
 		}

@@ -58,6 +58,12 @@ namespace kairo.unity.surface
 			over_ = null;
 		}
 
+		// the components drawn this frame, bottom first (the host finds buttons that show no text)
+		public List<TouchComponent> GetTouchComponents()
+		{
+			lock (components_) return new List<TouchComponent>(components_);
+		}
+
 		public bool IsTouch() { return down_; }
 		public bool CheckTouch(int id) { return down_ && over_ != null && over_.id == id; }
 		public bool CheckTouch(int id, int value) { return CheckTouch(id) && over_.value == value; }
