@@ -184,7 +184,7 @@ namespace main
 				// ２レイヤ(スプライト表示のレイヤ)に変更する
 				meshManager.SetDepthLayer(1);
 				int textIndex = data[5] % 56;
-				DrawFukidashi(g, x, y, TextFukidashi_.ElementAt(textIndex).Key, true);
+				DrawFukidashi(g, x, y, (FUKI)textIndex, true);
 				// 0レイヤ(描画を阻害しないレイヤ)に変更する
 				meshManager.SetDepthLayer(0);
 				// アルファブレンドのマテリアルに戻す

@@ -777,10 +777,10 @@ public partial class SubForm: MyFormBase {
 		{
 			if (apdat_.characters_[i] == null) continue;
 			if (!apdat_.characters_[i].Check(kairo.data.Data.FLAG_OPEN)) continue;
-			human_ = new game.Human(game.Human.TYPE_PLAYER, i);
+			human_ = new game.Human(game.Human.TYPE_RESIDENT, i);
 			human_.gender_ = game.Human.SEX_MAIL;
 			human_.RandomCloth();
-			human2_ = new game.Human(game.Human.TYPE_PLAYER, i);
+			human2_ = new game.Human(game.Human.TYPE_RESIDENT, i);
 			human2_.gender_ = game.Human.SEX_FEMAIL;
 			human2_.RandomCloth();
 			break;

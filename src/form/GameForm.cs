@@ -2643,6 +2643,7 @@ namespace form
 							MakeZSortZimen();
 							
 							apdat_.PlaySe(29);
+							apdat_.SubMoney(price);
 							
 							// 所持数を減らす
 							if (cm.Check(64))

@@ -205,7 +205,7 @@ namespace main{
 			string left  = canvas_.GetSoftLabelL();
 			string right = canvas_.GetSoftLabelR();
 			if(left.Equals(softLabels_[softlabel]) && canvas_.CheckKeyPulse(2097152))return (true);
-			if(left.Equals(softLabels_[softlabel]) && canvas_.CheckKeyPulse(key))return (true);
+			if(canvas_.CheckKeyPulse(key))return (true);
 			if(right.Equals(softLabels_[softlabel]) && canvas_.CheckKeyPulse(4194304))return (true);
 			if(right.Equals(softLabels_[softlabel]) && canvas_.CheckKeyPulse(key))return (true);
 			return (false);

@@ -268,9 +268,9 @@ namespace system.friend
 
 			for(int i = 0;i < friends_.Size();i++)
 			{
-			Friend friend = (Friend)friends_.ElementAt((friendIndex_ + i) % friends_.Size());
+			Friend friend = (Friend)friends_.ElementAt(friendIndex_ % friends_.Size());
 
-				friendIndex_ = (i + 1) % friends_.Size();
+				friendIndex_ = (friendIndex_ + 1) % friends_.Size();
 
 				// 住人リストからそのフレンドを含んでいたら、それは使えないデータです
 			bool found = false;

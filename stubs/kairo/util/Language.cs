@@ -131,7 +131,8 @@ namespace kairo.unity.util
 		}
 
 		public static string LT(string text) { return TranslateText(text, true); }
-		public static string LT(string text, string args) { return StringUtil.Replace(TranslateText(text, true), args); }
+		// empty args fill nothing: callers fill "<0>" themselves afterwards
+		public static string LT(string text, string args) { return string.IsNullOrEmpty(args) ? TranslateText(text, true) : StringUtil.Replace(TranslateText(text, true), args); }
 		public static string LT(string text, long arg) { return LT(text, arg.ToString()); }
 	}
 

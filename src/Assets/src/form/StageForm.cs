@@ -304,6 +304,20 @@ public partial class StageForm : MyFormBase
 		}
 	}
 
+	public override void SetTouchValue(int type, int value)
+	{
+		type = (int)((long)type & 0xFFFF0000L);
+		if (type == 131072) {
+			select_ = value;
+		} else if (type == 851968) {
+			menuCommand_ = value;
+		} else if (type == 0x110000) {
+			apdat_.save_.ints[29] = value;
+		} else {
+			base.SetTouchValue(type, value);
+		}
+	}
+
 	/// <returns>攻撃ボタンを受け付けるなら true</returns>
 	public bool IsAttackOK()
 	{

@@ -1643,8 +1643,37 @@ namespace form
 			case 0x000C0000:
 				this.select2_ = value;
 				break;
+			case 0x000D0000:
+				this.menuCommand_ = value;
+				break;
 			case 0x000E0000:
+				if ((this.type_ == TYPE_ITEM_SHOP || this.type_ == TYPE_ITEM_LIST) && this.page_ != value)
+				{
+					this.numElements_ = this.numMaxElements_ = ((Vector)this.ary1_.ElementAt(value)).Size();
+					this.select_ = -1;
+					this.touchScroll_ = 0;
+				}
+				else if ((this.type_ == TYPE_SOUBI_LIST || this.type_ == TYPE_SOUBI_KYOUKA_LIST || this.type_ == TYPE_SOUBI_LIST3 || this.type_ == TYPE_SOUBI_LIST_SUTERU || this.type_ == TYPE_HENSHIN_LIST) && this.page_ != value)
+				{
+					this.ary1_ = (Vector)this.ary2_.ElementAt(value);
+					this.numElements_ = this.numMaxElements_ = this.ary1_.Size();
+					this.select_ = -1;
+					this.touchScroll_ = 0;
+				}
+				else if (this.type_ == TYPE_CLOTH_LIST && this.page_ != value)
+				{
+					int clothType = new int[] { ClothData.TYPE_HAIR, ClothData.TYPE_BODY, ClothData.TYPE_FOOT }[value];
+					this.ary1_ = this.value1_ != 0 ? this.apdat_.GetClothList(clothType, this.human_.gender_) : this.apdat_.GetClothListAll(clothType, this.human_.gender_);
+					this.select_ = 0;
+					this.select2_ = -1;
+					this.scrollValue_ = 0;
+				}
 				this.page_ = value;
+				break;
+			case 0x00050000:
+				this.buildCategory_ = value;
+				this.numElements_ = this.numMaxElements_ = this.buildList_[value].Length;
+				this.touchScroll_ = 0;
 				break;
 			default:
 				base.SetTouchValue(type, value);

@@ -567,7 +567,7 @@ namespace form
 				this.frame_ = (this.frame_ + 1) % int.MaxValue;
 				if (this.canvas_.CheckKeyPulse(1048576))
 				{
-					this.result_ = this.select_;
+					this.result_ = ((KoseiData)this.ary1_.ElementAt(this.select_)).id_;
 					return base.Pop();
 				}
 			}
@@ -715,8 +715,8 @@ namespace form
 														this.th_ = null;
 													}
 												});
-												this.th_.Start();
 												this.threadState_ = 1;
+												this.th_.Start();
 											}
 										}
 									}
@@ -846,8 +846,8 @@ namespace form
 									this.th_ = null;
 								}
 							});
-							this.th_.Start();
 							this.threadState_ = 1;
+							this.th_.Start();
 						}
 						this.dialog_ = null;
 					}

@@ -972,7 +972,14 @@ namespace main
 			{
 				if( teamPatrolData_[i] != null && teamPatrolData_[i].IsRunPatrol() )
 				{
+					bool run = teamPatrolData_[i].second_ > 0;
 					teamPatrolData_[i].second_ = ClampMin( teamPatrolData_[i].second_ - second , 0 );
+					if( run && teamPatrolData_[i].second_ == 0 )
+					{
+						SubForm finish = new SubForm( 76 );
+						finish.value1_ = i;
+						delayForms_.AddElement( finish );
+					}
 				}
 			}
 		}

@@ -1,0 +1,442 @@
+using System.Linq;
+using Xunit;
+using SubForm = form.SubForm;
+
+namespace Program.Tests
+{
+	[Collection("Town")]
+	public class JobsBusinessTests
+	{
+		readonly TownFixture fx_;
+		public JobsBusinessTests(TownFixture fx) { fx_ = fx; }
+
+		// Another player on the server (registered as their game registers itself); returns their user id.
+		static string Player(string name = "Rival")
+		{
+			using var http = new System.Net.Http.HttpClient();
+			string uid = http.GetStringAsync(kairo.HostSettings.ServerUrl + "start.php?ver=214").Result.Split('\n')[0];
+			string profile = name + "|1|0|0|0|" + data.EquipData.INIT_HENSHIN[0] + "|-1|-1|-1|1|-1|-1||0|0|0|10|10|10|10";
+			http.GetStringAsync(kairo.HostSettings.ServerUrl + "friend_regist.php?_uid=" + uid + "&data=" + System.Uri.EscapeDataString(profile)).Wait();
+			return uid;
+		}
+
+		// The first hero lives nowhere until the first house is built; a patrol's return brings them home.
+		void EnsureHome()
+		{
+			main.AppData ap = fx_.Apdat;
+			game.Human own = ap.GetOwn();
+			game.Map m = ap.scene_.GetTownMap();
+			if (own.home_ != null) return;
+			for (int y = m.lotTop_; y < m.lotBottom_; y++)
+				for (int x = m.lotLeft_; x < m.lotRight_; x++)
+				{
+					if (!ap.IsBuildPossible(m, 10, x, y, 0)) continue;
+					m.Build(10, x, y, false, 0);
+					game.Building b = m.mapchips_[y][x].GetBuilding();
+					own.home_ = b;
+					b.SetResident(own);
+					own.Appear(b.xi_, b.yi_);
+					return;
+				}
+		}
+
+		// The first hero out of the battle teams (as the team editor leaves a spare hero), back in team 1 afterwards.
+		void WithSpareHero(System.Action<game.Human> body)
+		{
+			main.AppData a = fx_.Apdat;
+			game.Human hero = a.GetOwn();
+			EnsureHome();
+			foreach (var team in a.editResidents_) team.RemoveElement(hero);
+			try { body(hero); }
+			finally
+			{
+				foreach (var t in a.teamPatrolData_) if (t != null && t.IsRunPatrol()) t.Finish();
+				if (!a.editResidents_[0].Contains(hero)) a.editResidents_[0].InsertElementAt(hero, 0);
+			}
+		}
+
+		bool On(string text) { return fx_.R.Screen().Any(t => t.Text.Contains(text)); }
+
+		SubForm Top() { return form.FormManager.GetInstance().GetTopForm() as SubForm; }
+
+		// Base → patrol → destination (a cleared area) → members → start; when its time is up the team comes home with the area's finds.
+		[Fact]
+		public void PatrolBringsTheAreasMaterialsHome()
+		{
+			var r = fx_.Town();
+			main.AppData a = fx_.Apdat;
+			foreach (var s in a.stageData_) if (s != null && s.group_ == 0 && !s.IsClear()) s.ClearStage();
+			WithSpareHero(hero =>
+			{
+				var area = a.stageGroupData_[0];
+				a.teamPatrolData_[0].humans_.RemoveAllElements();
+				long[] before = area.items_.Select(it => (long)a.sozaiData_[a.itemData_[it[0]].sozai_].GetStock()).ToArray();
+				fx_.TapValue(0xD002A);
+				fx_.TapValue(0x20003);
+				Assert.True(r.WaitFor("パトロールでアイテムをGET!!"), r.ScreenText());
+				fx_.TapValue(0x20000);
+				fx_.TapText("Downtown");
+				Assert.True(r.WaitFor("パトロール開始"), r.ScreenText());
+				fx_.TapValue(0x20001);
+				Assert.True(r.WaitFor("隊員を選択して下さい"), r.ScreenText());
+				Top().select_ = Top().ary1_.IndexOf(hero);	// the cursor on the hero's row (other residents may share the name)
+				r.Key("select");
+				r.Step(10);
+				fx_.TapValue(0x16);
+				fx_.TapValue(0x20002);
+				var team = a.teamPatrolData_[0];
+				Assert.True(r.WaitFor("中断"), r.ScreenText());
+				Assert.True(team.IsRunPatrol());
+				Assert.Equal(area.id_, team.stageGroupId_);
+				Assert.Contains(hero, team.humans_.ToArray());
+				fx_.TapValue(0x16);
+				fx_.WaitButton(0xD0023);
+				a.AddSecond(area.GetPatrolSecond(), false);
+				Assert.True(r.WaitFor("パトロール結果"), r.ScreenText());
+				for (int i = 0; i < 10 && Top() != null && Top().type_ == 76; i++) { r.Step(60); r.Tap(240, 160); }
+				Assert.False(team.IsRunPatrol());
+				for (int i = 0; i < area.items_.Length; i++)
+					Assert.Equal(before[i] + area.items_[i][1], a.sozaiData_[a.itemData_[area.items_[i][0]].sozai_].GetStock());
+			});
+			fx_.Town();
+		}
+
+		// A patrol needs members, and heroes in a battle team can't go.
+		[Fact]
+		public void PatrolRefusesNoMembersAndBattleTeamHeroes()
+		{
+			var r = fx_.Town();
+			main.AppData a = fx_.Apdat;
+			foreach (var s in a.stageData_) if (s != null && s.group_ == 0 && !s.IsClear()) s.ClearStage();
+			EnsureHome();
+			game.Human hero = a.GetOwn();
+			if (!a.editResidents_[0].Contains(hero)) a.editResidents_[0].InsertElementAt(hero, 0);
+			a.teamPatrolData_[0].humans_.RemoveAllElements();
+			fx_.TapValue(0xD002A);
+			fx_.TapValue(0x20003);
+			fx_.TapValue(0x20000);
+			fx_.TapText("Downtown");
+			fx_.TapValue(0x20002);
+			Assert.True(r.WaitFor("隊員を選択してください。"), r.ScreenText());
+			r.Key("select");
+			fx_.TapValue(0x20001);
+			Assert.True(r.WaitFor("隊員を選択して下さい"), r.ScreenText());
+			Top().select_ = Top().ary1_.IndexOf(hero);	// the cursor on the hero's row (other residents may share the name)
+			r.Key("select");
+			Assert.True(r.WaitFor("戦闘チームの隊員は"), r.ScreenText());
+			Assert.DoesNotContain(hero, a.teamPatrolData_[0].humans_.ToArray());
+			Assert.False(a.teamPatrolData_[0].IsRunPatrol());
+			fx_.Town();
+		}
+
+		// Plays the share-buying duel from the doctor's menu, buying the biggest lots, until it is won or lost.
+		SubForm TakeOverDuel(System.Action<SubForm> during = null)
+		{
+			var r = fx_.R;
+			fx_.TapValue(0xD002A);
+			fx_.TapValue(0x20001);
+			fx_.TapValue(0x20001);
+			Assert.True(r.WaitFor("買収する企業を選択"), r.ScreenText());
+			fx_.TapText("Iron Works");
+			Assert.True(r.WaitFor("買収　スタート"), r.ScreenText());
+			r.Tap(240, 160);
+			for (int k = 0; k < 600; k++)
+			{
+				r.Step(5);
+				var f = Top();
+				if (f == null || f.type_ == 82 || f.type_ == 83) return f;
+				if (f.type_ == 56) { during?.Invoke(f); during = null; r.TapValue(0x20003); }
+				else r.Key("select");
+			}
+			return Top();
+		}
+
+		// Doctor → takeover list → duel: holding half the shares takes the company over.
+		[Fact]
+		public void TakeoverWonMakesTheCompanyOurs()
+		{
+			var r = fx_.Town();
+			main.AppData a = fx_.Apdat;
+			var iron = a.companyData_[1];
+			iron.ChangeState(data.CompanyData.STATE_FINDED);
+			SubForm end = TakeOverDuel();
+			Assert.Equal(82, end.type_);
+			Assert.True(r.WaitFor("買収成功"), r.ScreenText());
+			for (int i = 0; i < 10 && Top() != null && Top().type_ >= 56; i++) { r.Step(60); r.Tap(240, 160); }
+			Assert.Equal(data.CompanyData.STATE_GETTED, iron.state_);
+			Assert.True(a.companyData_[0].GetCompanyNum() >= 1);
+			// the takeover list no longer offers it; the business top's company list has it
+			fx_.Town();
+			fx_.TapValue(0xD002A);
+			fx_.TapValue(0x20001);
+			fx_.TapValue(0x20001);
+			Assert.True(r.WaitFor("買収する企業を選択"), r.ScreenText());
+			Assert.False(On("Iron Works"), r.ScreenText());
+			fx_.TapValue(0x203E8);
+			Assert.True(r.WaitFor("事業活動"), r.ScreenText());
+			fx_.TapValue(0x20002);
+			Assert.True(r.WaitFor("企業一覧"), r.ScreenText());
+			Assert.True(On("Iron Works"), r.ScreenText());
+			iron.ChangeState(data.CompanyData.STATE_FINDED);
+			fx_.Town();
+		}
+
+		// Giving the duel up loses it: the company stays on the takeover list.
+		[Fact]
+		public void TakeoverGivenUpIsLost()
+		{
+			var r = fx_.Town();
+			main.AppData a = fx_.Apdat;
+			var iron = a.companyData_[1];
+			iron.ChangeState(data.CompanyData.STATE_FINDED);
+			TakeOverDuel(duel =>
+			{
+				fx_.TapValue(0x200C8);
+				fx_.TapText("はい");
+			});
+			Assert.Equal(83, Top().type_);
+			for (int i = 0; i < 10 && Top() != null && Top().type_ >= 56; i++) { r.Step(60); r.Tap(240, 160); }
+			Assert.Equal(data.CompanyData.STATE_FINDED, iron.state_);
+			fx_.Town();
+		}
+
+		// A takeover skill costs money (its price grows with each use); without the money it is refused.
+		[Fact]
+		public void TakeoverSkillCostsMoney()
+		{
+			var r = fx_.Town();
+			main.AppData a = fx_.Apdat;
+			a.companyData_[1].ChangeState(data.CompanyData.STATE_FINDED);
+			long money = a.GetMoney();
+			TakeOverDuel(duel =>
+			{
+				fx_.TapValue(0x20064);
+				Assert.True(r.WaitFor("Price Down"), r.ScreenText() + Top());
+				long kabuka = duel.baisyuuCtrl_.targetKabuka_;
+				long cost = duel.baisyuuCtrl_.target_.skillCost_;
+				a.SubMoney(a.GetMoney() - cost + 1);
+				money = a.GetMoney();
+				fx_.TapText("Price Down");
+				Assert.True(r.WaitFor("お金が足りません。"), r.ScreenText());
+				Assert.Equal(money, a.GetMoney());
+				r.Key("select");
+				a.AddMoney(cost);
+				money = a.GetMoney();
+				fx_.TapText("Price Down");
+				for (int i = 0; i < 30 && Top().type_ != 80; i++) r.Step();
+				for (int i = 0; i < 10 && Top().type_ == 80; i++) { r.Step(30); r.Key("select"); }
+				Assert.Equal(money - cost, a.GetMoney());
+				Assert.True(duel.baisyuuCtrl_.targetKabuka_ < kabuka, kabuka + " -> " + duel.baisyuuCtrl_.targetKabuka_ + " used " + string.Join(",", a.companySkillData_.Select(c => c.useNum_)));
+			});
+			for (int i = 0; i < 10 && Top() != null && Top().type_ >= 56; i++) { r.Step(60); r.Tap(240, 160); }
+			a.companyData_[1].ChangeState(data.CompanyData.STATE_FINDED);
+			a.AddMoney(50000);
+			fx_.Town();
+		}
+
+		// A patrol on its way can be hurried with coins: they go, and the team comes home at once; without them the coin shop opens.
+		[Fact]
+		public void PatrolHurriedWithCoins()
+		{
+			var r = fx_.Town();
+			main.AppData a = fx_.Apdat;
+			var team = a.teamPatrolData_[0];
+			WithSpareHero(hero =>
+			{
+				team.humans_.RemoveAllElements();
+				team.humans_.AddElement(hero);
+				team.Start(a.stageGroupData_[0]);
+				int ticket = team.GetTansyukuTicket();
+				// without the coins, the coin shop opens and the patrol goes on
+				a.SubMedal(a.GetMedal());
+				fx_.TapValue(0xD002A);
+				fx_.TapValue(0x20003);
+				fx_.TapValue(0x20002);
+				var fm = form.FormManager.GetInstance();
+				for (int i = 0; i < 20 && !(fm.GetTopForm() is system.form.BillingForm); i++) { r.Step(30); r.Tap(240, 160); }
+				Assert.IsType<system.form.BillingForm>(fm.GetTopForm());
+				Assert.True(team.IsRunPatrol());
+				fx_.Town();
+				a.AddMedal(ticket);
+				int medals = a.GetMedal();
+				fx_.TapValue(0xD002A);
+				fx_.TapValue(0x20003);
+				fx_.TapValue(0x20002);
+				Assert.True(r.WaitFor("短縮しますか"), r.ScreenText());
+				fx_.TapText("はい");
+				Assert.True(r.WaitFor("パトロール結果"), r.ScreenText());
+				Assert.Equal(medals - ticket, a.GetMedal());
+				for (int i = 0; i < 10 && Top() != null && Top().type_ == 76; i++) { r.Step(60); r.Tap(240, 160); }
+				Assert.False(team.IsRunPatrol());
+			});
+			fx_.Town();
+		}
+
+		// Town "invite" with finished goods: the friend lookup brings another player as a visitor who takes one of the goods.
+		[Fact]
+		public void InviteBringsAFriendForTheGoods()
+		{
+			var r = fx_.Town();
+			main.AppData a = fx_.Apdat;
+			Player();
+			foreach (var b in a.scene_.GetTownMap().buildings_.ToArray())	// the town's other goods sold already
+				foreach (var g in b.syouhin_.ToArray()) if (g.state_ == 1) b.syouhin_.RemoveElement(g);
+			var shop = Shop();
+			var earlier = shop.drops_.ToArray();
+			var hobbies = a.syumiData_.Select(h => h == null ? 0 : h.num_ + h.level_ * 100000).ToArray();
+			var friend = Invite(shop);
+			Assert.Equal(game.Human.TYPE_CUSTOMER, friend.type_);
+			var hobby = a.syumiData_[friend.syumi_];
+			Assert.True(hobbies[friend.syumi_] >= 600000 || hobby.num_ + hobby.level_ * 100000 > hobbies[friend.syumi_]);
+			// the visitors walk in along the road and buy: the takings drop at the house
+			for (int i = 0; i < 3000 && (i < 60 || shop.syouhin_.ToArray().Any(g => g.state_ == 2)); i++) { r.Step(); ClosePopups(); }
+			var takings = shop.drops_.ToArray().Except(earlier).Where(d => d.sozaiId_ != -1 && a.sozaiData_[d.sozaiId_].type_ == 0).ToArray();
+			Assert.NotEmpty(takings);
+			Assert.All(takings, d => Assert.Equal(a.syouhinData_[0].price_, d.value_));
+			long money = a.GetMoney();
+			var pick = new java.util.Vector<game.DropObject>();
+			foreach (var d in takings) pick.AddElement(d);
+			a.frmGame_.TouchDropObject(pick);
+			r.Step(30);
+			Assert.Equal(money + takings.Length * a.syouhinData_[0].price_, a.GetMoney());
+			fx_.Town();
+		}
+
+		// Without finished goods the invite does nothing.
+		[Fact]
+		public void InviteNeedsFinishedGoods()
+		{
+			var r = fx_.Town();
+			main.AppData a = fx_.Apdat;
+			for (int i = 0; i < 900 && a.save_.ints[26] > 0; i++) r.Step();
+			foreach (var b in a.scene_.GetTownMap().buildings_.ToArray())
+				foreach (var g in b.syouhin_.ToArray()) if (g.state_ == 1) b.syouhin_.RemoveElement(g);
+			Assert.Equal(0, a.scene_.GetTownMap().GetFinishSyouhinNum());
+			fx_.TapValue(0xD0028);
+			r.Step(30);
+			Assert.Same(a.frmGame_, form.FormManager.GetInstance().GetTopForm());
+			Assert.Equal(0, a.save_.ints[26]);
+		}
+
+		// Main menu → friends staying in town → a friend's card.
+		[Fact]
+		public void FriendListShowsTheVisitingFriend()
+		{
+			var r = fx_.Town();
+			Player();
+			var friend = Invite(Shop());
+			fx_.Town();
+			fx_.TapValue(0xD0022);
+			fx_.TapText("滞在フレンド一覧");
+			Assert.True(r.WaitFor("滞在中のフレンド"), r.ScreenText());
+			fx_.TapText(friend.GetName());
+			Assert.True(r.WaitFor("フレンド情報"), r.ScreenText());
+			Assert.True(On(friend.GetName()), r.ScreenText());
+			fx_.Town();
+		}
+
+		// The ranking sends our stage score to the server and lists the scores there, best first.
+		[Fact]
+		public void OnlineRankingListsScoresBestFirst()
+		{
+			var r = fx_.Town();
+			main.AppData a = fx_.Apdat;
+			var stage = a.stageData_[1];
+			stage.highScore_ = System.Math.Max(stage.highScore_, 1234);
+			string uid = Player("Champ");
+			using (var http = new System.Net.Http.HttpClient())
+				http.GetStringAsync(kairo.HostSettings.ServerUrl + "set_high_score.php?_uid=" + uid + "&type=" + stage.id_ + "&score=" + (stage.highScore_ + 5000)).Wait();
+			var f = new SubForm(98) { value1_ = stage.id_, value2_ = 0 };	// as the stage-clear bonus screen opens it
+			form.FormManager.GetInstance().Push(a.frmGame_, f);
+			Assert.True(r.WaitFor("2位"), r.ScreenText());
+			Assert.Contains("Champ", r.Find("1位").Text);
+			Assert.Contains(a.GetOwn().GetName(), r.Find("2位").Text);
+			Assert.True(On("あなたのスコア"), r.ScreenText());
+			fx_.Town();
+		}
+
+		// Shop → coins → history: the coins' ups and downs in the game are listed.
+		[Fact]
+		public void TicketHistoryListsCoinChanges()
+		{
+			var r = fx_.Town();
+			main.AppData a = fx_.Apdat;
+			a.AddMedal(30);
+			int medals = a.GetMedal();
+			a.SubMedal(10);
+			fx_.TapValue(0xD0023);
+			fx_.TapValue(0x20001);
+			for (int k = 0; k < 15 && !On("有効期間"); k++) { r.Step(40); if (!On("有効期間")) r.Tap(240, 160); }
+			fx_.TapText("rirek");
+			Assert.True(r.WaitFor("コインの購入状況"), r.ScreenText());
+			Assert.True(On("コインの購入履歴はありません"), r.ScreenText());
+			r.Key("right");
+			Assert.True(r.WaitFor("コインの増減状況"), r.ScreenText());
+			Assert.True(On(medals + "⇒" + (medals - 10)), r.ScreenText());
+			fx_.Town();
+		}
+
+		// A finished house by the town's main road (customers come along roads).
+		game.Building Shop()
+		{
+			main.AppData a = fx_.Apdat;
+			game.Map m = a.scene_.GetTownMap();
+			for (int y = 2; y < m.lotBottom_; y++)
+				foreach (int[] c in new[] { new[] { 12, y }, new[] { y, 12 }, new[] { y, 9 } })
+				{
+					game.Building b = m.mapchips_[c[1]][c[0]].GetBuilding();
+					if (b != null && b.GetModelId() == 10 && b.xi_ == c[0] && b.yi_ == c[1] && !b.IsConstructing()) return Stock(b);
+					if (!a.IsBuildPossible(m, 10, c[0], c[1], a.chipModels_[10].frame_)) continue;
+					b = m.Build(10, c[0], c[1], true).GetBuilding();
+					a.frmGame_.BuildAfter();
+					return Stock(b);
+				}
+			return null;
+		}
+
+		// Five finished goods in the house (an invite brings a visitor for each good, every fifth visitor is a friend).
+		game.Building Stock(game.Building house)
+		{
+			for (int i = house.GetFinishSyouhinNum(); i < 5; i++)
+			{
+				var good = new game.SyouhinObject(0, house);
+				good.ChangeState(game.SyouhinObject.STATE_FINISH);	// made long ago
+				house.syouhin_.AddElement(good);
+			}
+			return house;
+		}
+
+		// Taps through messages and popups the town's events put over the town (not the friend lookup).
+		void ClosePopups()
+		{
+			var top = form.FormManager.GetInstance().GetTopForm();
+			if (top == fx_.Apdat.frmGame_ || top is system.form.FriendForm) return;
+			fx_.R.Step(20);
+			fx_.R.Tap(240, 160);
+		}
+
+		// Taps "invite" until a friend comes (when no friend is free, the game looks for more on the server; the next invite brings one).
+		game.Human Invite(game.Building shop)
+		{
+			var r = fx_.R;
+			main.AppData a = fx_.Apdat;
+			var fm = form.FormManager.GetInstance();
+			var before = a.GetVisitFriendCustomerList(-1).ToArray();
+			System.Func<game.Human> guest = () => a.GetVisitFriendCustomerList(-1).ToArray().Except(before).LastOrDefault();
+			for (int round = 0; round < 8 && guest() == null; round++)
+			{
+				Stock(shop);
+				fx_.TapValue(0xD0028);
+				for (int i = 0; i < 900 && guest() == null && (i < 120 || a.save_.ints[26] > 0 || fm.GetTopForm() != a.frmGame_); i++)
+				{
+					r.Step();
+					System.Threading.Thread.Sleep(1);
+					if (shop.GetFinishSyouhinNum() < 2) Stock(shop);	// the town's other customers buy goods too
+					ClosePopups();
+				}
+			}
+			Assert.NotNull(guest());
+			return guest();
+		}
+	}
+}
