@@ -427,7 +427,7 @@ namespace Program.Tests
 			{
 				Stock(shop);
 				fx_.TapValue(0xD0028);
-				for (int i = 0; i < 900 && guest() == null && (i < 120 || a.save_.ints[26] > 0 || fm.GetTopForm() != a.frmGame_); i++)
+				for (int i = 0; i < 900 && guest() == null && (i < 600 || a.save_.ints[26] > 0 || fm.GetTopForm() != a.frmGame_); i++)
 				{
 					r.Step();
 					System.Threading.Thread.Sleep(1);

@@ -1555,7 +1555,7 @@ namespace form
 									for( int k = 0 ; k < comboRoulette_.Size() ; k++ )
 									{
 										ComboRoulette roulette = (ComboRoulette)comboRoulette_.ElementAt( i0 );
-										StageHuman humanCur = (StageHuman)apdat_.battleHumans_.ElementAt( equip.id_ );
+										StageHuman humanCur = (StageHuman)apdat_.battleHumans_.ElementAt( roulette.id_ );
 										if( humanCur.type_ != 1 )
 										{
 											roulette.id_ = apdat_.battleHumans_.IndexOf( targetEnemy );
@@ -1569,7 +1569,7 @@ namespace form
 									for( int k = 0 ; k < comboRoulette_.Size() ; k++ )
 									{
 										ComboRoulette roulette = (ComboRoulette)comboRoulette_.ElementAt( i0 );
-										StageHuman humanCur = (StageHuman)apdat_.battleHumans_.ElementAt( equip.id_ );
+										StageHuman humanCur = (StageHuman)apdat_.battleHumans_.ElementAt( roulette.id_ );
 										if( humanCur.type_ != 1 )
 										{
 											roulette.id_ = apdat_.battleHumans_.IndexOf( targetEnemy );
