@@ -474,8 +474,8 @@ namespace Program.Tests
 			Assert.Same(iron, mine.sozai_);
 			Assert.True(mine.GetSaikutsuSecond() > 0);
 			A.AddSecond(iron.GetSecond(), false);
-			TapCell(r, 14, 9);
-			r.Step(60);
+			// a passer-by under the finger can take the tap on the ore
+			for (int i = 0; i < 4 && iron.GetStock() <= ore; i++) { TapCell(r, 14, 9); r.Step(60); }
 			Assert.True(iron.GetStock() > ore, "ore " + ore + " -> " + iron.GetStock());
 			Assert.Null(mine.sozai_);
 		}

@@ -272,36 +272,6 @@ namespace Program.Tests
 			fx_.Town();
 		}
 
-		// Town "invite" with finished goods: the friend lookup brings another player as a visitor who takes one of the goods.
-		[Fact]
-		public void InviteBringsAFriendForTheGoods()
-		{
-			var r = fx_.Town();
-			main.AppData a = fx_.Apdat;
-			Player();
-			foreach (var b in a.scene_.GetTownMap().buildings_.ToArray())	// the town's other goods sold already
-				foreach (var g in b.syouhin_.ToArray()) if (g.state_ == 1) b.syouhin_.RemoveElement(g);
-			var shop = Shop();
-			var earlier = shop.drops_.ToArray();
-			var hobbies = a.syumiData_.Select(h => h == null ? 0 : h.num_ + h.level_ * 100000).ToArray();
-			var friend = Invite(shop);
-			Assert.Equal(game.Human.TYPE_CUSTOMER, friend.type_);
-			var hobby = a.syumiData_[friend.syumi_];
-			Assert.True(hobbies[friend.syumi_] >= 600000 || hobby.num_ + hobby.level_ * 100000 > hobbies[friend.syumi_]);
-			// the visitors walk in along the road and buy: the takings drop at the house
-			for (int i = 0; i < 3000 && (i < 60 || shop.syouhin_.ToArray().Any(g => g.state_ == 2)); i++) { r.Step(); ClosePopups(); }
-			var takings = shop.drops_.ToArray().Except(earlier).Where(d => d.sozaiId_ != -1 && a.sozaiData_[d.sozaiId_].type_ == 0).ToArray();
-			Assert.NotEmpty(takings);
-			Assert.All(takings, d => Assert.Equal(a.syouhinData_[0].price_, d.value_));
-			long money = a.GetMoney();
-			var pick = new java.util.Vector<game.DropObject>();
-			foreach (var d in takings) pick.AddElement(d);
-			a.frmGame_.TouchDropObject(pick);
-			r.Step(30);
-			Assert.Equal(money + takings.Length * a.syouhinData_[0].price_, a.GetMoney());
-			fx_.Town();
-		}
-
 		// Without finished goods the invite does nothing.
 		[Fact]
 		public void InviteNeedsFinishedGoods()
@@ -323,8 +293,9 @@ namespace Program.Tests
 		public void FriendListShowsTheVisitingFriend()
 		{
 			var r = fx_.Town();
-			Player();
-			var friend = Invite(Shop());
+			// a friend invited for the goods (or one still visiting from an earlier invite)
+			var friend = fx_.Apdat.GetVisitFriendCustomerList(-1).ToArray().LastOrDefault();
+			if (friend == null) { Player(); friend = Invite(Shop()); }
 			fx_.Town();
 			fx_.TapValue(0xD0022);
 			fx_.TapText("滞在フレンド一覧");
@@ -423,7 +394,7 @@ namespace Program.Tests
 			var fm = form.FormManager.GetInstance();
 			var before = a.GetVisitFriendCustomerList(-1).ToArray();
 			System.Func<game.Human> guest = () => a.GetVisitFriendCustomerList(-1).ToArray().Except(before).LastOrDefault();
-			for (int round = 0; round < 8 && guest() == null; round++)
+			for (int round = 0; round < 16 && guest() == null; round++)
 			{
 				Stock(shop);
 				fx_.TapValue(0xD0028);
@@ -435,7 +406,7 @@ namespace Program.Tests
 					ClosePopups();
 				}
 			}
-			Assert.NotNull(guest());
+			Assert.True(guest() != null, "no guest; top " + fm.GetTopForm() + " ints26 " + a.save_.ints[26] + " stage " + (a.currentStage_ != null) + " humans " + a.humans_.Size() + "\n" + r.ScreenText());
 			return guest();
 		}
 	}

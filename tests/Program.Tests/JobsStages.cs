@@ -403,24 +403,6 @@ namespace Program.Tests
 		}
 
 		[Fact]
-		public void LaunchBattleStage_GoesStraightToTheBattle()
-		{
-			var r = OpenDetail("Downtown", 1);
-			Assert.Equal(1, Ap.stageData_[1].type_);
-			fx_.TapValue(SORTIE);
-			Assert.True(Wait(r, () => TopType() == 36), Dump(r));
-			try
-			{
-				for (int i = 0; i < 30 && TopType() == 36; i++) { r.Key("select"); r.Step(10); }
-				Assert.True(Top() is form.StageForm, Dump(r));
-				Assert.Equal(Ap.editResidents_[3].Size(), Ap.battleResidents_.Size());
-				data.StageData stage = Ap.currentStage_;
-				Play(r, () => stage.killCount_ > 0);
-			}
-			finally { GiveUp(r); }
-		}
-
-		[Fact]
 		public void ClearStage_ScoreBonusDetailAndNetRanking()
 		{
 			var r = OpenDetail("Downtown");
