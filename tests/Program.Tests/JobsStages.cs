@@ -22,7 +22,7 @@ namespace Program.Tests
 		}
 
 		// The first hero lives nowhere until the first house is built; a stage sends the heroes home at its end.
-		void EnsureHome()
+		internal void EnsureHome()
 		{
 			game.Human own = Ap.GetOwn();
 			if (own.home_ != null) return;
@@ -42,7 +42,7 @@ namespace Program.Tests
 		}
 
 		// Town → stage list → the group's detail → its stage `episode`.
-		Runner OpenDetail(string group, int episode = 0)
+		internal Runner OpenDetail(string group, int episode = 0)
 		{
 			var r = fx_.Town();
 			GiveUp(r);
@@ -68,7 +68,7 @@ namespace Program.Tests
 			Assert.True(Top() is form.GameForm, Dump(r));
 		}
 
-		static bool Wait(Runner r, System.Func<bool> ok, int frames = 600)
+		internal static bool Wait(Runner r, System.Func<bool> ok, int frames = 600)
 		{
 			for (int i = 0; i < frames; i++) { if (ok()) return true; r.Step(); }
 			return false;
@@ -90,7 +90,7 @@ namespace Program.Tests
 
 		// Plays the stage as a player would: taps enemies in the town, the attack button in battles, and
 		// goes on through the popups, until `done`.
-		void Play(Runner r, System.Func<bool> done, int steps = 4000)
+		internal void Play(Runner r, System.Func<bool> done, int steps = 4000)
 		{
 			for (int i = 0; i < steps && !done(); i++)
 			{
@@ -105,7 +105,7 @@ namespace Program.Tests
 		}
 
 		// Gives the stage up from its detail (town stage button) and closes the failure news.
-		void GiveUp(Runner r)
+		internal void GiveUp(Runner r)
 		{
 			if (Ap.currentStage_ == null) return;
 			r.Step(5);
