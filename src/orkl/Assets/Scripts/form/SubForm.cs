@@ -1360,58 +1360,11 @@ namespace form
 
 		private int ScrollListH(int w, int space, bool forceScroll, bool keyEnable)
 		{
-			int result = 0;
-			if (!this.apdat_.IsTopForm(this))
+			if (this.apdat_.IsTopForm(this))
 			{
-				return result;
+				this.listBoxWidth_ = w;
 			}
-			if (!this.view_.IsTouch())
-			{
-				this.overTouchScroll_ = this.overTouchScroll_ * 70 / 100;
-			}
-			this.listBoxWidth_ = w;
-			this.space_ = space;
-			int step = w + space;
-			int viewWidth = w * this.numMaxViewW_ + space * (this.numMaxViewW_ - 1);
-			int contentWidth = w * this.GetColumnNum() + space * (this.GetColumnNum() - 1);
-			if (this.listViewW_ != -1 && this.listViewW_ < contentWidth)
-			{
-				viewWidth = this.listViewW_;
-			}
-			int scrolledIndex = JMath.Abs(this.touchScroll_) / step;
-			if (this.touchScrollSpeed_ != 0f)
-			{
-				this.touchScrollDecimal_ += this.touchScrollSpeed_;
-				this.touchScrollSpeed_ /= 1.2f;
-				if (JMath.Abs(this.touchScrollSpeed_) < 0.5f)
-				{
-					this.touchScrollSpeed_ = 0f;
-				}
-				int scrollDelta = (int)this.touchScrollDecimal_;
-				this.touchScrollDecimal_ += (float)(-(float)scrollDelta);
-				this.touchScroll_ -= scrollDelta;
-			}
-			this.scrollValue_ = AppData.Clamp(scrolledIndex, 0, this.numElements_ - this.numMaxViewW_);
-			int maxScroll = contentWidth - viewWidth;
-			if (this.GetColumnNum() < this.numMaxViewW_)
-			{
-				maxScroll = 0;
-			}
-			this.touchScroll_ = AppData.Clamp(this.touchScroll_, -maxScroll, 0);
-			if (this.touchScrollSpeed_ > 0f || this.touchDragCamera_ || (keyEnable && (this.canvas_.CheckKeyState(65536) || this.canvas_.CheckKeyState(262144))))
-			{
-				this.scrollBarFrame_ = -10;
-			}
-			else
-			{
-				this.scrollBarFrame_ += 1;
-				if (this.scrollBarFrame_ > 10)
-				{
-					this.scrollBarFrame_ = 10;
-				}
-			}
-			this.scrollBarAlpha_ = Graph.Easing(255, 128, 10, this.scrollBarFrame_, -80);
-			return result;
+			return this.ScrollAxis(w, space, this.numMaxViewW_, this.GetColumnNum(), this.listViewW_, 65536, 262144, keyEnable);
 		}
 
 		private int ScrollList(int h, int space, bool forceScroll)
@@ -1421,6 +1374,16 @@ namespace form
 
 		private int ScrollList(int h, int space, bool forceScroll, bool keyEnable)
 		{
+			if (this.apdat_.IsTopForm(this))
+			{
+				this.listBoxHeight_ = h;
+			}
+			return this.ScrollAxis(h, space, this.numMaxViewH_, this.GetLinesNum(), this.listViewH_, 524288, 131072, keyEnable);
+		}
+
+		// スクロールの共通処理: 箱の大きさ・表示数・列(行)数・表示幅・スクロールキーを軸ごとに受ける
+		private int ScrollAxis(int w, int space, int numMaxView, int columnNum, int listView, int keyA, int keyB, bool keyEnable)
+		{
 			int result = 0;
 			if (!this.apdat_.IsTopForm(this))
 			{
@@ -1430,14 +1393,13 @@ namespace form
 			{
 				this.overTouchScroll_ = this.overTouchScroll_ * 70 / 100;
 			}
-			this.listBoxHeight_ = h;
 			this.space_ = space;
-			int step = h + space;
-			int viewHeight = h * this.numMaxViewH_ + space * (this.numMaxViewH_ - 1);
-			int contentHeight = h * this.GetLinesNum() + space * (this.GetLinesNum() - 1);
-			if (this.listViewH_ != -1 && this.listViewH_ < contentHeight)
+			int step = w + space;
+			int viewWidth = w * numMaxView + space * (numMaxView - 1);
+			int contentWidth = w * columnNum + space * (columnNum - 1);
+			if (listView != -1 && listView < contentWidth)
 			{
-				viewHeight = this.listViewH_;
+				viewWidth = listView;
 			}
 			int scrolledIndex = JMath.Abs(this.touchScroll_) / step;
 			if (this.touchScrollSpeed_ != 0f)
@@ -1452,14 +1414,14 @@ namespace form
 				this.touchScrollDecimal_ += (float)(-(float)scrollDelta);
 				this.touchScroll_ -= scrollDelta;
 			}
-			this.scrollValue_ = AppData.Clamp(scrolledIndex, 0, this.numElements_ - this.numMaxViewH_);
-			int maxScroll = contentHeight - viewHeight;
-			if (this.GetLinesNum() < this.numMaxViewH_)
+			this.scrollValue_ = AppData.Clamp(scrolledIndex, 0, this.numElements_ - numMaxView);
+			int maxScroll = contentWidth - viewWidth;
+			if (columnNum < numMaxView)
 			{
 				maxScroll = 0;
 			}
 			this.touchScroll_ = AppData.Clamp(this.touchScroll_, -maxScroll, 0);
-			if (this.touchScrollSpeed_ > 0f || this.touchDragCamera_ || (keyEnable && (this.canvas_.CheckKeyState(524288) || this.canvas_.CheckKeyState(131072))))
+			if (this.touchScrollSpeed_ > 0f || this.touchDragCamera_ || (keyEnable && (this.canvas_.CheckKeyState(keyA) || this.canvas_.CheckKeyState(keyB))))
 			{
 				this.scrollBarFrame_ = -10;
 			}
