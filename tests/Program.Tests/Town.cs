@@ -62,6 +62,14 @@ namespace Program.Tests
 			while (fm.GetFormsNum() > 1) fm.Pop(fm.GetTopForm());
 			Assert.Same(Apdat.frmGame_, fm.GetForm(0));
 			Assert.True(WaitButton(0xD0023), R.ScreenText());
+			// A tap picks up the money lying on screen before anything else: take it now and let it land.
+			game.Map m = Apdat.scene_.GetTownMap();
+			System.Func<int, bool> moneyIn = state => m.drops_.ToArray().Any(d => d.sozaiId_ == 0 && d.state_ == state);
+			for (int i = 0; i < 40 && moneyIn(game.DropObject.STATE_APPEAR); i++) R.Step();
+			var money = new java.util.Vector<game.DropObject>();
+			foreach (var d in m.drops_.ToArray()) if (d.sozaiId_ == 0 && d.state_ == game.DropObject.STATE_WAIT) money.AddElement(d);
+			Apdat.frmGame_.TouchDropObject(money);
+			for (int i = 0; i < 20 && moneyIn(game.DropObject.STATE_TO_STATUS_BAR); i++) R.Step();
 			return R;
 		}
 
