@@ -116,7 +116,7 @@ namespace form
 					for( int i = 0; i < mf.friends_.Size(); i++ )
 					{
 						Friend f = mf.friends_.ElementAt(i);
-						if ( BitUtil.Check( f.flag_.Get(), 16 ) )
+						if ( BitUtil.Check( f.flag_.Get(), 12 ) )
 						{
 							// アイテム使用待ちにあるﾌﾚﾝﾄﾞがある
 							return base.Push( new SubForm(105) );

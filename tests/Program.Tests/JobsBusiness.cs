@@ -306,6 +306,44 @@ namespace Program.Tests
 			fx_.Town();
 		}
 
+		// Another player's game told the server that our hero joined their town: back after 8 hours (stage 1-2 cleared),
+		// the town logs in again, hears of it and shows the friend bonus (105): friend points at once, kaizou points on close.
+		[Fact]
+		public void FriendBonusWhenOurHeroJoinedAnotherTown()
+		{
+			var r = fx_.Town();
+			main.AppData a = fx_.Apdat;
+			var fm = form.FormManager.GetInstance();
+			if (!a.CheckAlreadyEvent(401)) a.eventNum_[401] = 1;
+			string uid = Player("Dana");
+			using (var http = new System.Net.Http.HttpClient())
+				http.GetStringAsync(kairo.HostSettings.ServerUrl + "set_surechigai.php?_uid=" + uid + "&join=1&data=" + system.friend.MyFriend.GetInstance().GetFriendID()).Wait();
+			int points = a.GetFriendPoint();
+			a.save_.lngs[6] -= 9L * 60 * 60 * 1000;
+			SubForm bonus = null;
+			for (int i = 0; i < 900 && bonus == null; i++)
+			{
+				r.Step();
+				System.Threading.Thread.Sleep(2);
+				for (int k = 0; k < fm.GetFormsNum(); k++) if (fm.GetForm(k) is SubForm f && f.type_ == SubForm.TYPE_FRIEND_BONUS) bonus = f;	// under the login roulette
+			}
+			Assert.NotNull(bonus);
+			a.save_.lngs[6] += 9L * 60 * 60 * 1000;
+			while (Top() != bonus) fm.Pop(fm.GetTopForm());
+			r.Step(30);
+			Assert.Equal(points + 50, a.GetFriendPoint());
+			var dana = system.friend.MyFriend.GetInstance().friends_.ToArray().Single(f => kairo.unity.util.BitUtil.Check(f.flag_.Get(), 12));
+			data.EquipData suit = a.GetOwn().equip_[0].equipData_;
+			int kaizou = suit.kaizouPoint_;
+			r.Key("soft2");	// close
+			for (int i = 0; i < 300 && Top()?.type_ != SubForm.TYPE_KAIZOU_POINT_GET; i++) { r.Step(); System.Threading.Thread.Sleep(2); }
+			Assert.Equal(SubForm.TYPE_KAIZOU_POINT_GET, Top()?.type_);
+			r.Step();
+			Assert.Equal(kaizou + 10, suit.kaizouPoint_);
+			Assert.False(kairo.unity.util.BitUtil.Check(dana.flag_.Get(), 12));
+			fx_.Town();
+		}
+
 		// The ranking sends our stage score to the server and lists the scores there, best first.
 		[Fact]
 		public void OnlineRankingListsScoresBestFirst()

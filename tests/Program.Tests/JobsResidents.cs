@@ -165,7 +165,9 @@ namespace Program.Tests
 		}
 
 		// Another player on the game's server (a copy of this player's profile under another name); returns the friend ID.
-		static string OtherPlayer(string name, int hobby = -1)
+		static string OtherPlayer(string name, int hobby) { return OtherPlayer(name, hobby, out _); }
+
+		static string OtherPlayer(string name, int hobby, out string uid)
 		{
 			string rec = Http("get_friend_data_list.php?data=" + system.friend.MyFriend.GetInstance().GetFriendID());
 			string[] f = rec.Substring(rec.IndexOf('|') + 1).Split('|');
@@ -175,7 +177,7 @@ namespace Program.Tests
 			f[10] = "" + suit.GetSkill().id_;
 			f[11] = "0";
 			f[12] = "0";
-			string uid = Http("start.php").Split('\n')[0];
+			uid = Http("start.php").Split('\n')[0];
 			return Http("friend_regist.php?_uid=" + uid + "&data=" + System.Uri.EscapeDataString(string.Join("|", f)));
 		}
 
@@ -194,7 +196,7 @@ namespace Program.Tests
 		public void HireFriendByIdForFriendPoints()
 		{
 			var r = fx_.Town();
-			string id = OtherPlayer("Bob", HobbyWithRoom());
+			string id = OtherPlayer("Bob", HobbyWithRoom(), out string uid);
 			game.Building house = EmptyHouse();
 			Ap.AddFriendPoint(25);
 			int points = Ap.GetFriendPoint();
@@ -208,6 +210,11 @@ namespace Program.Tests
 			Assert.Equal(id, friend.friend_.friendId_.Get());
 			Assert.Equal(game.Human.TYPE_RESIDENT, friend.type_);
 			Assert.Equal(points - 25, Ap.GetFriendPoint());
+			// the next login tells the server that Bob's hero joined here, and Bob's game hears of it
+			var login = new system.form.FriendForm(system.form.FriendForm.TYPE_LOGIN);
+			form.FormManager.GetInstance().Push(login);
+			for (int i = 0; i < 600 && login.result_ == -1; i++) { r.Step(); System.Threading.Thread.Sleep(2); }
+			Assert.Contains(system.friend.MyFriend.GetInstance().GetFriendID() + "|", Http("get_surechigai.php?_uid=" + uid));
 			fx_.Town();
 		}
 

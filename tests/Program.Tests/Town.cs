@@ -62,6 +62,8 @@ namespace Program.Tests
 			while (fm.GetFormsNum() > 1) fm.Pop(fm.GetTopForm());
 			Assert.Same(Apdat.frmGame_, fm.GetForm(0));
 			Assert.True(WaitButton(0xD0023), R.ScreenText());
+			// the town takes no menu command while its camera still moves to a tapped place (3) or building (4)
+			for (int i = 0; i < 30 && (Apdat.frmGame_.state_ == form.GameForm.STATE_CATCH || Apdat.frmGame_.state_ == form.GameForm.STATE_CATCH2); i++) R.Step();
 			// A tap picks up the money lying on screen before anything else: take it now and let it land.
 			game.Map m = Apdat.scene_.GetTownMap();
 			System.Func<int, bool> moneyIn = state => m.drops_.ToArray().Any(d => d.sozaiId_ == 0 && d.state_ == state);

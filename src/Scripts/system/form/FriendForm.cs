@@ -1,5 +1,6 @@
 using form;
 using java.util;
+using kairo.unity.util;
 using main;
 using system.friend;
 using system.friend.ui;
@@ -27,6 +28,8 @@ namespace system.form {
 						ids.AddElement(friend.friends_.ElementAt(i).friendId_.Get());
 					}
 					friend.CgiGetFriendDataList(ids, true);
+					friend.CgiSetSurechigai(TakeFlagged(Friend.FLAG_SEND_JOIN), true);
+					friend.CgiSetSurechigai(TakeFlagged(Friend.FLAG_SEND_BATTLE), false);
 					AddFriends(friend.CgiGetSurechigai());
 				}else{
 					AddFriends(friend.CgiRandomFriendList(FriendData.FRIEND_MAX, false));
@@ -49,6 +52,20 @@ namespace system.form {
 
 		override public string ToString(){
 			return "FriendForm:" + type_;
+		}
+
+		// 入隊・出撃を相手に知らせるﾌﾚﾝﾄﾞ（そのﾌﾗｸﾞは下ろす）
+		private Vector<Friend> TakeFlagged(int flag){
+			Vector<Friend> list = new Vector<Friend>();
+			Vector<Friend> friends = MyFriend.GetInstance().friends_;
+			for(int i = 0; i < friends.Size(); i++){
+				Friend f = friends.ElementAt(i);
+				if(BitUtil.Check(f.flag_.Get(), flag)){
+					f.flag_ = new SecureInt(BitUtil.Off(f.flag_.Get(), flag));
+					list.AddElement(f);
+				}
+			}
+			return list;
 		}
 
 		// 新しいﾌﾚﾝﾄﾞを加える
