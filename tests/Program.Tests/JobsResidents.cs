@@ -173,10 +173,6 @@ namespace Program.Tests
 			string[] f = rec.Substring(rec.IndexOf('|') + 1).Split('|');
 			f[0] = name;
 			if (hobby != -1) f[4] = "" + hobby;
-			game.Equip suit = new game.Equip(main.AppData.GetInstance().equipData_[int.Parse(f[5])]);
-			f[10] = "" + suit.GetSkill().id_;
-			f[11] = "0";
-			f[12] = "0";
 			uid = Http("start.php").Split('\n')[0];
 			return Http("friend_regist.php?_uid=" + uid + "&data=" + System.Uri.EscapeDataString(string.Join("|", f)));
 		}
