@@ -769,8 +769,8 @@ namespace form
                             th_ = null;
                         }
                     });
-                    th_.Start();
                     threadState_ = 1;
+                    th_.Start();
                     return true;
                 }
             }
@@ -1352,8 +1352,8 @@ namespace form
                                 th_ = null;
                             }
                         });
-                        th_.Start();
                         threadState_ = 1;
+                        th_.Start();
                     }
                     else if (apdat_.IsPushSoftLabel(3))
                     {
