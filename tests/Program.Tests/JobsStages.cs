@@ -161,6 +161,33 @@ namespace Program.Tests
 			finally { GiveUp(r); }
 		}
 
+		// Holding the attack button down rests the team: every 40 frames of the hold the heroes recover their home's
+		// recovery power in HP, until the button is let go.
+		[Fact]
+		public void Battle_HoldingTheAttackButtonHealsTheTeam()
+		{
+			var r = OpenDetail("Downtown");
+			Sortie(r);
+			try
+			{
+				Play(r, () => Top() is form.StageForm);
+				game.StageHuman hero = Ap.battleResidents_.ToArray().First(h => h.type_ == 0 && h.Visible() && !h.IsDeath());
+				var button = surface.GameView.GetInstance().GetTouchComponents().FindLast(t => t.value == ATTACK);
+				Assert.NotNull(button);
+				hero.SetHp(hero.GetHpMax() / 2);
+				var canvas = kairo.unity.ui.Canvas.GetInstance();
+				canvas.HostTouch(0, button.x + button.width / 2, button.y + button.height / 2);
+				bool healed = false;
+				for (int i = 0, hp = hero.GetHp(); i < 60; i++, hp = hero.GetHp()) { r.Step(); healed |= hero.GetHp() > hp; }
+				Assert.True(Ap.stageMap_.pressKougekiButton_);
+				Assert.True(healed);
+				canvas.HostTouch(2, button.x + button.width / 2, button.y + button.height / 2);
+				r.Step(2);
+				Assert.False(Ap.stageMap_.pressKougekiButton_);
+			}
+			finally { GiveUp(r); }
+		}
+
 		[Fact]
 		public void ClearStage_BossDefeatedPaysRewardsAndEndsTheStage()
 		{

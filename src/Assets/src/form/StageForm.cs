@@ -318,6 +318,21 @@ public partial class StageForm : MyFormBase
 		}
 	}
 
+	/// <summary>
+	/// 攻撃ボタン(52)を押している間は押下フレームを数える（長押しで隊員が休んで回復する）
+	/// </summary>
+	public override bool OnTouchEvent(kairo.unity.surface.TouchEvent e)
+	{
+		if (e.component.id == 52) {
+			if (e.type == kairo.unity.surface.TouchEvent.DOWN) {
+				_keyPressCount = 1;
+			} else if (e.type == kairo.unity.surface.TouchEvent.RELEASE) {
+				_keyPressCount = 0;
+			}
+		}
+		return true;
+	}
+
 	/// <returns>攻撃ボタンを受け付けるなら true</returns>
 	public bool IsAttackOK()
 	{
