@@ -117,18 +117,19 @@ namespace system.friend
 			{
 				s += "|" + friSave_.ints[i].Get();
 			}
-			data.EquipData suit = leader != null && leader.equip_[0] != null ? leader.equip_[0].equipData_ : appData.equipData_[data.EquipData.INIT_HENSHIN[friSave_.ints[9].Get()]];
+			int henshin = data.EquipData.INIT_HENSHIN[friSave_.ints[9].Get()];
+			data.EquipData suit = leader != null && leader.equip_[0] != null ? leader.equip_[0].equipData_ : (henshin != -1 ? appData.equipData_[henshin] : null);
 			for(int i = 0;i < 4;i++)
 			{
-				s += "|" + (i == 0 ? suit.id_ : (leader != null && leader.equip_[i] != null ? leader.equip_[i].equipData_.id_ : -1));
+				s += "|" + (i == 0 ? (suit != null ? suit.id_ : -1) : (leader != null && leader.equip_[i] != null ? leader.equip_[i].equipData_.id_ : -1));
 			}
 			// 変身スーツのレベル、スキル、改造レベル（星）、改造スキルの状態
 			string kaizou = "";
-			for(int i = 0;i < suit.kaizouSkill_.Length;i++)
+			for(int i = 0;suit != null && i < suit.kaizouSkill_.Length;i++)
 			{
 				kaizou += (i > 0 ? "&" : "") + suit.kaizouSkill_[i][data.EquipData.KAIZOU_SKILL_STATE];
 			}
-			s += "|" + (leader != null && leader.equip_[0] != null ? leader.equip_[0].level_ : 1) + "|" + suit.GetSkill().id_ + "|" + suit.star_ + "|" + kaizou;
+			s += "|" + (leader != null && leader.equip_[0] != null ? leader.equip_[0].level_ : 1) + "|" + (suit != null ? suit.GetSkill().id_ : -1) + "|" + (suit != null ? suit.star_ : -1) + "|" + kaizou;
 			for(int i = 10;i <= 12;i++)
 			{
 				s += "|" + friSave_.ints[i].Get();
