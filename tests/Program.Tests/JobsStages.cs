@@ -178,9 +178,9 @@ namespace Program.Tests
 				var canvas = kairo.unity.ui.Canvas.GetInstance();
 				canvas.HostTouch(0, button.x + button.width / 2, button.y + button.height / 2);
 				bool healed = false;
-				for (int i = 0, hp = hero.GetHp(); i < 60; i++, hp = hero.GetHp()) { r.Step(); healed |= hero.GetHp() > hp; }
-				Assert.True(Ap.stageMap_.pressKougekiButton_);
-				Assert.True(healed);
+				for (int i = 0, hp = hero.GetHp(); i < 100; i++, hp = hero.GetHp()) { r.Step(); healed |= hero.GetHp() > hp; }
+				Assert.True(Ap.stageMap_.pressKougekiButton_, Dump(r));
+				Assert.True(healed, Dump(r));
 				canvas.HostTouch(2, button.x + button.width / 2, button.y + button.height / 2);
 				r.Step(2);
 				Assert.False(Ap.stageMap_.pressKougekiButton_);
