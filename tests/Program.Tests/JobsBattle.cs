@@ -8,7 +8,7 @@ namespace Program.Tests
 	[Collection("Town")]
 	public class JobsBattleTests
 	{
-		const int SORTIE = 0xC0064, KICHI = 0xD0000;
+		const int KICHI = 0xD0000;
 		const int GATTAI = 23, ROULETTE = 24, HENSHIN = 25;
 		readonly TownFixture fx_;
 		// the stage tests' ways of launching, playing and giving up a stage
@@ -38,14 +38,11 @@ namespace Program.Tests
 			return h;
 		}
 
-		// Town → stage list → `group` → first stage → sortie, through the start news.
+		// Town → stage list → `group` → its stage `episode` → sortie, through the start news.
 		Runner Sortie(string group, int episode = 0)
 		{
 			var r = stages_.OpenDetail(group, episode);
-			fx_.TapValue(SORTIE);
-			Assert.True(JobsStagesTests.Wait(r, () => TopType() == 36), Dump(r));
-			for (int i = 0; i < 30 && Top() is form.SubForm; i++) { r.Key("select"); r.Step(10); }
-			Assert.NotNull(Ap.currentStage_);
+			stages_.Sortie(r);
 			return r;
 		}
 
@@ -123,8 +120,9 @@ namespace Program.Tests
 			}
 		}
 
-		[Fact]
-		public void Gattai_FullGaugeTeamAttack_SpendsTheGauge()
+		// In battle with the hero and one member, both transformed, the base part in slot 3 and the team-attack gauge full;
+		// the base's slots and the team are given back after.
+		void WithFullGauge(int part, System.Action<Runner> body)
 		{
 			var slot1 = Ap.kichiEquips_[1]; var slot3 = Ap.kichiEquips_[3];
 			var restore = Team(1);
@@ -133,8 +131,18 @@ namespace Program.Tests
 			{
 				r = Battle();
 				HenshinAll(r);
-				Ap.kichiEquips_[3] = Ap.kichiEquipData_[GATTAI];
+				Ap.kichiEquips_[3] = Ap.kichiEquipData_[part];
 				Ap.GetGattaiWazaData().gattaiWazaPoint_ = data.KichiEquipData.GATTAI_WAZA_MAX;
+				body(r);
+			}
+			finally { if (r != null) stages_.GiveUp(r); Ap.kichiEquips_[1] = slot1; Ap.kichiEquips_[3] = slot3; restore(); }
+		}
+
+		[Fact]
+		public void Gattai_FullGaugeTeamAttack_SpendsTheGauge()
+		{
+			WithFullGauge(GATTAI, r =>
+			{
 				int hp = EnemyHp();
 				UseKichi(r, 3, GATTAI);
 				Assert.True(JobsStagesTests.Wait(r, () => State() == form.StageForm.STATE_GATTAI_WAZA, 30), Dump(r));
@@ -142,29 +150,20 @@ namespace Program.Tests
 				Assert.True(JobsStagesTests.Wait(r, () => State() == form.StageForm.STATE_GATTAI_FINISH, 1200), Dump(r));
 				Assert.True(JobsStagesTests.Wait(r, () => !(Top() is form.StageForm) || State() != form.StageForm.STATE_GATTAI_FINISH), Dump(r));
 				Assert.True(EnemyHp() < hp, hp + " -> " + EnemyHp());
-			}
-			finally { if (r != null) stages_.GiveUp(r); Ap.kichiEquips_[1] = slot1; Ap.kichiEquips_[3] = slot3; restore(); }
+			});
 		}
 
 		[Fact]
 		public void ComboRoulette_SpinsThenAttacksAndReturns()
 		{
-			var slot1 = Ap.kichiEquips_[1]; var slot3 = Ap.kichiEquips_[3];
-			var restore = Team(1);
-			Runner r = null;
-			try
+			WithFullGauge(ROULETTE, r =>
 			{
-				r = Battle();
-				HenshinAll(r);
-				Ap.kichiEquips_[3] = Ap.kichiEquipData_[ROULETTE];
-				Ap.GetGattaiWazaData().gattaiWazaPoint_ = data.KichiEquipData.GATTAI_WAZA_MAX;
 				UseKichi(r, 3, ROULETTE);
 				Assert.True(JobsStagesTests.Wait(r, () => State() == form.StageForm.STATE_COMBO_ROULETTE, 30), Dump(r));
 				Assert.Equal(0, Ap.GetGattaiWazaData().gattaiWazaPoint_);
 				Assert.True(JobsStagesTests.Wait(r, () => State() == form.StageForm.STATE_COMBO, 600), Dump(r));
 				Assert.True(JobsStagesTests.Wait(r, () => !(Top() is form.StageForm) || State() != form.StageForm.STATE_COMBO), Dump(r));
-			}
-			finally { if (r != null) stages_.GiveUp(r); Ap.kichiEquips_[1] = slot1; Ap.kichiEquips_[3] = slot3; restore(); }
+			});
 		}
 
 		[Fact]

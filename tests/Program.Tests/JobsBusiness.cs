@@ -319,14 +319,7 @@ namespace Program.Tests
 			using (var http = new System.Net.Http.HttpClient())
 				http.GetStringAsync(kairo.HostSettings.ServerUrl + "set_surechigai.php?_uid=" + uid + "&join=1&data=" + system.friend.MyFriend.GetInstance().GetFriendID()).Wait();
 			int points = a.GetFriendPoint();
-			a.save_.lngs[6] -= 9L * 60 * 60 * 1000;
-			SubForm bonus = null;
-			for (int i = 0; i < 900 && bonus == null; i++)
-			{
-				r.Step();
-				System.Threading.Thread.Sleep(2);
-				for (int k = 0; k < fm.GetFormsNum(); k++) if (fm.GetForm(k) is SubForm f && f.type_ == SubForm.TYPE_FRIEND_BONUS) bonus = f;	// under the login roulette
-			}
+			SubForm bonus = fx_.Relogin(SubForm.TYPE_FRIEND_BONUS);	// under the login roulette
 			Assert.NotNull(bonus);
 			a.save_.lngs[6] += 9L * 60 * 60 * 1000;
 			while (Top() != bonus) fm.Pop(fm.GetTopForm());

@@ -339,15 +339,9 @@ namespace Program.Tests
 		public void LoginBonusRoulettePaysAPrize()
 		{
 			var r = fx_.Town();
-			Apdat.save_.lngs[6] -= 9L * 60 * 60 * 1000;
-			form.SubForm bonus = null;
-			for (int i = 0; i < 900 && bonus == null; i++)
-			{
-				r.Step();
-				System.Threading.Thread.Sleep(2);
-				if (Fm.GetTopForm() is form.SubForm f && f.type_ == form.SubForm.TYPE_LOGIN_BONUS) bonus = f;
-			}
+			form.SubForm bonus = fx_.Relogin(form.SubForm.TYPE_LOGIN_BONUS);
 			Assert.NotNull(bonus);
+			Assert.Same(bonus, Fm.GetTopForm());
 			Assert.True(r.WaitFor("ﾛｸﾞｲﾝﾎﾞｰﾅｽ"), r.ScreenText());
 			int medals = Apdat.GetMedal(), prizes = Prizes(null);
 			long before = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 60000;

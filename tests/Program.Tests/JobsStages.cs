@@ -59,7 +59,7 @@ namespace Program.Tests
 		}
 
 		// Sorties from the detail and watches the start news until the town shows the stage.
-		void Sortie(Runner r)
+		internal void Sortie(Runner r)
 		{
 			fx_.TapValue(SORTIE);
 			Assert.True(Wait(r, () => TopType() == 36), Dump(r));

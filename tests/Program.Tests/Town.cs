@@ -75,6 +75,21 @@ namespace Program.Tests
 			return R;
 		}
 
+		// Back after 8 hours: the town logs in again (FriendForm 16) and puts up its login forms; gives the form of that
+		// type once it stands on the form stack (null when none comes).
+		public form.SubForm Relogin(int type)
+		{
+			Apdat.save_.lngs[6] -= 9L * 60 * 60 * 1000;
+			form.FormManager fm = form.FormManager.GetInstance();
+			for (int i = 0; i < 900; i++)
+			{
+				R.Step();
+				System.Threading.Thread.Sleep(2);
+				for (int k = 0; k < fm.GetFormsNum(); k++) if (fm.GetForm(k) is form.SubForm f && f.type_ == type) return f;
+			}
+			return null;
+		}
+
 		// Steps until a button with that touch value is drawn.
 		public bool WaitButton(int value, int maxFrames = 300)
 		{
