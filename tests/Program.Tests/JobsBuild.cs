@@ -211,7 +211,7 @@ namespace Program.Tests
 		}
 
 		// The finished house a resident lives in (the first house built gets the first hero).
-		game.Building Home()
+		internal game.Building Home()
 		{
 			for (int i = 0; i < M.buildings_.Size(); i++)
 			{

@@ -20,32 +20,11 @@ namespace Program.Tests
 			return uid;
 		}
 
-		// The first hero lives nowhere until the first house is built; a patrol's return brings them home.
-		void EnsureHome()
-		{
-			main.AppData ap = fx_.Apdat;
-			game.Human own = ap.GetOwn();
-			game.Map m = ap.scene_.GetTownMap();
-			if (own.home_ != null) return;
-			for (int y = m.lotTop_; y < m.lotBottom_; y++)
-				for (int x = m.lotLeft_; x < m.lotRight_; x++)
-				{
-					if (!ap.IsBuildPossible(m, 10, x, y, 0)) continue;
-					m.Build(10, x, y, false, 0);
-					game.Building b = m.mapchips_[y][x].GetBuilding();
-					own.home_ = b;
-					b.SetResident(own);
-					own.Appear(b.xi_, b.yi_);
-					return;
-				}
-		}
-
 		// The first hero out of the battle teams (as the team editor leaves a spare hero), back in team 1 afterwards.
 		void WithSpareHero(System.Action<game.Human> body)
 		{
 			main.AppData a = fx_.Apdat;
 			game.Human hero = a.GetOwn();
-			EnsureHome();
 			foreach (var team in a.editResidents_) team.RemoveElement(hero);
 			try { body(hero); }
 			finally
@@ -108,7 +87,6 @@ namespace Program.Tests
 			var r = fx_.Town();
 			main.AppData a = fx_.Apdat;
 			foreach (var s in a.stageData_) if (s != null && s.group_ == 0 && !s.IsClear()) s.ClearStage();
-			EnsureHome();
 			game.Human hero = a.GetOwn();
 			if (!a.editResidents_[0].Contains(hero)) a.editResidents_[0].InsertElementAt(hero, 0);
 			a.teamPatrolData_[0].humans_.RemoveAllElements();
@@ -162,7 +140,8 @@ namespace Program.Tests
 			SubForm end = TakeOverDuel();
 			Assert.Equal(82, end.type_);
 			Assert.True(r.WaitFor("買収成功"), r.ScreenText());
-			for (int i = 0; i < 10 && Top() != null && Top().type_ >= 56; i++) { r.Step(60); r.Tap(240, 160); }
+			// through the first win's talk (a talk is type 0)
+			for (int i = 0; i < 10 && Top() != null && (Top().type_ >= 56 || Top().type_ == 0); i++) { r.Step(60); r.Tap(240, 160); }
 			Assert.Equal(data.CompanyData.STATE_GETTED, iron.state_);
 			Assert.True(a.companyData_[0].GetCompanyNum() >= 1);
 			// the takeover list no longer offers it; the business top's company list has it

@@ -16,30 +16,16 @@ namespace Program.Tests
 
 		main.AppData Ap { get { return fx_.Apdat; } }
 
-		// An empty finished house on the town map. Builds one with the map's build code where none stands; the first house
-		// goes to the homeless first hero, as the town's build mode does.
+		// An empty finished house on the town map, built with the map's build code where none stands.
 		game.Building EmptyHouse()
 		{
 			game.Map map = Ap.scene_.GetTownMap();
-			while (true)
+			for (int i = 0; i < map.buildings_.Size(); i++)
 			{
-				game.Building house = null;
-				for (int i = 0; i < map.buildings_.Size() && house == null; i++)
-				{
-					game.Building b = map.buildings_.ElementAt(i);
-					if (b.GetModel().type_ == 16 && b.resident_ == null && !b.IsConstructing()) house = b;
-				}
-				if (house == null)
-				{
-					house = BuildHouse(map);
-					continue;
-				}
-				game.Human own = Ap.GetOwn();
-				if (own.home_ != null) return house;
-				own.home_ = house;
-				house.SetResident(own);
-				own.Appear(house.xi_, house.yi_);
+				game.Building b = map.buildings_.ElementAt(i);
+				if (b.GetModel().type_ == 16 && b.resident_ == null && !b.IsConstructing()) return b;
 			}
+			return BuildHouse(map);
 		}
 
 		game.Building BuildHouse(game.Map map)

@@ -58,6 +58,24 @@ namespace Program.Tests
 			Assert.True(r.WaitFor("アイテムショップ"), r.ScreenText());
 		}
 
+		// Shop menu → its top banner, the install bonus at every third opening: asked of the server, paid in medals, and its
+		// forms close again.
+		[Fact]
+		public void InstallBonusPaysMedalsFromTheServer()
+		{
+			var r = fx_.Town();
+			for (int i = 0; i < 3 && !(Fm.GetTopForm() is form.SubForm shop && shop.value1_ == 0); i++)
+			{
+				r = fx_.Town();
+				fx_.TapValue(0xD0023);
+			}
+			int medals = Apdat.GetMedal();
+			fx_.TapValue(0x20064);
+			for (int i = 0; i < 900 && (Apdat.GetMedal() == medals || Fm.GetTopForm() is system.form.InstallForm); i++) { r.Step(); System.Threading.Thread.Sleep(2); }
+			Assert.Equal(medals + Server.GameServer.INSTALL_BONUS, Apdat.GetMedal());
+			Assert.False(Fm.GetTopForm() is system.form.InstallForm);
+		}
+
 		// Buying the first item of the money tab (Hero License, 1000): money down by its price, one more in stock.
 		[Fact]
 		public void BuyItemForMoney()
@@ -164,6 +182,19 @@ namespace Program.Tests
 			r.Tap(99 + n % 6 * 47 + 21, 67 + n / 6 * 50 + 21);
 			r.Step(5);
 			return r;
+		}
+
+		// Town item button → item list (43) → tab 育てるモノ: its first thing (a Seed Pack in stock) described in the info box.
+		[Fact]
+		public void ItemListTabShowsItsThings()
+		{
+			data.ItemData seed = Item("Seed Pack");
+			if (seed.GetStock() == 0) seed.AddStock(1);
+			var r = fx_.Town();
+			fx_.TapValue(0xD0019);
+			Assert.True(r.WaitFor("消費ｱｲﾃﾑ"), r.ScreenText());
+			fx_.TapValue(0xE0001);
+			Assert.True(r.WaitFor(seed.explain_), r.ScreenText());
 		}
 
 		// A hero item (Protein): item list → pick the resident (102) → used (103): the hero's HP param up by the gain shown, one less in stock.
@@ -283,6 +314,9 @@ namespace Program.Tests
 			r.Step(30);
 			Assert.Equal(form.SubForm.TYPE_GET_SOUBI, ((form.SubForm)Fm.GetTopForm()).type_);
 			Assert.Equal(equips + 1, Apdat.equips_.Size());
+			// on through the popups (the first draw's talk) back to the town
+			for (int i = 0; i < 20 && !(Fm.GetTopForm() is form.GameForm); i++) { r.Key("select"); r.Step(20); }
+			Assert.Same(Apdat.frmGame_, Fm.GetTopForm());
 		}
 
 		// The friend-point lottery without friend points (spent first): refused, nothing drawn.
@@ -351,6 +385,8 @@ namespace Program.Tests
 				r.Step(30);
 			}
 			Assert.NotSame(bonus, Fm.GetTopForm());
+			for (int i = 0; i < 20 && !(Fm.GetTopForm() is form.GameForm); i++) { r.Key("select"); r.Step(20); }
+			Assert.Same(Apdat.frmGame_, Fm.GetTopForm());
 			Assert.True(Apdat.save_.lngs[6] >= before);
 			Assert.True(Apdat.GetMedal() > medals || Prizes(null) > prizes);
 		}
@@ -397,7 +433,8 @@ namespace Program.Tests
 			Assert.Same(Apdat.frmGame_, Fm.GetTopForm());
 		}
 
-		// Main menu → how to play (5): the manual's first page, right turns to the next page.
+		// Main menu → how to play (5): the manual's first page, right turns to the next page, the on-screen left arrow back
+		// (over the whole-screen touch the manual also draws).
 		[Fact]
 		public void ManualTurnsPages()
 		{
@@ -405,6 +442,8 @@ namespace Program.Tests
 			Assert.True(r.WaitFor("Build a town"), r.ScreenText());
 			r.Key("right");
 			Assert.True(r.WaitFor("Residents live in houses"), r.ScreenText());
+			fx_.TapValue(0x10);
+			Assert.True(r.WaitFor("遊び方 1/"), r.ScreenText());
 		}
 
 		// Main menu → quit: "no" keeps the game; "yes" ends it (all forms removed); the title's continue brings the town back.

@@ -21,26 +21,6 @@ namespace Program.Tests
 			return "top " + Top() + "\n" + r.ScreenText() + "\n" + string.Join(" ", surface.GameView.GetInstance().GetTouchComponents().Select(t => "0x" + t.value.ToString("X") + "@" + t.x + "," + t.y));
 		}
 
-		// The first hero lives nowhere until the first house is built; a stage sends the heroes home at its end.
-		internal void EnsureHome()
-		{
-			game.Human own = Ap.GetOwn();
-			if (own.home_ != null) return;
-			game.Map m = Ap.scene_.GetTownMap();
-			for (int y = m.lotBottom_; y >= m.lotTop_; y--)
-			{
-				for (int x = m.lotRight_; x >= m.lotLeft_; x--)
-				{
-					if (!Ap.IsBuildPossible(m, 10, x, y, 0)) continue;
-					m.Build(10, x, y, false, 0);
-					game.Building b = m.mapchips_[y][x].GetBuilding();
-					own.home_ = b;
-					b.SetResident(own);
-					return;
-				}
-			}
-		}
-
 		// Town → stage list → the group's detail → its stage `episode`.
 		internal Runner OpenDetail(string group, int episode = 0)
 		{
@@ -48,7 +28,6 @@ namespace Program.Tests
 			GiveUp(r);
 			Ap.SetStamina(Ap.GetStaminaMax());
 			Ap.staminaSecond_ = new kairo.unity.util.SecureInt(main.AppData.STAMINA_RECOVERY_SECOND);
-			EnsureHome();
 			foreach (var h in Ap.editResidents_[0].ToArray()) h.hp_ = h.GetBattleHp(true);
 			fx_.TapValue(STAGE_BUTTON);
 			fx_.TapText(group);
@@ -74,18 +53,27 @@ namespace Program.Tests
 			return false;
 		}
 
-		// Taps the marker of an enemy in the town (the boss first, not one under a menu button): the first tap
-		// focuses it, the second one starts the battle.
+		// Taps the marker of an enemy in the town (the boss first) where no other button covers it (a marker at the screen's
+		// edge may lie partly under a menu button): the first tap focuses it, the second one starts the battle.
 		void TapEnemy(Runner r)
 		{
 			var all = surface.GameView.GetInstance().GetTouchComponents();
 			var hs = Ap.humans_;
-			var c = all.Where(t => t.id == 42 && (t.value & 0xFFFF) < hs.Size() && hs.ElementAt(t.value & 0xFFFF).type_ == 2
-					&& !all.Any(o => o.id != 42 && o.id != 17 && o.width < 480 && o.x <= t.x + t.width / 2 && t.x + t.width / 2 < o.x + o.width && o.y <= t.y + t.height / 2 && t.y + t.height / 2 < o.y + o.height))
-				.OrderBy(t => hs.ElementAt(t.value & 0xFFFF).IsBoss() ? 0 : 1).FirstOrDefault();
-			if (c == null) { r.Step(); return; }
-			r.Tap(c.x + c.width / 2, c.y + c.height / 2);
-			r.Step(5);
+			System.Func<int, int, bool> free = (x, y) => y >= 0 && !all.Any(o => o.id != 42 && o.id != 17 && o.width < 480 && o.x <= x && x < o.x + o.width && o.y <= y && y < o.y + o.height);
+			var markers = all.Where(t => t.id == 42 && (t.value & 0xFFFF) < hs.Size() && hs.ElementAt(t.value & 0xFFFF).type_ == 2)
+				.OrderBy(t => hs.ElementAt(t.value & 0xFFFF).IsBoss() ? 0 : 1);
+			foreach (var t in markers)
+			{
+				int cx = t.x + t.width / 2, cy = t.y + t.height / 2;
+				foreach (int[] p in new[] { new[] { cx, cy }, new[] { t.x + 1, cy }, new[] { t.x + t.width - 2, cy }, new[] { cx, t.y + t.height - 2 }, new[] { cx, t.y + 1 } })
+				{
+					if (!free(p[0], p[1])) continue;
+					r.Tap(p[0], p[1]);
+					r.Step(5);
+					return;
+				}
+			}
+			r.Step();
 		}
 
 		// Plays the stage as a player would: taps enemies in the town, the attack button in battles, and
@@ -123,6 +111,15 @@ namespace Program.Tests
 			Assert.True(Wait(r, () => TopType() == 37), Dump(r));
 			for (int i = 0; i < 30 && TopType() == 37; i++) { r.Key("select"); r.Step(10); }
 			Assert.Null(Ap.currentStage_);
+		}
+
+		// A new game opens no stage before its first house, which the first hero moves into.
+		[Fact]
+		public void StagesOpenOnceTheFirstHeroHasAHome()
+		{
+			Assert.Equal(0, fx_.StagesBeforeHouse);
+			Assert.NotNull(Ap.GetOwn().home_);
+			Assert.Equal(data.StageData.STATE_FINDED, Ap.stageData_[0].state_);
 		}
 
 		[Fact]
@@ -359,18 +356,17 @@ namespace Program.Tests
 			return h;
 		}
 
-		// Town → stage list → battle teams (61) → team 1 (62).
-		Runner OpenTeam1()
+		// Town → stage list → battle teams (61) → that team (62).
+		Runner OpenTeam(int index = 0)
 		{
 			var r = fx_.Town();
-			EnsureHome();
 			fx_.TapValue(STAGE_BUTTON);
 			fx_.TapValue(0xC03E8);
 			Assert.True(Wait(r, () => TopType() == 61), Dump(r));
 			Assert.True(r.WaitFor("チームを追加する"), Dump(r));
-			fx_.TapValue(0x20000);
+			fx_.TapValue(0x20000 | index);
 			Assert.True(Wait(r, () => TopType() == 62), Dump(r));
-			Assert.True(r.WaitFor("チーム1の編成"), Dump(r));
+			Assert.True(r.WaitFor("チーム" + (index + 1) + "の編成"), Dump(r));
 			return r;
 		}
 
@@ -382,7 +378,7 @@ namespace Program.Tests
 			int size = team.Size();
 			try
 			{
-				var r = OpenTeam1();
+				var r = OpenTeam();
 				fx_.TapValue(0x20000 | size);
 				Assert.True(Wait(r, () => TopType() == 63), Dump(r));
 				Assert.True(r.WaitFor("隊員を選択して下さい"), Dump(r));
@@ -405,6 +401,34 @@ namespace Program.Tests
 				Assert.Same(Ap.GetOwn(), team.ElementAt(0));
 			}
 			finally { team.RemoveElement(h); Ap.RemoveHuman(h); }
+		}
+
+		// Picked for an empty slot of the team she stands in alone, a hero moves there: the team keeps her.
+		[Fact]
+		public void EditTeam_PickTheTeamsOnlyHeroForAnEmptySlot_KeepsTheTeam()
+		{
+			game.Human h = NewResident();
+			var team = Ap.editResidents_[1];
+			var had = team.ToArray();
+			team.RemoveAllElements();
+			team.AddElement(h);
+			try
+			{
+				var r = OpenTeam(1);
+				fx_.TapValue(0x20001);
+				Assert.True(Wait(r, () => TopType() == 63), Dump(r));
+				fx_.TapText("Teammate");
+				r.Step(5);
+				if (TopType() == 63) fx_.TapText("Teammate");
+				Assert.True(Wait(r, () => TopType() == 62), Dump(r));
+				Assert.Equal(new[] { h }, team.ToArray());
+			}
+			finally
+			{
+				team.RemoveAllElements();
+				foreach (var x in had) team.AddElement(x);
+				Ap.RemoveHuman(h);
+			}
 		}
 
 		[Fact]

@@ -49,7 +49,14 @@ namespace Program.Tests
 			Assert.True(R.WaitFor("Welcome to Heropolis, Hero!", 900), R.ScreenText());
 			for (int i = 0; i < 4; i++) { R.Step(30); R.Tap(240, 150); }
 			Town();
+			// the first hero lives nowhere, and no stage is open, until the first house is built
+			StagesBeforeHouse = Apdat.stageData_.Count(s => s != null && s.state_ == data.StageData.STATE_FINDED);
+			new JobsBuildTests(this).Home();
+			Town();
 		}
+
+		// The stages found in the new game's town before its first house stood.
+		public readonly int StagesBeforeHouse;
 
 		static string CallerFile([System.Runtime.CompilerServices.CallerFilePath] string here = "") { return here; }
 

@@ -11,7 +11,7 @@ namespace form
 	{
 		static readonly FormManager instance_ = new FormManager();
 		readonly List<FormBase> forms_ = new List<FormBase>();
-		FormBase current_, shown_;
+		FormBase current_, shown_, drawing_;
 		bool updating_, capturing_;
 
 		public static FormManager GetInstance() { return instance_; }
@@ -142,25 +142,25 @@ namespace form
 			}
 		}
 
-		// draws the live forms bottom to top on the screen; the touch components are those these draws register
+		// draws the live forms bottom to top on the screen; the touch components are those these draws register.
+		// Called from a form's own draw, it draws the forms beneath that form.
 		public void DrawAllForms()
 		{
 			Graphics g = Graphics.Screen;
 			if (g == null) return;
 			FormBase[] forms;
 			lock (forms_) forms = forms_.ToArray();
+			if (drawing_ != null)
+			{
+				DrawForms(g, forms, drawing_);
+				return;
+			}
 			kairo.unity.surface.SurfaceList surfaces = Canvas.GetInstance().GetSurfaceManager();
 			capturing_ = updating_;
 			try
 			{
 				surfaces.BeginDraw();
-				foreach (FormBase f in forms)
-				{
-					if (!f.IsAlive()) continue;
-					g.SetOrigin(0, 0);
-					g.ClearClip();
-					f.Draw(g);
-				}
+				DrawForms(g, forms, null);
 				g.SetOrigin(0, 0);
 				g.ClearClip();
 				surfaces.EndDraw(g);
@@ -168,7 +168,24 @@ namespace form
 			finally
 			{
 				capturing_ = false;
+				drawing_ = null;
 			}
+		}
+
+		// draws the live forms up to the one named (all when null)
+		void DrawForms(Graphics g, FormBase[] forms, FormBase above)
+		{
+			FormBase outer = drawing_;
+			foreach (FormBase f in forms)
+			{
+				if (f == above) break;
+				if (!f.IsAlive()) continue;
+				g.SetOrigin(0, 0);
+				g.ClearClip();
+				drawing_ = f;
+				f.Draw(g);
+			}
+			drawing_ = outer;
 		}
 
 		// dims the screen with a colour and shows a loading text in its middle

@@ -2,6 +2,7 @@
 // while the forms draw, and turning the finger's moves on it into TouchEvents for the top form.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using kairo.unity.form;
 using kairo.unity.ui;
 
@@ -15,6 +16,9 @@ namespace kairo.unity.surface
 		// on it when the finger is let go on it unmoved, though it appeared under the finger after the down (scroll list items
 		// over their drag area)
 		public const int FLAG_THROUGH = 1;
+		// TouchOption flag: a component behind the others (a whole-screen "touch to go on"), taking only the touches no other
+		// component at that point takes, whatever the order they were drawn in
+		public const int FLAG_BEHIND = 2;
 
 		protected float x_, y_;
 		protected int width_, height_, scale_ = 100;
@@ -80,15 +84,17 @@ namespace kairo.unity.surface
 		{
 		}
 
-		// the topmost component at the point, then each one beneath reached through a FLAG_THROUGH one (one per key)
+		// the topmost component at the point (a FLAG_BEHIND one after all others), then each one beneath reached through a
+		// FLAG_THROUGH one (one per key)
 		List<TouchComponent> HitTest(int x, int y)
 		{
 			List<TouchComponent> hit = new List<TouchComponent>();
 			lock (components_)
 			{
-				for (int i = components_.Count - 1; i >= 0; i--)
+				List<TouchComponent> order = new List<TouchComponent>(components_);
+				order.Reverse();
+				foreach (TouchComponent c in order.OrderBy(t => (t.option.flag_ & FLAG_BEHIND) != 0))
 				{
-					TouchComponent c = components_[i];
 					if (!c.Contains(x, y) || hit.Exists(h => Same(h, c))) continue;
 					hit.Add(c);
 					if ((c.option.flag_ & FLAG_THROUGH) == 0) break;

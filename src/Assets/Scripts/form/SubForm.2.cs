@@ -395,6 +395,9 @@ namespace form
 					}
 					
 					Vector qlist1 = (Vector)ary2_.ElementAt (page_);
+					if (select_ >= qlist1.Size ()) {
+						return true;
+					}
 					StageGroupData group = (StageGroupData)qlist1.ElementAt (select_);
 
 					dialog_ = new SubForm (32);

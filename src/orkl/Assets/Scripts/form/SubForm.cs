@@ -1612,7 +1612,8 @@ namespace form
 				if ((this.type_ == TYPE_ITEM_SHOP || this.type_ == TYPE_ITEM_LIST) && this.page_ != value)
 				{
 					this.numElements_ = this.numMaxElements_ = ((Vector)this.ary1_.ElementAt(value)).Size();
-					this.select_ = -1;
+					// the item list's info box shows the row select_ stands on; the shop shows none until one is picked
+					this.select_ = this.type_ == TYPE_ITEM_LIST ? 0 : -1;
 					this.touchScroll_ = 0;
 				}
 				else if ((this.type_ == TYPE_SOUBI_LIST || this.type_ == TYPE_SOUBI_KYOUKA_LIST || this.type_ == TYPE_SOUBI_LIST3 || this.type_ == TYPE_SOUBI_LIST_SUTERU || this.type_ == TYPE_HENSHIN_LIST) && this.page_ != value)

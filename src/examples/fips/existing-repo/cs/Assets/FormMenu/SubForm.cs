@@ -258,7 +258,7 @@ namespace form
 										}
 									}
 									this.apdat_.editResidents_[this.value1_].AddElement(human2);
-									if (num2 != -1)
+									if (num2 != -1 && num2 != this.value1_)
 									{
 										bool flag3 = false;
 										for (int l = 0; l < this.apdat_.editResidents_[num2].Size(); l++)
