@@ -87,7 +87,7 @@ namespace Host
 			return Screen().FirstOrDefault(t => t.Text.Contains(part));
 		}
 
-		// Runs one script line: wait N | tap X Y | touch VALUE (hex with 0x) | key NAME | text STRING | screen | buttons. Returns false on an unknown command.
+		// Runs one script line: wait N | waitfor TEXT | tap X Y | touch VALUE (hex with 0x) | key NAME | text STRING | screen | buttons. Returns false on an unknown command.
 		public bool Run(string line, TextWriter output)
 		{
 			string[] w = line.Trim().Split(' ', 2);
@@ -95,6 +95,7 @@ namespace Host
 			{
 				case "": return true;
 				case "wait": Step(int.Parse(w[1])); return true;
+				case "waitfor": if (!WaitFor(w[1].Trim(), 6000)) output.WriteLine("not on screen: " + w[1].Trim()); return true;
 				case "tap": { string[] p = w[1].Split(' '); Tap(int.Parse(p[0]), int.Parse(p[1])); return true; }
 				case "touch": { string v = w[1].Trim(); if (!TapValue(v.StartsWith("0x") ? Convert.ToInt32(v, 16) : int.Parse(v))) output.WriteLine("no button " + v); return true; }
 				case "key": Key(w[1].Trim()); return true;
