@@ -40,6 +40,16 @@ namespace Host
 			Step();
 		}
 
+		// Touches the screen at X,Y and keeps the finger down while frames step (about 60 a second) for `ms` milliseconds of real time, then lets go.
+		public void Hold(int x, int y, int ms)
+		{
+			Canvas.GetInstance().HostTouch(0, x, y);
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			do { Step(); System.Threading.Thread.Sleep(16); } while (clock.ElapsedMilliseconds < ms);
+			Canvas.GetInstance().HostTouch(2, x, y);
+			Step();
+		}
+
 		// Taps the middle of the button drawn with that touch value (a menu icon, a list row); false when none is on the screen.
 		public bool TapValue(int value)
 		{
@@ -87,7 +97,7 @@ namespace Host
 			return Screen().FirstOrDefault(t => t.Text.Contains(part));
 		}
 
-		// Runs one script line: wait N | tap X Y | touch VALUE (hex with 0x) | key NAME | text STRING | screen | buttons. Returns false on an unknown command.
+		// Runs one script line: wait N | tap X Y | hold X Y MS | touch VALUE (hex with 0x) | key NAME | text STRING | screen | buttons. Returns false on an unknown command.
 		public bool Run(string line, TextWriter output)
 		{
 			string[] w = line.Trim().Split(' ', 2);
@@ -96,6 +106,7 @@ namespace Host
 				case "": return true;
 				case "wait": Step(int.Parse(w[1])); return true;
 				case "tap": { string[] p = w[1].Split(' '); Tap(int.Parse(p[0]), int.Parse(p[1])); return true; }
+				case "hold": { string[] p = w[1].Split(' '); Hold(int.Parse(p[0]), int.Parse(p[1]), int.Parse(p[2])); return true; }
 				case "touch": { string v = w[1].Trim(); if (!TapValue(v.StartsWith("0x") ? Convert.ToInt32(v, 16) : int.Parse(v))) output.WriteLine("no button " + v); return true; }
 				case "key": Key(w[1].Trim()); return true;
 				case "text": system.panel.MainPanel.HostInput.Enqueue(w[1]); return true;
