@@ -13,6 +13,8 @@ namespace kairo
 		public static string SaveDir = Environment.GetEnvironmentVariable("HEROPOLIS_SAVE") ?? Path.Combine(Directory.GetCurrentDirectory(), "save");
 		// Base address of the game's server stand-in on this machine: HEROPOLIS_SERVER.
 		public static string ServerUrl = Environment.GetEnvironmentVariable("HEROPOLIS_SERVER") ?? "http://127.0.0.1:8642/";
+		// Latest version of the game that the server stand-in reports (e.g. 215 asks this 2.14 to update): HEROPOLIS_LATEST_VERSION, else none.
+		public static int LatestVersion = int.TryParse(Environment.GetEnvironmentVariable("HEROPOLIS_LATEST_VERSION"), out int v) ? v : 0;
 
 		static string FindDataDir()
 		{

@@ -113,7 +113,7 @@ namespace Server
 						users_[me.Id] = me;
 					}
 					LatestVersion = Math.Max(LatestVersion, Int(q["ver"]));
-					return me.Id + "\n" + LatestVersion;
+					return me.Id + "\n" + Math.Max(LatestVersion, kairo.HostSettings.LatestVersion);
 				case "access_counter.php":
 					counters_.TryGetValue(q["name"] ?? "", out int n);
 					counters_[q["name"] ?? ""] = n + Int(q["value"]);
