@@ -130,6 +130,8 @@ namespace Server
 				case "langpack_set.php":
 					langPacks_[q["file"] ?? ""] = new string[] { q["hash"], text };
 					return "1";
+				case "langpack_get.php":
+					return langPacks_.TryGetValue(q["file"] ?? "", out string[] held) ? held[1] : null;
 				case "langpack_web.php":
 				case "installList.php":
 				case "login.php":

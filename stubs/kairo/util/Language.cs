@@ -1,10 +1,15 @@
 // The game's language state. The game's texts are Japanese; a language pack maps them to another language.
 // Pack format (UTF-8 text, one entry a line): "#title<TAB>name", "#author<TAB>name", "#code<TAB>language code" headers,
-// then "source<TAB>translation" lines. System packs are res/lang/*.csv (HostSettings.DataDir); "ja" is the built-in Japanese.
+// then "source<TAB>translation" lines, line breaks and tabs written \n and \t. System packs are res/lang/*.csv (HostSettings.DataDir);
+// "ja" is the built-in Japanese.
+// A saved choice is kept in the preferences ("language": the pack file, then the downloaded pack's location) and a downloaded
+// pack in the storage (_custom_lang_pack.csv); the game starts with it.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using kairo.unity.io;
+using kairo.unity.native;
 
 namespace kairo.unity.util
 {
@@ -19,6 +24,8 @@ namespace kairo.unity.util
 		}
 
 		const string JAPANESE = "ja";
+		const string PREF_LANGUAGE = "language";
+		const string CUSTOM_PACK = "_custom_lang_pack.csv";
 		static readonly object lock_ = new object();
 		static string file_ = JAPANESE;
 		static string code_ = JAPANESE;
@@ -26,6 +33,15 @@ namespace kairo.unity.util
 		static Dictionary<string, string> pack_;
 		static readonly List<string> used_ = new List<string>();
 		static readonly HashSet<string> usedSet_ = new HashSet<string>();
+
+		static Language()
+		{
+			byte[] saved = KairoPlugin.GetPreference(PREF_LANGUAGE);
+			if (saved == null) return;
+			string[] s = Encoding.UTF8.GetString(saved).Split('\n');
+			if (s[1].Length > 0) customLocation_ = s[1];
+			SetLanguagePack(s[0], null, false);
+		}
 
 		static string LangDir() { return Path.Combine(kairo.HostSettings.DataDir, "lang"); }
 
@@ -67,12 +83,16 @@ namespace kairo.unity.util
 				if (key == "#title") info.Title = value;
 				else if (key == "#author") info.Author = value;
 				else if (key == "#code") info.Code = value;
-				else if (!key.StartsWith("#", StringComparison.Ordinal)) info.texts_[key.Replace("\\n", "\n")] = value.Replace("\\n", "\n");
+				else if (!key.StartsWith("#", StringComparison.Ordinal)) info.texts_[Unescape(key)] = Unescape(value);
 			}
 			return info;
 		}
 
-		// Selects a pack: "ja" is Japanese, a system pack file, or (with data) a downloaded pack from that location.
+		static string Escape(string text) { return text.Replace("\n", "\\n").Replace("\t", "\\t"); }
+		static string Unescape(string text) { return text.Replace("\\n", "\n").Replace("\\t", "\t"); }
+
+		// Selects a pack: "ja" is Japanese, a system pack file, or (with data) a downloaded pack from that location, which is
+		// kept for the next choices; save keeps the choice for the next start.
 		public static bool SetLanguagePack(string file, byte[] data, bool save)
 		{
 			try
@@ -80,10 +100,14 @@ namespace kairo.unity.util
 				if (data == null && file == JAPANESE)
 				{
 					lock (lock_) { pack_ = null; file_ = code_ = JAPANESE; }
-					return true;
+					return Keep(save);
 				}
-				if (data == null) data = File.ReadAllBytes(Path.Combine(LangDir(), Path.GetFileName(file)));
-				else customLocation_ = file;
+				if (data == null) data = file == customLocation_ ? Storage.Read(1, false, CUSTOM_PACK) : File.ReadAllBytes(Path.Combine(LangDir(), Path.GetFileName(file)));
+				else
+				{
+					customLocation_ = file;
+					if (save) Storage.Write(1, false, CUSTOM_PACK, data);
+				}
 				LanguagePackInfo info = GetLanguagePackInfo(data);
 				lock (lock_)
 				{
@@ -91,13 +115,19 @@ namespace kairo.unity.util
 					file_ = file;
 					code_ = info.Code ?? ("*" + Path.GetFileNameWithoutExtension(file));
 				}
-				return true;
+				return Keep(save);
 			}
 			catch (Exception e)
 			{
 				Log.Error(e);
 				return false;
 			}
+		}
+
+		static bool Keep(bool save)
+		{
+			if (save) KairoPlugin.SetPreference(PREF_LANGUAGE, Encoding.UTF8.GetBytes(file_ + "\n" + customLocation_));
+			return true;
 		}
 
 		// A pack template of the texts the game has asked for so far: org holds them in Japanese (or as now shown),
@@ -110,9 +140,9 @@ namespace kairo.unity.util
 			{
 				foreach (string t in used_)
 				{
-					string key = t.Replace("\n", "\\n");
-					o.Append(key).Append('\t').Append((japanese ? t : TranslateText(t, true)).Replace("\n", "\\n")).Append('\n');
-					if (c != null && pack_.TryGetValue(t, out string tr)) c.Append(key).Append('\t').Append(tr.Replace("\n", "\\n")).Append('\n');
+					string key = Escape(t);
+					o.Append(key).Append('\t').Append(Escape(japanese ? t : TranslateText(t, true))).Append('\n');
+					if (c != null && pack_.TryGetValue(t, out string tr)) c.Append(key).Append('\t').Append(Escape(tr)).Append('\n');
 				}
 			}
 			file = "langpack_" + version + ".csv";
