@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Program.Tests
@@ -9,6 +10,8 @@ namespace Program.Tests
 		readonly TownFixture fx_;
 		public GameTests(TownFixture fx) { fx_ = fx; }
 
+		const int LANGUAGE = 0x133A066, SITE = 0x15;
+
 		// The town's save (SubForm 6, as its save button opens it), then the title's start continues the saved town.
 		[Fact]
 		public void SaveThenContinueLoadsTheSavedTown()
@@ -17,19 +20,114 @@ namespace Program.Tests
 			main.AppData apdat = fx_.Apdat;
 			apdat.AddMoney(1000);
 			long saved = apdat.GetMoney();
+			ToTitle(r);
+			apdat.AddMoney(5);
+			Continue(r);
+			Assert.Equal(saved, apdat.GetMoney());
+		}
+
+		// The title's language button (LanguageForm, the native panel) picks the English pack: the game starts again with its
+		// texts on the title and in the main menu; picking 日本語 brings the Japanese back.
+		[Fact]
+		public void LanguagePackShowsItsTextsOnTheTitleAndMenu()
+		{
+			var r = ToTitle(fx_.Town());
+			try
+			{
+				PickLanguage(r, "English", "Quit the game", "No");
+				Continue(r);
+				fx_.TapValue(0xD0022);
+				Assert.True(r.WaitFor("Achievements"), r.ScreenText());
+				PickLanguage(ToTitle(fx_.Town()), "日本語", "ゲームを終了します", "いいえ");
+			}
+			finally { kairo.unity.util.Language.SetLanguagePack("ja", null, true); }
+			Continue(r);
+		}
+
+		// A pack another player made, held by the server (its langpack_set route), is downloaded from the address typed in the
+		// language panel and used.
+		[Fact]
+		public void DownloadedLanguagePackIsUsed()
+		{
+			string server = kairo.HostSettings.ServerUrl;
+			kairo.unity.io.Http.Connect(server + "langpack_set.php?file=pirate.csv&hash=1", System.Text.Encoding.UTF8.GetBytes("#title\tPirate\n#code\ten-PI\nゲームを終了します\tAbandon ship\n"), true);
+			var r = ToTitle(fx_.Town());
+			try { PickLanguage(r, server + "langpack_get.php?file=pirate.csv", "Abandon ship", "いいえ"); }
+			finally { kairo.unity.util.Language.SetLanguagePack("ja", null, true); }
+			Continue(r);
+		}
+
+		// With a newer version on the server, the boot shows the update prompt and its button opens the store's address.
+		[Fact]
+		public void NewerVersionOnTheServerPromptsTheUpdate()
+		{
+			var r = ToTitle(fx_.Town());
+			form.FormManager fm = form.FormManager.GetInstance();
+			kairo.HostSettings.LatestVersion = 215;
+			try
+			{
+				fm.ChangeCurrentForm(fx_.Apdat.frmBoot_, false);
+				Assert.True(r.WaitFor("ｱﾌﾟﾘのﾊﾞｰｼﾞｮﾝｱｯﾌﾟを行います"), r.ScreenText());
+				fx_.TapText("了解");
+				for (int i = 0; i < 100 && fm.GetFormsNum() > 0; i++) r.Step();
+				Assert.Equal(0, fm.GetFormsNum());
+				Assert.StartsWith("market://details?id=", kairo.unity.ui.Canvas.OpenedAddresses.Last());
+			}
+			finally { kairo.HostSettings.LatestVersion = 0; }
+			fm.Push(fx_.Apdat.frmBoot_);
+			Assert.True(r.WaitFor("ver2.14"), r.ScreenText());
+			Continue(r);
+		}
+
+		// Holding the title's site button over 5 seconds shows the support screen (SpForm) with the friend id.
+		[Fact]
+		public void HoldingTheSiteButtonShowsTheSupportScreen()
+		{
+			var r = ToTitle(fx_.Town());
+			var site = surface.GameView.GetInstance().GetTouchComponents().FindLast(t => t.value == SITE);
+			r.Hold(site.x + site.width / 2, site.y + site.height / 2, 5200);
+			r.Step();
+			Assert.True(r.WaitFor("ID " + system.friend.MyFriend.GetInstance().GetFriendID()), r.ScreenText());
+			form.FormManager.GetInstance().Pop(form.FormManager.GetInstance().GetTopForm());
+			Continue(r);
+		}
+
+		// Saves the town (its save button, SubForm 6) and goes back to the title.
+		Host.Runner ToTitle(Host.Runner r)
+		{
 			fx_.TapValue(0xD0007);
 			Assert.True(r.WaitFor("ゲームセーブ完了"), r.ScreenText());
-			form.FormManager.GetInstance().ChangeCurrentForm(apdat.frmTitle_, true);
-			apdat.AddMoney(5);
+			form.FormManager.GetInstance().ChangeCurrentForm(fx_.Apdat.frmTitle_, true);
 			Assert.True(r.WaitFor("ver2.14"), r.ScreenText());
+			return r;
+		}
+
+		// The title's start continues the saved town.
+		void Continue(Host.Runner r)
+		{
 			r.Step(10);
 			r.Tap(240, 160);
 			r.Step(10);
 			r.Tap(240, 160);
-			for (int i = 0; i < 600 && form.FormManager.GetInstance().GetForm(0) != apdat.frmGame_; i++) { r.Step(); System.Threading.Thread.Sleep(2); }
-			Assert.Same(apdat.frmGame_, form.FormManager.GetInstance().GetForm(0));
-			Assert.Equal(saved, apdat.GetMoney());
+			form.FormManager fm = form.FormManager.GetInstance();
+			for (int i = 0; i < 600 && fm.GetForm(0) != fx_.Apdat.frmGame_; i++) { r.Step(); System.Threading.Thread.Sleep(2); }
+			Assert.Same(fx_.Apdat.frmGame_, fm.GetForm(0));
 			fx_.Town();
+		}
+
+		// Picks a pack in the title's language panel; the game boots again to the title, whose quit dialog (soft key 2) shows
+		// the text given, closed with its second button.
+		void PickLanguage(Host.Runner r, string pack, string quit, string no)
+		{
+			form.FormManager fm = form.FormManager.GetInstance();
+			system.panel.MainPanel.HostInput.Enqueue(pack);
+			fx_.TapValue(LANGUAGE);
+			for (int i = 0; i < 600 && fm.GetForm(0) != fx_.Apdat.frmBoot_; i++) { r.Step(); System.Threading.Thread.Sleep(2); }
+			Assert.True(r.WaitFor("ver2.14", 1200), r.ScreenText());
+			r.Key("soft2");
+			Assert.True(r.WaitFor(quit), r.ScreenText());
+			fx_.TapText(no);
+			r.Step(10);
 		}
 	}
 }
