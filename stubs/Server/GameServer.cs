@@ -113,7 +113,7 @@ namespace Server
 						users_[me.Id] = me;
 					}
 					LatestVersion = Math.Max(LatestVersion, Int(q["ver"]));
-					return me.Id + "\n" + LatestVersion;
+					return me.Id + "\n" + Math.Max(LatestVersion, kairo.HostSettings.LatestVersion);
 				case "access_counter.php":
 					counters_.TryGetValue(q["name"] ?? "", out int n);
 					counters_[q["name"] ?? ""] = n + Int(q["value"]);
@@ -130,6 +130,13 @@ namespace Server
 				case "langpack_set.php":
 					langPacks_[q["file"] ?? ""] = new string[] { q["hash"], text };
 					return "1";
+				case "langpack_get.php":
+				{
+					// the packs sent to it, else those shipped with the game (res/lang)
+					if (langPacks_.TryGetValue(q["file"] ?? "", out string[] held)) return held[1];
+					string shipped = System.IO.Path.Combine(kairo.HostSettings.DataDir, "lang", System.IO.Path.GetFileName(q["file"] ?? ""));
+					return System.IO.File.Exists(shipped) ? System.IO.File.ReadAllBytes(shipped) : null;
+				}
 				case "langpack_web.php":
 				case "installList.php":
 				case "login.php":
