@@ -528,6 +528,7 @@ namespace Program.Tests
 			fx_.TapValue(0xC0001);
 			r.Step(10);
 			Assert.NotEqual(84, ((form.SubForm)form.FormManager.GetInstance().GetTopForm()).type_);
+			Assert.True(r.WaitFor("Auto refill keeps"), r.ScreenText());
 			// the Auto Trade item, once bought and used, opens the setting
 			A.save_.ints[43] = 1;
 			r = Town();
