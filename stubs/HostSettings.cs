@@ -13,6 +13,8 @@ namespace kairo
 		public static string SaveDir = Environment.GetEnvironmentVariable("HEROPOLIS_SAVE") ?? Path.Combine(Directory.GetCurrentDirectory(), "save");
 		// Base address of the game's server stand-in on this machine: HEROPOLIS_SERVER.
 		public static string ServerUrl = Environment.GetEnvironmentVariable("HEROPOLIS_SERVER") ?? "http://127.0.0.1:8642/";
+		// Folder where the server stand-in keeps its players, scores and codes: HEROPOLIS_SERVER_DIR, else server/ in the working folder.
+		public static string ServerDir = Environment.GetEnvironmentVariable("HEROPOLIS_SERVER_DIR") ?? Path.Combine(Directory.GetCurrentDirectory(), "server");
 
 		static string FindDataDir()
 		{

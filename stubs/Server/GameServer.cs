@@ -1,12 +1,16 @@
 // Stand-in for the game's server: a small HTTP server on this machine (HttpListener at kairo.HostSettings.ServerUrl) that the host
 // and the tests start with GameServer.Start() and stop with GameServer.Stop(). It answers the requests the game makes (start-up version
 // check, friend account, friend lists, scores and ranking, install bonus, language packs, data migration, gift codes, logs) in the
-// form the game parses, from what the game has sent it; state is kept in memory. Requests are routed by their file name.
+// form the game parses, from what the game has sent it. Its state (players, friend links, scores, codes) is kept in the folder
+// kairo.HostSettings.ServerDir, read before and written after each request, so that every game using that folder meets the
+// others' players; the file is held meanwhile, and the server of a game run at the same time waits. Requests are routed by their file name.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.Text.Json;
 using System.Threading;
 
 namespace Server
@@ -23,7 +27,7 @@ namespace Server
 			public List<string> Log = new List<string>();
 		}
 
-		// gift (shop) codes: code -> gifts, one a line (as ApplyTask reads them); tests may add some
+		// gift (shop) codes: code -> gifts, one a line (as ApplyTask reads them); tests may add some (in memory only)
 		public static readonly Dictionary<string, string> Gifts = new Dictionary<string, string>();
 		// the latest version of the game; the highest version a game has reported when larger
 		public static int LatestVersion;
@@ -38,6 +42,7 @@ namespace Server
 		static readonly Dictionary<string, int> migrationState_ = new Dictionary<string, int>();
 		static readonly Dictionary<string, string> accounts_ = new Dictionary<string, string>();
 		static readonly Random random_ = new Random();
+		static readonly JsonSerializerOptions json_ = new JsonSerializerOptions { IncludeFields = true };
 		static HttpListener listener_;
 
 		public static bool IsRunning { get { return listener_ != null; } }
@@ -65,11 +70,14 @@ namespace Server
 			}
 		}
 
+		static string StateFile { get { return Path.Combine(kairo.HostSettings.ServerDir, "state.json"); } }
+
 		// forgets every player, score and code
 		public static void Reset()
 		{
 			lock (lock_)
 			{
+				if (File.Exists(StateFile)) File.Delete(StateFile);
 				foreach (System.Collections.IDictionary d in new System.Collections.IDictionary[] { users_, counters_, oneTime_, langPacks_, migration_, migrationState_, accounts_, Gifts }) d.Clear();
 				LatestVersion = 0;
 			}
@@ -84,11 +92,42 @@ namespace Server
 				byte[] body;
 				using (System.IO.MemoryStream m = new System.IO.MemoryStream()) { c.Request.InputStream.CopyTo(m); body = m.ToArray(); }
 				object ans;
-				lock (lock_) ans = Answer(c.Request.Url.AbsolutePath.Split('/', StringSplitOptions.RemoveEmptyEntries).LastOrDefault() ?? "", c.Request.QueryString, body);
+				lock (lock_) ans = Kept(() => Answer(c.Request.Url.AbsolutePath.Split('/', StringSplitOptions.RemoveEmptyEntries).LastOrDefault() ?? "", c.Request.QueryString, body));
 				byte[] b = ans as byte[] ?? Encoding.UTF8.GetBytes((string)ans ?? "");
 				c.Response.StatusCode = ans == null ? 404 : 200;
 				try { c.Response.OutputStream.Write(b, 0, b.Length); c.Response.Close(); } catch (Exception) { }
 			}
+		}
+
+		// answers on the state in the state file, read before and written after; the file is held meanwhile
+		static object Kept(Func<object> answer)
+		{
+			Directory.CreateDirectory(kairo.HostSettings.ServerDir);
+			FileStream f = null;
+			while (f == null)
+			{
+				try { f = new FileStream(StateFile, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None); }
+				catch (IOException) { Thread.Sleep(10); }	// another game's server has it
+			}
+			using (f)
+			{
+				// a new folder's server has no one yet
+				JsonElement[] e = f.Length > 0 ? JsonSerializer.Deserialize<JsonElement[]>(f, json_) : JsonSerializer.Deserialize<JsonElement[]>("[{},{},{},{},{},{},{},0]");
+				Fill(users_, e[0]); Fill(counters_, e[1]); Fill(oneTime_, e[2]); Fill(langPacks_, e[3]);
+				Fill(migration_, e[4]); Fill(migrationState_, e[5]); Fill(accounts_, e[6]);
+				LatestVersion = e[7].GetInt32();
+				object ans = answer();
+				f.Position = 0;
+				JsonSerializer.Serialize(f, new object[] { users_, counters_, oneTime_, langPacks_, migration_, migrationState_, accounts_, LatestVersion }, json_);
+				f.SetLength(f.Position);
+				return ans;
+			}
+		}
+
+		static void Fill<K, V>(Dictionary<K, V> d, JsonElement e)
+		{
+			d.Clear();
+			foreach (KeyValuePair<K, V> kv in e.Deserialize<Dictionary<K, V>>(json_)) d.Add(kv.Key, kv.Value);
 		}
 
 		static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); }

@@ -41,9 +41,11 @@ namespace Program.Tests
 		}
 
 		[Fact]
-		public void Server_AnswersScoresItWasSent_AndConnectionsFailWhenStopped()
+		public void Server_KeepsScoresItWasSent_AndConnectionsFailWhenStopped()
 		{
 			string savedUrl = HostSettings.ServerUrl;
+			string savedDir = HostSettings.ServerDir;
+			HostSettings.ServerDir = Path.Combine(Path.GetTempPath(), "heropolis-server-" + System.Guid.NewGuid().ToString("N"));
 			bool wasRunning = GameServer.IsRunning;
 			GameServer.Stop();
 			var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -58,6 +60,12 @@ namespace Program.Tests
 				string friend = Get("friend_regist.php?_uid=" + uid + "&data=Hero|1");
 				Assert.Equal("1", Get("set_high_score.php?_uid=" + uid + "&type=3&score=1234"));
 				Assert.Equal(friend + "|Hero|1|1|1234", Get("get_high_score.php?type=3&offset=0&limit=10"));
+				// kept in the state folder: on another folder the server knows nobody, back on this one the score is there
+				string dir = HostSettings.ServerDir;
+				HostSettings.ServerDir = dir + "-other";
+				Assert.Equal("", Get("get_high_score.php?type=3&offset=0&limit=10"));
+				HostSettings.ServerDir = dir;
+				Assert.Equal(friend + "|Hero|1|1|1234", Get("get_high_score.php?type=3&offset=0&limit=10"));
 				Assert.ThrowsAny<IOException>(() => Get("no_such.php"));
 				Assert.Equal(404, Http.PopErrorCode());
 				GameServer.Stop();
@@ -67,6 +75,7 @@ namespace Program.Tests
 			{
 				GameServer.Stop();
 				HostSettings.ServerUrl = savedUrl;
+				HostSettings.ServerDir = savedDir;
 				if (wasRunning) GameServer.Start();
 			}
 		}

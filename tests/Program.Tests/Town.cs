@@ -18,6 +18,7 @@ namespace Program.Tests
 			string here = CallerFile();
 			kairo.HostSettings.DataDir = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../res"));
 			kairo.HostSettings.SaveDir = Path.Combine(Path.GetTempPath(), "heropolis-test-" + System.Guid.NewGuid().ToString("N"));
+			kairo.HostSettings.ServerDir = kairo.HostSettings.SaveDir + "-server";
 			if (!kairo.unity.io.RecordStore.Setup()) kairo.unity.io.RecordStore.CreateRecordStore();
 			var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
 			probe.Start();
