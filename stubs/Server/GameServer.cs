@@ -187,11 +187,7 @@ namespace Server
 				{
 					if (me == null || me.FriendId == null) return null;
 					List<User> others = users_.Values.Where(u => u != me && u.Profile != null && (q["force"] != null || !me.Friends.Contains(u.FriendId))).OrderBy(u => random_.Next()).Take(Int(q["num"])).ToList();
-					foreach (User u in others)
-					{
-						me.Friends.Add(u.FriendId);
-						u.Friends.Add(me.FriendId);
-					}
+					foreach (User u in others) me.Friends.Add(u.FriendId);	// their game learns of us when its own list brings us
 					return string.Join(",", others.Select(Record));
 				}
 				case "set_surechigai.php":

@@ -288,6 +288,28 @@ namespace Program.Tests
 			Assert.Equal(0, a.save_.ints[26]);
 		}
 
+		// With finished goods, an invite brings a friend (another player) and customers: they buy the goods and pay, and a tap
+		// takes the money. A player whose game met ours first (its list took ours) is offered to ours too.
+		[Fact]
+		public void InvitedGuestsBuyTheGoodsAndPay()
+		{
+			var r = fx_.Town();
+			main.AppData a = fx_.Apdat;
+			Player("Gina");
+			game.Building shop = Shop();
+			long money = a.GetMoney();
+			game.Human guest = Invite(shop);
+			for (int i = 0; i < 1500 && guest.syouhin_ != null; i++) { r.Step(); ClosePopups(); }
+			var paid = shop.map_.drops_.ToArray().Where(d => d.building_ == shop && d.sozaiId_ == 0 && d.state_ != game.DropObject.STATE_DISPOSE).ToArray();
+			Assert.NotEmpty(paid);
+			fx_.Town();
+			Assert.True(a.GetMoney() >= money + paid.Sum(d => d.value_), money + " -> " + a.GetMoney());
+			string uid = Player("Hana");
+			using (var http = new System.Net.Http.HttpClient())
+				http.GetStringAsync(kairo.HostSettings.ServerUrl + "friend_random_list.php?_uid=" + uid + "&num=1000").Wait();
+			Assert.Contains(system.friend.MyFriend.GetInstance().CgiRandomFriendList(1000, false).ToArray(), f => f.name_.Get().StartsWith("Hana"));
+		}
+
 		// Main menu → friends staying in town → a friend's card.
 		[Fact]
 		public void FriendListShowsTheVisitingFriend()
