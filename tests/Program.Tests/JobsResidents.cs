@@ -205,6 +205,7 @@ namespace Program.Tests
 			Assert.StartsWith("Bob", friend.GetName());
 			Assert.Equal(id, friend.friend_.friendId_.Get());
 			Assert.Equal(game.Human.TYPE_RESIDENT, friend.type_);
+			Assert.True(friend.GetParamBattle(0) > 0);	// Bob's record is a copy of ours: our hero's strength went to the server
 			Assert.Equal(points - 25, Ap.GetFriendPoint());
 			// the next login tells the server that Bob's hero joined here, and Bob's game hears of it
 			var login = new system.form.FriendForm(system.form.FriendForm.TYPE_LOGIN);

@@ -134,7 +134,7 @@ namespace system.friend
 			{
 				s += "|" + friSave_.ints[i].Get();
 			}
-			s += leader != null ? "|" + leader.param0_ + "|" + leader.param1_ + "|" + leader.param2_ + "|" + leader.param3_ : "|0|0|0|0";
+			s += leader != null ? "|" + leader.GetParamBattle(0) + "|" + leader.GetParamBattle(1) + "|" + leader.GetParamBattle(2) + "|" + leader.GetParamBattle(3) : "|0|0|0|0";
 			CgiRegist(s);
 		}
 
