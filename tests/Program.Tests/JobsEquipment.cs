@@ -303,13 +303,21 @@ namespace Program.Tests
 			}
 		}
 
-		// Visiting friends (customers from the friend list) who can help develop equipment.
+		// Visiting friends who can help develop equipment: other players registered on the server (their hero of that
+		// personality), their records read as the game reads them, in town as the town's invitations bring them.
 		System.Collections.Generic.List<game.Human> Visitors(int n, int kosei, string prefix)
 		{
+			var ids = new java.util.Vector<string>();
+			using (var http = new System.Net.Http.HttpClient())
+				for (int i = 0; i < n; i++)
+				{
+					string uid = http.GetStringAsync(kairo.HostSettings.ServerUrl + "start.php").Result.Split('\n')[0];
+					string profile = prefix + i + "|1|0|" + kosei + "|0|-1|-1|-1|-1|1|0|0||0|0|0|10|10|10|10";
+					ids.AddElement(http.GetStringAsync(kairo.HostSettings.ServerUrl + "friend_regist.php?_uid=" + uid + "&data=" + System.Uri.EscapeDataString(profile)).Result);
+				}
 			var list = new System.Collections.Generic.List<game.Human>();
-			for (int i = 0; i < n; i++)
+			foreach (var f in system.friend.MyFriend.GetInstance().CgiGetFriendDataList(ids, false).ToArray())
 			{
-				var f = new system.friend.ui.Friend(prefix + i, prefix + i, 1, 0, kosei, 0, -1, -1, -1, -1, 1, 0, 0, "", 0, 0, 0, 10, 10, 10, 10, 0, 0, 0, 0);
 				var h = f.GetHuman();
 				h.map_ = A.scene_.GetTownMap();
 				A.humans_.AddElement(h);
