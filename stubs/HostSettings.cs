@@ -15,6 +15,8 @@ namespace kairo
 		public static string ServerUrl = Environment.GetEnvironmentVariable("HEROPOLIS_SERVER") ?? "http://127.0.0.1:8642/";
 		// Latest version of the game that the server stand-in reports (e.g. 215 asks this 2.14 to update): HEROPOLIS_LATEST_VERSION, else none.
 		public static int LatestVersion = int.TryParse(Environment.GetEnvironmentVariable("HEROPOLIS_LATEST_VERSION"), out int v) ? v : 0;
+		// Folder where the server stand-in keeps its players, scores and codes: HEROPOLIS_SERVER_DIR, else server/ in the working folder.
+		public static string ServerDir = Environment.GetEnvironmentVariable("HEROPOLIS_SERVER_DIR") ?? Path.Combine(Directory.GetCurrentDirectory(), "server");
 
 		static string FindDataDir()
 		{
