@@ -218,9 +218,10 @@ namespace Program.Tests
 		}
 
 		// A map item (Time Capsule): the town goes into item placing (state 12); OK puts it on free ground under the cursor
-		// (moved to the nearest free cell and back, as the player scrolls the map), one less in stock.
+		// (moved to the nearest free cell and back, as the player scrolls the map), one less in stock; its time up, it opens
+		// and pays a prize.
 		[Fact]
-		public void PlaceTimeCapsuleOnTheMap()
+		public void TimeCapsuleOpensWhenItsTimeIsUp()
 		{
 			data.ItemData item = Item("Time Capsule");
 			if (item.GetStock() == 0) item.AddStock(1);
@@ -253,6 +254,27 @@ namespace Program.Tests
 			Assert.Equal(drops + 1, m.drops_.Size());
 			Assert.Equal(stock - 1, item.GetStock());
 			if (Apdat.frmGame_.state_ == 12) fx_.TapValue(0x16);
+			// a day later (the game's clock moved on) the capsule waits to be opened; a tap on it opens it (138, then 104)
+			game.DropObject capsule = m.drops_.ToArray().Last(d => d.itemId_ == item.id_);
+			Apdat.gameStartMillSecond_ -= item.GetSecond() * 1000L;
+			fx_.Town().Step(2);
+			Assert.Equal(game.DropObject.STATE_WAIT, capsule.state_);
+			form.GameForm g = Apdat.frmGame_;
+			r.Tap((capsule.x_ - g.camX_) * g.scale_ / 100, (capsule.y_ - g.camY_) * g.scale_ / 100);
+			Assert.True(r.WaitFor("開けるときが来ました"), r.ScreenText());
+			r.Step(10);
+			r.Key("select");
+			for (int i = 0; i < 60 && !(Fm.GetTopForm() is form.SubForm f && f.type_ == form.SubForm.TYPE_TIME_CAPSUL); i++) r.Step();
+			var open = (form.SubForm)Fm.GetTopForm();
+			Assert.Same(capsule, open.drop_);
+			r.Step(60 * open.ary1_.Size() + 30);
+			data.TimeCapsulData prize = Apdat.timeCapsulData_[open.value1_];
+			int had = Apdat.itemData_[prize.item_].GetStock();
+			r.Key("select");
+			Assert.True(r.WaitFor("手に入れました"), r.ScreenText());
+			Assert.Equal(had + prize.num_, Apdat.itemData_[prize.item_].GetStock());
+			fx_.Town().Step(30);
+			Assert.DoesNotContain(capsule, m.drops_.ToArray());
 		}
 
 		// Town shop → shop menu → gacha top (99).

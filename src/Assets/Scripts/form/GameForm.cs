@@ -958,6 +958,11 @@ namespace form
 						continue;
 					}
 					sozai.AddStock(drop.value_);
+				} else if (drop.itemId_ != -1 && apdat_.itemData_[drop.itemId_].Check(data.ItemData.FLAG_TIME_CAPSUL)) {
+					// 時間の過ぎたタイムカプセルを開ける
+					form.SubForm capsul = new form.SubForm(form.SubForm.TYPE_TIME_CAPSUL);
+					capsul.drop_ = drop;
+					Push(capsul);
 				} else if (drop.itemId_ != -1) {
 					apdat_.itemData_[drop.itemId_].AddStock(1);
 				}

@@ -965,6 +965,13 @@ namespace main
 					{
 						AddBuildingSecond( map.buildings_.ElementAt( j ) , second );
 					}
+					for( int j = 0 ; j < map.drops_.Size() ; j++ )
+					{
+						if( map.drops_.ElementAt( j ).itemId_ != -1 )
+						{
+							map.drops_.ElementAt( j ).SubSecond( second );
+						}
+					}
 				}
 			}
 
