@@ -5,7 +5,7 @@ using Xunit;
 namespace Program.Tests
 {
 	// Building the town: the build list (shop → 建築する), build modes on the town map, demolish/move, facility info, level up,
-	// goods and materials, auto refill, map enlargement, overview.
+	// goods and materials, auto refill, overview.
 	[Collection("Town")]
 	public class JobsBuildTests
 	{
@@ -542,20 +542,6 @@ namespace Program.Tests
 			fx_.TapValue(0x20064);
 			Assert.Equal(0, A.save_.ints[30]);
 			A.save_.ints[43] = bought;
-		}
-
-		[Fact]
-		public void ExpandTheTownMap()
-		{
-			var r = Town();
-			int right = M.lotRight_, bottom = M.lotBottom_, count = M.enlargeCount_;
-			form.SubForm d = A.ExecuteScript(new int[][] { new[] { 13 } }, true, null, null, 0);
-			if (d != null) A.Push(d);
-			fx_.TapText("了解");
-			Assert.True(r.WaitFor("ゲームセーブ", 900), r.ScreenText());
-			Assert.Equal(count + 1, M.enlargeCount_);
-			Assert.True(M.lotRight_ > right || M.lotBottom_ > bottom);
-			Assert.True(M.CheckLot(M.lotRight_, M.lotBottom_));
 		}
 
 		[Fact]

@@ -130,14 +130,14 @@ namespace Program.Tests
 		}
 
 		// Plays the share-buying duel from the doctor's menu, buying the biggest lots, until it is won or lost.
-		SubForm TakeOverDuel(System.Action<SubForm> during = null)
+		SubForm TakeOverDuel(System.Action<SubForm> during = null, string company = "Iron Works")
 		{
 			var r = fx_.R;
 			fx_.TapValue(0xD002A);
 			fx_.TapValue(0x20001);
 			fx_.TapValue(0x20001);
 			Assert.True(r.WaitFor("買収する企業を選択"), r.ScreenText());
-			fx_.TapText("Iron Works");
+			fx_.TapText(company);
 			Assert.True(r.WaitFor("買収　スタート"), r.ScreenText());
 			r.Tap(240, 160);
 			for (int k = 0; k < 600; k++)
@@ -178,6 +178,20 @@ namespace Program.Tests
 			Assert.True(r.WaitFor("企業一覧"), r.ScreenText());
 			Assert.True(On("Iron Works"), r.ScreenText());
 			iron.ChangeState(data.CompanyData.STATE_FINDED);
+			fx_.Town();
+		}
+
+		// Land Co.'s reward is a map expansion: taken over, it grows the town's lot.
+		[Fact]
+		public void TakeoverRewardEnlargesTheTown()
+		{
+			var r = fx_.Town();
+			game.Map m = fx_.Apdat.scene_.GetTownMap();
+			int lot = (m.lotRight_ - m.lotLeft_ + 1) * (m.lotBottom_ - m.lotTop_ + 1);
+			Assert.Equal(82, TakeOverDuel(null, "Land Co.").type_);
+			Assert.True(r.WaitFor("買収成功"), r.ScreenText());
+			for (int i = 0; i < 10 && Top() != null && Top().type_ >= 56; i++) { r.Step(60); r.Tap(240, 160); }
+			Assert.True((m.lotRight_ - m.lotLeft_ + 1) * (m.lotBottom_ - m.lotTop_ + 1) > lot);
 			fx_.Town();
 		}
 
