@@ -5,7 +5,7 @@ using Xunit;
 namespace Program.Tests
 {
 	// Building the town: the build list (shop → 建築する), build modes on the town map, demolish/move, facility info, level up,
-	// goods and materials, auto refill, overview.
+	// goods and materials, auto refill, the range display, overview.
 	[Collection("Town")]
 	public class JobsBuildTests
 	{
@@ -542,6 +542,23 @@ namespace Program.Tests
 			fx_.TapValue(0x20064);
 			Assert.Equal(0, A.save_.ints[30]);
 			A.save_.ints[43] = bought;
+		}
+
+		// Placing a Cannon, the range button (town menu command 41) turns its attack range display off and on.
+		[Fact]
+		public void RangeDisplayTogglesWhilePlacingACannon()
+		{
+			var r = OpenBuildList(2);
+			ChooseToBuild(r, RowOf(2, 14), "Cannon");
+			Assert.Equal(1, G.state_);
+			Assert.True(A.visibleRange_);
+			fx_.TapValue(0xD0029);
+			r.Step(2);
+			Assert.False(A.visibleRange_);
+			fx_.TapValue(0xD0029);
+			r.Step(2);
+			Assert.True(A.visibleRange_);
+			LeaveMode(r);
 		}
 
 		[Fact]

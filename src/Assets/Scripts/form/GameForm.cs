@@ -178,6 +178,10 @@ namespace form
 			int x = apdat_.scene_.GetCenterMap().GetIsometricX(xi, yi) + offX;
 			int y = apdat_.scene_.GetCenterMap().GetIsometricY(xi, yi) + offY - ((selChip != null) ? selChip.GetHeight() : 0);
 			apdat_.DrawChipRange(g, model, x, y, rot, possible ? 6 : 7);
+			if (model.kougekiRange_ > 0) {
+				// 攻撃範囲（範囲表示ONの時）
+				DrawRangeFrame(g, apdat_.scene_.GetCenterMap(), model, xi, yi, model.kougekiRange_, possible ? 0 : 1, offX, offY, true);
+			}
 			if (constructBlinkWait_ < 10) {
 				if (state_ == 5 && changeChip_ != null && changeChip_.GetBuilding() != null) {
 					if (model == changeChip_.GetBuilding().GetModel()) {

@@ -725,6 +725,10 @@ public partial class GameForm : MyFormBase {
 				|| state_ == STATE_ITEM_USE) {
 				
 				DrawSoftMenu(g, canvas_.GetSoftLabelL(), canvas_.GetSoftLabelR(), false);
+				if (state_ == 1 && apdat_.chipModels_[buildNo_].kougekiRange_ > 0) {
+					// 範囲表示 ON/OFF
+					apdat_.DrawMainMenu(g, new int[]{41});
+				}
 			} else {
 				long drawMenu = JSystem.CurrentTimeMillis();
 				// 左側 上から
