@@ -30,7 +30,12 @@ namespace system.form {
 						StreamUtil.Write(bos, RecordStore.ReadRecord(0, 1), true);
 						send = bos.ToByteArray();
 					}
-					data.Add("ret", java.lang.JString.New(BririlinBase.Connect("migration.php" + BririlinBase.MakeQuery("mode", mode) + BririlinBase.MakeQuery("code", code), send)));
+					string ret = java.lang.JString.New(BririlinBase.Connect("migration.php" + BririlinBase.MakeQuery("mode", mode) + BririlinBase.MakeQuery("code", code), send));
+					data.Add("ret", ret);
+					if(type == TYPE_START){
+						// Kairoアカウントにもﾃﾞｰﾀｺｰﾄﾞを預ける（ログインしていなければ何もしない）
+						KairoAccountConnect.GetInstance().SendKairoAccountMigData(ret);
+					}
 				},
 				delegate(HttpForm f, HttpForm.ResultData data){
 					if(!data.Succeed){

@@ -171,6 +171,11 @@ namespace form {
             this.frame_ = AppData.ClampMax(this.frame_ + 1, 0x7FFFFFFE);
             this.titleFrame_ = AppData.ClampMax(this.titleFrame_ + 1, 0x7FFFFFFE);
 
+            // データ移行中はタイトルの操作を止める
+            if (!system.migration.MyMigration.GetInstance().Update(this)) {
+                return true;
+            }
+
             int press_cnt = this.POUND_PRESS_CNT;
             if (this.canvas_.CheckKeyState(0x800)) {
                 this.POUND_PRESS_CNT++;
@@ -508,6 +513,11 @@ namespace form {
 
             R.Library.Kairolib.DrawPrivacyPolicy(g, 5, 5, 3, Anchor.Left_Bottom_Layout);
 
+            // データ移行（移行中はﾃﾞｰﾀｺｰﾄﾞを表示、それ以外はボタン）
+            if (system.migration.MyMigration.GetInstance().Draw(g)) {
+                system.migration.ui.Migration.DrawButton(g, lcdW - 104, 36);
+            }
+
             this.resEvents_.seb[8 - 2].DrawFrame(g, lcdW / 2, lcdH - 4, this.resEvents_.img, 0);
             if (anim > 0) {
                 this.resEvents_.seb[8 - 1].DrawFrame(g, lcdW / 2 + 142, lcdH - 5, this.resEvents_.img, 0);
@@ -523,6 +533,8 @@ namespace form {
         
         public override bool Resume() {
             base.Resume();
+            // データ移行の通信から戻ったらタイトルのソフトキーに戻す
+            ChangeState(this.state_);
             return true;
         }
         
@@ -581,6 +593,10 @@ namespace form {
             }
 
             if (!system.form.LoginForm.OnTouchEvent(e)) {
+                return false;
+            }
+
+            if (!system.migration.ui.Migration.OnTouchEvent(e)) {
                 return false;
             }
 
