@@ -380,6 +380,48 @@ namespace Program.Tests
 			fx_.Town();
 		}
 
+		// Achievements open as the story goes on: the opening events lead on (14), the move-in list (25), then a suit put on
+		// with every hero suited (26); the town then clears achievements (money saved up), collected from the main menu (113 → 115).
+		[Fact]
+		public void StoryOpensAchievementsAndARewardIsCollected()
+		{
+			var r = fx_.Town();
+			Assert.True(Ap.CheckAlreadyEvent(14));
+			OpenEmployMenu(EmptyHouse());
+			fx_.TapValue(0x20002);
+			Assert.True(r.WaitFor("Choose a resident to move"), Dump(r));
+			r.Tap(240, 150);
+			game.Human hero = Ap.GetOwn();
+			Assert.True(r.WaitFor(hero.GetName()), Dump(r));
+			Assert.True(Ap.CheckAlreadyEvent(25));
+			// every hero in a suit (suits bought as play would): putting the hero's on again takes the story on
+			foreach (game.Human h in Ap.humans_.ToArray().Where(h => h.type_ == 0 && h.equip_[0] == null))
+			{
+				h.equip_[0] = new game.Equip(hero.equip_[0].equipData_);
+				Ap.equips_.AddElement(h.equip_[0]);
+			}
+			OpenResidentInfo(hero);
+			fx_.TapValue(0x20000);
+			fx_.TapText(hero.equip_[0].equipData_.name_);
+			fx_.TapText("装備する");
+			r.Step(10);
+			Assert.True(Ap.CheckAlreadyEvent(26), Dump(r));
+			if (Ap.GetMoney() < 100000) Ap.AddMoney(100000 - Ap.GetMoney());
+			data.ZissekiData z = Ap.zissekiData_.First(d => d != null && d.explain_.StartsWith("Save up"));
+			r = fx_.Town();
+			for (int i = 0; i < 120 && z.state_ != 2; i++) r.Step();
+			fx_.TapValue(0xD0022);
+			fx_.TapText("実績");
+			r.Step(10);
+			int medals = Ap.GetMedal(), reward = Ap.zissekiData_.Where(d => d != null && d.state_ == 2).Sum(d => d.ticket_);
+			fx_.TapText("一括受取り");
+			r.Step(60);
+			Assert.Equal(form.SubForm.TYPE_ZISSEKI_GET, ((form.SubForm)form.FormManager.GetInstance().GetTopForm()).type_);
+			Assert.Equal(3, z.state_);
+			Assert.Equal(medals + reward, Ap.GetMedal());
+			fx_.Town();
+		}
+
 		[Fact]
 		public void ResidentInfoRenamesAndChangesClothes()
 		{
@@ -390,6 +432,7 @@ namespace Program.Tests
 			fx_.TapValue(0x200C8);
 			Assert.True(r.WaitFor("Rex"), Dump(r));
 			Assert.Equal("Rex", h.GetName());
+			if (Ap.GetMedal() < 5) Ap.AddMedal(5, 0);
 			int medals = Ap.GetMedal();
 			fx_.TapValue(0x20064);
 			Assert.True(r.WaitFor("髪を選択してください"), Dump(r));

@@ -336,25 +336,6 @@ namespace Program.Tests
 			return r;
 		}
 
-		// A cleared achievement (money saved up; the town checks achievements once the first suits are on, event 26):
-		// main menu → achievements (113) → collect all: the medals of the cleared ones paid out, popup 115.
-		[Fact]
-		public void AchievementRewardIsCollected()
-		{
-			data.ZissekiData z = Apdat.zissekiData_.First(d => d != null && d.explain_.StartsWith("Save up"));
-			if (Apdat.GetMoney() < 100000) Apdat.AddMoney(100000 - Apdat.GetMoney());
-			if (!Apdat.CheckAlreadyEvent(26)) Apdat.ExecEvent(26);
-			var r = fx_.Town();
-			for (int i = 0; i < 120 && z.state_ != 2; i++) r.Step();
-			r = OpenMainMenu("実績");
-			int medals = Apdat.GetMedal(), reward = Apdat.zissekiData_.Where(d => d != null && d.state_ == 2).Sum(d => d.ticket_);
-			fx_.TapText("一括受取り");
-			r.Step(60);
-			Assert.Equal(form.SubForm.TYPE_ZISSEKI_GET, ((form.SubForm)Fm.GetTopForm()).type_);
-			Assert.Equal(3, z.state_);
-			Assert.Equal(medals + reward, Apdat.GetMedal());
-		}
-
 		// Back after 8 hours: the town logs in again (FriendForm 16) and shows the login roulette (92); spun and stopped,
 		// it pays a prize (medals or an item) and records the login time.
 		[Fact]
