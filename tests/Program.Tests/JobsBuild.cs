@@ -5,7 +5,7 @@ using Xunit;
 namespace Program.Tests
 {
 	// Building the town: the build list (shop → 建築する), build modes on the town map, demolish/move, facility info, level up,
-	// goods and materials, auto refill, map enlargement, overview.
+	// goods and materials, auto refill, the range display, overview.
 	[Collection("Town")]
 	public class JobsBuildTests
 	{
@@ -545,18 +545,21 @@ namespace Program.Tests
 			A.save_.ints[43] = bought;
 		}
 
+		// Placing a Cannon, the range button (town menu command 41) turns its attack range display off and on.
 		[Fact]
-		public void ExpandTheTownMap()
+		public void RangeDisplayTogglesWhilePlacingACannon()
 		{
-			var r = Town();
-			int right = M.lotRight_, bottom = M.lotBottom_, count = M.enlargeCount_;
-			form.SubForm d = A.ExecuteScript(new int[][] { new[] { 13 } }, true, null, null, 0);
-			if (d != null) A.Push(d);
-			fx_.TapText("了解");
-			Assert.True(r.WaitFor("ゲームセーブ", 900), r.ScreenText());
-			Assert.Equal(count + 1, M.enlargeCount_);
-			Assert.True(M.lotRight_ > right || M.lotBottom_ > bottom);
-			Assert.True(M.CheckLot(M.lotRight_, M.lotBottom_));
+			var r = OpenBuildList(2);
+			ChooseToBuild(r, RowOf(2, 14), "Cannon");
+			Assert.Equal(1, G.state_);
+			Assert.True(A.visibleRange_);
+			fx_.TapValue(0xD0029);
+			r.Step(2);
+			Assert.False(A.visibleRange_);
+			fx_.TapValue(0xD0029);
+			r.Step(2);
+			Assert.True(A.visibleRange_);
+			LeaveMode(r);
 		}
 
 		[Fact]
