@@ -56,7 +56,7 @@ namespace Program.Tests
 		}
 
 		// The first team for the test: the hero in a suit and `more` new members; gives back what to restore.
-		System.Action Team(int more)
+		internal System.Action Team(int more)
 		{
 			var team = Ap.editResidents_[0];
 			var before = team.ToArray();
@@ -80,24 +80,73 @@ namespace Program.Tests
 		void HenshinAll(Runner r)
 		{
 			Ap.AddResearchPoint(Ap.kichiEquipData_[HENSHIN].cost_);
-			UseKichi(r, 1, HENSHIN);
+			UseKichi(r, HENSHIN);
 			Assert.True(JobsStagesTests.Wait(r, () => State() == form.StageForm.STATE_MAIN), Dump(r));
 			Assert.All(Ap.stageMap_.GetAliveResidentList().ToArray(), sh => Assert.True(sh.IsHenshin()));
 		}
 
-		// Puts a base part in a battle slot for the test (as the base screen does) and taps it.
-		void UseKichi(Runner r, int slot, int id)
+		// Wins the stage with a full team (the first hero and four members, given back after), coins to go on when it falls
+		// and another sortie when it is lost; nothing when the stage is cleared already. Then closes what the town puts up
+		// for the clear (found base parts, talks) until it stays quiet.
+		internal void Clear(int stage, string group, int episode)
 		{
-			Ap.kichiEquips_[slot] = Ap.kichiEquipData_[id];
+			Runner r = fx_.R;
+			if (Ap.stageData_[stage].IsClear()) return;
+			var restore = Team(4);
+			try
+			{
+				for (int tries = 0; tries < 3 && !Ap.stageData_[stage].IsClear(); tries++)
+				{
+					if (Ap.GetMedal() < 1000) Ap.AddMedal(1000);
+					r = stages_.OpenDetail(group, episode);
+					stages_.Sortie(r);
+					System.Func<bool> goOn = () => TopType() != 22 || r.TapValue(0x20000);	// the defeat dialog: continue for coins
+					stages_.Play(r, () => JobsStagesTests.Wait(r, goOn, 60) && Ap.currentStage_ == null && Top() is form.GameForm, 40000);
+				}
+			}
+			finally { stages_.GiveUp(r); restore(); }
+			Assert.True(Ap.stageData_[stage].IsClear(), Dump(r));
+			for (int i = 0, quiet = 0; i < 3000 && quiet < 60; i++) { r.Step(); if (Top() is form.GameForm) quiet++; else { quiet = 0; r.Key("select"); } }
+		}
+
+		// Base → お助けコマンド → the slot → the part in the list of found parts.
+		void Equip(int slot, int id)
+		{
+			var r = fx_.Town();
+			fx_.TapValue(0xD002A);
+			fx_.TapValue(0x20002);
+			Assert.True(r.WaitFor("お助けコマンドの設定"), Dump(r));
+			if (Ap.kichiEquips_[slot] != Ap.kichiEquipData_[id])
+			{
+				fx_.TapValue(0x20000 | slot);
+				string name = Ap.kichiEquipData_[id].GetName();
+				Assert.True(r.WaitFor(name), Dump(r));
+				r.Tap(r.Find(name).X + 6, r.Find(name).Y + 16);	// the part's panel, under its name
+			}
+			Assert.True(JobsStagesTests.Wait(r, () => Ap.kichiEquips_[slot] == Ap.kichiEquipData_[id], 60), Dump(r));
+			fx_.Town();
+		}
+
+		// Taps the base part's button in the battle.
+		void UseKichi(Runner r, int id)
+		{
 			Assert.True(JobsStagesTests.Wait(r, () => State() == form.StageForm.STATE_MAIN && r.TapValue(KICHI | id), 300), Dump(r));
 		}
 
 		int EnemyHp() { return Ap.battleHumans_.ToArray().Where(sh => sh.type_ == 1).Sum(sh => System.Math.Max(0, sh.GetHp())); }
 
+		// The henshin beam, found by winning Downtown's first episode, set in a slot at the base.
+		void HenshinInSlot()
+		{
+			Clear(0, "Downtown", 0);
+			Assert.Equal(data.KichiEquipData.STATE_FINDED, Ap.kichiEquipData_[HENSHIN].state_);
+			Equip(1, HENSHIN);
+		}
+
 		[Fact]
 		public void Henshin_FullTeamOfFive_AllTransformTogether()
 		{
-			var slot = Ap.kichiEquips_[1];
+			HenshinInSlot();
 			var restore = Team(4);
 			Runner r = null;
 			try
@@ -106,7 +155,7 @@ namespace Program.Tests
 				Assert.Equal(5, Ap.stageMap_.GetAliveResidentList().Size());
 				Ap.AddResearchPoint(Ap.kichiEquipData_[HENSHIN].cost_);
 				int meat = Ap.GetResearchPoint();
-				UseKichi(r, 1, HENSHIN);
+				UseKichi(r, HENSHIN);
 				Assert.True(JobsStagesTests.Wait(r, () => State() == form.StageForm.STATE_HENSHIN, 30), Dump(r));
 				Assert.Equal(meat - Ap.kichiEquipData_[HENSHIN].cost_, Ap.GetResearchPoint());
 				Assert.True(JobsStagesTests.Wait(r, () => State() != form.StageForm.STATE_HENSHIN), Dump(r));
@@ -115,36 +164,39 @@ namespace Program.Tests
 			finally
 			{
 				if (r != null) stages_.GiveUp(r);
-				Ap.kichiEquips_[1] = slot;
 				restore();
 			}
 		}
 
-		// In battle with the hero and one member, both transformed, the base part in slot 3 and the team-attack gauge full;
-		// the base's slots and the team are given back after.
-		void WithFullGauge(int part, System.Action<Runner> body)
+		// The team-attack part found by winning `stage`, set in the team-attack slot (3) at the base; in battle with the hero
+		// and one member, both transformed, and the gauge full. The team is given back after, and the slot its base cannon
+		// (which the base screen offers only the team-attack parts for), that the other tests fire.
+		void WithFullGauge(int part, int stage, string group, int episode, System.Action<Runner> body)
 		{
-			var slot1 = Ap.kichiEquips_[1]; var slot3 = Ap.kichiEquips_[3];
+			var cannon = Ap.kichiEquips_[3];
+			HenshinInSlot();
+			Clear(stage, group, episode);
+			Assert.Equal(data.KichiEquipData.STATE_FINDED, Ap.kichiEquipData_[part].state_);
+			Equip(3, part);
 			var restore = Team(1);
 			Runner r = null;
 			try
 			{
 				r = Battle();
 				HenshinAll(r);
-				Ap.kichiEquips_[3] = Ap.kichiEquipData_[part];
 				Ap.GetGattaiWazaData().gattaiWazaPoint_ = data.KichiEquipData.GATTAI_WAZA_MAX;
 				body(r);
 			}
-			finally { if (r != null) stages_.GiveUp(r); Ap.kichiEquips_[1] = slot1; Ap.kichiEquips_[3] = slot3; restore(); }
+			finally { if (r != null) stages_.GiveUp(r); Ap.kichiEquips_[3] = cannon; restore(); }
 		}
 
 		[Fact]
 		public void Gattai_FullGaugeTeamAttack_SpendsTheGauge()
 		{
-			WithFullGauge(GATTAI, r =>
+			WithFullGauge(GATTAI, 3, "Downtown", 2, r =>
 			{
 				int hp = EnemyHp();
-				UseKichi(r, 3, GATTAI);
+				UseKichi(r, GATTAI);
 				Assert.True(JobsStagesTests.Wait(r, () => State() == form.StageForm.STATE_GATTAI_WAZA, 30), Dump(r));
 				Assert.Equal(0, Ap.GetGattaiWazaData().gattaiWazaPoint_);
 				Assert.True(JobsStagesTests.Wait(r, () => State() == form.StageForm.STATE_GATTAI_FINISH, 1200), Dump(r));
@@ -156,9 +208,9 @@ namespace Program.Tests
 		[Fact]
 		public void ComboRoulette_SpinsThenAttacksAndReturns()
 		{
-			WithFullGauge(ROULETTE, r =>
+			WithFullGauge(ROULETTE, 2, "Outskirts", 0, r =>
 			{
-				UseKichi(r, 3, ROULETTE);
+				UseKichi(r, ROULETTE);
 				Assert.True(JobsStagesTests.Wait(r, () => State() == form.StageForm.STATE_COMBO_ROULETTE, 30), Dump(r));
 				Assert.Equal(0, Ap.GetGattaiWazaData().gattaiWazaPoint_);
 				Assert.True(JobsStagesTests.Wait(r, () => State() == form.StageForm.STATE_COMBO, 600), Dump(r));
