@@ -26,7 +26,7 @@ namespace Program.Tests
 		}
 
 		// Drags the town map until the build cursor stands on cell (xi, yi).
-		void MoveCursorTo(Runner r, int xi, int yi)
+		internal void MoveCursorTo(Runner r, int xi, int yi)
 		{
 			int[] p = M.mapchips_[yi][xi].GetCellPos(8);
 			int[] c = G.GetCurCellLocation();
@@ -82,7 +82,7 @@ namespace Program.Tests
 		}
 
 		// Shop → 建築する → the build list on tab `category`.
-		Runner OpenBuildList(int category)
+		internal Runner OpenBuildList(int category)
 		{
 			var r = Town();
 			fx_.TapValue(0xD0023);
@@ -101,7 +101,7 @@ namespace Program.Tests
 		}
 
 		// From the build list: row → confirm (94) → 建築する → build mode on the map.
-		void ChooseToBuild(Runner r, int index, string name)
+		internal void ChooseToBuild(Runner r, int index, string name)
 		{
 			TapBuildRow(r, index);
 			Assert.True(r.WaitFor("建築する施設の確認"), r.ScreenText());
@@ -110,7 +110,7 @@ namespace Program.Tests
 			CloseTalks(r);
 		}
 
-		int RowOf(int category, int chipId)
+		internal int RowOf(int category, int chipId)
 		{
 			var f = (form.SubForm)form.FormManager.GetInstance().GetTopForm();
 			var list = (int[][][])typeof(form.SubForm).GetField("buildList_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f);

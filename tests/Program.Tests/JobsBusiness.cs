@@ -40,19 +40,77 @@ namespace Program.Tests
 				}
 		}
 
-		// The first hero out of the battle teams (as the team editor leaves a spare hero), back in team 1 afterwards.
-		void WithSpareHero(System.Action<game.Human> body)
+		// The Outskirts won by fighting (a new game's team can): a cleared area, whose clear opens the patrol at the base.
+		data.StageGroupData ClearedArea()
+		{
+			new JobsBattleTests(fx_).Clear(2, "Outskirts", 0);
+			return fx_.Apdat.stageGroupData_[1];
+		}
+
+		static game.Human spare_;
+
+		// A hero in no battle team: a house built in build mode, whose facility info asks for a resident, and a new one
+		// made there (while the first hero has no home, the first house is theirs); the new resident joins battle team 1
+		// when it has room, and the team editor takes them out.
+		game.Human SpareHero()
 		{
 			main.AppData a = fx_.Apdat;
-			game.Human hero = a.GetOwn();
-			EnsureHome();
-			foreach (var team in a.editResidents_) team.RemoveElement(hero);
-			try { body(hero); }
-			finally
+			if (spare_ == null || !a.humans_.Contains(spare_))
 			{
-				foreach (var t in a.teamPatrolData_) if (t != null && t.IsRunPatrol()) t.Finish();
-				if (!a.editResidents_[0].Contains(hero)) a.editResidents_[0].InsertElementAt(hero, 0);
+				var build = new JobsBuildTests(fx_);
+				game.Map m = a.scene_.GetTownMap();
+				game.Building house;
+				do
+				{
+					int[] lot = Enumerable.Range(m.lotTop_, m.lotBottom_ - m.lotTop_ + 1).SelectMany(y => Enumerable.Range(m.lotLeft_, m.lotRight_ - m.lotLeft_ + 1).Select(x => new[] { x, y }))
+						.First(c => a.IsBuildPossible(m, 10, c[0], c[1], a.chipModels_[10].frame_));
+					var r = build.OpenBuildList(1);
+					build.ChooseToBuild(r, build.RowOf(1, 10), "House");
+					build.MoveCursorTo(r, lot[0], lot[1]);
+					fx_.TapValue(0x14);
+					r.Step(30);
+					house = m.mapchips_[lot[1]][lot[0]].GetBuilding();
+				}
+				while (house.resident_ != null);
+				fx_.TapText("住民を募集する");
+				Assert.True(fx_.R.WaitFor("住民を作成する"), fx_.R.ScreenText());
+				spare_ = new JobsResidentsTests(fx_).Hire(house);
 			}
+			int at = a.editResidents_[0].IndexOf(spare_);
+			if (at >= 0)
+			{
+				new JobsStagesTests(fx_).OpenTeam1();
+				fx_.TapValue(0x20000 | at);
+				fx_.TapValue(0xC0001);
+				fx_.R.Step(10);
+			}
+			Assert.DoesNotContain(a.editResidents_, t => t.Contains(spare_));
+			fx_.Town();
+			return spare_;
+		}
+
+		// Base → patrol → 出動: the destination, the hero tapped in the member list, then the start.
+		data.TeamPatrolData StartPatrol(data.StageGroupData area, game.Human hero)
+		{
+			var r = fx_.Town();
+			var team = fx_.Apdat.teamPatrolData_[0];
+			fx_.TapValue(0xD002A);
+			fx_.TapValue(0x20003);
+			Assert.True(r.WaitFor("パトロールでアイテムをGET!!"), r.ScreenText());
+			fx_.TapValue(0x20000);
+			fx_.TapText(area.name_);
+			Assert.True(r.WaitFor("パトロール開始"), r.ScreenText());
+			fx_.TapValue(0x20001);
+			Assert.True(r.WaitFor("隊員を選択して下さい"), r.ScreenText());
+			if (!team.humans_.Contains(hero)) fx_.TapText(hero.GetName());
+			r.Step(10);
+			fx_.TapValue(0x16);
+			fx_.TapValue(0x20002);
+			Assert.True(r.WaitFor("中断"), r.ScreenText());
+			Assert.True(team.IsRunPatrol());
+			Assert.Equal(area.id_, team.stageGroupId_);
+			Assert.Contains(hero, team.humans_.ToArray());
+			return team;
 		}
 
 		bool On(string text) { return fx_.R.Screen().Any(t => t.Text.Contains(text)); }
@@ -63,41 +121,18 @@ namespace Program.Tests
 		[Fact]
 		public void PatrolBringsTheAreasMaterialsHome()
 		{
-			var r = fx_.Town();
 			main.AppData a = fx_.Apdat;
-			foreach (var s in a.stageData_) if (s != null && s.group_ == 0 && !s.IsClear()) s.ClearStage();
-			WithSpareHero(hero =>
-			{
-				var area = a.stageGroupData_[0];
-				a.teamPatrolData_[0].humans_.RemoveAllElements();
-				long[] before = area.items_.Select(it => (long)a.sozaiData_[a.itemData_[it[0]].sozai_].GetStock()).ToArray();
-				fx_.TapValue(0xD002A);
-				fx_.TapValue(0x20003);
-				Assert.True(r.WaitFor("パトロールでアイテムをGET!!"), r.ScreenText());
-				fx_.TapValue(0x20000);
-				fx_.TapText("Downtown");
-				Assert.True(r.WaitFor("パトロール開始"), r.ScreenText());
-				fx_.TapValue(0x20001);
-				Assert.True(r.WaitFor("隊員を選択して下さい"), r.ScreenText());
-				Top().select_ = Top().ary1_.IndexOf(hero);	// the cursor on the hero's row (other residents may share the name)
-				r.Key("select");
-				r.Step(10);
-				fx_.TapValue(0x16);
-				fx_.TapValue(0x20002);
-				var team = a.teamPatrolData_[0];
-				Assert.True(r.WaitFor("中断"), r.ScreenText());
-				Assert.True(team.IsRunPatrol());
-				Assert.Equal(area.id_, team.stageGroupId_);
-				Assert.Contains(hero, team.humans_.ToArray());
-				fx_.TapValue(0x16);
-				fx_.WaitButton(0xD0023);
-				a.AddSecond(area.GetPatrolSecond(), false);
-				Assert.True(r.WaitFor("パトロール結果"), r.ScreenText());
-				for (int i = 0; i < 10 && Top() != null && Top().type_ == 76; i++) { r.Step(60); r.Tap(240, 160); }
-				Assert.False(team.IsRunPatrol());
-				for (int i = 0; i < area.items_.Length; i++)
-					Assert.Equal(before[i] + area.items_[i][1], a.sozaiData_[a.itemData_[area.items_[i][0]].sozai_].GetStock());
-			});
+			var area = ClearedArea();
+			game.Human hero = SpareHero();
+			long[] before = area.items_.Select(it => (long)a.sozaiData_[a.itemData_[it[0]].sozai_].GetStock()).ToArray();
+			var team = StartPatrol(area, hero);
+			var r = fx_.Town();
+			a.save_.lngs[3] += area.GetPatrolSecond() * 1000;	// the clock moves on by the patrol's time
+			Assert.True(r.WaitFor("パトロール結果"), r.ScreenText());
+			for (int i = 0; i < 10 && Top() != null && Top().type_ == 76; i++) { r.Step(60); r.Tap(240, 160); }
+			Assert.False(team.IsRunPatrol());
+			for (int i = 0; i < area.items_.Length; i++)
+				Assert.Equal(before[i] + area.items_[i][1], a.sozaiData_[a.itemData_[area.items_[i][0]].sozai_].GetStock());
 			fx_.Town();
 		}
 
@@ -105,9 +140,9 @@ namespace Program.Tests
 		[Fact]
 		public void PatrolRefusesNoMembersAndBattleTeamHeroes()
 		{
+			var area = ClearedArea();
 			var r = fx_.Town();
 			main.AppData a = fx_.Apdat;
-			foreach (var s in a.stageData_) if (s != null && s.group_ == 0 && !s.IsClear()) s.ClearStage();
 			EnsureHome();
 			game.Human hero = a.GetOwn();
 			if (!a.editResidents_[0].Contains(hero)) a.editResidents_[0].InsertElementAt(hero, 0);
@@ -115,7 +150,7 @@ namespace Program.Tests
 			fx_.TapValue(0xD002A);
 			fx_.TapValue(0x20003);
 			fx_.TapValue(0x20000);
-			fx_.TapText("Downtown");
+			fx_.TapText(area.name_);
 			fx_.TapValue(0x20002);
 			Assert.True(r.WaitFor("隊員を選択してください。"), r.ScreenText());
 			r.Key("select");
@@ -238,37 +273,32 @@ namespace Program.Tests
 		[Fact]
 		public void PatrolHurriedWithCoins()
 		{
-			var r = fx_.Town();
 			main.AppData a = fx_.Apdat;
-			var team = a.teamPatrolData_[0];
-			WithSpareHero(hero =>
-			{
-				team.humans_.RemoveAllElements();
-				team.humans_.AddElement(hero);
-				team.Start(a.stageGroupData_[0]);
-				int ticket = team.GetTansyukuTicket();
-				// without the coins, the coin shop opens and the patrol goes on
-				a.SubMedal(a.GetMedal());
-				fx_.TapValue(0xD002A);
-				fx_.TapValue(0x20003);
-				fx_.TapValue(0x20002);
-				var fm = form.FormManager.GetInstance();
-				for (int i = 0; i < 20 && !(fm.GetTopForm() is system.form.BillingForm); i++) { r.Step(30); r.Tap(240, 160); }
-				Assert.IsType<system.form.BillingForm>(fm.GetTopForm());
-				Assert.True(team.IsRunPatrol());
-				fx_.Town();
-				a.AddMedal(ticket);
-				int medals = a.GetMedal();
-				fx_.TapValue(0xD002A);
-				fx_.TapValue(0x20003);
-				fx_.TapValue(0x20002);
-				Assert.True(r.WaitFor("短縮しますか"), r.ScreenText());
-				fx_.TapText("はい");
-				Assert.True(r.WaitFor("パトロール結果"), r.ScreenText());
-				Assert.Equal(medals - ticket, a.GetMedal());
-				for (int i = 0; i < 10 && Top() != null && Top().type_ == 76; i++) { r.Step(60); r.Tap(240, 160); }
-				Assert.False(team.IsRunPatrol());
-			});
+			var team = StartPatrol(ClearedArea(), SpareHero());
+			var r = fx_.Town();
+			int ticket = team.GetTansyukuTicket();
+			// without the coins, the coin shop opens and the patrol goes on
+			a.SubMedal(a.GetMedal());
+			fx_.TapValue(0xD002A);
+			fx_.TapValue(0x20003);
+			fx_.TapValue(0x20002);
+			var fm = form.FormManager.GetInstance();
+			for (int i = 0; i < 20 && !(fm.GetTopForm() is system.form.BillingForm); i++) { r.Step(30); r.Tap(240, 160); }
+			Assert.IsType<system.form.BillingForm>(fm.GetTopForm());
+			Assert.True(team.IsRunPatrol());
+			fx_.Town();
+			a.AddMedal(ticket);
+			int medals = a.GetMedal();
+			fx_.TapValue(0xD002A);
+			fx_.TapValue(0x20003);
+			fx_.TapValue(0x20002);
+			Assert.True(r.WaitFor("短縮しますか"), r.ScreenText());
+			ticket = team.GetTansyukuTicket();	// the price falls by the hour as the patrol goes on
+			fx_.TapText("はい");
+			Assert.True(r.WaitFor("パトロール結果"), r.ScreenText());
+			Assert.Equal(medals - ticket, a.GetMedal());
+			for (int i = 0; i < 10 && Top() != null && Top().type_ == 76; i++) { r.Step(60); r.Tap(240, 160); }
+			Assert.False(team.IsRunPatrol());
 			fx_.Town();
 		}
 

@@ -107,8 +107,14 @@ namespace Program.Tests
 		// Hires a new resident (named ResN) made in the character maker (SubForm 69) into an empty house.
 		game.Human HireNew(game.Building house)
 		{
-			data.ItemData.GetItemData(HERO_LICENSE).AddStock(1);
 			OpenEmployMenu(house);
+			return Hire(house);
+		}
+
+		// From the house's employ menu: a new resident made in the character maker for a hero license.
+		internal game.Human Hire(game.Building house)
+		{
+			data.ItemData.GetItemData(HERO_LICENSE).AddStock(1);
 			fx_.TapValue(0x20000);
 			Assert.True(fx_.R.WaitFor("新しい住民の作成"), Dump(fx_.R));
 			string name = "Res" + (++hired_);

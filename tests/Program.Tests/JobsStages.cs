@@ -360,7 +360,7 @@ namespace Program.Tests
 		}
 
 		// Town → stage list → battle teams (61) → team 1 (62).
-		Runner OpenTeam1()
+		internal Runner OpenTeam1()
 		{
 			var r = fx_.Town();
 			EnsureHome();
