@@ -357,7 +357,7 @@ namespace Program.Tests
 		}
 
 		// Town → stage list → battle teams (61) → that team (62).
-		Runner OpenTeam(int index = 0)
+		internal Runner OpenTeam(int index = 0)
 		{
 			var r = fx_.Town();
 			fx_.TapValue(STAGE_BUTTON);
