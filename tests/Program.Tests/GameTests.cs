@@ -135,12 +135,7 @@ namespace Program.Tests
 		[Fact]
 		public void MigrationCodeIsCheckedAndCancelled()
 		{
-			var r = fx_.Town();
-			main.AppData apdat = fx_.Apdat;
-			fx_.TapValue(0xD0007);
-			Assert.True(r.WaitFor("ゲームセーブ完了"), r.ScreenText());
-			form.FormManager.GetInstance().ChangeCurrentForm(apdat.frmTitle_, true);
-			Assert.True(r.WaitFor("ver2.14"), r.ScreenText());
+			var r = ToTitle(fx_.Town());
 			fx_.TapValue(20180622);
 			Assert.True(r.WaitFor("ﾃﾞｰﾀｺｰﾄﾞ『"), r.ScreenText());
 			string code = system.migration.MyMigration.GetInstance().migSave_.strs[system.migration.ui.Migration.MIGSAVES_MIGRATION_CODE].ToString();
@@ -155,12 +150,7 @@ namespace Program.Tests
 				Assert.True(fx_.WaitButton(20180622), r.ScreenText());
 				Assert.Equal("-1", http.GetStringAsync(url + "check").Result);
 			}
-			r.Step(10);
-			r.Tap(240, 160);
-			r.Step(10);
-			r.Tap(240, 160);
-			for (int i = 0; i < 600 && form.FormManager.GetInstance().GetForm(0) != apdat.frmGame_; i++) { r.Step(); System.Threading.Thread.Sleep(2); }
-			fx_.Town();
+			Continue(r);
 		}
 	}
 }
