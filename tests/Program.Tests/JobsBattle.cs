@@ -143,6 +143,29 @@ namespace Program.Tests
 			Equip(1, HENSHIN);
 		}
 
+		// An enemy whose MP fills (as its fighting fills it) uses a special attack of its suit, another one the next time.
+		[Fact]
+		public void EnemySpecialAttack_TwiceInARow_AnotherSkillEachTime()
+		{
+			var r = Battle();
+			try
+			{
+				game.StageHuman enemy = Ap.stageMap_.GetAliveEnemyList().FirstElement();
+				var used = new System.Collections.Generic.List<data.SkillData>();
+				for (int n = 0; n < 2; n++)
+				{
+					enemy.SetMp(enemy.GetMpMax());
+					// the team's blows are healed at once, so that the enemy lives on to its turn
+					stages_.Play(r, () => { if (!enemy.IsDeath()) enemy.SetHp(enemy.GetHpMax()); return enemy.GetMp() < enemy.GetMpMax() || enemy.IsDeath(); }, 400);
+					Assert.False(enemy.IsDeath(), Dump(r));
+					used.Add(enemy.enemySkill_);
+				}
+				Assert.NotEqual(used[0], used[1]);
+				Assert.All(used, skill => Assert.True(skill.Check(8)));
+			}
+			finally { stages_.GiveUp(r); }
+		}
+
 		[Fact]
 		public void Henshin_FullTeamOfFive_AllTransformTogether()
 		{

@@ -137,6 +137,15 @@ namespace Program.Tests
 			return spent;
 		}
 
+		// Builds chip `chipId` from tab `category` on the first place of the lot where it can stand.
+		internal void BuildOnFreeLot(int category, int chipId)
+		{
+			game.Map m = M;
+			int[] lot = Enumerable.Range(m.lotTop_, m.lotBottom_ - m.lotTop_ + 1).SelectMany(y => Enumerable.Range(m.lotLeft_, m.lotRight_ - m.lotLeft_ + 1).Select(x => new[] { x, y }))
+				.First(c => A.IsBuildPossible(m, chipId, c[0], c[1], A.chipModels_[chipId].frame_));
+			Build(category, chipId, lot[0], lot[1]);
+		}
+
 		// The model standing on a cell (a building or a plain chip), -1 for none.
 		int ChipAt(int xi, int yi)
 		{
@@ -312,6 +321,20 @@ namespace Program.Tests
 			TapBuildRow(r, 0);
 			Assert.True(r.WaitFor("施設情報"), r.ScreenText());
 			Assert.True(r.WaitFor("Burger Stand"), r.ScreenText());
+		}
+
+		// Facilities count (the base's 施設の数, the achievement "Build 5 buildings"), nature does not: a Burger Stand built
+		// raises the count by one, a tree leaves it.
+		[Fact]
+		public void FacilitiesCountAtTheBase()
+		{
+			int facilities = A.GetBuildingList().Size();
+			BuildOnFreeLot(0, 16);
+			BuildOnFreeLot(2, 11);
+			var r = Town();
+			fx_.TapValue(0xD002A);
+			Assert.True(r.WaitFor("施設の数"), r.ScreenText());
+			Assert.Contains(r.Screen(), t => t.Text == (facilities + 1) + "個");
 		}
 
 		[Fact]

@@ -68,9 +68,31 @@ namespace Program.Tests
 			return spare_;
 		}
 
+		bool PatrolOpen() { return kairo.unity.util.BitUtil.Check(fx_.Apdat.save_.ints[6], 16); }
+
+		// New residents hired until there are seven members (隊員の数), which opens the patrol at the base; tells whether
+		// its talk ("Patrols are open!") was shown on the way.
+		bool SevenMembers()
+		{
+			var residents = new JobsResidentsTests(fx_);
+			while (fx_.Apdat.GetResidentNum() < 7) residents.HireNew(residents.EmptyHouse());
+			fx_.Town();
+			bool talk = false;
+			for (int i = 0; i < 60 && !PatrolOpen(); i++)
+			{
+				fx_.R.Step(10);
+				talk |= On("Patrols are open!");
+				if (Top() != null && Top().type_ == 0) fx_.R.Tap(240, 150);
+			}
+			Assert.True(PatrolOpen(), fx_.R.ScreenText());
+			fx_.Town();
+			return talk;
+		}
+
 		// Base → patrol → 出動: the destination, the hero tapped in the member list, then the start.
 		data.TeamPatrolData StartPatrol(data.StageGroupData area, game.Human hero)
 		{
+			SevenMembers();
 			var r = fx_.Town();
 			var team = fx_.Apdat.teamPatrolData_[0];
 			fx_.TapValue(0xD002A);
@@ -115,11 +137,38 @@ namespace Program.Tests
 			fx_.Town();
 		}
 
+		// The base's patrol entry opens with the seventh member, as it reads (隊員7人で解放), whatever is cleared: at six
+		// members it stays locked; the seventh's hire brings the patrol's talk and opens it.
+		[Fact]
+		public void PatrolOpensWithTheSeventhMember()
+		{
+			var r = fx_.Town();
+			main.AppData a = fx_.Apdat;
+			var residents = new JobsResidentsTests(fx_);
+			while (a.GetResidentNum() > 6) residents.LetGo(a.GetResidentList().ToArray().Last(h => h != a.GetOwn()));
+			while (a.GetResidentNum() < 6) residents.HireNew(residents.EmptyHouse());
+			Assert.False(a.CheckTermScript(a.eventData_[407].termsScript_));
+			bool open = PatrolOpen();
+			if (!open)
+			{
+				r = fx_.Town();
+				fx_.TapValue(0xD002A);
+				Assert.True(r.WaitFor("隊員7人で解放"), r.ScreenText());
+			}
+			Assert.Equal(!open, SevenMembers());
+			Assert.True(a.CheckTermScript(a.eventData_[407].termsScript_));
+			fx_.TapValue(0xD002A);
+			fx_.TapValue(0x20003);
+			Assert.True(r.WaitFor("パトロールでアイテムをGET!!"), r.ScreenText());
+			fx_.Town();
+		}
+
 		// A patrol needs members, and heroes in a battle team can't go.
 		[Fact]
 		public void PatrolRefusesNoMembersAndBattleTeamHeroes()
 		{
 			var area = ClearedArea();
+			SevenMembers();
 			var r = fx_.Town();
 			main.AppData a = fx_.Apdat;
 			game.Human hero = a.GetOwn();
@@ -195,7 +244,7 @@ namespace Program.Tests
 			fx_.Town();
 		}
 
-		// Land Co.'s reward is a map expansion: taken over, it grows the town's lot.
+		// Land Co.'s reward is a map expansion: taken over, it says so and grows the town's lot.
 		[Fact]
 		public void TakeoverRewardEnlargesTheTown()
 		{
@@ -204,8 +253,10 @@ namespace Program.Tests
 			int lot = (m.lotRight_ - m.lotLeft_ + 1) * (m.lotBottom_ - m.lotTop_ + 1);
 			Assert.Equal(82, TakeOverDuel(null, "Land Co.").type_);
 			Assert.True(r.WaitFor("買収成功"), r.ScreenText());
-			for (int i = 0; i < 10 && Top() != null && (Top().type_ >= 56 || Top().type_ == 0); i++) { r.Step(60); r.Tap(240, 160); }
-			Assert.True((m.lotRight_ - m.lotLeft_ + 1) * (m.lotBottom_ - m.lotTop_ + 1) > lot);
+			for (int i = 0; i < 10 && !On("マップの拡張"); i++) { r.Step(60); if (!On("マップの拡張")) r.Tap(240, 160); }
+			Assert.True(On("マップの拡張"), r.ScreenText());
+			r.Tap(240, 160);
+			Assert.True(JobsStagesTests.Wait(r, () => Top() == null && (m.lotRight_ - m.lotLeft_ + 1) * (m.lotBottom_ - m.lotTop_ + 1) > lot, 300), r.ScreenText());
 			fx_.Town();
 		}
 

@@ -17,7 +17,7 @@ namespace Program.Tests
 		main.AppData Ap { get { return fx_.Apdat; } }
 
 		// An empty finished house on the town map, built with the map's build code where none stands.
-		game.Building EmptyHouse()
+		internal game.Building EmptyHouse()
 		{
 			game.Map map = Ap.scene_.GetTownMap();
 			for (int i = 0; i < map.buildings_.Size(); i++)
@@ -91,7 +91,7 @@ namespace Program.Tests
 		static int hired_;
 
 		// Hires a new resident (named ResN) made in the character maker (SubForm 69) into an empty house.
-		game.Human HireNew(game.Building house)
+		internal game.Human HireNew(game.Building house)
 		{
 			OpenEmployMenu(house);
 			return Hire(house);
@@ -411,8 +411,12 @@ namespace Program.Tests
 			Assert.True(Ap.CheckAlreadyEvent(26), Dump(r));
 			if (Ap.GetMoney() < 100000) Ap.AddMoney(100000 - Ap.GetMoney());
 			data.ZissekiData z = Ap.zissekiData_.First(d => d != null && d.explain_.StartsWith("Save up"));
+			// five facilities standing, built through the build mode, clear "Build 5 buildings"
+			var build = new JobsBuildTests(fx_);
+			while (Ap.GetBuildingList().Size() < 5) build.BuildOnFreeLot(2, 11);
+			data.ZissekiData five = Ap.zissekiData_.First(d => d != null && d.explain_ == "Build 5 buildings");
 			r = fx_.Town();
-			for (int i = 0; i < 120 && z.state_ != 2; i++) r.Step();
+			for (int i = 0; i < 120 && (z.state_ != 2 || five.state_ != 2); i++) r.Step();
 			fx_.TapValue(0xD0022);
 			fx_.TapText("実績");
 			r.Step(10);
@@ -421,6 +425,7 @@ namespace Program.Tests
 			r.Step(60);
 			Assert.Equal(form.SubForm.TYPE_ZISSEKI_GET, ((form.SubForm)form.FormManager.GetInstance().GetTopForm()).type_);
 			Assert.Equal(3, z.state_);
+			Assert.Equal(3, five.state_);
 			Assert.Equal(medals + reward, Ap.GetMedal());
 			fx_.Town();
 		}
@@ -457,6 +462,17 @@ namespace Program.Tests
 			fx_.Town();
 		}
 
+		// Resident info → お別れ → through the resident's goodbye → yes.
+		internal void LetGo(game.Human h)
+		{
+			OpenResidentInfo(h);
+			fx_.TapValue(0xD002C);
+			Assert.True(fx_.R.WaitFor("Goodbye"), Dump(fx_.R));
+			TalkUntil("お別れしますか");
+			fx_.TapValue(0x20000);
+			fx_.R.Step(10);
+		}
+
 		[Fact]
 		public void FarewellRemovesTheResidentButNotTheFirstHero()
 		{
@@ -466,12 +482,7 @@ namespace Program.Tests
 			OpenResidentInfo(Ap.GetOwn());
 			fx_.TapValue(0xD002C);
 			Assert.True(r.WaitFor("お別れできません"), Dump(r));
-			OpenResidentInfo(h);
-			fx_.TapValue(0xD002C);
-			Assert.True(r.WaitFor("Goodbye"), Dump(r));
-			TalkUntil("お別れしますか");
-			fx_.TapValue(0x20000);
-			r.Step(10);
+			LetGo(h);
 			Assert.Null(house.resident_);
 			Assert.Null(h.home_);
 			Assert.DoesNotContain(h, Ap.GetResidentList().ToArray());
