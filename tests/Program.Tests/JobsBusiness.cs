@@ -20,7 +20,7 @@ namespace Program.Tests
 			return uid;
 		}
 
-		// The Outskirts won by fighting (a new game's team can): a cleared area, whose clear opens the patrol at the base.
+		// The Outskirts won by fighting (a new game's team can): a cleared area, where a patrol can go.
 		data.StageGroupData ClearedArea()
 		{
 			new JobsBattleTests(fx_).Clear(2, "Outskirts", 0);
@@ -138,7 +138,8 @@ namespace Program.Tests
 		}
 
 		// The base's patrol entry opens with the seventh member, as it reads (隊員7人で解放), whatever is cleared: at six
-		// members it stays locked; the seventh's hire brings the patrol's talk and opens it.
+		// members it stays locked; the seventh's hire brings the patrol's talk and opens it. (Where earlier play has opened it
+		// already, the term alone is checked at six and seven.)
 		[Fact]
 		public void PatrolOpensWithTheSeventhMember()
 		{
