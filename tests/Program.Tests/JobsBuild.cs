@@ -137,12 +137,18 @@ namespace Program.Tests
 			return spent;
 		}
 
+		// The first place (x, y) of the lot where chip `chipId` can stand.
+		internal int[] FreeLot(int chipId)
+		{
+			game.Map m = M;
+			return Enumerable.Range(m.lotTop_, m.lotBottom_ - m.lotTop_ + 1).SelectMany(y => Enumerable.Range(m.lotLeft_, m.lotRight_ - m.lotLeft_ + 1).Select(x => new[] { x, y }))
+				.First(c => A.IsBuildPossible(m, chipId, c[0], c[1], A.chipModels_[chipId].frame_));
+		}
+
 		// Builds chip `chipId` from tab `category` on the first place of the lot where it can stand.
 		internal void BuildOnFreeLot(int category, int chipId)
 		{
-			game.Map m = M;
-			int[] lot = Enumerable.Range(m.lotTop_, m.lotBottom_ - m.lotTop_ + 1).SelectMany(y => Enumerable.Range(m.lotLeft_, m.lotRight_ - m.lotLeft_ + 1).Select(x => new[] { x, y }))
-				.First(c => A.IsBuildPossible(m, chipId, c[0], c[1], A.chipModels_[chipId].frame_));
+			int[] lot = FreeLot(chipId);
 			Build(category, chipId, lot[0], lot[1]);
 		}
 

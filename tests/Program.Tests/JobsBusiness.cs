@@ -41,8 +41,7 @@ namespace Program.Tests
 				game.Building house;
 				do
 				{
-					int[] lot = Enumerable.Range(m.lotTop_, m.lotBottom_ - m.lotTop_ + 1).SelectMany(y => Enumerable.Range(m.lotLeft_, m.lotRight_ - m.lotLeft_ + 1).Select(x => new[] { x, y }))
-						.First(c => a.IsBuildPossible(m, 10, c[0], c[1], a.chipModels_[10].frame_));
+					int[] lot = build.FreeLot(10);
 					var r = build.OpenBuildList(1);
 					build.ChooseToBuild(r, build.RowOf(1, 10), "House");
 					build.MoveCursorTo(r, lot[0], lot[1]);
