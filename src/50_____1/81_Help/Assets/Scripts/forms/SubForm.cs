@@ -539,7 +539,7 @@ namespace form
 									if(value <= 0)
 										value = 1;
 									int q = 0;
-									q = tokuis.ElementAt(AppData.Random(2))[0];
+									q = tokuis.ElementAt(AppData.Random(tokuis.Size()))[0];
 									EquipData.sKaihatsuKodawariEffect_.AddElement(new int[]{
 										0, q, value,
 										i5, ((fuki != AppData.FUKI.MAX)? 20: 0) + n*2
