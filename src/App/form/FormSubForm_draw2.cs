@@ -38,6 +38,7 @@ public partial class SubForm : MyFormBase
 			}
 			finally
 			{
+				g.SetOrigin( currX, currY );
 			}
 			string title = LT( "新しい施設" );
 			int flag = WNDFLAG_BOX;
