@@ -703,7 +703,7 @@ namespace form
                     threadState_ = 0;
                     if (ary1_.Size() == 0 && page_ != 0)
                     {
-                        ary1_ = ary3_;
+                        ary1_ = ary2_;
                         page_ = value3_;
                     }
                 }
@@ -1614,7 +1614,7 @@ namespace form
                     textLay_.Frame();
                     if (textLay_.IsEnd())
                     {
-                        value3_ = 1;
+                        frame2_++;
                     }
                 }
                 if (value3_ != 0)
