@@ -97,7 +97,7 @@ public partial class AppData : SaveRecorder {
 		"xls" + ".dat", "sound" + ".dat", "title" + ".dat", "com" + ".dat"
 		, "event" + ".dat", "num" + ".dat", "chip" + ".dat", "game" + ".dat"
 		, "map" + ".dat", "player" + ".dat"
-		, string.Format("chara{0:D04}body%s{1}Geno.dat"		, Define.charaFormatVersion, APPLI_VERSION_RESOURCE[RES_BODY - RES_BODY])
+		, string.Format("chara{0:D04}body{1}Geno.dat"		, Define.charaFormatVersion, APPLI_VERSION_RESOURCE[RES_BODY - RES_BODY])
 		, string.Format("chara{0:D04}foot.dat"		, Define.charaFormatVersion)
 		, string.Format("chara{0:D04}hair.dat"		, Define.charaFormatVersion)
 		, string.Format("chara{0:D04}hand.dat"		, Define.charaFormatVersion)
