@@ -307,8 +307,9 @@ namespace game {
 			StreamUtil.WriteInt(os, this.attackEnemy_ != null ? this.attackEnemy_.id_ : -1);
 			StreamUtil.WriteInt(os, this.escapingFrame_);
 			StreamUtil.WriteInt(os, effGaugeFrame_);
-			StreamUtil.WriteByte(os, (sbyte) effGattaiwazaPoint_.Size());
-            for (int m = 0; m < effGattaiwazaPoint_.Size(); m++)
+			int pointNum = Math.Min(effGattaiwazaPoint_.Size(), 255);
+			StreamUtil.WriteByte(os, (sbyte) pointNum);
+            for (int m = 0; m < pointNum; m++)
             {
                 // gattaiwaza gauge
                 int[] array = (int[])effGattaiwazaPoint_.ElementAt(m);
@@ -371,7 +372,7 @@ namespace game {
             }
             escapingFrame_ = StreamUtil.ReadInt(stream);
             effGaugeFrame_ = StreamUtil.ReadInt(stream);
-            count = StreamUtil.ReadByte(stream);
+            count = StreamUtil.ReadByte(stream) & 0xFF;
             for (int n = 0; n < count; n++)
             {
                 int length = StreamUtil.ReadByte(stream);
