@@ -287,7 +287,7 @@ public void DrawTopInfo(Graphics g) {
 
 
 public void DrawTopInfo(Graphics g,int left,int width) {
-	DrawTopInfo(g,0,surface.GameView.GetInstance().GetGameWidth(),form.FormManager.GetInstance().GetTopForm());
+	DrawTopInfo(g,left,width,form.FormManager.GetInstance().GetTopForm());
 }
 
 public void DrawTopInfo(Graphics g,int left,int width,kairo.unity.form.FormBase form) {
