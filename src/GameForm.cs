@@ -124,6 +124,10 @@ namespace form
 				int sameCount = 0;
 				for (int i = 0; i < blocks.Length; i++)
 				{
+					if (sameCount < 4)
+					{
+						sameCount = 0;
+					}
 					for (int j = 0; j < blocks[i].Length; j++)
 					{
 						int cx = xi + blocks[i][j][0] * chipModel.GetWidthNum();
