@@ -224,7 +224,7 @@ if (e == null)
 {
 continue;
 }
-if (e.equipData_.type_ != page_)
+if (e.equipData_.type_ != i)
 {
 continue;
 }
