@@ -574,11 +574,11 @@ namespace form
                 {
                     num = 0;
                 }
-                if (this.canvas_.CheckKeyPulse(131072))
+                if (num > 0 && this.canvas_.CheckKeyPulse(131072))
                 {
                     this.page_ = (this.page_ - 1 + num) % num;
                 }
-                else if (this.canvas_.CheckKeyPulse(524288))
+                else if (num > 0 && this.canvas_.CheckKeyPulse(524288))
                 {
                     this.page_ = (this.page_ + 1 + num) % num;
                 }
