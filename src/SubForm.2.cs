@@ -808,6 +808,10 @@ namespace form
 								for (int j = 0; j < apdat_.equips_.Size(); j ++)
 								{
 									game.Equip e4 = apdat_.equips_.ElementAt(j);
+									if (e == e4)
+									{
+										continue;
+									}
 									if (e4.equipData_ == e2)
 									{
 										if (e3 == null)

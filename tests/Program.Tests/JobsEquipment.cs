@@ -272,7 +272,8 @@ namespace Program.Tests
 			}
 		}
 
-		// Job 14 rule: at its evolution level (5) a suit evolves only by using up a second one of its kind; then it may grow to 10.
+		// Job 14 rule: at its evolution level (5) a suit evolves only by using up a second one of its kind, never itself, even
+		// where the second is grown as far; then it may grow to 10.
 		[Fact]
 		public void EvolveASuitByUsingASecondOne()
 		{
@@ -289,9 +290,11 @@ namespace Program.Tests
 				WaitForm(r, form.SubForm.TYPE_SOUBI_KYOUKA);
 
 				second = Give(12);
+				second.AddLevel(4);
 				fx_.TapText("進化させる");
 				Assert.True(r.WaitFor("進化！"), Dump(r));
 				Assert.False(A.equips_.Contains(second));
+				Assert.True(A.equips_.Contains(e));
 				for (int i = 0; i < 10 && e.kakusei_; i++) { r.Key("select"); r.Step(30); }
 				Assert.False(e.kakusei_);
 				Assert.Equal(10, e.GetLevelMax());
