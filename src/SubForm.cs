@@ -80,7 +80,7 @@ namespace form
 			subForm.textLay_.SetSpeed(3000);
 			subForm.textLay_.SetColor(Graphics.GetColorOfRGB(TYPE_STAGE_FAILE, 35, 54));
 			subForm.textLay_.SetLineSpace(4);
-			subForm.textLay_.SetText(text);
+			subForm.textLay_.SetText(subForm.textAry_[subForm.textIdx_]);
 			if (global::kairo.common.cfg.Config.DEBUG)
 			{
 				subForm.textLay_.SetTextCheckSize(-1);
