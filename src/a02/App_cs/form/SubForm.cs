@@ -576,6 +576,7 @@ namespace form
                             num3++;
                         }
                         qlist1_ = JTool.MakeArray<int[][]>(new int[] { 2, num3 });
+                        num3 = 0;
                         for (int i = 0; i < apdat_.stageShopData_.Length; i++)
                         {
                             if (apdat_.stageShopData_[i] == null)
@@ -586,10 +587,11 @@ namespace form
                             {
                                 continue;
                             }
-                            qlist1_[0][i] = i;
+                            qlist1_[0][num3++] = i;
                         }
                         if (apdat_.currentStage_ != null)
                         {
+                            num3 = 0;
                             for (int i = 0; i < apdat_.stageShopData_.Length; i++)
                             {
                                 if (apdat_.stageShopData_[i] == null)
@@ -600,8 +602,8 @@ namespace form
                                 {
                                     continue;
                                 }
-                                qlist1_[0][i] = i;
-                                qlist1_[1][i] = (apdat_.stageShopData_[i].enable_ ? 1 : 0);
+                                qlist1_[0][num3] = i;
+                                qlist1_[1][num3++] = (apdat_.stageShopData_[i].enable_ ? 1 : 0);
                             }
                             select_ = ary1_.IndexOf(apdat_.currentStage_);
                         }
