@@ -316,7 +316,7 @@ namespace form
 					}
 					else if (chara.talk_ == - 4)
 					{
-						apdat_.resCom_.seb[TYPE_TICKET_RIREKI].DrawFrame(g, x + 42, y + TYPE_STAGE_CLEAR_BONUS, apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[TYPE_TIME_CAPSUL].GetMaxFrame(), - 1);
+						apdat_.resCom_.seb[TYPE_TICKET_RIREKI].DrawFrame(g, x + 42, y + TYPE_STAGE_CLEAR_BONUS, apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[TYPE_TICKET_RIREKI].GetMaxFrame(), - 1);
 					}
 					else if (chara.talk_ != - 1)
 					{
