@@ -210,6 +210,7 @@ namespace data{
 		
 		//報酬の名まえ
 		public String GetRewardText() {
+			if(execScript_.Length == 0) return Language.LT("報酬なし");
 			//口紅
 			if(execScript_[0][0] == 10) return apdat_.chipModels_[execScript_[0][1]].name_;
 			//ワンピース
@@ -258,6 +259,7 @@ namespace data{
 		
 		//報酬の説明
 		public String GetExplainText() {
+			if(execScript_.Length == 0) return Language.LT("なし");
 			//口紅
 			if(execScript_[0][0] == 10) return Language.LT("が手に入る！");
 			//ワンピース
