@@ -69,7 +69,7 @@ namespace data
 					for (int j = 0; j < sozai_.Length; j++) {
 						_sozai[i][j][0] = sozai_[j][0];
 						_sozai[i][j][1] = sozai_[j][1];
-						_sozai[i][j][1] += add_[equip.rank_];
+						_sozai[i][j][1] += add_[i];
 					}
 				}
 			}
@@ -83,7 +83,7 @@ namespace data
 						if (_sozaiNormal[i][j][1] <= 0) {
 							_sozaiNormal[i][j][1] = 1;
 						}
-						_sozaiNormal[i][j][1] += add_[equip.rank_];
+						_sozaiNormal[i][j][1] += add_[i];
 					}
 				}
 			}
