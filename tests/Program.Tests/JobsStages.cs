@@ -389,6 +389,11 @@ namespace Program.Tests
 				Assert.Equal(size + 1, team.Size());
 				Assert.Same(h, team.ElementAt(size));
 
+				// back with a member chosen lets go of the choice only
+				fx_.TapValue(0x20000 | size);
+				r.Key("soft2");
+				r.Step(5);
+				Assert.Equal(62, TopType());
 				fx_.TapValue(0x20000 | size);
 				fx_.TapValue(0xC0001);
 				r.Step(10);

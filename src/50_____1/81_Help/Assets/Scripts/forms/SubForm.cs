@@ -1194,7 +1194,7 @@ namespace form
 				}
 				else
 				{
-					Update5();
+					return Update5();
 				}
 			}
 

@@ -446,6 +446,7 @@ namespace form
 					{
 						this.select_ = -1;
 						this.select2_ = -1;
+						return true;
 					}
 					else
 					{
