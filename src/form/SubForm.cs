@@ -198,8 +198,8 @@ namespace form
                 space_=-1;
 
 				touchScroll_=value1_*-(24+1);
-				if(touchScroll_<numElements_*26-listViewH_){
-					touchScroll_=numElements_*26-listViewH_;
+				if(numElements_*26>listViewH_ && touchScroll_<listViewH_-numElements_*26){
+					touchScroll_=listViewH_-numElements_*26;
 				}
 			} else
 			if(type_==TYPE_AISYOU_DETAIL_LIST){
