@@ -1563,8 +1563,8 @@ namespace game
 			}
 			StreamUtil.WriteShort(os, save);
 			
-			StreamUtil.WriteByte(os, (sbyte)children_.Length);
-			for (int i = 0; i < children_.Length; i++)
+			StreamUtil.WriteByte(os, (sbyte)(children_ == null ? 0 : children_.Length));
+			for (int i = 0; children_ != null && i < children_.Length; i++)
 			{
 				save = -1;
 				if (children_[i] != null)
