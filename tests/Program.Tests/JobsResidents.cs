@@ -397,15 +397,17 @@ namespace Program.Tests
 			game.Human hero = Ap.GetOwn();
 			Assert.True(r.WaitFor(hero.GetName()), Dump(r));
 			Assert.True(Ap.CheckAlreadyEvent(25));
-			// every hero in a suit (suits bought as play would): putting the hero's on again takes the story on
+			// every hero in a suit, and another suit in the box (bought as play would): putting it on the hero takes the story on
 			foreach (game.Human h in Ap.humans_.ToArray().Where(h => h.type_ == 0 && h.equip_[0] == null))
 			{
 				h.equip_[0] = new game.Equip(hero.equip_[0].equipData_);
 				Ap.equips_.AddElement(h.equip_[0]);
 			}
+			data.EquipData other = Ap.equipData_.First(d => d != null && d.type_ == 0 && d.Check(1) && d != hero.equip_[0].equipData_);
+			Ap.equips_.AddElement(new game.Equip(other));
 			OpenResidentInfo(hero);
 			fx_.TapValue(0x20000);
-			fx_.TapText(hero.equip_[0].equipData_.name_);
+			fx_.TapText(other.name_);
 			fx_.TapText("装備する");
 			r.Step(10);
 			Assert.True(Ap.CheckAlreadyEvent(26), Dump(r));

@@ -84,8 +84,6 @@ namespace form {
 					surface.GameView.AddTouch(g, 35, rect_[0], rect_[1], rect_[2], rect_[3], 0x020000,
 						kairo.unity.surface.TouchOption.Create().Margin(10,10,10,10));
 				}
-				surface.GameView.AddTouch(g, 35, rect_[0], rect_[1], rect_[2], rect_[3], 0x020000,
-					kairo.unity.surface.TouchOption.Create().Margin(10,10,10,10));
 				
 				
 			}else if (type_ == 29) {
