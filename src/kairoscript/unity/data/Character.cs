@@ -220,7 +220,7 @@ namespace data
 				{
 					if(seb % 4 == 2)
 					{
-						apdat_.resCom_.seb[104].DrawFrame(g, x, y, apdat_.resCom_.img,
+						apdat_.resCom_.seb[105].DrawFrame(g, x, y, apdat_.resCom_.img,
 														 frame % apdat_.resCom_.seb[105].GetMaxFrame());
 					}
 					else
@@ -233,7 +233,7 @@ namespace data
 				{
 					if(seb % 4 == 2)
 					{
-						apdat_.resCom_.seb[118].DrawFrame(g, x, y, apdat_.resCom_.img, frame % apdat_.resCom_.seb[119].GetMaxFrame());
+						apdat_.resCom_.seb[119].DrawFrame(g, x, y, apdat_.resCom_.img, frame % apdat_.resCom_.seb[119].GetMaxFrame());
 					}
 					else
 					{
