@@ -523,6 +523,9 @@ namespace form {
                     if (kichiEquip.gattaiWazaPoint_ < 300) {
                         changePower = false;
                     }
+                    if (apdat_.stageMap_.GetAliveResidentsCount() < 2) {
+                        changePower = false;
+                    }
 
                 }
 
