@@ -246,6 +246,7 @@ namespace main
 				{
 					effects[j] = StreamUtil.ReadShort( stream );
 				}
+				vec.AddElement( effects );
 			}
 
 			return vec;
@@ -579,7 +580,7 @@ namespace main
 
 		public long IntsToLong( int hi , int lo )
 		{
-			return ( hi << 0 ) | lo;
+			return ( (long)hi << 32 ) | ( lo & 0xFFFFFFFFL );
 		}
 
 		/**
