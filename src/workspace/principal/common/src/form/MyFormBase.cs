@@ -337,7 +337,7 @@ namespace form
 			if (pageMax >= 1) {
 				title += " " + (page + 1) + "/" + pageMax;
 				
-				if (!Jp ()) {
+				if (!Jp () && barArwSpace != -1) {
 					barArwSpace += 10;
 				}
 			}
