@@ -178,9 +178,9 @@ namespace form
 							}
 						}
 					}
-					if (isEnd && !apdat_.CheckAlreadyEvent(TYPE_PATROL1))
+					if (isEnd && !apdat_.CheckAlreadyEvent(72))
 					{
-						apdat_.ExecEvent(TYPE_PATROL1, null, null);
+						apdat_.ExecEvent(72, null, null);
 					}
 					if (apdat_.IsPushSoftLabel(3, 1048576))
 					{
@@ -211,9 +211,9 @@ namespace form
 									continue;
 								}
 								elist.AddElement(equipData0);
-								if (!apdat_.CheckAlreadyEvent(TYPE_EDIT_TEAM_LIST_FRIEND))
+								if (!apdat_.CheckAlreadyEvent(109))
 								{
-									apdat_.ExecEvent(TYPE_EDIT_TEAM_LIST_FRIEND, null, null);
+									apdat_.ExecEvent(109, null, null);
 								}
 								game.Equip eq = new game.Equip(equipData0);
 								eq.level_ = apdat_.currentStage_.zakoLevel_/6 - main.AppData.Random(3);
@@ -287,9 +287,9 @@ namespace form
 					dialog_ = null;
 				}
 				frame_ = (frame_ + 1) % int.MaxValue;
-				if (frame_ >= 30 && !apdat_.CheckAlreadyEvent(TYPE_ZIGYOU_SKILL_LIST))
+				if (frame_ >= 30 && !apdat_.CheckAlreadyEvent(59))
 				{
-					dialog_ = apdat_.ExecEvent(TYPE_ZIGYOU_SKILL_LIST, null, null);
+					dialog_ = apdat_.ExecEvent(59, null, null);
 					return true;
 				}
 				if (dialog_ != null)
@@ -306,9 +306,9 @@ namespace form
 				{
 					if (select_ == 0)
 					{
-						if (apdat_.GetMedal() < TYPE_HENSHIN_LIST)
+						if (apdat_.GetMedal() < 100)
 						{
-							dialog_ = apdat_.ExecEvent(TYPE_GET_ITEM, null, null);
+							dialog_ = apdat_.ExecEvent(96, null, null);
 							dialog_.dialogId_ = DLGID_TICKET;
 							return Push(dialog_);
 						}
@@ -425,7 +425,7 @@ namespace form
 							apdat_.currentStage_.secondFrame_ = 0;
 							apdat_.currentStage_.score_ = 0;
 						}
-						apdat_.SubMedal(TYPE_HENSHIN_LIST);
+						apdat_.SubMedal(100);
 						apdat_.save_.ints[54] = main.AppData.ClampMax(apdat_.save_.ints[54] + 1, int.MaxValue);
 						system.KairoService.GetInstance().AccessCounter(0, "continue", 1, true);
 						apdat_.battleBonusLog_ = new java.util.Vector[apdat_.editResidents_.Length];
@@ -470,14 +470,14 @@ namespace form
 				{
 					if (select_ == 1)
 					{
-						if (apdat_.GetMedal() < TYPE_HENSHIN_LIST)
+						if (apdat_.GetMedal() < 100)
 						{
-							dialog_ = apdat_.ExecEvent(TYPE_GET_ITEM, null, null);
+							dialog_ = apdat_.ExecEvent(96, null, null);
 							dialog_.dialogId_ = DLGID_TICKET;
 							return Push(dialog_);
 						}
-						apdat_.SubMedal(TYPE_HENSHIN_LIST);
-						apdat_.save_.ints[TYPE_ZIGYOU_TOP] = main.AppData.ClampMax(apdat_.save_.ints[TYPE_ZIGYOU_TOP] + 1, int.MaxValue);
+						apdat_.SubMedal(100);
+						apdat_.save_.ints[55] = main.AppData.ClampMax(apdat_.save_.ints[55] + 1, int.MaxValue);
 						system.KairoService.GetInstance().AccessCounter(0, "stamina", 1, true);
 						apdat_.AddStamina(apdat_.GetStaminaMax());
 						apdat_.staminaSecond_ = new kairo.unity.util.SecureInt(0);
@@ -752,14 +752,14 @@ namespace form
 					page_ = (page_ + 1 + ((java.util.Vector<object>) ary1_).Size()) % ((java.util.Vector<object>) ary1_).Size();
 				}
 				game.Equip e = (game.Equip) ((java.util.Vector<object>) ary1_).ElementAt(page_);
-				if (e.kakusei_ && !apdat_.CheckAlreadyEvent(TYPE_ITEM_SHOP))
+				if (e.kakusei_ && !apdat_.CheckAlreadyEvent(39))
 				{
-					apdat_.ExecEvent(TYPE_ITEM_SHOP, null, null);
+					apdat_.ExecEvent(39, null, null);
 					return true;
 				}
 				if (canvas_.CheckKeyPulse(1048576))
 				{
-					if (select_ == TYPE_HENSHIN_LIST)
+					if (select_ == 100)
 					{
 						select_ = 0;
 						SubForm sf = new form.SubForm(TYPE_KAIZOU_LIST);
@@ -931,7 +931,7 @@ namespace form
 						{
 							game.Human hisyo = apdat_.GetHumanHisyo();
 							hisyo.ChangeState(1);
-							hisyo.equip_[0] = new game.Equip(apdat_.equipData_[TYPE_ZISSEKI_GET]);
+							hisyo.equip_[0] = new game.Equip(apdat_.equipData_[115]);
 							java.util.Vector<object> residents = (java.util.Vector<object>)(java.util.Vector) apdat_.editResidents_[0];
 							residents.AddElement(hisyo);
 						}
@@ -984,7 +984,7 @@ namespace form
 							Push(sf);
 						}
 						apdat_.effectStageMap_ = new java.util.Vector<int[]>();
-						apdat_.save_.ints[TYPE_SOUBI_KAIHATSU2] = 0;
+						apdat_.save_.ints[51] = 0;
 						apdat_.ClearZSortObjects();
 						apdat_.frmGame_.MakeZSortZimen();
 						apdat_.frmGame_.ResetOffscreen();
@@ -1172,7 +1172,7 @@ namespace form
 					return Pop();
 				}
 				frame_ = (frame_ + 1) % int.MaxValue;
-				if (frame_ >= TYPE_ITEM_MATOMEGAI)
+				if (frame_ >= 130)
 				{
 					textLay_.Frame();
 				}
@@ -1322,7 +1322,7 @@ namespace form
 							{
 								if (apdat_.GetMedal() < item.price_)
 								{
-									dialog_ = apdat_.ExecEvent(TYPE_GET_ITEM, null, null);
+									dialog_ = apdat_.ExecEvent(96, null, null);
 									dialog_.dialogId_ = DLGID_TICKET;
 									return Push(dialog_);
 								}
@@ -1365,12 +1365,12 @@ namespace form
 								{
 									apdat_.SetStamina(apdat_.GetStaminaMax());
 									apdat_.staminaSecond_ = new kairo.unity.util.SecureInt(0);
-									apdat_.ExecEvent(TYPE_HENSHIN_DETAIL, null, null);
+									apdat_.ExecEvent(101, null, null);
 								}
 								else if (item.Check(67108864))
 								{
 									apdat_.save_.ints[43] = 1;
-									apdat_.ExecEvent(TYPE_STAGE_SUSPEND, null, null);
+									apdat_.ExecEvent(107, null, null);
 								}
 							}
 							value2_ = 0;
@@ -1453,7 +1453,7 @@ namespace form
 					{
 						if (apdat_.GetMedal() < item.price_ * value1_)
 						{
-							dialog_ = apdat_.ExecEvent(TYPE_GET_ITEM, null, null);
+							dialog_ = apdat_.ExecEvent(96, null, null);
 							dialog_.dialogId_ = DLGID_TICKET;
 							return Push(dialog_);
 						}

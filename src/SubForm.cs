@@ -43,7 +43,7 @@ namespace form
 			subForm.textLay_ = new TextLayout();
 			subForm.textLay_.SetSize(170f, 60f);
 			subForm.textLay_.SetSpeed(3000);
-			subForm.textLay_.SetColor(Graphics.GetColorOfRGB(TYPE_STAGE_FAILE, 35, 54));
+			subForm.textLay_.SetColor(Graphics.GetColorOfRGB(37, 35, 54));
 			subForm.textLay_.SetLineSpace(4);
 			subForm.textLay_.SetText(subForm.textAry_[subForm.textIdx_]);
 			if (global::kairo.common.cfg.Config.DEBUG)
@@ -78,7 +78,7 @@ namespace form
 			subForm.textLay_ = new TextLayout();
 			subForm.textLay_.SetSize(170f, 60f);
 			subForm.textLay_.SetSpeed(3000);
-			subForm.textLay_.SetColor(Graphics.GetColorOfRGB(TYPE_STAGE_FAILE, 35, 54));
+			subForm.textLay_.SetColor(Graphics.GetColorOfRGB(37, 35, 54));
 			subForm.textLay_.SetLineSpace(4);
 			subForm.textLay_.SetText(subForm.textAry_[subForm.textIdx_]);
 			if (global::kairo.common.cfg.Config.DEBUG)
@@ -116,7 +116,7 @@ namespace form
 			subForm.textLay_ = new TextLayout();
 			subForm.textLay_.SetSize(170f, 60f);
 			subForm.textLay_.SetSpeed(3000);
-			subForm.textLay_.SetColor(Graphics.GetColorOfRGB(TYPE_STAGE_FAILE, 35, 54));
+			subForm.textLay_.SetColor(Graphics.GetColorOfRGB(37, 35, 54));
 			subForm.textLay_.SetLineSpace(4);
 			subForm.textLay_.SetText(subForm.textAry_[subForm.textIdx_]);
 			return subForm;
@@ -147,7 +147,7 @@ namespace form
 			subForm.textLay_ = new TextLayout();
 			subForm.textLay_.SetSize(170f, 60f);
 			subForm.textLay_.SetSpeed(3000);
-			subForm.textLay_.SetColor(Graphics.GetColorOfRGB(TYPE_STAGE_FAILE, 35, 54));
+			subForm.textLay_.SetColor(Graphics.GetColorOfRGB(37, 35, 54));
 			subForm.textLay_.SetLineSpace(4);
 			subForm.textLay_.SetText(subForm.textAry_[subForm.textIdx_]);
 			return subForm;
@@ -229,7 +229,7 @@ namespace form
 			{
 				subForm.textLay_.SetLineSpace(6);
 			}
-			subForm.textLay_.SetColor(Graphics.GetColorOfRGB(80, TYPE_ZIGYOU_SKILL_LIST2, TYPE_PATROL_RESIDENT_LIST));
+			subForm.textLay_.SetColor(Graphics.GetColorOfRGB(80, 79, 75));
 			subForm.textLay_.SetText(text);
 			subForm.textLay_.Flush();
 			subForm.page_ = 0;

@@ -296,7 +296,7 @@ public partial class SubForm: MyFormBase {
 		{
 			llist1_ = new long[4];
 			var skill = apdat_.companySkillData_[value1_];
-			value3_ = TYPE_HENSHIN_LIST;
+			value3_ = 100;
 			if (value2_ == 0 && skill.skillKouka_[4] == 0)
 			{
 				if (apdat_.GetBuildParamAll(baisyuuCtrl_.target_.category_) >= baisyuuCtrl_.target_.categoryValue_)
@@ -311,10 +311,10 @@ public partial class SubForm: MyFormBase {
 			if (value2_ == 1 && skill.skillKouka_[5] > 0)
 			{
 				var rate = skill.skillKouka_[5];
-				rate = rate * value3_ / TYPE_HENSHIN_LIST;
-				long shisan = baisyuuCtrl_.target_.GetEnemyShisan() * rate / TYPE_HENSHIN_LIST;
+				rate = rate * value3_ / 100;
+				long shisan = baisyuuCtrl_.target_.GetEnemyShisan() * rate / 100;
 				var kounyuuSuu = baisyuuCtrl_.GetKounyuuSuu();
-				if (shisan < baisyuuCtrl_.GetKounyuuKinngaku(kounyuuSuu[kounyuuSuu.Length-1]) * 210 / TYPE_HENSHIN_LIST)
+				if (shisan < baisyuuCtrl_.GetKounyuuKinngaku(kounyuuSuu[kounyuuSuu.Length-1]) * 210 / 100)
 				{
 					value3_ = (int)(baisyuuCtrl_.GetKounyuuKinngaku(kounyuuSuu[kounyuuSuu.Length-1]) * 210 / shisan);
 				}
@@ -325,7 +325,7 @@ public partial class SubForm: MyFormBase {
 			}
 			else
 			{
-				jingle_ = TYPE_STAGE_FAILE;
+				jingle_ = 37;
 			}
 		}
 		else if (type_ == TYPE_ZIGYOU_BAISYUU_START)

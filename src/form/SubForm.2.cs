@@ -14,7 +14,7 @@ namespace form
 			if (type_ == TYPE_ZIGYOU_TOP) {
 				int eventId = eventIds_[0];
 				resEvents_[eventId].seb[0].DrawFrame(g, (float)(VIEW_W / 2), (float)VIEW_H, resEvents_[eventId].img, 0, -1);
-				DrawFullWindow(g, MyFormBase.LT("事業活動"), TYPE_HENSHIN_LIST);
+				DrawFullWindow(g, MyFormBase.LT("事業活動"), 100);
 				int top = 44 + (VIEW_H + 22 - 240) / 2;
 				int buttonW = 156;
 				int buttonH = 38;
@@ -40,7 +40,7 @@ namespace form
 				for (int i = 0; i < labels.Length; i++) {
 					int x = buttonX;
 					int y = top + i * buttonStep;
-					int[] button = apdat_.DrawCommandButton03(g, labels[i], x, y, buttonW, buttonH, main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(146, 146, 146), main.AppData.COLOR_BLACK, Graphics.GetColorOfRGB(64, 188, TYPE_AISYOU_DETAIL_LIST), Graphics.GetColorOfRGB(TYPE_DEBUG_TIMEADVANCE, DLGID_TICKET, TYPE_DEBUG_TIMEADVANCE), Graphics.GetColorOfRGB(232, 248, 184));
+					int[] button = apdat_.DrawCommandButton03(g, labels[i], x, y, buttonW, buttonH, main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(146, 146, 146), main.AppData.COLOR_BLACK, Graphics.GetColorOfRGB(64, 188, 88), Graphics.GetColorOfRGB(110, DLGID_TICKET, 110), Graphics.GetColorOfRGB(232, 248, 184));
 					surface.GameView.AddTouch(g, 35, button[0], button[1], button[2], button[3], 131072 | i, TouchOption.Create().Margin(0, 0, 0, 0));
 					int badgeOffset = 0;
 					if (Language.English()) {
@@ -48,7 +48,7 @@ namespace form
 					}
 					if (i == 0) {
 						if (hasNewTarget) {
-							apdat_.resCom_.seb[TYPE_SOUBI_LIST3].DrawFrame(g, (float)(button[0] + 3), (float)(button[1] + 3), apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
+							apdat_.resCom_.seb[49].DrawFrame(g, (float)(button[0] + 3), (float)(button[1] + 3), apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
 						}
 						apdat_.resInterface_.seb[4].DrawFrame(g, (float)(button[0] + button[2] - 20 + badgeOffset), (float)(button[1] + button[3] / 2), apdat_.resInterface_.img, 0, -1);
 						apdat_.DrawNumImage(g, 21, string.Empty, (long)targets.Size(), string.Empty, button[0] + button[2] - 20 + badgeOffset, button[1] + button[3] / 2, 0, 34);
@@ -61,24 +61,24 @@ namespace form
 				int eventId = eventIds_[0];
 				resEvents_[eventId].seb[0].DrawFrame(g, (float)(VIEW_W / 2), (float)VIEW_H, resEvents_[eventId].img, 0, -1);
 				int[] buyCounts = baisyuuCtrl_.GetKounyuuSuu();
-				int[] title = DrawFullTitle(g, MyFormBase.LT("企業買収"), TYPE_HENSHIN_LIST);
+				int[] title = DrawFullTitle(g, MyFormBase.LT("企業買収"), 100);
 				int panelW = 354;
 				if (view_.GetGameWidth() < panelW) {
 					panelW = view_.GetGameWidth();
 				}
 				int[] panel = apdat_.DrawWindow03(g, (VIEW_W - panelW) / 2, title[1] + title[3] + 2 + (VIEW_H + 22 - 240) / 2, panelW, 145f, Graphics.GetColorOfRGB(0, 0, 0), Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(128, 128, 128), Graphics.GetColorOfRGB(255, 255, 255));
 				main.AppData.DrawGradation(g, (float)(panel[0] + 2), (float)(panel[1] + 2), (float)(panel[2] - 6), (float)(panel[3] - 6), main.AppData.COLOR_WHITE, main.AppData.COLOR_GRAY);
-				int captionW = TYPE_CUSTOMER_LIST;
+				int captionW = 129;
 				int captionH = 33;
-				int boxW = TYPE_ITEM_USE_RESIDENT_LIST;
+				int boxW = 102;
 				int boxH = 33;
-				int enemyPercent = baisyuuCtrl_.enemyKabusuu_ * TYPE_HENSHIN_LIST / baisyuuCtrl_.target_.kabusuu_;
-				int myPercent = baisyuuCtrl_.myKabusuu_ * TYPE_HENSHIN_LIST / baisyuuCtrl_.target_.kabusuu_;
+				int enemyPercent = baisyuuCtrl_.enemyKabusuu_ * 100 / baisyuuCtrl_.target_.kabusuu_;
+				int myPercent = baisyuuCtrl_.myKabusuu_ * 100 / baisyuuCtrl_.target_.kabusuu_;
 				int top = panel[1];
 
 				// rival side
 				g.SetRenderMode(1, 222, 33);
-				int[] enemyCaption = apdat_.FillCaption2(g, panel[0] - 3, top + 2, captionW, captionH, Graphics.GetColorOfRGB(KIGYOU_SKILL_LIST_STEP_X, 207, 239), Graphics.GetColorOfRGB(TYPE_KAIZOU_LIST, 150, 207));
+				int[] enemyCaption = apdat_.FillCaption2(g, panel[0] - 3, top + 2, captionW, captionH, Graphics.GetColorOfRGB(KIGYOU_SKILL_LIST_STEP_X, 207, 239), Graphics.GetColorOfRGB(77, 150, 207));
 				g.SetRenderMode(0, 255, 0);
 				main.AppData.DrawStringBold(g, MyFormBase.LT("予算"), (float)(enemyCaption[0] + 18), (float)(enemyCaption[1] + 4), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, 10, true);
 				main.AppData.DrawStringBold(g, MyFormBase.LT("資金"), (float)(enemyCaption[0] + 18), (float)(enemyCaption[1] + 4 + 16), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, 10, true);
@@ -89,7 +89,7 @@ namespace form
 				if (baisyuuCtrl_.enemyShisanFrame_ > 0) {
 					int elapsed = 40 - baisyuuCtrl_.enemyShisanFrame_;
 					int bounce = (int)main.AppData.QuadraticFunction(1f, main.AppData.ClampMax(elapsed, 4), 2f, -4f);
-					int numType = baisyuuCtrl_.enemyShisanAft_ > baisyuuCtrl_.enemyShisanPre_ ? TYPE_STAGE_FAILE : TYPE_ITEM_SHOP;
+					int numType = baisyuuCtrl_.enemyShisanAft_ > baisyuuCtrl_.enemyShisanPre_ ? 37 : 39;
 					string sign = baisyuuCtrl_.enemyShisanAft_ > baisyuuCtrl_.enemyShisanPre_ ? main.AppData.NUM_PLUS : main.AppData.NUM_MINUS;
 					int diff = java.lang.JMath.Abs(baisyuuCtrl_.enemyShisanPre_ - baisyuuCtrl_.enemyShisanAft_);
 					apdat_.DrawNumDotImage(g, numType, sign, diff, string.Empty, enemyCaption[0] + enemyCaption[2], enemyCaption[1] + 11 + bounce, 0, 4);
@@ -106,20 +106,20 @@ namespace form
 				if (Language.English()) {
 					sharesOffset = -8;
 				}
-				apdat_.resNum_.seb[TYPE_SOUBI_LIST3].DrawFrame(g, (float)(enemyBox[0] + enemyBox[2] - 5 - 9 + sharesOffset), (float)(enemyBox[1] + 5), apdat_.resNum_.img, 24, -1);
-				apdat_.DrawNumConnmaImage(g, TYPE_SOUBI_LIST3, string.Empty, baisyuuCtrl_.enemyKabusuu_, string.Empty, enemyBox[0] + enemyBox[2] - 5 - 9 + sharesOffset, enemyBox[1] + 5, 0, 4);
+				apdat_.resNum_.seb[49].DrawFrame(g, (float)(enemyBox[0] + enemyBox[2] - 5 - 9 + sharesOffset), (float)(enemyBox[1] + 5), apdat_.resNum_.img, 24, -1);
+				apdat_.DrawNumConnmaImage(g, 49, string.Empty, baisyuuCtrl_.enemyKabusuu_, string.Empty, enemyBox[0] + enemyBox[2] - 5 - 9 + sharesOffset, enemyBox[1] + 5, 0, 4);
 				apdat_.DrawNumImage(g, 20, string.Empty, (long)enemyPercent, main.AppData.NUM_PERCENT, enemyBox[0] + enemyBox[2] / 2, enemyBox[1] + 5 + 13, 0, 2);
 				if (enemyPercent > myPercent) {
-					apdat_.resCom_.seb[181].DrawFrame(g, (float)(enemyBox[0] + TYPE_EMPLOY_MENU), (float)(enemyBox[1] + 16), apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[181].DrawFrame(g, (float)(enemyBox[0] + 68), (float)(enemyBox[1] + 16), apdat_.resCom_.img, 0, -1);
 				}
 				if (baisyuuCtrl_.enemyShikinFrame_ > 0) {
 					if (baisyuuCtrl_.enemyKounyuu_.Size() > 0) {
-						int numType = baisyuuCtrl_.enemyShikinAft_ > baisyuuCtrl_.enemyShikinPre_ ? TYPE_STAGE_FAILE : TYPE_ITEM_SHOP;
+						int numType = baisyuuCtrl_.enemyShikinAft_ > baisyuuCtrl_.enemyShikinPre_ ? 37 : 39;
 						string sign = baisyuuCtrl_.enemyShikinAft_ > baisyuuCtrl_.enemyShikinPre_ ? main.AppData.NUM_PLUS : main.AppData.NUM_MINUS;
 						int diff = java.lang.JMath.Abs(baisyuuCtrl_.enemyShikinPre_ - baisyuuCtrl_.enemyShikinAft_);
 						apdat_.DrawNumDotImage(g, numType, sign, diff, string.Empty, enemyCaption[0] + enemyCaption[2], enemyCaption[1] + 29, 0, 4);
 					} else {
-						int numType = baisyuuCtrl_.enemyShikinAft_ > baisyuuCtrl_.enemyShikinPre_ ? TYPE_STAGE_FAILE : TYPE_ITEM_SHOP;
+						int numType = baisyuuCtrl_.enemyShikinAft_ > baisyuuCtrl_.enemyShikinPre_ ? 37 : 39;
 						string sign = baisyuuCtrl_.enemyShikinAft_ > baisyuuCtrl_.enemyShikinPre_ ? main.AppData.NUM_PLUS : main.AppData.NUM_MINUS;
 						int diff = java.lang.JMath.Abs(baisyuuCtrl_.enemyShikinPre_ - baisyuuCtrl_.enemyShikinAft_);
 						apdat_.DrawNumDotImage(g, numType, sign, diff, string.Empty, enemyCaption[0] + enemyCaption[2], enemyCaption[1] + 29, 0, 4);
@@ -129,7 +129,7 @@ namespace form
 					apdat_.DrawNumImage(g, 21, main.AppData.NUM_PLUS, (long)baisyuuCtrl_.enemyKounyuu_.Size(), string.Empty, enemyBox[0] + enemyBox[2] + 11, enemyBox[1] + 13, 0, 4);
 				}
 				int enemyGaugeX = panel[0] + 26;
-				int enemyGaugeY = top + TYPE_SOUBI_IPPAI;
+				int enemyGaugeY = top + 120;
 				baisyuuCtrl_.DrawEnemyGauge(g, enemyGaugeX, enemyGaugeY);
 				int enemyMotion = 21;
 				int enemyMotionFrame = 0;
@@ -143,22 +143,22 @@ namespace form
 					enemyMotion = 173;
 					enemyPose = 0;
 				}
-				baisyuuCtrl_.enemyHuman_.DrawHuman(g, panel[0] + 16, top + TYPE_SOUBI_IPPAI, enemyMotion, enemyMotionFrame, enemyPose, enemyFlag);
-				apdat_.resCom_.seb[180].DrawFrame(g, (float)(panel[0] + 16), (float)(top + TYPE_SOUBI_IPPAI - 7), apdat_.resCom_.img, 1, -1);
+				baisyuuCtrl_.enemyHuman_.DrawHuman(g, panel[0] + 16, top + 120, enemyMotion, enemyMotionFrame, enemyPose, enemyFlag);
+				apdat_.resCom_.seb[180].DrawFrame(g, (float)(panel[0] + 16), (float)(top + 120 - 7), apdat_.resCom_.img, 1, -1);
 				if (enemyPercent > myPercent) {
-					apdat_.resCom_.seb[185].DrawFrame(g, (float)(panel[0] + 16), (float)(top + TYPE_SOUBI_IPPAI - 25), apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[185].DrawFrame(g, (float)(panel[0] + 16), (float)(top + 120 - 25), apdat_.resCom_.img, 0, -1);
 					int countOffset = main.AppData.IsJapaneseStyle() ? 0 : -22;
 					if (main.AppData.IsChineseStyle()) {
 						countOffset = 28;
 					}
-					main.AppData.DrawString(g, java.lang.JString.ValueOf(main.AppData.ClampMin(50 - enemyPercent, 0)), (float)(panel[0] + 16 + 29 + countOffset), (float)(top + TYPE_SOUBI_IPPAI - TYPE_GATYA), main.AppData.COLOR_RED, 4, 10);
+					main.AppData.DrawString(g, java.lang.JString.ValueOf(main.AppData.ClampMin(50 - enemyPercent, 0)), (float)(panel[0] + 16 + 29 + countOffset), (float)(top + 120 - 45), main.AppData.COLOR_RED, 4, 10);
 				}
-				g.SetColor(Graphics.GetColorOfRGB(105, TYPE_DEBUG_TIMEADVANCE, TYPE_TIME_CAPSUL));
-				g.DrawString(MyFormBase.LF("8,,"), MyFormBase.LT("ﾗｲﾊﾞﾙ商事"), (float)(enemyCaption[0] + enemyCaption[2] / 2), (float)(top + TYPE_NEW_SOUBI), 2);
+				g.SetColor(Graphics.GetColorOfRGB(105, 110, 104));
+				g.DrawString(MyFormBase.LF("8,,"), MyFormBase.LT("ﾗｲﾊﾞﾙ商事"), (float)(enemyCaption[0] + enemyCaption[2] / 2), (float)(top + 124), 2);
 
 				// player side
 				g.SetRenderMode(1, 222, 33);
-				int[] myCaption = apdat_.FillCaption2(g, panel[0] + panel[2] + 3 - captionW, top + 2, captionW, captionH, Graphics.GetColorOfRGB(KIGYOU_SKILL_LIST_STEP_X, 207, 239), Graphics.GetColorOfRGB(TYPE_KAIZOU_LIST, 150, 207));
+				int[] myCaption = apdat_.FillCaption2(g, panel[0] + panel[2] + 3 - captionW, top + 2, captionW, captionH, Graphics.GetColorOfRGB(KIGYOU_SKILL_LIST_STEP_X, 207, 239), Graphics.GetColorOfRGB(77, 150, 207));
 				g.SetRenderMode(0, 255, 0);
 				main.AppData.DrawStringBold(g, MyFormBase.LT("予算"), (float)(myCaption[0] + 18), (float)(myCaption[1] + 4), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, 10, true);
 				main.AppData.DrawStringBold(g, MyFormBase.LT("資金"), (float)(myCaption[0] + 18), (float)(myCaption[1] + 4 + 16), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, 10, true);
@@ -172,33 +172,33 @@ namespace form
 				if (baisyuuCtrl_.myShisanFrame_ > 0) {
 					int elapsed = 40 - baisyuuCtrl_.myShisanFrame_;
 					int bounce = (int)main.AppData.QuadraticFunction(1f, main.AppData.ClampMax(elapsed, 4), 2f, -4f);
-					int numType = baisyuuCtrl_.myShisanAft_ > baisyuuCtrl_.myShisanPre_ ? TYPE_STAGE_FAILE : TYPE_ITEM_SHOP;
+					int numType = baisyuuCtrl_.myShisanAft_ > baisyuuCtrl_.myShisanPre_ ? 37 : 39;
 					string sign = baisyuuCtrl_.myShisanAft_ > baisyuuCtrl_.myShisanPre_ ? main.AppData.NUM_PLUS : main.AppData.NUM_MINUS;
 					int diff = java.lang.JMath.Abs(baisyuuCtrl_.myShisanPre_ - baisyuuCtrl_.myShisanAft_);
 					apdat_.DrawNumDotImage(g, numType, sign, diff, string.Empty, myCaption[0] + myCaption[2], myCaption[1] + 11 + bounce, 0, 4);
 				}
 				g.SetRenderMode(1, 222, 33);
-				int[] myBox = apdat_.DrawGradationBox(g, (float)(myCaption[0] + 9), (float)(myCaption[1] + myCaption[3] + 1), (float)boxW, (float)boxH, Graphics.GetColorOfRGB(TYPE_LOGIN_BONUS2, TYPE_ADD_TEAM_PATROL, TYPE_CONTINUE2), Graphics.GetColorOfRGB(189, 189, 189), Graphics.GetColorOfRGB(189, 189, 189), Graphics.GetColorOfRGB(KICHI_SOUBI_LIST_STEP_X, KICHI_SOUBI_LIST_STEP_X, KICHI_SOUBI_LIST_STEP_X), 0f);
+				int[] myBox = apdat_.DrawGradationBox(g, (float)(myCaption[0] + 9), (float)(myCaption[1] + myCaption[3] + 1), (float)boxW, (float)boxH, Graphics.GetColorOfRGB(134, 132, 135), Graphics.GetColorOfRGB(189, 189, 189), Graphics.GetColorOfRGB(189, 189, 189), Graphics.GetColorOfRGB(KICHI_SOUBI_LIST_STEP_X, KICHI_SOUBI_LIST_STEP_X, KICHI_SOUBI_LIST_STEP_X), 0f);
 				g.SetRenderMode(0, 255, 0);
 				labelSize = 10;
 				if (!main.AppData.IsJapaneseStyle()) {
 					labelSize = 8;
 				}
 				main.AppData.DrawStringBold(g, MyFormBase.LT("取得"), (float)(myBox[0] + 5), (float)(myBox[1] + 5), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, labelSize, true);
-				apdat_.resNum_.seb[TYPE_SOUBI_LIST3].DrawFrame(g, (float)(myBox[0] + myBox[2] - 5 - 9 + sharesOffset), (float)(myBox[1] + 5), apdat_.resNum_.img, 24, -1);
-				apdat_.DrawNumConnmaImage(g, TYPE_SOUBI_LIST3, string.Empty, baisyuuCtrl_.myKabusuu_, string.Empty, myBox[0] + myBox[2] - 5 - 9 + sharesOffset, myBox[1] + 5, 0, 4);
+				apdat_.resNum_.seb[49].DrawFrame(g, (float)(myBox[0] + myBox[2] - 5 - 9 + sharesOffset), (float)(myBox[1] + 5), apdat_.resNum_.img, 24, -1);
+				apdat_.DrawNumConnmaImage(g, 49, string.Empty, baisyuuCtrl_.myKabusuu_, string.Empty, myBox[0] + myBox[2] - 5 - 9 + sharesOffset, myBox[1] + 5, 0, 4);
 				apdat_.DrawNumImage(g, 20, string.Empty, (long)myPercent, main.AppData.NUM_PERCENT, myBox[0] + myBox[2] / 2, myBox[1] + 5 + 13, 0, 2);
 				if (myPercent > enemyPercent) {
-					apdat_.resCom_.seb[181].DrawFrame(g, (float)(myBox[0] + TYPE_EMPLOY_MENU), (float)(myBox[1] + 16), apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[181].DrawFrame(g, (float)(myBox[0] + 68), (float)(myBox[1] + 16), apdat_.resCom_.img, 0, -1);
 				}
 				if (baisyuuCtrl_.myShikinFrame_ > 0) {
 					if (baisyuuCtrl_.myKounyuu_.Size() > 0) {
-						int numType = baisyuuCtrl_.myShikinAft_ > baisyuuCtrl_.myShikinPre_ ? TYPE_STAGE_FAILE : TYPE_ITEM_SHOP;
+						int numType = baisyuuCtrl_.myShikinAft_ > baisyuuCtrl_.myShikinPre_ ? 37 : 39;
 						string sign = baisyuuCtrl_.myShikinAft_ > baisyuuCtrl_.myShikinPre_ ? main.AppData.NUM_PLUS : main.AppData.NUM_MINUS;
 						int diff = java.lang.JMath.Abs(baisyuuCtrl_.myShikinPre_ - baisyuuCtrl_.myShikinAft_);
 						apdat_.DrawNumDotImage(g, numType, sign, diff, string.Empty, myCaption[0] + myCaption[2], myCaption[1] + 29, 0, 4);
 					} else {
-						int numType = baisyuuCtrl_.myShikinAft_ > baisyuuCtrl_.myShikinPre_ ? TYPE_STAGE_FAILE : TYPE_ITEM_SHOP;
+						int numType = baisyuuCtrl_.myShikinAft_ > baisyuuCtrl_.myShikinPre_ ? 37 : 39;
 						string sign = baisyuuCtrl_.myShikinAft_ > baisyuuCtrl_.myShikinPre_ ? main.AppData.NUM_PLUS : main.AppData.NUM_MINUS;
 						int diff = java.lang.JMath.Abs(baisyuuCtrl_.myShikinPre_ - baisyuuCtrl_.myShikinAft_);
 						apdat_.DrawNumDotImage(g, numType, sign, diff, string.Empty, myCaption[0] + myCaption[2], myCaption[1] + 29, 0, 4);
@@ -219,32 +219,32 @@ namespace form
 					myMotion = 174;
 					myPose = 0;
 				}
-				apdat_.GetOwn().DrawHuman(g, panel[0] + panel[2] - 16, top + TYPE_SOUBI_IPPAI, myMotion, myMotionFrame, myPose, myFlag);
+				apdat_.GetOwn().DrawHuman(g, panel[0] + panel[2] - 16, top + 120, myMotion, myMotionFrame, myPose, myFlag);
 				int myGaugeX = panel[0] + panel[2] - 26;
-				int myGaugeY = top + TYPE_SOUBI_IPPAI;
+				int myGaugeY = top + 120;
 				baisyuuCtrl_.DrawMyGauge(g, myGaugeX, myGaugeY);
 				labelSize = 10;
 				if (Language.English()) {
 					labelSize = 8;
 				}
-				main.AppData.DrawStringBold(g, MyFormBase.LT("すこやかﾎｰﾙﾃﾞｨﾝｸﾞｽ"), (float)(panel[0] + panel[2] - 8), (float)(top + TYPE_SOUBI_IPPAI), main.AppData.COLOR_WHITE, main.AppData.COLOR_BLACK, 4, labelSize, true);
+				main.AppData.DrawStringBold(g, MyFormBase.LT("すこやかﾎｰﾙﾃﾞｨﾝｸﾞｽ"), (float)(panel[0] + panel[2] - 8), (float)(top + 120), main.AppData.COLOR_WHITE, main.AppData.COLOR_BLACK, 4, labelSize, true);
 				int techNumType = apdat_.GetBuildParamAll(baisyuuCtrl_.target_.category_) >= baisyuuCtrl_.target_.categoryValue_ ? 4 : 9;
-				int numLeft = apdat_.DrawNumImage(g, techNumType, string.Empty, (long)apdat_.GetBuildParamAll(baisyuuCtrl_.target_.category_), string.Empty, panel[0] + panel[2] - 8, top + TYPE_SOUBI_IPPAI + 14, 0, 4);
-				apdat_.resCom_.seb[165].DrawFrame(g, (float)(numLeft - 16), (float)(top + TYPE_SOUBI_IPPAI + 14 - 2), apdat_.resCom_.img, baisyuuCtrl_.target_.category_, -1);
+				int numLeft = apdat_.DrawNumImage(g, techNumType, string.Empty, (long)apdat_.GetBuildParamAll(baisyuuCtrl_.target_.category_), string.Empty, panel[0] + panel[2] - 8, top + 120 + 14, 0, 4);
+				apdat_.resCom_.seb[165].DrawFrame(g, (float)(numLeft - 16), (float)(top + 120 + 14 - 2), apdat_.resCom_.img, baisyuuCtrl_.target_.category_, -1);
 				if (view_.CheckTouch(54)) {
-					apdat_.resCom_.seb[219].DrawFrame(g, (float)(panel[0] + panel[2] - 54), (float)(top + TYPE_PATROL1), apdat_.resCom_.img, 5, -1);
+					apdat_.resCom_.seb[219].DrawFrame(g, (float)(panel[0] + panel[2] - 54), (float)(top + 72), apdat_.resCom_.img, 5, -1);
 				} else {
-					apdat_.resCom_.seb[219].DrawFrame(g, (float)(panel[0] + panel[2] - 54), (float)(top + TYPE_PATROL1), apdat_.resCom_.img, 1, -1);
+					apdat_.resCom_.seb[219].DrawFrame(g, (float)(panel[0] + panel[2] - 54), (float)(top + 72), apdat_.resCom_.img, 1, -1);
 				}
 				if (baisyuuCtrl_.state_ == 0) {
-					surface.GameView.AddTouch(g, 54, panel[0] + panel[2] - 54, top + TYPE_PATROL1, 46, 13, 917504, TouchOption.Create().Margin(20, 20, 20, 20));
+					surface.GameView.AddTouch(g, 54, panel[0] + panel[2] - 54, top + 72, 46, 13, 917504, TouchOption.Create().Margin(20, 20, 20, 20));
 				}
 
 				// target company
 				numLeft = apdat_.DrawNumImage(g, 4, string.Empty, (long)baisyuuCtrl_.target_.categoryValue_, string.Empty, panel[0] + panel[2] / 2 + 6, top + 30, 0, 2);
 				apdat_.resCom_.seb[165].DrawFrame(g, (float)(numLeft - 16), (float)(top + 30 - 2), apdat_.resCom_.img, baisyuuCtrl_.target_.category_, -1);
 				main.AppData.DrawString(g, baisyuuCtrl_.target_.name_, (float)(panel[0] + panel[2] / 2), (float)(top + 44), main.AppData.COLOR_BLACK, 2, labelSize);
-				int[] targetCaption = apdat_.FillCaption2(g, panel[0] + (panel[2] - captionW) / 2, top + TYPE_KIYAKU, captionW, captionH, Graphics.GetColorOfRGB(TYPE_ZISSEKI, TYPE_SOUBI_LEVEL_UP, TYPE_ZISSEKI), Graphics.GetColorOfRGB(TYPE_ZIGYOU_BAISYUU_START, TYPE_ZIGYOU_BAISYUU_START, TYPE_ZIGYOU_BAISYUU_START));
+				int[] targetCaption = apdat_.FillCaption2(g, panel[0] + (panel[2] - captionW) / 2, top + 111, captionW, captionH, Graphics.GetColorOfRGB(113, 114, 113), Graphics.GetColorOfRGB(81, 81, 81));
 				apdat_.resNum_.seb[50].DrawFrame(g, (float)(targetCaption[0] + 21 + (Language.English() ? -16 : 0)), (float)(targetCaption[1] + 5), apdat_.resNum_.img, 26, -1);
 				apdat_.resNum_.seb[50].DrawFrame(g, (float)(targetCaption[0] + targetCaption[2] - 18 - 9), (float)(targetCaption[1] + 5), apdat_.resNum_.img, 24, -1);
 				apdat_.DrawNumConnmaImage(g, 50, string.Empty, baisyuuCtrl_.targetKabusuu_, string.Empty, targetCaption[0] + targetCaption[2] - 18 - 9, targetCaption[1] + 5, 0, 4);
@@ -264,8 +264,8 @@ namespace form
 				int targetGaugeX = targetCaption[0] + 28;
 				int targetGaugeY = targetCaption[1];
 				baisyuuCtrl_.DrawTargetGauge(g, targetGaugeX, targetGaugeY);
-				apdat_.resCom_.seb[TYPE_FRIEND_COST_OVER].DrawFrame(g, (float)(targetCaption[0] + 18), (float)(targetCaption[1] - 1), apdat_.resCom_.img, 0, -1);
-				apdat_.resCom_.seb[TYPE_FRIEND_COST_OVER].DrawFrame(g, (float)(targetCaption[0] + targetCaption[2] - 18), (float)(targetCaption[1] - 1), apdat_.resCom_.img, 1, -1);
+				apdat_.resCom_.seb[145].DrawFrame(g, (float)(targetCaption[0] + 18), (float)(targetCaption[1] - 1), apdat_.resCom_.img, 0, -1);
+				apdat_.resCom_.seb[145].DrawFrame(g, (float)(targetCaption[0] + targetCaption[2] - 18), (float)(targetCaption[1] - 1), apdat_.resCom_.img, 1, -1);
 
 				// shares flying to each side
 				for (int n = 0; n < baisyuuCtrl_.enemyKounyuu_.Size(); n++) {
@@ -310,7 +310,7 @@ namespace form
 				}
 
 				// command buttons
-				int buyButtonW = TYPE_ZIGYOU_SKILL_LIST;
+				int buyButtonW = 59;
 				int buyButtonH = 32;
 				int skillButtonW = 80;
 				if (VIEW_W - (panel[0] + skillButtonW + 2 + 32 + buyButtonW * buyCounts.Length) < 0) {
@@ -337,7 +337,7 @@ namespace form
 					int price = baisyuuCtrl_.GetKounyuuKinngaku(buyCounts[k]);
 					bool canBuy = baisyuuCtrl_.myShikin_ >= price && baisyuuCtrl_.myKounyuu_.Size() == 0;
 					if (!canBuy) {
-						g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(0, 128, 127);
 					}
 					int[] buyWindow = apdat_.DrawWindow04(g, buyX, buyY, buyButtonW, buyButtonH, Graphics.GetColorOfRGB(0, 179, 238), main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(0, 179, 238), 255);
 					apdat_.resNum_.seb[50].DrawFrame(g, (float)(buyWindow[0] + buyWindow[2] - 26), (float)(buyWindow[1] + 5), apdat_.resNum_.img, 24, -1);
@@ -359,7 +359,7 @@ namespace form
 			} else if (type_ == TYPE_ZIGYOU_BAISYUU_START) {
 				int eventId = eventIds_[0];
 				resEvents_[eventId].seb[0].DrawFrame(g, (float)(VIEW_W / 2), (float)VIEW_H, resEvents_[eventId].img, 0, -1);
-				DrawFullTitle(g, MyFormBase.LT("企業買収"), TYPE_HENSHIN_LIST);
+				DrawFullTitle(g, MyFormBase.LT("企業買収"), 100);
 				int nameW = 202;
 				int nameH = 26;
 				int startW = 149;
@@ -386,15 +386,15 @@ namespace form
 				}
 				rect = apdat_.FillCaption(g, startX, startY, startW, startH, Graphics.GetColorOfRGB(185, 188, 230));
 				rect = apdat_.FillCaption(g, startX, startY, startW, startH - 1, Graphics.GetColorOfRGB(225, 228, 252));
-				main.AppData.DrawGradation(g, (float)(rect[0] + 1), (float)(rect[1] + 1), (float)(rect[2] - 2), (float)(rect[3] - 2), Graphics.GetColorOfRGB(TYPE_ZIGYOU_BAISYUU_START, 87, 249), Graphics.GetColorOfRGB(TYPE_CONTINUE2, TYPE_REACH_STAGE, 248));
+				main.AppData.DrawGradation(g, (float)(rect[0] + 1), (float)(rect[1] + 1), (float)(rect[2] - 2), (float)(rect[3] - 2), Graphics.GetColorOfRGB(81, 87, 249), Graphics.GetColorOfRGB(135, 139, 248));
 				main.AppData.DrawString(g, MyFormBase.LT("買収\u3000スタート"), (float)(rect[0] + rect[2] / 2), (float)(rect[1] + rect[3] / 2), main.AppData.COLOR_WHITE, 34, 18);
-				int goalShares = company.kabusuu_ * 50 / TYPE_HENSHIN_LIST;
+				int goalShares = company.kabusuu_ * 50 / 100;
 				string goalText = StringUtil.Replace(MyFormBase.LT("勝利条件\u3000<0>株購入"), main.AppData.CommaSeparate(goalShares));
 				main.AppData.DrawStringBold(g, goalText, (float)(VIEW_W / 2), (float)(VIEW_H - 30), main.AppData.COLOR_WHITE, main.AppData.COLOR_BLUE, 66, 12, false);
 				surface.GameView.AddTouch(2);
 			} else if (type_ == TYPE_ZIGYOU_BAISYUU_WIN) {
 				if (dimBackground) {
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(main.AppData.COLOR_WHITE);
 					g.FillRect(0f, 0f, (float)VIEW_W, (float)VIEW_H);
 					g.SetRenderMode(0, 255, 0);
@@ -416,11 +416,11 @@ namespace form
 				if (Language.English()) {
 					fontSize = 32;
 				}
-				main.AppData.DrawStringBold(g, MyFormBase.LT("買収成功！"), (float)(VIEW_W / 2), (float)textY, main.AppData.COLOR_BLACK, Graphics.GetColorOfRGB(255, 255, TYPE_GATYA_TOP), 66, fontSize, false);
+				main.AppData.DrawStringBold(g, MyFormBase.LT("買収成功！"), (float)(VIEW_W / 2), (float)textY, main.AppData.COLOR_BLACK, Graphics.GetColorOfRGB(255, 255, 99), 66, fontSize, false);
 				surface.GameView.AddTouch(2);
 			} else if (type_ == TYPE_ZIGYOU_BAISYUU_LOSE) {
 				if (dimBackground) {
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(main.AppData.COLOR_BLACK);
 					g.FillRect(0f, 0f, (float)VIEW_W, (float)VIEW_H);
 					g.SetRenderMode(0, 255, 0);
@@ -448,7 +448,7 @@ namespace form
 				int valueFrame = GetAnimationFrame(frame_, 10, 2);
 				int hintFrame = GetAnimationFrame(frame_, 10, 4);
 				if (dimBackground) {
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(main.AppData.COLOR_WHITE);
 					g.FillRect(0f, 0f, (float)VIEW_W, (float)VIEW_H);
 					g.SetRenderMode(0, 255, 0);
@@ -461,21 +461,21 @@ namespace form
 				int[] band;
 				if (value2_ == 0) {
 					slideX = Graph.Easing(VIEW_W, 0, 10, frame_, 80);
-					band = apdat_.FillCaption(g, slideX, bandY, bandW, bandH, Graphics.GetColorOfRGB(TYPE_SOUBI_KAIHATSU2, TYPE_ZIGYOU_SKILL_LIST, 255));
+					band = apdat_.FillCaption(g, slideX, bandY, bandW, bandH, Graphics.GetColorOfRGB(51, 59, 255));
 					g.SetColor(0, 193, 255);
 				} else {
 					slideX = Graph.Easing(-VIEW_W, 0, 10, frame_, 80);
 					band = apdat_.FillCaption(g, slideX, bandY, bandW, bandH, Graphics.GetColorOfRGB(255, 73, 43));
-					g.SetColor(212, TYPE_ADD_TEAM_BATTLE, TYPE_TICKET_RIREKI);
+					g.SetColor(212, 131, 118);
 				}
 				g.FillRect((float)band[0], (float)(band[1] + 2), (float)band[2], (float)(band[3] - 4));
 				g.ClipRect(0f, 0f, (float)VIEW_W, (float)(bandY + bandH - 2), true);
 				if (value2_ == 0) {
-					baisyuuCtrl_.enemyHuman_.DrawHuman(g, slideX + VIEW_W / 2 - TYPE_SOUBI_KAIHATSU_ENTYOU, bandY + bandH + 10, 173, 0, 0, -1, DLGID_TICKET_PATROL, (int[])null);
-					apdat_.GetOwn().DrawHuman(g, slideX + VIEW_W / 2 + TYPE_SOUBI_KAIHATSU_ENTYOU, bandY + bandH + 10, 178, 0, 2, -1, DLGID_TICKET_PATROL, (int[])null);
+					baisyuuCtrl_.enemyHuman_.DrawHuman(g, slideX + VIEW_W / 2 - 140, bandY + bandH + 10, 173, 0, 0, -1, DLGID_TICKET_PATROL, (int[])null);
+					apdat_.GetOwn().DrawHuman(g, slideX + VIEW_W / 2 + 140, bandY + bandH + 10, 178, 0, 2, -1, DLGID_TICKET_PATROL, (int[])null);
 				} else {
-					baisyuuCtrl_.enemyHuman_.DrawHuman(g, slideX + VIEW_W / 2 - TYPE_SOUBI_KAIHATSU_ENTYOU, bandY + bandH + 10, 177, 0, 2, -1, DLGID_TICKET_PATROL, (int[])null);
-					apdat_.GetOwn().DrawHuman(g, slideX + VIEW_W / 2 + TYPE_SOUBI_KAIHATSU_ENTYOU, bandY + bandH + 10, 174, 0, 0, -1, DLGID_TICKET_PATROL, (int[])null);
+					baisyuuCtrl_.enemyHuman_.DrawHuman(g, slideX + VIEW_W / 2 - 140, bandY + bandH + 10, 177, 0, 2, -1, DLGID_TICKET_PATROL, (int[])null);
+					apdat_.GetOwn().DrawHuman(g, slideX + VIEW_W / 2 + 140, bandY + bandH + 10, 174, 0, 0, -1, DLGID_TICKET_PATROL, (int[])null);
 				}
 				g.PopClip();
 				g.ClipRect((float)band[0], (float)(band[1] + 2), (float)band[2], (float)(band[3] - 4), true);
@@ -483,7 +483,7 @@ namespace form
 				if (Language.English()) {
 					iconOffset -= 20;
 				}
-				apdat_.resCom_.seb[183].DrawFrame(g, (float)(slideX + VIEW_W / 2 - TYPE_ZIGYOU_BAISYUU_WIN + iconOffset), (float)(bandY + 6), apdat_.resCom_.img, 0, -1);
+				apdat_.resCom_.seb[183].DrawFrame(g, (float)(slideX + VIEW_W / 2 - 82 + iconOffset), (float)(bandY + 6), apdat_.resCom_.img, 0, -1);
 				main.AppData.DrawStringBold(g, skill.name_, (float)(slideX + VIEW_W / 2), (float)(bandY + 8), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 2, 16, true);
 				string valueText = null;
 				string rateText = null;
@@ -566,7 +566,7 @@ namespace form
 							g.DrawString(MyFormBase.LF("10,,"), rateText, (float)(slideX + VIEW_W / 2 + 28), (float)(bandY + 30));
 						}
 					} else if (valueText != null) {
-						TextLayout.Draw(g, valueText, (float)(slideX + (VIEW_W / 2 - TYPE_SOUBI_KAIHATSU_ENTYOU + 20)), (float)(bandY + 30), 240f, 26f, main.AppData.COLOR_WHITE, 2, 34);
+						TextLayout.Draw(g, valueText, (float)(slideX + (VIEW_W / 2 - 140 + 20)), (float)(bandY + 30), 240f, 26f, main.AppData.COLOR_WHITE, 2, 34);
 					}
 				}
 				if (skill.skillKouka_[5] > 0) {
@@ -588,27 +588,27 @@ namespace form
 					if (apdat_.GetBuildParamAll(baisyuuCtrl_.target_.category_) >= baisyuuCtrl_.target_.categoryValue_) {
 						main.AppData.DrawString(g, MyFormBase.LT("ﾃｸﾉﾛｼﾞｰが高いので効果アップ！！"), (float)(slideX + VIEW_W / 2), (float)(bandY + 46), main.AppData.COLOR_BLUE, 2, techFontSize);
 					} else {
-						main.AppData.DrawString(g, MyFormBase.LT("ﾃｸﾉﾛｼﾞｰが低いので効果ダウン！！"), (float)(slideX + VIEW_W / 2), (float)(bandY + 46), Graphics.GetColorOfRGB(205, TYPE_ITEM_USE_RESIDENT_LIST, TYPE_ITEM_USE_RESIDENT_LIST), 2, techFontSize);
+						main.AppData.DrawString(g, MyFormBase.LT("ﾃｸﾉﾛｼﾞｰが低いので効果ダウン！！"), (float)(slideX + VIEW_W / 2), (float)(bandY + 46), Graphics.GetColorOfRGB(205, 102, 102), 2, techFontSize);
 					}
-					apdat_.resCom_.seb[165].DrawFrame(g, (float)(slideX + VIEW_W / 2 + TYPE_ZIGYOU_BAISYUU_WIN), (float)(bandY + 43), apdat_.resCom_.img, baisyuuCtrl_.target_.category_, -1);
-					apdat_.DrawNumImage(g, 20, string.Empty, (long)apdat_.GetBuildParamAll(baisyuuCtrl_.target_.category_), string.Empty, slideX + VIEW_W / 2 + TYPE_ZIGYOU_BAISYUU_WIN + 14, bandY + TYPE_GATYA, 0, 1);
+					apdat_.resCom_.seb[165].DrawFrame(g, (float)(slideX + VIEW_W / 2 + 82), (float)(bandY + 43), apdat_.resCom_.img, baisyuuCtrl_.target_.category_, -1);
+					apdat_.DrawNumImage(g, 20, string.Empty, (long)apdat_.GetBuildParamAll(baisyuuCtrl_.target_.category_), string.Empty, slideX + VIEW_W / 2 + 82 + 14, bandY + 45, 0, 1);
 				}
 				g.PopClip();
 				if (hintFrame > 0 && value2_ == 0) {
 					int hintOffset = Graph.Easing(50, 0, 20, hintFrame, 80);
-					apdat_.DrawFukidashiBottom(g, MyFormBase.LT("ﾃｸﾉﾛｼﾞｰは施設の建築を工夫すると上がるよ"), slideX + (VIEW_W - 280) / 2, VIEW_H - 24 + hintOffset, 280, Graphics.GetColorOfRGB(16, TYPE_BUILD_LEVEL_UP_CONFIRM, 255));
-					apdat_.resCom_.seb[41].DrawFrame(g, (float)(slideX + VIEW_W / 2 + TYPE_STAGE_CLEAR_BONUS), (float)(VIEW_H + 3 + hintOffset), apdat_.resCom_.img, 0, -1);
+					apdat_.DrawFukidashiBottom(g, MyFormBase.LT("ﾃｸﾉﾛｼﾞｰは施設の建築を工夫すると上がるよ"), slideX + (VIEW_W - 280) / 2, VIEW_H - 24 + hintOffset, 280, Graphics.GetColorOfRGB(16, 95, 255));
+					apdat_.resCom_.seb[41].DrawFrame(g, (float)(slideX + VIEW_W / 2 + 125), (float)(VIEW_H + 3 + hintOffset), apdat_.resCom_.img, 0, -1);
 				}
 				surface.GameView.AddTouch(2);
 			} else if (type_ == 57) {
 				int eventId = eventIds_[0];
 				resEvents_[eventId].seb[0].DrawFrame(g, (float)(VIEW_W / 2), (float)VIEW_H, resEvents_[eventId].img, 0, -1);
 				data.CompanyData hq = apdat_.companyData_[0];
-				DrawFullWindow(g, MyFormBase.LT("本社情報"), TYPE_HENSHIN_LIST);
+				DrawFullWindow(g, MyFormBase.LT("本社情報"), 100);
 				int top = 44 + (VIEW_H + 22 - 240) / 2;
 				int infoW = 150;
 				int infoH = 87;
-				int detailPad = TYPE_PATROL1;
+				int detailPad = 72;
 				int detailY = top;
 				int detailW = 156;
 				int detailH = infoH + 3 + detailPad;
@@ -624,7 +624,7 @@ namespace form
 				rect = apdat_.DrawWindow05(g, detailX, detailY + 16, detailW, detailH - 16, main.AppData.COLOR_BLACK, Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(128, 128, 128), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(205, 205, 205));
 				if (main.AppData.IsJapaneseStyle()) {
 					g.SetColor(Graphics.GetColorOfRGB(244, 169, 169));
-					g.FillRect((float)(rect[0] + (rect[2] - TYPE_KAIZOU_MAIN) / 2), (float)(rect[1] + 5 + 1 + 9), 78f, 1f);
+					g.FillRect((float)(rect[0] + (rect[2] - 78) / 2), (float)(rect[1] + 5 + 1 + 9), 78f, 1f);
 					main.AppData.DrawString(g, MyFormBase.LT("予算の内訳"), (float)(rect[0] + rect[2] / 2), (float)(rect[1] + 5 + 1), main.AppData.COLOR_BLACK, 2, 11);
 					main.AppData.DrawStringBold(g, MyFormBase.LT("所持金"), (float)(rect[0] + 6), (float)(rect[1] + 5 + 16 + 1), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, 11, false);
 					main.AppData.DrawStringBold(g, MyFormBase.LT("総建築費"), (float)(rect[0] + 6), (float)(rect[1] + 5 + 32 + 1), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, 11, false);
@@ -635,25 +635,25 @@ namespace form
 					g.DrawString(StringUtil.Replace(MyFormBase.LT("<0> x 0.5万G"), apdat_.GetTotalBuildingCost().ToString("0")), (float)(rect[0] + rect[2] - 8), (float)(rect[1] + 5 + 32), 4);
 					g.DrawString(StringUtil.Replace(MyFormBase.LT("<0>万G"), (hq.GetChildCompanyShisan() / 10).ToString("0")), (float)(rect[0] + rect[2] - 8), (float)(rect[1] + 5 + 48), 4);
 					g.DrawString(StringUtil.Replace(MyFormBase.LT("<0>万G"), (hq.GetShisan() / 10).ToString("0")), (float)(rect[0] + rect[2] - 8), (float)(rect[1] + 5 + 64), 4);
-					g.SetColor(Graphics.GetColorOfRGB(116, TYPE_ZISSEKI, TYPE_KAIZOU_POINT_GET));
+					g.SetColor(Graphics.GetColorOfRGB(116, 113, 119));
 					g.FillRect((float)(rect[0] + 2), (float)(rect[1] + 5 + 80), (float)(rect[2] - 5), 1f);
 					g.FillRect((float)(rect[0] + 2), (float)(rect[1] + 5 + 80 + 2), (float)(rect[2] - 5), 1f);
 					g.SetColor(Graphics.GetColorOfRGB(244, 169, 169));
-					g.FillRect((float)(rect[0] + (rect[2] - TYPE_KAIZOU_MAIN) / 2), (float)(rect[1] + 5 + 80 + 9 + 9), 78f, 1f);
+					g.FillRect((float)(rect[0] + (rect[2] - 78) / 2), (float)(rect[1] + 5 + 80 + 9 + 9), 78f, 1f);
 					main.AppData.DrawString(g, MyFormBase.LT("資金調達の内訳"), (float)(rect[0] + rect[2] / 2), (float)(rect[1] + 5 + 80 + 8), main.AppData.COLOR_BLACK, 2, 11);
-					main.AppData.DrawStringBold(g, MyFormBase.LT("資金調達"), (float)(rect[0] + 6), (float)(rect[1] + 5 + TYPE_NEW_SYOUHIN + 8), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, 11, false);
+					main.AppData.DrawStringBold(g, MyFormBase.LT("資金調達"), (float)(rect[0] + 6), (float)(rect[1] + 5 + 112 + 8), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, 11, false);
 					g.SetColor(main.AppData.COLOR_BLACK);
-					main.AppData.DrawString(g, MyFormBase.LT("予算 x 1.5%"), (float)(rect[0] + rect[2] - 8), (float)(rect[1] + 5 + TYPE_GET_ITEM + 8), main.AppData.COLOR_BLACK, 4, 11);
-					g.DrawString(StringUtil.Replace(MyFormBase.LT("<0>万G/秒"), (hq.GetSpeed() / 10f).ToString("0.0")), (float)(rect[0] + rect[2] - 8), (float)(rect[1] + 5 + TYPE_NEW_SYOUHIN + 8), 4);
+					main.AppData.DrawString(g, MyFormBase.LT("予算 x 1.5%"), (float)(rect[0] + rect[2] - 8), (float)(rect[1] + 5 + 96 + 8), main.AppData.COLOR_BLACK, 4, 11);
+					g.DrawString(StringUtil.Replace(MyFormBase.LT("<0>万G/秒"), (hq.GetSpeed() / 10f).ToString("0.0")), (float)(rect[0] + rect[2] - 8), (float)(rect[1] + 5 + 112 + 8), 4);
 				} else {
 					g.SetColor(Graphics.GetColorOfRGB(244, 169, 169));
-					g.FillRect((float)(rect[0] + (rect[2] - TYPE_KAIZOU_MAIN) / 2), (float)(rect[1] + 1 + 9), 78f, 1f);
+					g.FillRect((float)(rect[0] + (rect[2] - 78) / 2), (float)(rect[1] + 1 + 9), 78f, 1f);
 					main.AppData.DrawString(g, MyFormBase.LT("予算の内訳"), (float)(rect[0] + rect[2] / 2), (float)(rect[1] + 1), main.AppData.COLOR_BLACK, 2, 11);
 					main.AppData.DrawStringBold(g, MyFormBase.LT("所持金"), (float)(rect[0] + 6), (float)(rect[1] + 13), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, 9, false);
 					main.AppData.DrawStringBold(g, MyFormBase.LT("総建築費"), (float)(rect[0] + 6), (float)(rect[1] + 14 + 17), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, 9, false);
 					main.AppData.DrawStringBold(g, MyFormBase.LT("子会社"), (float)(rect[0] + 6), (float)(rect[1] + 14 + 17 + 19), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, 9, false);
 					main.AppData.DrawStringBold(g, MyFormBase.LT("合計"), (float)(rect[0] + 6), (float)(rect[1] + 14 + 17 + 38), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, 9, false);
-					g.SetColor(Graphics.GetColorOfRGB(244, 158, TYPE_KAIZOU_MAIN));
+					g.SetColor(Graphics.GetColorOfRGB(244, 158, 78));
 					g.FillRect((float)(rect[0] + 4), (float)(rect[1] + 12 + 9 + 9), (float)(rect[2] - 8), 1f);
 					g.FillRect((float)(rect[0] + 4), (float)(rect[1] + 15 + 15 + 19), (float)(rect[2] - 8), 1f);
 					g.FillRect((float)(rect[0] + 4), (float)(rect[1] + 15 + 15 + 38), (float)(rect[2] - 8), 1f);
@@ -663,16 +663,16 @@ namespace form
 					g.DrawString(MyFormBase.LF("9,,"), StringUtil.Replace(MyFormBase.LT("<0> x 0.5万G"), apdat_.GetTotalBuildingCost().ToString("0")), (float)(rect[0] + rect[2] - 8), (float)(rect[1] + 15 + 17 + 9), 4);
 					g.DrawString(MyFormBase.LF("9,,"), StringUtil.Replace(MyFormBase.LT("<0>万G"), (hq.GetChildCompanyShisan() / 10).ToString("0")), (float)(rect[0] + rect[2] - 8), (float)(rect[1] + 15 + 17 + 19 + 9), 4);
 					g.DrawString(MyFormBase.LF("9,,"), StringUtil.Replace(MyFormBase.LT("<0>万G"), (hq.GetShisan() / 10).ToString("0")), (float)(rect[0] + rect[2] - 8), (float)(rect[1] + 15 + 17 + 38 + 9), 4);
-					g.SetColor(Graphics.GetColorOfRGB(116, TYPE_ZISSEKI, TYPE_KAIZOU_POINT_GET));
+					g.SetColor(Graphics.GetColorOfRGB(116, 113, 119));
 					g.FillRect((float)(rect[0] + 2), (float)(rect[1] + 9 + 80), (float)(rect[2] - 5), 1f);
 					g.FillRect((float)(rect[0] + 2), (float)(rect[1] + 9 + 80 + 2), (float)(rect[2] - 5), 1f);
 					g.SetColor(Graphics.GetColorOfRGB(244, 169, 169));
-					g.FillRect((float)(rect[0] + (rect[2] - TYPE_KAIZOU_MAIN) / 2), (float)(rect[1] + 5 + 80 + 9 + 9), 78f, 1f);
+					g.FillRect((float)(rect[0] + (rect[2] - 78) / 2), (float)(rect[1] + 5 + 80 + 9 + 9), 78f, 1f);
 					main.AppData.DrawString(g, MyFormBase.LT("資金調達の内訳"), (float)(rect[0] + rect[2] / 2), (float)(rect[1] + 5 + 80 + 8), main.AppData.COLOR_BLACK, 2, 11);
-					main.AppData.DrawStringBold(g, MyFormBase.LT("資金調達"), (float)(rect[0] + 6), (float)(rect[1] + 5 + TYPE_NEW_SYOUHIN + 8), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, 9, false);
+					main.AppData.DrawStringBold(g, MyFormBase.LT("資金調達"), (float)(rect[0] + 6), (float)(rect[1] + 5 + 112 + 8), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, 9, false);
 					g.SetColor(main.AppData.COLOR_BLACK);
-					main.AppData.DrawString(g, MyFormBase.LT("予算 x 1.5%"), (float)(rect[0] + rect[2] - 8), (float)(rect[1] + 5 + TYPE_GET_ITEM + 8), main.AppData.COLOR_BLACK, 4, 11);
-					g.DrawString(MyFormBase.LF("9,,"), StringUtil.Replace(MyFormBase.LT("<0>万G/秒"), (hq.GetSpeed() / 10f).ToString("0.0")), (float)(rect[0] + rect[2] - 8), (float)(rect[1] + 5 + TYPE_NEW_SYOUHIN + 8), 4);
+					main.AppData.DrawString(g, MyFormBase.LT("予算 x 1.5%"), (float)(rect[0] + rect[2] - 8), (float)(rect[1] + 5 + 96 + 8), main.AppData.COLOR_BLACK, 4, 11);
+					g.DrawString(MyFormBase.LF("9,,"), StringUtil.Replace(MyFormBase.LT("<0>万G/秒"), (hq.GetSpeed() / 10f).ToString("0.0")), (float)(rect[0] + rect[2] - 8), (float)(rect[1] + 5 + 112 + 8), 4);
 				}
 			} else if (type_ == 58 || type_ == 60) {
 				int eventId = eventIds_[0];
@@ -682,7 +682,7 @@ namespace form
 				if (type_ == 60) {
 					title = MyFormBase.LT("買収する企業を選択");
 				}
-				DrawFullWindow(g, title, TYPE_HENSHIN_LIST);
+				DrawFullWindow(g, title, 100);
 				int headerH = 24;
 				int[] rect = apdat_.DrawWindow05(g, (VIEW_W - 240) / 2, 60 - headerH, 240f, headerH, main.AppData.COLOR_BLACK, Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(128, 128, 128), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(150, 255, 150));
 				g.SetColor(main.AppData.COLOR_BLACK);
@@ -725,7 +725,7 @@ namespace form
 						g.ClipRect((float)x, (float)y, 240f, 26f, true);
 						rect = apdat_.DrawWindow05(g, x, y, 240f, 27f, main.AppData.COLOR_BLACK, Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(205, 205, 205));
 						g.PopClip();
-						g.SetColor(Graphics.GetColorOfRGB(0, TYPE_KAIZOU_LIST, 146));
+						g.SetColor(Graphics.GetColorOfRGB(0, 77, 146));
 						int iconFrame = company.GetIconFrame();
 						if (iconFrame != -1) {
 							apdat_.resCom_.seb[205].DrawFrame(g, (float)(rect[0] + 4), (float)(rect[1] + 7), apdat_.resCom_.img, iconFrame, -1);
@@ -735,15 +735,15 @@ namespace form
 							float budget = company.GetShisan() / 10f;
 							if (company.id_ == 0) {
 								budget = apdat_.GetMoney();
-								budget += apdat_.GetTotalBuildingCost() * 50 / TYPE_HENSHIN_LIST;
+								budget += apdat_.GetTotalBuildingCost() * 50 / 100;
 							}
 							g.DrawString(MyFormBase.LF("10,,"), StringUtil.Replace(MyFormBase.LT("<0>万G"), budget.ToString("0.0")), (float)(rect[0] + rect[2] - 6), (float)(rect[1] + rect[3] / 2), 36);
 						} else if (page_ == 1) {
 							if (main.AppData.IsJapaneseStyle()) {
-								apdat_.resCom_.seb[73].DrawFrame(g, (float)(rect[0] + TYPE_NEW_SOUBI), (float)(rect[1] + 1), apdat_.resCom_.img, iconFrame, -1);
+								apdat_.resCom_.seb[73].DrawFrame(g, (float)(rect[0] + 124), (float)(rect[1] + 1), apdat_.resCom_.img, iconFrame, -1);
 								g.DrawString(MyFormBase.LF("10,,"), company.GetExplainText(), (float)(rect[0] + 161), (float)(rect[1] + rect[3] / 2), 33);
 							} else {
-								g.DrawString(MyFormBase.LF("10,,"), company.GetExplainText(), (float)(rect[0] + TYPE_NEW_SOUBI), (float)(rect[1] + rect[3] / 2), 33);
+								g.DrawString(MyFormBase.LF("10,,"), company.GetExplainText(), (float)(rect[0] + 124), (float)(rect[1] + rect[3] / 2), 33);
 								apdat_.resCom_.seb[73].DrawFrame(g, (float)(rect[0] + rect[2] - 38), (float)(rect[1] + 1), apdat_.resCom_.img, iconFrame, -1);
 							}
 						} else {
@@ -754,10 +754,10 @@ namespace form
 							int numLeft = apdat_.DrawNumImage(g, numType, string.Empty, (long)company.categoryValue_, string.Empty, rect[0] + rect[2] / 2 + 30, rect[1] + 8, 0, 4);
 							apdat_.resCom_.seb[165].DrawFrame(g, (float)(numLeft - 16), (float)(rect[1] + 6), apdat_.resCom_.img, company.category_, -1);
 							numLeft = apdat_.DrawNumImage(g, 4, string.Empty, (long)company.skillCost_, string.Empty, rect[0] + rect[2] - 6, rect[1] + 8, 0, 4);
-							apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g, (float)(numLeft - 18), (float)(rect[1] + 8 - 1), apdat_.resCom_.img, 0, -1);
+							apdat_.resCom_.seb[92].DrawFrame(g, (float)(numLeft - 18), (float)(rect[1] + 8 - 1), apdat_.resCom_.img, 0, -1);
 						}
 						if (company.new_ && loopCounter_ / 10 % 2 == 0) {
-							apdat_.resCom_.seb[TYPE_GATYA].DrawFrame(g, (float)(rect[0] + 1), (float)(rect[1] + 1), apdat_.resCom_.img, 0, -1);
+							apdat_.resCom_.seb[45].DrawFrame(g, (float)(rect[0] + 1), (float)(rect[1] + 1), apdat_.resCom_.img, 0, -1);
 						}
 						if (type_ == 60) {
 							AddScrollListTouch(g, x, y, 240, 26, listTop, viewH, n);
@@ -774,7 +774,7 @@ namespace form
 				if (type_ == 60) {
 					int buttonW = 170;
 					int buttonH = 26;
-					int[] button = apdat_.FillCaption3(g, (VIEW_W - buttonW) / 2, VIEW_H - buttonH - 2, buttonW, buttonH, Graphics.GetColorOfRGB(TYPE_NEW_HERO, 67, 42), Graphics.GetColorOfRGB(255, 222, 174), Graphics.GetColorOfRGB(255, 173, 57));
+					int[] button = apdat_.FillCaption3(g, (VIEW_W - buttonW) / 2, VIEW_H - buttonH - 2, buttonW, buttonH, Graphics.GetColorOfRGB(85, 67, 42), Graphics.GetColorOfRGB(255, 222, 174), Graphics.GetColorOfRGB(255, 173, 57));
 					TextLayout.Draw(g, MyFormBase.LT("自社情報"), (float)button[0], (float)button[1], (float)button[2], (float)button[3], main.AppData.COLOR_WHITE, 0, 34);
 					surface.GameView.AddTouch(g, 35, button[0], button[1], button[2], button[3], 132072, TouchOption.Create().Margin(0, 0, 0, 0));
 				}
@@ -783,7 +783,7 @@ namespace form
 					int eventId = eventIds_[0];
 					resEvents_[eventId].seb[0].DrawFrame(g, (float)(VIEW_W / 2), (float)VIEW_H, resEvents_[eventId].img, 0, -1);
 				}
-				DrawFullWindow(g, MyFormBase.LT("買収スキル"), TYPE_HENSHIN_LIST);
+				DrawFullWindow(g, MyFormBase.LT("買収スキル"), 100);
 				int listTop = 35;
 				int listX = (VIEW_W - 360) / 2 + 10;
 				if (listX < 0) {
@@ -807,15 +807,15 @@ namespace form
 					int y = listTop + n / numMaxViewW_ * 50 + touchScroll_;
 					if (n < skills.Size()) {
 						data.CompanySkillData skill = (data.CompanySkillData)skills.ElementAt(n);
-						int[] rect = apdat_.DrawWindow05(g, x, y, 160f, 18f, main.AppData.COLOR_BLACK, Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(TYPE_HAZIMETE_FRIEND, 191, 191), Graphics.GetColorOfRGB(197, 255, 197), Graphics.GetColorOfRGB(197, 255, 197));
+						int[] rect = apdat_.DrawWindow05(g, x, y, 160f, 18f, main.AppData.COLOR_BLACK, Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(127, 191, 191), Graphics.GetColorOfRGB(197, 255, 197), Graphics.GetColorOfRGB(197, 255, 197));
 						TextLayout.Draw(g, skill.name_, (float)rect[0], (float)rect[1], (float)rect[2], 16f, main.AppData.COLOR_BLACK, 0, 34);
 						rect = apdat_.DrawWindow05(g, x, y + 16, 160f, 32f, main.AppData.COLOR_BLACK, Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(128, 128, 128), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(205, 205, 205));
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_SOUBI_KAIHATSU_ENTYOU, TYPE_SOUBI_KAIHATSU_ENTYOU, TYPE_SOUBI_KAIHATSU_ENTYOU));
+						g.SetColor(Graphics.GetColorOfRGB(140, 140, 140));
 						g.DrawString(MyFormBase.LF("9,,"), skill.explain_, (float)(rect[0] + 6), (float)(rect[1] + 4));
 						if (type_ != TYPE_ZIGYOU_SKILL_LIST) {
 							main.AppData.DrawString(g, MyFormBase.LT("使用"), (float)(rect[0] + 6), (float)(rect[1] + 4 + 14 + 1), main.AppData.COLOR_BLACK, 1, 9);
 							apdat_.DrawNumImage(g, 20, string.Empty, (long)skill.useNum_, main.AppData.NUM_KAI, rect[0] + 32, rect[1] + 4 + 14, 0, 1);
-							apdat_.resCom_.seb[TYPE_ZIGYOU_SKILL_LIST].DrawFrame(g, (float)(rect[0] + rect[2] / 2), (float)(rect[1] + 4 + 14), apdat_.resCom_.img, 10, -1);
+							apdat_.resCom_.seb[59].DrawFrame(g, (float)(rect[0] + rect[2] / 2), (float)(rect[1] + 4 + 14), apdat_.resCom_.img, 10, -1);
 							long useCount = skill.useNum_ + 1;
 							long cost = baisyuuCtrl_.target_.skillCost_ * useCount;
 							int numType = 4;
@@ -823,7 +823,7 @@ namespace form
 								numType = 9;
 							}
 							int numLeft = apdat_.DrawNumImage(g, numType, string.Empty, cost, string.Empty, rect[0] + rect[2] - 6, rect[1] + 4 + 14, 0, 4);
-							apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g, (float)(numLeft - 18), (float)(rect[1] + 4 + 14 - 1), apdat_.resCom_.img, 0, -1);
+							apdat_.resCom_.seb[92].DrawFrame(g, (float)(numLeft - 18), (float)(rect[1] + 4 + 14 - 1), apdat_.resCom_.img, 0, -1);
 							if (n == 5 && baisyuuCtrl_.IsImakamo() && apdat_.GetMoney() >= cost && draw_ / 10 % 2 == 0) {
 								apdat_.resCom_.seb[219].DrawFrame(g, (float)(rect[0] + 34), (float)rect[1], apdat_.resCom_.img, 4, -1);
 							}
@@ -832,12 +832,12 @@ namespace form
 					AddScrollListTouch(g, x, y, KIGYOU_SKILL_LIST_W, 48, listTop, viewH, n);
 				}
 				g.PopClip();
-				apdat_.DrawFukidashiBottom(g, MyFormBase.LT("ﾃｸﾉﾛｼﾞｰを上げると効果が上がります"), (VIEW_W - 260) / 2, VIEW_H - 26, 260, Graphics.GetColorOfRGB(16, TYPE_BUILD_LEVEL_UP_CONFIRM, 255));
-				apdat_.resCom_.seb[41].DrawFrame(g, (float)(VIEW_W / 2 + TYPE_STAGE_CLEAR_BONUS), (float)(VIEW_H + 3), apdat_.resCom_.img, 0, -1);
+				apdat_.DrawFukidashiBottom(g, MyFormBase.LT("ﾃｸﾉﾛｼﾞｰを上げると効果が上がります"), (VIEW_W - 260) / 2, VIEW_H - 26, 260, Graphics.GetColorOfRGB(16, 95, 255));
+				apdat_.resCom_.seb[41].DrawFrame(g, (float)(VIEW_W / 2 + 125), (float)(VIEW_H + 3), apdat_.resCom_.img, 0, -1);
 			} else if (type_ == 50) {
 				int eventId = eventIds_[0];
 				resEvents_[eventId].seb[0].DrawFrame(g, (float)(VIEW_W / 2), (float)VIEW_H, resEvents_[eventId].img, 0, -1);
-				DrawFullWindow(g, MyFormBase.LT("装備品の開発"), TYPE_HENSHIN_LIST);
+				DrawFullWindow(g, MyFormBase.LT("装備品の開発"), 100);
 				int listTop = SOUBI_KAIHATSU_LIST_TOP;
 				int listX = (VIEW_W - SOUBI_KAIHATSU_LIST_STEP_X * numMaxViewW_) / 2;
 				int spacing = SOUBI_KAIHATSU_LIST_STEP_Y - SOUBI_KAIHATSU_LIST_H;
@@ -853,14 +853,14 @@ namespace form
 						tabX = listX + tab * tabW;
 					}
 					if (page_ != tab) {
-						g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(0, 128, 127);
 					}
-					int[] tabRect = apdat_.DrawCommandButton01(g, (string)null, (float)tabX, (float)tabY, (float)tabW, 30f, Graphics.GetColorOfRGB(33, TYPE_GETSUGAKU_LOGIN_BONUS, 57), Graphics.GetColorOfRGB(TYPE_HIKKOSHI_RESIDENT, 171, TYPE_CUSTOMER_LIST), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(TYPE_SOUBI_KAIHATSU_ENTYOU, 255, 167));
+					int[] tabRect = apdat_.DrawCommandButton01(g, (string)null, (float)tabX, (float)tabY, (float)tabW, 30f, Graphics.GetColorOfRGB(33, 133, 57), Graphics.GetColorOfRGB(117, 171, 129), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(140, 255, 167));
 					if (page_ != tab) {
 						g.SetRenderMode(0, 255, 0);
 					}
 					TextLayout.Draw(g, data.EquipData.TYPE_NAME[tab + 2], (float)tabRect[0], (float)tabRect[1], (float)tabRect[2], (float)tabRect[3], main.AppData.COLOR_BLACK, 0, 34);
-					surface.GameView.AddTouch(g, TYPE_STAGE_FAILE, tabRect[0], tabRect[1], tabRect[2], tabRect[3], 917504 | tab, TouchOption.Create().Margin(0, 0, 0, 0));
+					surface.GameView.AddTouch(g, 37, tabRect[0], tabRect[1], tabRect[2], tabRect[3], 917504 | tab, TouchOption.Create().Margin(0, 0, 0, 0));
 					bool hasNew = false;
 					java.util.Vector tabEquips = (java.util.Vector)categories.ElementAt(tab);
 					for (int k = 0; k < ((java.util.Vector<object>)tabEquips).Size(); k++) {
@@ -871,7 +871,7 @@ namespace form
 						}
 					}
 					if (hasNew) {
-						apdat_.resCom_.seb[TYPE_SOUBI_LIST3].DrawFrame(g, (float)(tabRect[0] + 2), (float)(tabRect[1] + 6), apdat_.resCom_.img, draw_ / 10 % 2, -1);
+						apdat_.resCom_.seb[49].DrawFrame(g, (float)(tabRect[0] + 2), (float)(tabRect[1] + 6), apdat_.resCom_.img, draw_ / 10 % 2, -1);
 					}
 					if (((java.util.Vector<object>)tabEquips).Size() > 0) {
 						apdat_.resInterface_.seb[4].DrawFrame(g, (float)(tabRect[0] + tabRect[2] - 12), (float)(tabRect[1] + 14), apdat_.resInterface_.img, 0, -1);
@@ -882,7 +882,7 @@ namespace form
 				if (((java.util.Vector<object>)pageEquips).Size() <= 0) {
 					string emptyText = MyFormBase.LT("開発できる装備品がありません。\n企業買収をこなすと見つかるかも");
 					int[] message = apdat_.FillCaption2(g, (VIEW_W - 220) / 2, (VIEW_H - 50) / 2, 220f, 50f, Graphics.GetColorOfRGB(228, 241, 255), Graphics.GetColorOfRGB(123, KIGYOU_SKILL_LIST_STEP_X, 255));
-					TextLayout.Draw(g, emptyText, (float)(message[0] + 12), (float)message[1], (float)(message[2] - 24), (float)message[3], Graphics.GetColorOfRGB(54, TYPE_ZIGYOU_TOP, TYPE_ZIGYOU_TOP), 4, 34);
+					TextLayout.Draw(g, emptyText, (float)(message[0] + 12), (float)message[1], (float)(message[2] - 24), (float)message[3], Graphics.GetColorOfRGB(54, 55, 55), 4, 34);
 					apdat_.resCom_.seb[41].DrawFrame(g, (float)(message[0] + message[2] - 10), (float)(message[1] + message[3] - 3), apdat_.resCom_.img, 0, -1);
 				}
 				ScrollList(SOUBI_KAIHATSU_LIST_H, spacing, false, false);
@@ -906,14 +906,14 @@ namespace form
 						continue;
 					}
 					data.EquipData equip = (data.EquipData)((java.util.Vector<object>)pageEquips).ElementAt(n);
-					int[] rect = apdat_.DrawWindow01(g, x, y, SOUBI_KAIHATSU_LIST_W, SOUBI_KAIHATSU_LIST_H, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(255, 235, 215), Graphics.GetColorOfRGB(255, 190, TYPE_HENSHIN_LIST));
+					int[] rect = apdat_.DrawWindow01(g, x, y, SOUBI_KAIHATSU_LIST_W, SOUBI_KAIHATSU_LIST_H, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(255, 235, 215), Graphics.GetColorOfRGB(255, 190, 100));
 					int weakOffset = 0;
 					if (main.AppData.IsWeakDrawDevice()) {
 						weakOffset = 35;
 					}
 					g.SetColor(main.AppData.COLOR_BLACK);
 					g.DrawString(MyFormBase.LF("8,,"), equip.name_, (float)(rect[0] + 4), (float)(rect[1] + 4));
-					g.DrawString(MyFormBase.LF("8,-14,"), MyFormBase.LT("難易度"), (float)(rect[0] + rect[2] - TYPE_SOUBI_KAIHATSU3), (float)(rect[1] + 4), 1);
+					g.DrawString(MyFormBase.LF("8,-14,"), MyFormBase.LT("難易度"), (float)(rect[0] + rect[2] - 52), (float)(rect[1] + 4), 1);
 					apdat_.resCom_.seb[30].DrawFrame(g, (float)(rect[0] + rect[2] - 14), (float)(rect[1] + 4), apdat_.resCom_.img, equip.rank_, -1);
 					int boxW = 50;
 					int boxH = 50;
@@ -927,7 +927,7 @@ namespace form
 						}
 					}
 					if (ownedCount == 0 || equip.new_) {
-						apdat_.resCom_.seb[TYPE_GATYA].DrawFrame(g, (float)(box[0] + box[2] / 2 - 10), (float)box[1], apdat_.resCom_.img, draw_ / 10 % 2, -1);
+						apdat_.resCom_.seb[45].DrawFrame(g, (float)(box[0] + box[2] / 2 - 10), (float)box[1], apdat_.resCom_.img, draw_ / 10 % 2, -1);
 					} else {
 						apdat_.DrawNumImage(g, 20, string.Empty, (long)ownedCount, main.AppData.NUM_KO, box[0] + box[2] / 2, box[1], 0, 2);
 					}
@@ -939,7 +939,7 @@ namespace form
 						int px = rect[0] + 60 + weakOffset;
 						int py = rect[1] + 18 + 14 * row;
 						apdat_.resCom_.seb[164].DrawFrame(g, (float)(px + (Language.English() ? -2 : 0)), (float)py, apdat_.resCom_.img, p, -1);
-						apdat_.resCom_.seb[TYPE_ADD_TEAM_PATROL].DrawFrame(g, (float)(px + 12 + (Language.English() ? -7 : 0)), (float)py, apdat_.resCom_.img, p, -1);
+						apdat_.resCom_.seb[132].DrawFrame(g, (float)(px + 12 + (Language.English() ? -7 : 0)), (float)py, apdat_.resCom_.img, p, -1);
 						apdat_.DrawNumImage(g, 20, string.Empty, (long)equip.GetKaihatsuParam(p), string.Empty, rect[0] + rect[2] - 4 - weakOffset, py, 0, 4);
 						row++;
 					}
@@ -947,10 +947,10 @@ namespace form
 						main.AppData.DrawString(g, equip.GetSkill().name_, (float)(rect[0] + 60 + weakOffset), (float)(rect[1] + 18 + 28), main.AppData.COLOR_BLACK, 1, 10);
 						main.AppData.DrawString(g, equip.GetSkill().GetValueText(), (float)(rect[0] + rect[2] - 4 - weakOffset), (float)(rect[1] + 18 + 42), main.AppData.COLOR_BLACK, 4, 10);
 						g.SetColor(main.AppData.COLOR_BLACK);
-						g.DrawString(MyFormBase.LT("開発度"), (float)(rect[0] + 4), (float)(rect[1] + TYPE_PATROL_CONFIRM));
-						apdat_.DrawFillGaugeBar(g, rect[0] + TYPE_GATYA + weakOffset, rect[1] + TYPE_PATROL_CONFIRM, 50, 12, (long)equip.exp_, (long)equip.kaihatsuExp_, main.AppData.COLOR_BLACK, main.AppData.COLOR_BLUE, main.AppData.COLOR_WHITE);
+						g.DrawString(MyFormBase.LT("開発度"), (float)(rect[0] + 4), (float)(rect[1] + 74));
+						apdat_.DrawFillGaugeBar(g, rect[0] + 45 + weakOffset, rect[1] + 74, 50, 12, (long)equip.exp_, (long)equip.kaihatsuExp_, main.AppData.COLOR_BLACK, main.AppData.COLOR_BLUE, main.AppData.COLOR_WHITE);
 						float progress = equip.exp_ * 100f / equip.kaihatsuExp_;
-						g.DrawString(StringUtil.Replace(MyFormBase.LT("<0>％"), progress.ToString("0.0")), (float)(rect[0] + rect[2] - 4), (float)(rect[1] + TYPE_PATROL_CONFIRM), 4);
+						g.DrawString(StringUtil.Replace(MyFormBase.LT("<0>％"), progress.ToString("0.0")), (float)(rect[0] + rect[2] - 4), (float)(rect[1] + 74), 4);
 					} else {
 						g.SetColor(main.AppData.COLOR_BLACK);
 						g.DrawString(MyFormBase.LF("8,,"), MyFormBase.LT("開発度"), (float)(rect[0] + 60), (float)(rect[1] + 18 + 28));
@@ -966,10 +966,10 @@ namespace form
 			} else if (type_ == TYPE_SOUBI_KAIHATSU2) {
 				int eventId = eventIds_[0];
 				resEvents_[eventId].seb[0].DrawFrame(g, (float)(VIEW_W / 2), (float)VIEW_H, resEvents_[eventId].img, 0, -1);
-				int[] rect = DrawFullWindow(g, MyFormBase.LT("ﾌﾚﾝﾄﾞを選択して下さい"), TYPE_HENSHIN_LIST);
+				int[] rect = DrawFullWindow(g, MyFormBase.LT("ﾌﾚﾝﾄﾞを選択して下さい"), 100);
 				data.EquipData equip = apdat_.equipData_[value1_];
-				int panelW = TYPE_HENSHIN_LIST;
-				int panelH = TYPE_SOUBI_IPPAI;
+				int panelW = 100;
+				int panelH = 120;
 				int listTop = 35;
 				int listX = panelW + 2 + (VIEW_W - 210 - panelW - 2) / 2;
 				int spacing = -1;
@@ -1016,14 +1016,14 @@ namespace form
 							TextLayout.Draw(g, human.GetKosei().name_, (float)(rect[0] + 33), (float)(rect[1] + 2 + 15), 76f, 12f, main.AppData.COLOR_BLACK, 0, 33);
 							apdat_.resCom_.seb[213].DrawFrame(g, (float)(rect[0] + 44 - 11), (float)(rect[1] + 2 + 30 - 1), apdat_.resCom_.img, human.GetSyumi().icon_, -1);
 						} else {
-							int columnW = TYPE_SOUBI_KAIHATSU3;
+							int columnW = 52;
 							for (int row = 0; row < 2; row++) {
 								for (int col = 0; col < 2; col++) {
 									int px = rect[0] + 4 + columnW * col;
 									int py = rect[1] + 14 + 11 * row;
 									int param = row * 2 + col;
 									apdat_.resCom_.seb[164].DrawFrame(g, (float)px, (float)py, apdat_.resCom_.img, param, -1);
-									apdat_.DrawNumImage(g, TYPE_SOUBI_KAIHATSU3, string.Empty, (long)human.GetParamBattle(param), string.Empty, px + 12 + 16, py + 1, 0, 2);
+									apdat_.DrawNumImage(g, 52, string.Empty, (long)human.GetParamBattle(param), string.Empty, px + 12 + 16, py + 1, 0, 2);
 								}
 							}
 							apdat_.resCom_.seb[163].DrawFrame(g, (float)(rect[0] + 4), (float)(rect[1] + 36), apdat_.resCom_.img, 0, -1);
@@ -1031,7 +1031,7 @@ namespace form
 							if (human.GetSkill() != null) {
 								skillName = human.GetSkill().name_;
 							}
-							main.AppData.DrawString(g, skillName, (float)(rect[0] + 62), (float)(rect[1] + TYPE_STAGE_FAILE), main.AppData.COLOR_BLACK, 2, 10);
+							main.AppData.DrawString(g, skillName, (float)(rect[0] + 62), (float)(rect[1] + 37), main.AppData.COLOR_BLACK, 2, 10);
 						}
 						if (!main.AppData.IsJapaneseStyle()) {
 							g.PushFont(8);
@@ -1064,7 +1064,7 @@ namespace form
 							apdat_.DrawNumImage(g, 6, string.Empty, (long)human.GetRank(), string.Empty, rect[0] + 33 + rankOffset, rect[1] + 4 - 1, 0, 2);
 						}
 						if (selected.Contains(human)) {
-							g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+							g.SetRenderMode(1, 128, 127);
 							g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
 							g.FillRect((float)x, (float)y, 210f, 48f);
 							g.SetRenderMode(0, 255, 0);
@@ -1127,11 +1127,11 @@ namespace form
 					for (int col = 0; col < 5; col++) {
 						int slot = col + row * 5;
 						int sx = rect[0] + 12 + slotStepX * col - 5;
-						int sy = rect[1] + TYPE_ZIGYOU_BAISYUU_WIN + slotStepY * row;
+						int sy = rect[1] + 82 + slotStepY * row;
 						int border = main.AppData.COLOR_BLACK;
 						int fill = Graphics.GetColorOfRGB(213, 213, 213);
 						if (slot < selected.Size()) {
-							border = Graphics.GetColorOfRGB(TYPE_SOUBI_LIST_SUTERU, TYPE_PATROL_CONFIRM, 28);
+							border = Graphics.GetColorOfRGB(121, 74, 28);
 							fill = Graphics.GetColorOfRGB(255, 255, 192);
 						}
 						int[] slotRect = apdat_.FillCaption2(g, sx, sy, slotW, slotH, border, fill);
@@ -1160,7 +1160,7 @@ namespace form
 			} else if (type_ == TYPE_SOUBI_KAIHATSU3) {
 				int eventId = eventIds_[0];
 				data.EquipData equip = apdat_.equipData_[value1_];
-				DrawFullWindow(g, MyFormBase.LT("装備品の開発"), TYPE_HENSHIN_LIST);
+				DrawFullWindow(g, MyFormBase.LT("装備品の開発"), 100);
 				int offsetX = (VIEW_W - 360) / 2;
 				int offsetY = (VIEW_H + 22 - 240) / 2;
 				int infoW = 192;
@@ -1169,8 +1169,8 @@ namespace form
 				int panelY = 40 + offsetY;
 				int[] rect = apdat_.DrawWindow05(g, 7 + offsetX, panelY, pictureW, panelH, main.AppData.COLOR_BLACK, Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(128, 128, 128), Graphics.GetColorOfRGB(212, 208, DLGID_TICKET), Graphics.GetColorOfRGB(255, 255, 255));
 				resEvents_[eventId].seb[1].DrawFrame(g, (float)(rect[0] + 2), (float)(rect[1] + 2), resEvents_[eventId].img, 0, -1);
-				int[] header = apdat_.DrawWindow01(g, KIGYOU_SKILL_LIST_W + offsetX, panelY, infoW, 22f, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(255, 235, 215), Graphics.GetColorOfRGB(255, 190, TYPE_HENSHIN_LIST));
-				rect = apdat_.DrawWindow01(g, KIGYOU_SKILL_LIST_W + offsetX, panelY + 18, infoW, panelH - 18, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(255, 235, 215), Graphics.GetColorOfRGB(255, 190, TYPE_HENSHIN_LIST));
+				int[] header = apdat_.DrawWindow01(g, KIGYOU_SKILL_LIST_W + offsetX, panelY, infoW, 22f, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(255, 235, 215), Graphics.GetColorOfRGB(255, 190, 100));
+				rect = apdat_.DrawWindow01(g, KIGYOU_SKILL_LIST_W + offsetX, panelY + 18, infoW, panelH - 18, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(255, 235, 215), Graphics.GetColorOfRGB(255, 190, 100));
 				g.SetColor(main.AppData.COLOR_BLACK);
 				g.DrawString(MyFormBase.LF("10,,"), equip.name_, (float)(header[0] + 6), (float)(header[1] + 4), 1);
 				g.DrawString(MyFormBase.LF("10,-10,"), MyFormBase.LT("難易度 <0>", data.EquipData.DIFFICULTY_TEXT[equip.rank_]), (float)(header[0] + header[2] - 6), (float)(header[1] + 4), 4);
@@ -1183,10 +1183,10 @@ namespace form
 					if (equip.GetParam(p, 1) <= 0) {
 						continue;
 					}
-					int px = rect[0] + TYPE_KAIZOU_MAIN;
+					int px = rect[0] + 78;
 					int py = rect[1] + 17 + 16 * row;
 					apdat_.resCom_.seb[164].DrawFrame(g, (float)(px + (Language.English() ? -2 : 0)), (float)py, apdat_.resCom_.img, p, -1);
-					apdat_.resCom_.seb[TYPE_ADD_TEAM_PATROL].DrawFrame(g, (float)(px + 12 + (Language.English() ? -7 : 0)), (float)py, apdat_.resCom_.img, p, -1);
+					apdat_.resCom_.seb[132].DrawFrame(g, (float)(px + 12 + (Language.English() ? -7 : 0)), (float)py, apdat_.resCom_.img, p, -1);
 					int paramValue = equip.GetKaihatsuParam(p) + data.EquipData.sKaihtasuKodawariBonusValue_[p];
 					apdat_.DrawNumImage(g, 20, string.Empty, (long)paramValue, string.Empty, rect[0] + KICHI_SOUBI_LIST_STEP_X, py, 0, 4);
 					row++;
@@ -1195,16 +1195,16 @@ namespace form
 				if (Language.English()) {
 					fontSize = 9;
 				}
-				main.AppData.DrawString(g, equip.GetSkill().name_, (float)(rect[0] + TYPE_KAIZOU_MAIN), (float)(rect[1] + 17 + 32), main.AppData.COLOR_BLACK, 1, fontSize);
+				main.AppData.DrawString(g, equip.GetSkill().name_, (float)(rect[0] + 78), (float)(rect[1] + 17 + 32), main.AppData.COLOR_BLACK, 1, fontSize);
 				main.AppData.DrawString(g, equip.GetSkill().GetValueText(), (float)(rect[0] + 170), (float)(rect[1] + 17 + 48), main.AppData.COLOR_BLACK, 4, 10);
 				g.SetColor(main.AppData.COLOR_BLACK);
-				g.DrawString(MyFormBase.LF("10,,-12"), MyFormBase.LT("開発度"), (float)(rect[0] + 6), (float)(rect[1] + TYPE_ZIGYOU_TOP + 42 + 2));
-				apdat_.DrawFillGaugeBar(g, rect[0] + 6 + TYPE_GATYA, rect[1] + TYPE_ZIGYOU_TOP + 42 + 2, 80, 12, (long)equip.exp_, (long)equip.kaihatsuExp_, main.AppData.COLOR_BLACK, main.AppData.COLOR_BLUE, main.AppData.COLOR_WHITE);
+				g.DrawString(MyFormBase.LF("10,,-12"), MyFormBase.LT("開発度"), (float)(rect[0] + 6), (float)(rect[1] + 55 + 42 + 2));
+				apdat_.DrawFillGaugeBar(g, rect[0] + 6 + 45, rect[1] + 55 + 42 + 2, 80, 12, (long)equip.exp_, (long)equip.kaihatsuExp_, main.AppData.COLOR_BLACK, main.AppData.COLOR_BLUE, main.AppData.COLOR_WHITE);
 				float progress = equip.exp_ * 100f / equip.kaihatsuExp_;
-				main.AppData.DrawStringBold(g, StringUtil.Replace(MyFormBase.LT("<0>％"), progress.ToString("0.0")), (float)(rect[0] + 6 + TYPE_GATYA + 40), (float)(rect[1] + TYPE_ZIGYOU_TOP + 42 + 2 + 2), main.AppData.COLOR_BLACK, main.AppData.COLOR_LIGHT_YELLOW, 2, 9, false);
+				main.AppData.DrawStringBold(g, StringUtil.Replace(MyFormBase.LT("<0>％"), progress.ToString("0.0")), (float)(rect[0] + 6 + 45 + 40), (float)(rect[1] + 55 + 42 + 2 + 2), main.AppData.COLOR_BLACK, main.AppData.COLOR_LIGHT_YELLOW, 2, 9, false);
 				float gained = (equip.exp_ - data.EquipData.sKaihatsuPreviousExp_) * 100f / equip.kaihatsuExp_;
 				g.SetColor(main.AppData.COLOR_BLUE);
-				g.DrawString(MyFormBase.LF("10,,"), StringUtil.Replace(MyFormBase.LT("+<0>％"), gained.ToString("0.0")), (float)(rect[0] + 6 + TYPE_GATYA + 80 + 4), (float)(rect[1] + TYPE_ZIGYOU_TOP + 42 + 2), 1);
+				g.DrawString(MyFormBase.LF("10,,"), StringUtil.Replace(MyFormBase.LT("+<0>％"), gained.ToString("0.0")), (float)(rect[0] + 6 + 45 + 80 + 4), (float)(rect[1] + 55 + 42 + 2), 1);
 				int seatsX = 42 + offsetX;
 				int seatsY = 164 + offsetY;
 				int spriteFrame = 1;
@@ -1225,7 +1225,7 @@ namespace form
 						if (equip.kaihatsuKoseiGood_ == human.kosei_) {
 							counter = loopCounter_ * 2;
 							int effectFrame = human.GetElement() * 3 + counter / 4 % 3;
-							apdat_.DrawSebScale2(g, (float)hx, (float)hy, apdat_.resCom_.seb[12], effectFrame, TYPE_HENSHIN_LIST, (java.util.Vector<Matrix>)null, (int[])null);
+							apdat_.DrawSebScale2(g, (float)hx, (float)hy, apdat_.resCom_.seb[12], effectFrame, 100, (java.util.Vector<Matrix>)null, (int[])null);
 						} else if (equip.kaihatsuKoseiBad_ == human.kosei_) {
 							counter = loopCounter_ / 2;
 						}
@@ -1233,7 +1233,7 @@ namespace form
 						if (equip.kaihatsuSyumiGood_ == human.syumi_) {
 							counter = loopCounter_ * 2;
 							int effectFrame = human.GetElement() * 3 + counter / 4 % 3;
-							apdat_.DrawSebScale2(g, (float)hx, (float)hy, apdat_.resCom_.seb[12], effectFrame, TYPE_HENSHIN_LIST, (java.util.Vector<Matrix>)null, (int[])null);
+							apdat_.DrawSebScale2(g, (float)hx, (float)hy, apdat_.resCom_.seb[12], effectFrame, 100, (java.util.Vector<Matrix>)null, (int[])null);
 						} else if (equip.kaihatsuSyumiBad_ == human.syumi_) {
 							counter = loopCounter_ / 2;
 						}
@@ -1263,8 +1263,8 @@ namespace form
 					int startX = seatsX + seat[6] + 8;
 					int startY = seatsY + seat[7] + 26 - 16;
 					int t = effect[0];
-					int goalX = rect[0] + 6 + TYPE_GATYA + 80;
-					int goalY = rect[1] + TYPE_ZIGYOU_TOP + 42 + 2 + 6;
+					int goalX = rect[0] + 6 + 45 + 80;
+					int goalY = rect[1] + 55 + 42 + 2 + 6;
 					if (t < 20) {
 						int[] point = new int[2];
 						int ratio = Graph.Easing(0, 4096, 20, t, 90);
@@ -1371,7 +1371,7 @@ namespace form
 						} else if (step_ == 2) {
 							fill = main.AppData.COLOR_LIGHT_YELLOW;
 						} else if (step_ >= 3) {
-							g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+							g.SetRenderMode(0, 128, 127);
 						}
 					} else if (p == 1) {
 						if (step_ == 3) {
@@ -1382,7 +1382,7 @@ namespace form
 						} else if (step_ == 4) {
 							fill = main.AppData.COLOR_LIGHT_YELLOW;
 						} else if (step_ >= 5) {
-							g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+							g.SetRenderMode(0, 128, 127);
 						}
 					}
 					int[] powerRect = apdat_.DrawWindow05(g, px, py, powerW, powerH, main.AppData.COLOR_BLACK, Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(128, 128, 128), fill, fill);
@@ -1408,7 +1408,7 @@ namespace form
 				surface.GameView.AddTouch(g, 54, rect[0] + rect[2] - 46, VIEW_H - 24, 46, 13, 917504, TouchOption.Create().Margin(20, 20, 20, 20));
 			} else if (type_ == 90) {
 				if (dimBackground) {
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(main.AppData.COLOR_WHITE);
 					g.FillRect(0f, 0f, (float)VIEW_W, (float)VIEW_H);
 					g.SetRenderMode(0, 255, 0);
@@ -1416,9 +1416,9 @@ namespace form
 				int slideY = Graph.Easing(-10, 0, 10, frame_, 80);
 				int alpha = Graph.Easing(128, 255, 10, frame_, 80);
 				g.SetRenderMode(1, alpha, 255 - alpha);
-				int[] band = apdat_.FillCaption(g, 0, (VIEW_H - TYPE_NEW_SYOUHIN) / 2 + slideY, VIEW_W, TYPE_NEW_SYOUHIN, Graphics.GetColorOfRGB(GUIDE_BOOK_LIST_H, TYPE_ZISSEKI_GET, 42));
+				int[] band = apdat_.FillCaption(g, 0, (VIEW_H - 112) / 2 + slideY, VIEW_W, 112, Graphics.GetColorOfRGB(GUIDE_BOOK_LIST_H, 115, 42));
 				if (!main.AppData.IsWeakDrawDevice()) {
-					main.AppData.DrawGradation(g, (float)band[0], (float)(band[1] + 2), (float)band[2], (float)(band[3] - 4), Graphics.GetColorOfRGB(255, 231, 206), Graphics.GetColorOfRGB(255, 195, TYPE_STAGE_SUSPEND));
+					main.AppData.DrawGradation(g, (float)band[0], (float)(band[1] + 2), (float)band[2], (float)(band[3] - 4), Graphics.GetColorOfRGB(255, 231, 206), Graphics.GetColorOfRGB(255, 195, 107));
 				} else {
 					g.SetColor(255, 231, 206);
 					g.FillRect((float)band[0], (float)(band[1] + 2), (float)band[2], (float)(band[3] - 4));
@@ -1426,7 +1426,7 @@ namespace form
 				data.EquipData equip = apdat_.equipData_[value1_];
 				int boxW = 60;
 				int boxH = 60;
-				int[] box = apdat_.DrawBoxCaption4(g, VIEW_W / 2 - TYPE_KAIZOU_LIST, band[1] + 25, boxW, boxH, Graphics.GetColorOfRGB(196, 191, 65), Graphics.GetColorOfRGB(252, 249, 148));
+				int[] box = apdat_.DrawBoxCaption4(g, VIEW_W / 2 - 77, band[1] + 25, boxW, boxH, Graphics.GetColorOfRGB(196, 191, 65), Graphics.GetColorOfRGB(252, 249, 148));
 				g.SetColor(main.AppData.COLOR_BLACK);
 				g.DrawString(equip.name_, (float)(band[0] + band[2] / 2), (float)(band[1] + 7), 2);
 				equip.Draw(g, box[0] + box[2] / 2 + equip.offX_, box[1] + box[3] / 2 + equip.offY_);
@@ -1438,25 +1438,25 @@ namespace form
 					int px = box[0] + box[2] + 6;
 					int py = box[1] + 16 * row;
 					apdat_.resCom_.seb[164].DrawFrame(g, (float)(px + (Language.English() ? -2 : 0)), (float)py, apdat_.resCom_.img, p, -1);
-					apdat_.resCom_.seb[TYPE_ADD_TEAM_PATROL].DrawFrame(g, (float)(px + 12 + (Language.English() ? -7 : 0)), (float)py, apdat_.resCom_.img, p, -1);
+					apdat_.resCom_.seb[132].DrawFrame(g, (float)(px + 12 + (Language.English() ? -7 : 0)), (float)py, apdat_.resCom_.img, p, -1);
 					int paramValue = equip.GetKaihatsuParam(p);
 					apdat_.DrawNumImage(g, 20, string.Empty, (long)paramValue, string.Empty, box[0] + KICHI_SOUBI_LIST_STEP_X, py, 0, 4);
 					row++;
 				}
 				main.AppData.DrawString(g, equip.GetSkill().name_, (float)(box[0] + box[2] + 6), (float)(box[1] + 32), main.AppData.COLOR_BLACK, 1, 10);
-				main.AppData.DrawString(g, equip.GetSkill().GetValueText(), (float)(box[0] + box[2] + TYPE_HENSHIN_LIST), (float)(box[1] + 48), main.AppData.COLOR_BLACK, 4, 10);
+				main.AppData.DrawString(g, equip.GetSkill().GetValueText(), (float)(box[0] + box[2] + 100), (float)(box[1] + 48), main.AppData.COLOR_BLACK, 4, 10);
 				float remaining = 100f - equip.exp_ * 100f / equip.kaihatsuExp_;
 				main.AppData.DrawStringBold(g, StringUtil.Replace(MyFormBase.LT("完成まで あと <0>％"), remaining.ToString("0.0")), (float)(band[0] + band[2] / 2), (float)(band[1] + band[3] - 18), main.AppData.COLOR_BLUE, main.AppData.COLOR_WHITE, 2, 12, true);
 				g.SetRenderMode(0, 255, 0);
 				slideY = Graph.Easing(30, 0, 10, frame_, 80);
-				apdat_.DrawFukidashiBottom(g, MyFormBase.LT("ﾌﾚﾝﾄﾞの相性で数値の上がり方が変わるよ"), (VIEW_W - 260) / 2, VIEW_H - 26 + slideY, 260, Graphics.GetColorOfRGB(16, TYPE_BUILD_LEVEL_UP_CONFIRM, 255));
-				apdat_.resCom_.seb[42].DrawFrame(g, (float)(VIEW_W / 2 + TYPE_STAGE_CLEAR_BONUS), (float)(VIEW_H + 3 + slideY), apdat_.resCom_.img, 0, -1);
+				apdat_.DrawFukidashiBottom(g, MyFormBase.LT("ﾌﾚﾝﾄﾞの相性で数値の上がり方が変わるよ"), (VIEW_W - 260) / 2, VIEW_H - 26 + slideY, 260, Graphics.GetColorOfRGB(16, 95, 255));
+				apdat_.resCom_.seb[42].DrawFrame(g, (float)(VIEW_W / 2 + 125), (float)(VIEW_H + 3 + slideY), apdat_.resCom_.img, 0, -1);
 				if (frame_ >= 20) {
 					surface.GameView.AddTouch(2);
 				}
 			} else if (type_ == 91) {
 				if (dimBackground) {
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(main.AppData.COLOR_BLACK);
 					g.FillRect(0f, 0f, (float)VIEW_W, (float)VIEW_H);
 					g.SetRenderMode(0, 255, 0);
@@ -1469,12 +1469,12 @@ namespace form
 				int windowW = 174;
 				int windowH = 90;
 				int windowY = (VIEW_H - windowH) / 2;
-				int[] rect = apdat_.DrawWindow05(g, (VIEW_W - windowW) / 2, windowY + slideY, windowW, 18f, main.AppData.COLOR_BLUE, Graphics.GetColorOfRGB(0, TYPE_SOUBI_IPPAI, 255), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(TYPE_KIYAKU, 208, 227), Graphics.GetColorOfRGB(181, 243, 255), Graphics.GetColorOfRGB(181, 243, 255));
+				int[] rect = apdat_.DrawWindow05(g, (VIEW_W - windowW) / 2, windowY + slideY, windowW, 18f, main.AppData.COLOR_BLUE, Graphics.GetColorOfRGB(0, 120, 255), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(111, 208, 227), Graphics.GetColorOfRGB(181, 243, 255), Graphics.GetColorOfRGB(181, 243, 255));
 				TextLayout.Draw(g, equip_.equipData_.name_, (float)rect[0], (float)rect[1], (float)rect[2], 16f, main.AppData.COLOR_BLACK, 0, 34);
-				rect = apdat_.DrawWindow05(g, (VIEW_W - windowW) / 2, windowY + 16 + slideY, windowW, windowH - 16, main.AppData.COLOR_BLUE, Graphics.GetColorOfRGB(0, TYPE_SOUBI_IPPAI, 255), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(TYPE_KIYAKU, 208, 227), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(181, 243, 255));
+				rect = apdat_.DrawWindow05(g, (VIEW_W - windowW) / 2, windowY + 16 + slideY, windowW, windowH - 16, main.AppData.COLOR_BLUE, Graphics.GetColorOfRGB(0, 120, 255), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(111, 208, 227), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(181, 243, 255));
 				int boxW = 60;
 				int boxH = 60;
-				int[] box = apdat_.DrawBoxCaption4(g, VIEW_W / 2 - TYPE_KAIZOU_LIST, rect[1] + 7, boxW, boxH, Graphics.GetColorOfRGB(196, 191, 65), Graphics.GetColorOfRGB(252, 249, 148));
+				int[] box = apdat_.DrawBoxCaption4(g, VIEW_W / 2 - 77, rect[1] + 7, boxW, boxH, Graphics.GetColorOfRGB(196, 191, 65), Graphics.GetColorOfRGB(252, 249, 148));
 				equip_.equipData_.Draw(g, box[0] + box[2] / 2 + equip_.equipData_.offX_, box[1] + box[3] / 2 + equip_.equipData_.offY_);
 				int row = 0;
 				for (int p = 0; p < 4; p++) {
@@ -1484,28 +1484,28 @@ namespace form
 					int px = box[0] + box[2] + 6;
 					int py = box[1] + 16 * row;
 					apdat_.resCom_.seb[164].DrawFrame(g, (float)(px + (Language.English() ? -2 : 0)), (float)py, apdat_.resCom_.img, p, -1);
-					apdat_.resCom_.seb[TYPE_ADD_TEAM_PATROL].DrawFrame(g, (float)(px + 12 + (Language.English() ? -7 : 0)), (float)py, apdat_.resCom_.img, p, -1);
+					apdat_.resCom_.seb[132].DrawFrame(g, (float)(px + 12 + (Language.English() ? -7 : 0)), (float)py, apdat_.resCom_.img, p, -1);
 					int paramValue = equip_.GetParam(p);
 					apdat_.DrawNumImage(g, 20, string.Empty, (long)paramValue, string.Empty, box[0] + KICHI_SOUBI_LIST_STEP_X, py, 0, 4);
 					row++;
 				}
 				if (Language.Japanese()) {
 					main.AppData.DrawString(g, equip_.equipData_.GetSkill().name_, (float)(box[0] + box[2] + 6), (float)(box[1] + 32), main.AppData.COLOR_BLACK, 1, 10);
-					main.AppData.DrawString(g, equip_.equipData_.GetSkill().GetValueText(), (float)(box[0] + box[2] + TYPE_HENSHIN_LIST), (float)(box[1] + 48), main.AppData.COLOR_BLACK, 4, 10);
+					main.AppData.DrawString(g, equip_.equipData_.GetSkill().GetValueText(), (float)(box[0] + box[2] + 100), (float)(box[1] + 48), main.AppData.COLOR_BLACK, 4, 10);
 				} else {
 					TextLayout.Draw(g, equip_.equipData_.GetSkill().name_, (float)(box[0] + box[2] + 6), (float)(box[1] + 32), 94f, 28f, main.AppData.COLOR_BLACK, 0, 17);
-					main.AppData.DrawString(g, equip_.equipData_.GetSkill().GetValueText(), (float)(box[0] + box[2] + TYPE_HENSHIN_LIST), (float)(box[1] + 48), main.AppData.COLOR_BLACK, 4, 10);
+					main.AppData.DrawString(g, equip_.equipData_.GetSkill().GetValueText(), (float)(box[0] + box[2] + 100), (float)(box[1] + 48), main.AppData.COLOR_BLACK, 4, 10);
 				}
 				g.SetRenderMode(0, 255, 0);
 				int titleY = Graph.Easing(0, windowY + 3, 20, titleFrame, 80);
-				main.AppData.DrawStringBold(g, MyFormBase.LT("完成"), (float)(rect[0] + rect[2] / 2), (float)titleY, Graphics.GetColorOfRGB(0, TYPE_BUILD_INFO2, 255), main.AppData.COLOR_WHITE, 66, 32, true);
+				main.AppData.DrawStringBold(g, MyFormBase.LT("完成"), (float)(rect[0] + rect[2] / 2), (float)titleY, Graphics.GetColorOfRGB(0, 136, 255), main.AppData.COLOR_WHITE, 66, 32, true);
 				slideY = Graph.Easing(30, 0, 10, hintFrame, 80);
-				apdat_.DrawFukidashiBottom(g, MyFormBase.LT("ﾗﾝｸや趣味のﾚﾍﾞﾙがあがるとさらに強くなるよ"), (VIEW_W - 280) / 2, VIEW_H - 26 + slideY, 280, Graphics.GetColorOfRGB(16, TYPE_BUILD_LEVEL_UP_CONFIRM, 255));
-				apdat_.resCom_.seb[42].DrawFrame(g, (float)(VIEW_W / 2 + TYPE_CONTINUE2), (float)(VIEW_H + 3 + slideY), apdat_.resCom_.img, 0, -1);
+				apdat_.DrawFukidashiBottom(g, MyFormBase.LT("ﾗﾝｸや趣味のﾚﾍﾞﾙがあがるとさらに強くなるよ"), (VIEW_W - 280) / 2, VIEW_H - 26 + slideY, 280, Graphics.GetColorOfRGB(16, 95, 255));
+				apdat_.resCom_.seb[42].DrawFrame(g, (float)(VIEW_W / 2 + 135), (float)(VIEW_H + 3 + slideY), apdat_.resCom_.img, 0, -1);
 				surface.GameView.AddTouch(2);
 			} else if (type_ == TYPE_NEW_SOUBI) {
 				if (dimBackground) {
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(main.AppData.COLOR_BLACK);
 					g.FillRect(0f, 0f, (float)VIEW_W, (float)VIEW_H);
 					g.SetRenderMode(0, 255, 0);
@@ -1514,14 +1514,14 @@ namespace form
 				int alpha = Graph.Easing(128, 255, 10, frame_, 80);
 				g.SetRenderMode(1, alpha, 255 - alpha);
 				int windowW = 214;
-				int windowH = TYPE_TIME_CAPSUL;
+				int windowH = 104;
 				int windowY = (VIEW_H - windowH) / 2;
-				int[] rect = apdat_.DrawWindow05(g, (VIEW_W - windowW) / 2, windowY + slideY, windowW, 18f, main.AppData.COLOR_BLUE, Graphics.GetColorOfRGB(0, TYPE_SOUBI_IPPAI, 255), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(TYPE_KIYAKU, 208, 227), Graphics.GetColorOfRGB(181, 243, 255), Graphics.GetColorOfRGB(181, 243, 255));
+				int[] rect = apdat_.DrawWindow05(g, (VIEW_W - windowW) / 2, windowY + slideY, windowW, 18f, main.AppData.COLOR_BLUE, Graphics.GetColorOfRGB(0, 120, 255), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(111, 208, 227), Graphics.GetColorOfRGB(181, 243, 255), Graphics.GetColorOfRGB(181, 243, 255));
 				TextLayout.Draw(g, equipData_.name_, (float)rect[0], (float)rect[1], (float)rect[2], 16f, main.AppData.COLOR_BLACK, 0, 34);
-				rect = apdat_.DrawWindow05(g, (VIEW_W - windowW) / 2, windowY + 16 + slideY, windowW, windowH - 16, main.AppData.COLOR_BLUE, Graphics.GetColorOfRGB(0, TYPE_SOUBI_IPPAI, 255), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(TYPE_KIYAKU, 208, 227), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(181, 243, 255));
+				rect = apdat_.DrawWindow05(g, (VIEW_W - windowW) / 2, windowY + 16 + slideY, windowW, windowH - 16, main.AppData.COLOR_BLUE, Graphics.GetColorOfRGB(0, 120, 255), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(111, 208, 227), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(181, 243, 255));
 				int boxW = 60;
 				int boxH = 60;
-				int[] box = apdat_.DrawBoxCaption4(g, VIEW_W / 2 - TYPE_KAIZOU_LIST, rect[1] + 7, boxW, boxH, Graphics.GetColorOfRGB(196, 191, 65), Graphics.GetColorOfRGB(252, 249, 148));
+				int[] box = apdat_.DrawBoxCaption4(g, VIEW_W / 2 - 77, rect[1] + 7, boxW, boxH, Graphics.GetColorOfRGB(196, 191, 65), Graphics.GetColorOfRGB(252, 249, 148));
 				int vehicleOffset = 0;
 				if (equipData_.type_ == 1) {
 					vehicleOffset = 15;
@@ -1535,7 +1535,7 @@ namespace form
 					int px = box[0] + box[2] + 6;
 					int py = box[1] + 10 + 16 * row;
 					apdat_.resCom_.seb[164].DrawFrame(g, (float)px, (float)py, apdat_.resCom_.img, p, -1);
-					apdat_.resCom_.seb[TYPE_ADD_TEAM_PATROL].DrawFrame(g, (float)(px + 12), (float)py, apdat_.resCom_.img, p, -1);
+					apdat_.resCom_.seb[132].DrawFrame(g, (float)(px + 12), (float)py, apdat_.resCom_.img, p, -1);
 					int paramValue = equipData_.GetParam(p, 1);
 					apdat_.DrawNumImage(g, 20, string.Empty, (long)paramValue, string.Empty, box[0] + KICHI_SOUBI_LIST_STEP_X, py, 0, 4);
 					row++;
@@ -1555,9 +1555,9 @@ namespace form
 				}
 				int badgeY = windowY + slideY - 17;
 				if (value1_ == 0) {
-					apdat_.resCom_.seb[TYPE_BOSS].DrawFrame(g, (float)(rect[0] + rect[2] / 2), (float)badgeY, apdat_.resCom_.img, 1, -1);
+					apdat_.resCom_.seb[89].DrawFrame(g, (float)(rect[0] + rect[2] / 2), (float)badgeY, apdat_.resCom_.img, 1, -1);
 				} else {
-					apdat_.resCom_.seb[TYPE_AISYOU_DETAIL_LIST].DrawFrame(g, (float)(rect[0] + rect[2] / 2), (float)(badgeY - 2), apdat_.resCom_.img, 1, -1);
+					apdat_.resCom_.seb[88].DrawFrame(g, (float)(rect[0] + rect[2] / 2), (float)(badgeY - 2), apdat_.resCom_.img, 1, -1);
 				}
 				g.SetColor(1, 164, 62);
 				string message = string.Empty;
@@ -1579,7 +1579,7 @@ namespace form
 				surface.GameView.AddTouch(2);
 			} else if (type_ == TYPE_NEW_KICHI_EQUIP) {
 				if (dimBackground) {
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(main.AppData.COLOR_BLACK);
 					g.FillRect(0f, 0f, (float)VIEW_W, (float)VIEW_H);
 					g.SetRenderMode(0, 255, 0);
@@ -1594,11 +1594,11 @@ namespace form
 				panelY += Graph.Easing(10, 0, 10, fadeFrame, 80);
 				int alpha = Graph.Easing(0, 255, 10, fadeFrame, 80);
 				g.SetRenderMode(1, alpha, 255 - alpha);
-				int[] rect = apdat_.FillCaption2(g, (VIEW_W - panelW) / 2, panelY, panelW, panelH, Graphics.GetColorOfRGB(SOUBI_KYOUKA_LIST_W, TYPE_GETSUGAKU_LOGIN_BONUS, 31), Graphics.GetColorOfRGB(255, 170, 87));
+				int[] rect = apdat_.FillCaption2(g, (VIEW_W - panelW) / 2, panelY, panelW, panelH, Graphics.GetColorOfRGB(SOUBI_KYOUKA_LIST_W, 133, 31), Graphics.GetColorOfRGB(255, 170, 87));
 				main.AppData.DrawGradation(g, (float)(rect[0] + 2), (float)(rect[1] + 2), (float)(rect[2] - 4), (float)((rect[3] - 4) / 2), Graphics.GetColorOfRGB(255, 205, 156), Graphics.GetColorOfRGB(255, 255, 255));
 				main.AppData.DrawGradation(g, (float)(rect[0] + 2), (float)(rect[1] + 2 + (rect[3] - 4) / 2), (float)(rect[2] - 4), (float)((rect[3] - 4) / 2), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(255, 205, 156));
 				data.KichiEquipData kichiEquip = apdat_.kichiEquipData_[value1_];
-				apdat_.resCom_.seb[TYPE_AISYOU_DETAIL_LIST].DrawFrame(g, (float)(rect[0] + rect[2] / 2), (float)(rect[1] + 2), apdat_.resCom_.img, 1, -1);
+				apdat_.resCom_.seb[88].DrawFrame(g, (float)(rect[0] + rect[2] / 2), (float)(rect[1] + 2), apdat_.resCom_.img, 1, -1);
 				apdat_.resCom_.seb[159].DrawFrame(g, (float)(rect[0] + (rect[2] - 36) / 2), (float)(rect[1] + 25), apdat_.resCom_.img, kichiEquip.icon_, 0);
 				if (flashFrame > 0 && flashFrame < 12) {
 					apdat_.resCom_.seb[60].DrawFrame(g, (float)(rect[0] + rect[2] / 2), (float)(rect[1] + rect[3] / 2), apdat_.resCom_.img, flashFrame, -1);
@@ -1608,8 +1608,8 @@ namespace form
 				if (arrowAnim < 0) {
 					arrowAnim = 0;
 				}
-				apdat_.DrawSebScale2(g, (float)(rect[0] + 40), (float)arrowY, apdat_.resCom_.seb[41], arrowAnim, TYPE_HENSHIN_LIST, (java.util.Vector<Matrix>)null, (int[])null);
-				apdat_.DrawSebScale2(g, (float)(rect[0] + rect[2] - 40), (float)arrowY, apdat_.resCom_.seb[42], arrowAnim, TYPE_HENSHIN_LIST, (java.util.Vector<Matrix>)null, (int[])null);
+				apdat_.DrawSebScale2(g, (float)(rect[0] + 40), (float)arrowY, apdat_.resCom_.seb[41], arrowAnim, 100, (java.util.Vector<Matrix>)null, (int[])null);
+				apdat_.DrawSebScale2(g, (float)(rect[0] + rect[2] - 40), (float)arrowY, apdat_.resCom_.seb[42], arrowAnim, 100, (java.util.Vector<Matrix>)null, (int[])null);
 				g.SetColor(main.AppData.COLOR_BLUE);
 				g.DrawString(MyFormBase.LT("新しいお助けコマンドGET"), (float)(rect[0] + rect[2] / 2), (float)(rect[1] + rect[3] - 10), 66);
 				if (cursorFrame > 0) {

@@ -131,7 +131,7 @@ namespace form
 					newHuman.ChangeState(0);
                     newHuman.equip_[1]=null;
 					newHuman.flag_=BitUtil.On(newHuman.flag_,8192);
-                    newHuman.y_=VIEW_H-TYPE_NEW_HERO;
+                    newHuman.y_=VIEW_H-85;
                     newHuman.x_=-7*(1+3)-i*19;
 
                     newHuman.AddCommandMove((int)newHuman.x_+DLGID_TICKET,(int)newHuman.y_,0);
@@ -276,7 +276,7 @@ namespace form
 						if(j==1){
 							list1_[ii]=250;
 						} else{
-							list1_[ii]=TYPE_HENSHIN_LIST;
+							list1_[ii]=100;
 						}
 						break;
 					}
@@ -340,7 +340,7 @@ namespace form
 					list1_[i]=-1;
 					if(i%2==0){
 						if(i/2==0){
-							list1_[i]=TYPE_HENSHIN_LIST;
+							list1_[i]=100;
 						}
 						if(i/2==1){
 							list1_[i]=250;
@@ -352,7 +352,7 @@ namespace form
 							list1_[i]=250;
 						}
 						if(i/2==4){
-							list1_[i]=TYPE_HENSHIN_LIST;
+							list1_[i]=100;
 						}
 					}
 				}

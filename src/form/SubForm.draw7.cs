@@ -21,10 +21,10 @@ namespace form{
 				int evId = eventIds_[0];
 				resEvents_[evId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[evId].img, 0, -1);
 
-				int[] r = DrawFullTitle(g, LT("戦闘チームの編成画面"), TYPE_HENSHIN_LIST);
+				int[] r = DrawFullTitle(g, LT("戦闘チームの編成画面"), 100);
 
 				int w = 226;
-				int h = TYPE_ZIGYOU_SKILL_LIST;
+				int h = 59;
 				int step = h + 1;
 				for(int i = 0;i < ary1_.Size();i++){
 					int x = (VIEW_W - w) / 2;
@@ -56,7 +56,7 @@ namespace form{
 							}
 							else{
 								r2 = DrawEquipPanel(g, null, x2, y2, width, height, false, false, true, false);
-								AppData.DrawString(g, LT("空"), r2[0] + r2[2] / 2, r2[1] + r2[3] / 2, Graphics.GetColorOfRGB(250, 250, TYPE_ZIDOU_SETTEI), 34, 10);
+								AppData.DrawString(g, LT("空"), r2[0] + r2[2] / 2, r2[1] + r2[3] / 2, Graphics.GetColorOfRGB(250, 250, 84), 34, 10);
 							}
 							if(j == 0){
 								apdat_.resCom_.seb[87].DrawFrame(g, r2[0], r2[1] - 13, apdat_.resCom_.img, 0, -1);	//リーダー
@@ -72,7 +72,7 @@ namespace form{
 						}
 						if(isBlink){
 							apdat_.DrawSlushNum(g, 25, wk[0] + wk[2] - 7, wk[1] + 4, td.GetFriendCost(), apdat_.GetCostMax(), 4);
-							apdat_.resCom_.seb[TYPE_ZIGYOU_SKILL_LIST].DrawFrame(g, wk[0] + wk[2] - TYPE_TICKET_RIREKI, wk[1] + 5, apdat_.resCom_.img, 0, -1);
+							apdat_.resCom_.seb[59].DrawFrame(g, wk[0] + wk[2] - 118, wk[1] + 5, apdat_.resCom_.img, 0, -1);
 						}
 					}
 					else{
@@ -87,14 +87,14 @@ namespace form{
 				int evId = eventIds_[0];
 				resEvents_[evId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[evId].img, 0, -1);
 
-				int[] r = DrawFullTitle(g, LT("戦闘チームを追加する"), TYPE_HENSHIN_LIST);
+				int[] r = DrawFullTitle(g, LT("戦闘チームを追加する"), 100);
 
 				int menuW = 226;
-				int menuH = TYPE_ZIGYOU_SKILL_LIST;
+				int menuH = 59;
 				int margin = 22;
 				int step = menuH + margin;
 				int menuX = (VIEW_W - menuW) / 2;
-				int menuY = TYPE_ZIGYOU_TOP + step * 0 + (VIEW_H + 22 - 240) / 2;
+				int menuY = 55 + step * 0 + (VIEW_H + 22 - 240) / 2;
 				bool isExistRecFree = false;
 				for(int i = 0;i < apdat_.teamBattleData_.Length;i++){
 					if(apdat_.teamBattleData_[i] == null){ continue; }
@@ -105,9 +105,9 @@ namespace form{
 					break;
 				}
 				if(isExistRecFree){
-					g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(0, 128, 127);
 				}
-				int[] r2 = apdat_.FillCaption4(g, menuX, menuY, menuW, menuH, Graphics.GetColorOfRGB(173, TYPE_ADD_TEAM_BATTLE, TYPE_KAIZOU_MAIN), Graphics.GetColorOfRGB(255, 158, 24), Graphics.GetColorOfRGB(243, 217, 157), Graphics.GetColorOfRGB(255, 158, 24));
+				int[] r2 = apdat_.FillCaption4(g, menuX, menuY, menuW, menuH, Graphics.GetColorOfRGB(173, 131, 78), Graphics.GetColorOfRGB(255, 158, 24), Graphics.GetColorOfRGB(243, 217, 157), Graphics.GetColorOfRGB(255, 158, 24));
 
 				g.SetColor(AppData.COLOR_WHITE);
 				if(Language.English()){
@@ -124,7 +124,7 @@ namespace form{
 				apdat_.resCom_.seb[57].DrawFrame(g, r2[0] + 24 - enMargin, r2[1] + r2[3], apdat_.resCom_.img, 24, -1);
 				g.PopClip();
 				g.ClipRect(0, 0, VIEW_W, r2[1] + r2[3] - 7, true);
-				apdat_.resCom_.seb[TYPE_SOUBI_KAIHATSU2].DrawFrame(g, r2[0] + r2[2] - 24 + enMargin, r2[1] + r2[3], apdat_.resCom_.img, 25, -1);
+				apdat_.resCom_.seb[51].DrawFrame(g, r2[0] + r2[2] - 24 + enMargin, r2[1] + r2[3], apdat_.resCom_.img, 25, -1);
 				g.PopClip();
 				if(isExistRecFree){
 					g.SetRenderMode(0, 255, 0);
@@ -152,9 +152,9 @@ namespace form{
 					break;
 				}
 				if(isExistRecFree){
-					g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(0, 128, 127);
 				}
-				r2 = apdat_.FillCaption4(g, menuX, menuY + step, menuW, menuH, Graphics.GetColorOfRGB(173, TYPE_ADD_TEAM_BATTLE, TYPE_KAIZOU_MAIN), Graphics.GetColorOfRGB(255, 158, 24), Graphics.GetColorOfRGB(243, 217, 157), Graphics.GetColorOfRGB(255, 158, 24));
+				r2 = apdat_.FillCaption4(g, menuX, menuY + step, menuW, menuH, Graphics.GetColorOfRGB(173, 131, 78), Graphics.GetColorOfRGB(255, 158, 24), Graphics.GetColorOfRGB(243, 217, 157), Graphics.GetColorOfRGB(255, 158, 24));
 				g.SetColor(AppData.COLOR_WHITE);
 				if(Language.English()){
 					g.PushFont(9);
@@ -193,14 +193,14 @@ namespace form{
 				int evId = eventIds_[0];
 				resEvents_[evId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[evId].img, 0, -1);
 
-				int[] r = DrawFullTitle(g, LT("パトロールチームを追加する"), TYPE_HENSHIN_LIST);
+				int[] r = DrawFullTitle(g, LT("パトロールチームを追加する"), 100);
 
 				int menuW = 226;
-				int menuH = TYPE_ZIGYOU_SKILL_LIST;
+				int menuH = 59;
 				int margin = 22;
 				int step = menuH + margin;
 				int menuX = (VIEW_W - menuW) / 2;
-				int menuY = TYPE_ZIGYOU_TOP + step * 0 + (VIEW_H + 22 - 240) / 2;
+				int menuY = 55 + step * 0 + (VIEW_H + 22 - 240) / 2;
 				bool isExistRecFree = false;
 				for(int i = 0;i < apdat_.teamPatrolData_.Length;i++){
 					if(apdat_.teamPatrolData_[i] == null){ continue; }
@@ -210,9 +210,9 @@ namespace form{
 					break;
 				}
 				if(isExistRecFree){
-					g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(0, 128, 127);
 				}
-				int[] r2 = apdat_.FillCaption3(g, menuX, menuY, menuW, menuH, Graphics.GetColorOfRGB(80, 105, TYPE_ZIGYOU_BAISYUU_LOSE), Graphics.GetColorOfRGB(148, 208, 227), Graphics.GetColorOfRGB(66, 188, 227));
+				int[] r2 = apdat_.FillCaption3(g, menuX, menuY, menuW, menuH, Graphics.GetColorOfRGB(80, 105, 83), Graphics.GetColorOfRGB(148, 208, 227), Graphics.GetColorOfRGB(66, 188, 227));
 
 				g.SetColor(AppData.COLOR_WHITE);
 				int en0 = Language.English() ? 18 : 0;
@@ -229,7 +229,7 @@ namespace form{
 				apdat_.resCom_.seb[57].DrawFrame(g, r2[0] + 24 - 10 - en0 / 2, r2[1] + r2[3], apdat_.resCom_.img, 24, -1);
 				g.PopClip();
 				g.ClipRect(0, 0, VIEW_W, r2[1] + r2[3] - 7, true);
-				apdat_.resCom_.seb[TYPE_SOUBI_KAIHATSU2].DrawFrame(g, r2[0] + r2[2] - 24 + en0, r2[1] + r2[3], apdat_.resCom_.img, 25, -1);
+				apdat_.resCom_.seb[51].DrawFrame(g, r2[0] + r2[2] - 24 + en0, r2[1] + r2[3], apdat_.resCom_.img, 25, -1);
 				g.PopClip();
 				if(isExistRecFree){
 					g.SetRenderMode(0, 255, 0);
@@ -256,9 +256,9 @@ namespace form{
 					break;
 				}
 				if(isExistRecFree){
-					g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(0, 128, 127);
 				}
-				r2 = apdat_.FillCaption3(g, menuX, menuY + step, menuW, menuH, Graphics.GetColorOfRGB(80, 105, TYPE_ZIGYOU_BAISYUU_LOSE), Graphics.GetColorOfRGB(148, 208, 227), Graphics.GetColorOfRGB(66, 188, 227));
+				r2 = apdat_.FillCaption3(g, menuX, menuY + step, menuW, menuH, Graphics.GetColorOfRGB(80, 105, 83), Graphics.GetColorOfRGB(148, 208, 227), Graphics.GetColorOfRGB(66, 188, 227));
 				g.SetColor(AppData.COLOR_WHITE);
 				if(Language.English()){
 					g.PushFont(9);
@@ -301,7 +301,7 @@ namespace form{
 				if(type_ == 108){
 					title = LT("ﾌﾚﾝﾄﾞを4人選択してください");
 				}
-				int[] r = DrawFullTitle(g, title, TYPE_HENSHIN_LIST);
+				int[] r = DrawFullTitle(g, title, 100);
 
 				int margin = (VIEW_H + 22 - 240) / 2;
 				int[] r2 = apdat_.DrawWaku2(g, (VIEW_W - DLGID_TICKET_PATROL) / 2, 35 + margin, DLGID_TICKET_PATROL, 182);
@@ -315,7 +315,7 @@ namespace form{
 				}
 				if(isBlink){
 					apdat_.DrawSlushNum(g, 25, r2[0] + r2[2] / 2 + 4, r2[1] + 3, td.GetFriendCost(), apdat_.GetCostMax(td.Check(2)), 1);
-					apdat_.resCom_.seb[TYPE_ZIGYOU_SKILL_LIST].DrawFrame(g, r2[0] + r2[2] / 2 - TYPE_SOUBI_KAIHATSU2 - 4, r2[1] + 4, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[59].DrawFrame(g, r2[0] + r2[2] / 2 - 51 - 4, r2[1] + 4, apdat_.resCom_.img, 0, -1);
 				}
 
 				Vector<Human> tempReses = (Vector<Human>)apdat_.editResidents_[value1_];
@@ -323,10 +323,10 @@ namespace form{
 				if(tempReses.Size() > 0){
 					tempHuman = (Human)tempReses.ElementAt(0);
 				}
-				int[] r3 = DrawEditTeamResident(g, r2[0] + 7, TYPE_SOUBI_KAIHATSU2 + margin, tempHuman, 0);
+				int[] r3 = DrawEditTeamResident(g, r2[0] + 7, 51 + margin, tempHuman, 0);
 				GameView.AddTouch(g, 35, r3[0], r3[1], r3[2], r3[3], 0x00020000, TouchOption.Create().Margin(0, 0, 0, 0));
 				if(select_ == 0 && select_ < tempReses.Size()){
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(AppData.COLOR_BLACK);
 					g.FillRect(r3[0], r3[1], r3[2], r3[3]);
 					g.SetRenderMode(0, 255, 0);
@@ -336,7 +336,7 @@ namespace form{
 					GameView.AddTouch(g, 35, r4[0], r4[1], r4[2], r4[3], 0x000C0000, TouchOption.Create().Margin(0, 0, 0, 0));
 				}
 
-				int[] box = apdat_.DrawBoxCaption(g, r2[0] + KICHI_SOUBI_LIST_STEP_X, r2[1] + 18, TYPE_STAGE_CLEAR_BONUS, 50, AppData.COLOR_WHITE);
+				int[] box = apdat_.DrawBoxCaption(g, r2[0] + KICHI_SOUBI_LIST_STEP_X, r2[1] + 18, 125, 50, AppData.COLOR_WHITE);
 				AppData.DrawStringShadow(g, LT("リーダーの個性ボーナス"), box[0] + box[2] / 2, box[1] + 2, AppData.COLOR_BLUE, AppData.COLOR_BLACK, 2, 10);
 				if(tempHuman != null){
 					AppData.DrawString(g, tempHuman.GetKosei().name_, box[0] + box[2] / 2, box[1] + 14, AppData.COLOR_BLACK, 2, 10);
@@ -346,10 +346,10 @@ namespace form{
 				if(tempReses.Size() > 1){
 					tempHuman = (Human)tempReses.ElementAt(1);
 				}
-				r3 = DrawEditTeamResident(g, r2[0] + 7, TYPE_VERSIONUP + margin, tempHuman, 1);
+				r3 = DrawEditTeamResident(g, r2[0] + 7, 106 + margin, tempHuman, 1);
 				GameView.AddTouch(g, 35, r3[0], r3[1], r3[2], r3[3], 0x00020001, TouchOption.Create().Margin(0, 0, 0, 0));
 				if(select_ == 1 && select_ < tempReses.Size()){
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(AppData.COLOR_BLACK);
 					g.FillRect(r3[0], r3[1], r3[2], r3[3]);
 					g.SetRenderMode(0, 255, 0);
@@ -362,10 +362,10 @@ namespace form{
 				if(tempReses.Size() > 2){
 					tempHuman = (Human)tempReses.ElementAt(2);
 				}
-				r3 = DrawEditTeamResident(g, r2[0] + 7 + TYPE_RESIDENT_OWAKARE_LIST + 5, TYPE_VERSIONUP + margin, tempHuman, 2);
+				r3 = DrawEditTeamResident(g, r2[0] + 7 + 141 + 5, 106 + margin, tempHuman, 2);
 				GameView.AddTouch(g, 35, r3[0], r3[1], r3[2], r3[3], 0x00020002, TouchOption.Create().Margin(0, 0, 0, 0));
 				if(select_ == 2 && select_ < tempReses.Size()){
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(AppData.COLOR_BLACK);
 					g.FillRect(r3[0], r3[1], r3[2], r3[3]);
 					g.SetRenderMode(0, 255, 0);
@@ -381,7 +381,7 @@ namespace form{
 				r3 = DrawEditTeamResident(g, r2[0] + 7, 161 + margin, tempHuman, 3);
 				GameView.AddTouch(g, 35, r3[0], r3[1], r3[2], r3[3], 0x00020003, TouchOption.Create().Margin(0, 0, 0, 0));
 				if(select_ == 3 && select_ < tempReses.Size()){
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(AppData.COLOR_BLACK);
 					g.FillRect(r3[0], r3[1], r3[2], r3[3]);
 					g.SetRenderMode(0, 255, 0);
@@ -394,10 +394,10 @@ namespace form{
 				if(tempReses.Size() > 4){
 					tempHuman = (Human)tempReses.ElementAt(4);
 				}
-				r3 = DrawEditTeamResident(g, r2[0] + 7 + TYPE_RESIDENT_OWAKARE_LIST + 5, 161 + margin, tempHuman, 4);
+				r3 = DrawEditTeamResident(g, r2[0] + 7 + 141 + 5, 161 + margin, tempHuman, 4);
 				GameView.AddTouch(g, 35, r3[0], r3[1], r3[2], r3[3], 0x00020004, TouchOption.Create().Margin(0, 0, 0, 0));
 				if(select_ == 4 && select_ < tempReses.Size()){
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(AppData.COLOR_BLACK);
 					g.FillRect(r3[0], r3[1], r3[2], r3[3]);
 					g.SetRenderMode(0, 255, 0);
@@ -418,47 +418,47 @@ namespace form{
 				string noneMes = string.Empty;
 				if(type_ == 35){
 					string title = LT("入居させたいﾌﾚﾝﾄﾞを\n選択して下さい");
-					int[] r = DrawFullWindow(g, title, TYPE_HENSHIN_DETAIL);
+					int[] r = DrawFullWindow(g, title, 101);
 					noneMes = LT("ﾌﾚﾝﾄﾞがいません。");
 				}
 				else if(type_ == TYPE_FRIND_LIST){
-					int[] r = DrawFullWindow(g, LT("滞在中のフレンド"), TYPE_HENSHIN_DETAIL);
+					int[] r = DrawFullWindow(g, LT("滞在中のフレンド"), 101);
 					noneMes = LT("ﾌﾚﾝﾄﾞがいません。");
 				}
 				else if(type_ == 15){
-					int[] r = DrawFullWindow(g, LT("住民一覧"), TYPE_HENSHIN_DETAIL);
+					int[] r = DrawFullWindow(g, LT("住民一覧"), 101);
 					noneMes = LT("住民がいません。");
 				}
 				else if(type_ == TYPE_PATROL_RESIDENT_LIST){
 					TeamPatrolData tempTp = (TeamPatrolData)apdat_.teamPatrolData_[value1_];
 					string title = LT("隊員を選択して下さい");
-					int[] r = DrawFullWindow(g, title, TYPE_HENSHIN_DETAIL);
+					int[] r = DrawFullWindow(g, title, 101);
 					apdat_.resCom_.seb[62].DrawFrame(g, r[0] + 4, r[1] + 18, apdat_.resCom_.img, 0, -1);
 					int[] r2 = apdat_.resCom_.seb[62].GetSprite(0, 0);
 					int width = r2[4];
 					int num = 5;
 					apdat_.DrawNumImage(g, 20, string.Empty, num - tempTp.humans_.Size(), AppData.NUM_NIN, r[0] + 4 + width + 1, r[1] + 18, 0, 1);
 					int cost = apdat_.DrawSlushNum(g, 25, r[0] + r[2] - 4, r[1] + 18, tempTp.GetFriendCost(), apdat_.GetCostMax(), 4);
-					apdat_.resCom_.seb[TYPE_ZIGYOU_SKILL_LIST].DrawFrame(g, cost - TYPE_SOUBI_KAIHATSU3, r[1] + 19, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[59].DrawFrame(g, cost - 52, r[1] + 19, apdat_.resCom_.img, 0, -1);
 					noneMes = LT("住民がいません。");
 				}
 				else if(type_ == 63){
-					DrawFullTitle(g, LT("隊員を選択して下さい"), TYPE_HENSHIN_LIST);
+					DrawFullTitle(g, LT("隊員を選択して下さい"), 100);
 					noneMes = LT("住民がいません。");
 				}
 				else if(type_ == TYPE_EDIT_TEAM_LIST_FRIEND){
-					DrawFullTitle(g, LT("隊員を選択して下さい"), TYPE_HENSHIN_LIST);
+					DrawFullTitle(g, LT("隊員を選択して下さい"), 100);
 					noneMes = LT("隊員がいません。");
 				}
 				else if(type_ == TYPE_ITEM_USE_RESIDENT_LIST){
-					DrawFullWindow(g, LT("アイテムを誰に使いますか？"), TYPE_HENSHIN_LIST);
+					DrawFullWindow(g, LT("アイテムを誰に使いますか？"), 100);
 					noneMes = LT("住民がいません。");
 				}
 				else if(type_ == 116){
-					DrawFullWindow(g, LT("だれを引っ越しさせますか？？"), TYPE_HENSHIN_LIST);
+					DrawFullWindow(g, LT("だれを引っ越しさせますか？？"), 100);
 				}
 				else if(type_ == TYPE_RESIDENT_OWAKARE_LIST){
-					DrawFullWindow(g, LT("だれと別れますか？？"), TYPE_HENSHIN_LIST);
+					DrawFullWindow(g, LT("だれと別れますか？？"), 100);
 				}
 
 				if(ary1_.Size() == 0){
@@ -550,15 +550,15 @@ namespace form{
 						}
 					}
 					if(type_ == TYPE_ITEM_USE_RESIDENT_LIST && tempHuman.friend_ != null){
-						g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(0, 128, 127);
 					}
 
 					if(type_ == 35 && apdat_.GetResidentList().Contains(tempHuman)){
-						g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(0, 128, 127);
 					}
 					if(type_ != TYPE_RESIDENT_OWAKARE_LIST && type_ != 15){
 						if(teamNum != -1 || patrolNum != -1){
-							g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+							g.SetRenderMode(0, 128, 127);
 						}
 					}
 					int[] r = apdat_.FillCaption3(g, tempX + tempW, tempY2, margin, mgw, Graphics.GetColorOfRGB(108, 151, 248), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(199, 195, 199));
@@ -574,7 +574,7 @@ namespace form{
 						}
 						else{
 							if(tempHuman.friend_ != null && loopCounter_ / 20 % 2 == 0){
-								apdat_.resCom_.seb[TYPE_ZIGYOU_SKILL_LIST].DrawFrame(g, r[0] + 4, r[1] + 3, apdat_.resCom_.img, 0, -1);
+								apdat_.resCom_.seb[59].DrawFrame(g, r[0] + 4, r[1] + 3, apdat_.resCom_.img, 0, -1);
 								apdat_.DrawNumImage(g, 25, string.Empty, tempHuman.GetFriendCost(), string.Empty, r[0] + 4 + 53, r[1] + 2, 0, 1);
 							}
 							else{
@@ -583,14 +583,14 @@ namespace form{
 						}
 
 						if(!AppData.IsWeakDrawDevice()){
-							int width = TYPE_SOUBI_KAIHATSU3;
+							int width = 52;
 							for(int j = 0;j < 2;j++){
 								for(int k = 0;k < 2;k++){
 									int x2 = r[0] + 4 + width * k;
 									int y2 = r[1] + 14 + 11 * j;
 									int idx = j * 2 + k;
 									apdat_.resCom_.seb[164].DrawFrame(g, x2, y2, apdat_.resCom_.img, idx, -1);
-									apdat_.DrawNumImage(g, TYPE_SOUBI_KAIHATSU3, string.Empty, tempHuman.GetParamBattle(idx), string.Empty, x2 + 12 + 16, y2 + 1, 0, 2);
+									apdat_.DrawNumImage(g, 52, string.Empty, tempHuman.GetParamBattle(idx), string.Empty, x2 + 12 + 16, y2 + 1, 0, 2);
 								}
 							}
 						}
@@ -601,7 +601,7 @@ namespace form{
 								int y2 = r[1] + 14 + 6;
 								int idx = k;
 								apdat_.resCom_.seb[164].DrawFrame(g, x2, y2, apdat_.resCom_.img, idx, -1);
-								apdat_.DrawNumImage(g, TYPE_SOUBI_KAIHATSU3, string.Empty, tempHuman.GetParamBattle(idx), string.Empty, x2 + 12 + 16, y2 + 1, 0, 2);
+								apdat_.DrawNumImage(g, 52, string.Empty, tempHuman.GetParamBattle(idx), string.Empty, x2 + 12 + 16, y2 + 1, 0, 2);
 							}
 						}
 
@@ -618,10 +618,10 @@ namespace form{
 							en = 5;
 						}
 						if(!AppData.IsWeakDrawDevice()){
-							AppData.DrawString(g, skillName, r[0] + 62 + en, r[1] + TYPE_STAGE_FAILE, AppData.COLOR_BLACK, 2, fontSize);
+							AppData.DrawString(g, skillName, r[0] + 62 + en, r[1] + 37, AppData.COLOR_BLACK, 2, fontSize);
 						}
 						else{
-							AppData.DrawString(g, skillName, r[0] + 32 + en, r[1] + TYPE_STAGE_FAILE, AppData.COLOR_BLACK, 1, fontSize);
+							AppData.DrawString(g, skillName, r[0] + 32 + en, r[1] + 37, AppData.COLOR_BLACK, 1, fontSize);
 						}
 					}
 					else if(page_ == 1){	//装備
@@ -654,7 +654,7 @@ namespace form{
 						TextLayout.Draw(g, tempHuman.GetKosei().name_, r[0] + 32, r[1] + 3, 64, 12, AppData.COLOR_BLACK, 0, 33);
 						apdat_.resCom_.seb[213].DrawFrame(g, r[0] + 32, r[1] + 19 - 1, apdat_.resCom_.img, tempHuman.GetSyumi().icon_, -1);
 						apdat_.resCom_.seb[GUIDE_BOOK_LIST_H].DrawFrame(g, r[0] + 32 + 1, r[1] + 36, apdat_.resCom_.img, tempHuman.GetSyumi().tokui_, -1);	//得意アイコン背景
-						apdat_.resCom_.seb[TYPE_GETSUGAKU_LOGIN_BONUS].DrawFrame(g, r[0] + 42 + 1, r[1] + 36 - 1, apdat_.resCom_.img, tempHuman.GetSyumi().tokui_, -1);	//得意アイコン
+						apdat_.resCom_.seb[133].DrawFrame(g, r[0] + 42 + 1, r[1] + 36 - 1, apdat_.resCom_.img, tempHuman.GetSyumi().tokui_, -1);	//得意アイコン
 						g.PopFont();
 					}
 
@@ -677,7 +677,7 @@ namespace form{
 					apdat_.resCom_.seb[167].DrawFrame(g, r2[0] + 35, r2[1] + 28 + 14, apdat_.resCom_.img, 2, -1);
 					apdat_.DrawNumImage(g, 2, string.Empty, speedS, string.Empty, r2[0] + 35 + 9, r2[1] + 28 + 14, 0, 1);
 					if(type_ == 15 && tempHuman.new_ && loopCounter_ / 10 % 2 == 0){
-						apdat_.resCom_.seb[TYPE_GATYA].DrawFrame(g, r2[0], r2[1], apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
+						apdat_.resCom_.seb[45].DrawFrame(g, r2[0], r2[1], apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
 					}
 					if(type_ == 63 || type_ == TYPE_PATROL_RESIDENT_LIST || type_ == TYPE_EDIT_TEAM_LIST_FRIEND){
 
@@ -781,13 +781,13 @@ namespace form{
 				int evId = eventIds_[0];
 				resEvents_[evId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[evId].img, 0, -1);
 
-				int[] r = DrawFullTitle(g, null, TYPE_HENSHIN_LIST);
+				int[] r = DrawFullTitle(g, null, 100);
 				AppData.DrawStringShadow(g, LT("ステージショップ"), r[0] + r[2] / 2, r[1] + 2, AppData.COLOR_WHITE, AppData.COLOR_BLACK, 2, 10);
 
-				int[] r2 = apdat_.FillCaption2(g, r[0] + (r[2] - TYPE_ZISSEKI_GET) / 2, r[1] + r[3] - 3 - 17, 115, 17, Graphics.GetColorOfRGB(66, TYPE_LOGIN_BONUS2, 0), Graphics.GetColorOfRGB(226, 255, TYPE_TIME_CAPSUL2));
-				g.SetColor(66, TYPE_LOGIN_BONUS2, 0);
+				int[] r2 = apdat_.FillCaption2(g, r[0] + (r[2] - 115) / 2, r[1] + r[3] - 3 - 17, 115, 17, Graphics.GetColorOfRGB(66, 134, 0), Graphics.GetColorOfRGB(226, 255, 138));
+				g.SetColor(66, 134, 0);
 				apdat_.resCom_.seb[197].DrawFrame(g, r2[0] + 4, r2[1] + 3, apdat_.resCom_.img, 0, -1);
-				apdat_.resCom_.seb[TYPE_NEW_SOUBI].DrawFrame(g, r2[0] + 4 + 13, r2[1] + r2[3] / 2, apdat_.resCom_.img, 2, -1);	//友好ポイント
+				apdat_.resCom_.seb[124].DrawFrame(g, r2[0] + 4 + 13, r2[1] + r2[3] / 2, apdat_.resCom_.img, 2, -1);	//友好ポイント
 				apdat_.DrawNumImage(g, 1, string.Empty, apdat_.GetFriendPoint(), string.Empty, r2[0] + r2[2] - 4, r2[1] + r2[3] / 2, 0, 36);
 
 				int staY = 36;
@@ -818,8 +818,8 @@ namespace form{
 						r = apdat_.FillCaption3(g, tempX, tempY2, 190, 32, Graphics.GetColorOfRGB(248, 249, 217), Graphics.GetColorOfRGB(248, 249, 217), Graphics.GetColorOfRGB(249, 249, 249));
 						g.SetColor(AppData.COLOR_BLACK);
 
-						g.DrawString(tempD.name_, r[0] + TYPE_STAGE_FAILE, r[1] + r[3] / 2, 33);
-						apdat_.DrawSebScale2(g, r[0] + 1, r[1] + 1, apdat_.resCom_.seb[TYPE_BUILD_INFO2], tempD.icon_, TYPE_HENSHIN_LIST);
+						g.DrawString(tempD.name_, r[0] + 37, r[1] + r[3] / 2, 33);
+						apdat_.DrawSebScale2(g, r[0] + 1, r[1] + 1, apdat_.resCom_.seb[136], tempD.icon_, 100);
 						if(qlist1_[1][i] != 0){
 							apdat_.resInterface_.seb[10].DrawFrame(g, r[0] + 159, r[1] + 2, apdat_.resInterface_.img, 1, -1);
 						}
@@ -849,7 +849,7 @@ namespace form{
 						tempNum++;
 					}
 				}
-				int w = TYPE_SOUBI_IPPAI;
+				int w = 120;
 				int h = 30;
 				r = apdat_.DrawCommandButton01(g, null, r[0] + (r[2] - w) / 2, VIEW_H - h - 2, w, h);
 				g.SetColor(AppData.COLOR_BLACK);
@@ -865,7 +865,7 @@ namespace form{
 					int panelX = 4;
 					int panelY = VIEW_H - panelH - 12;
 					if(apdat_.currentStage_ != null){
-						g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(0, 128, 127);
 					}
 					apdat_.resInterface_.seb[14].DrawFrame(g, panelX, panelY, apdat_.resInterface_.img, 0, -1);
 					g.ClipRect(panelX + 3, panelY + 3, panelW - 6, panelH - 6, true);
@@ -876,7 +876,7 @@ namespace form{
 						tempHuman.DrawHuman(g, x2, y2, 150, 0);
 					}
 					if(!apdat_.IsFriendCostOK(false) && loopCounter_ / 10 % 2 == 0){
-						apdat_.resCom_.seb[TYPE_ZIDOU_SETTEI].DrawFrame(g, panelX + 3, panelY + (panelH - 23) / 2, apdat_.resCom_.img, 0, -1);
+						apdat_.resCom_.seb[84].DrawFrame(g, panelX + 3, panelY + (panelH - 23) / 2, apdat_.resCom_.img, 0, -1);
 					}
 					g.PopClip();
 					if(apdat_.currentStage_ != null){
@@ -893,10 +893,10 @@ namespace form{
 				int evId = eventIds_[0];
 				resEvents_[evId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[evId].img, 0, -1);
 
-				int[] r = DrawFullTitle(g, LT("個性を選択してください"), TYPE_HENSHIN_LIST);
+				int[] r = DrawFullTitle(g, LT("個性を選択してください"), 100);
 
-				int w = TYPE_BUILD_INFO2;
-				int h = TYPE_SOUBI_KAIHATSU3;
+				int w = 136;
+				int h = 52;
 				int x = (VIEW_W - w * 2 + 2) / 2;
 				int y = r[1] + r[3] + 5;
 				for(int i = 0;i < ary1_.Size();i++){
@@ -909,8 +909,8 @@ namespace form{
 					if(frame_ < 0){ continue; }
 					int alpha = Graph.Easing(0, 255, 10, f, 80);
 
-					int[] r2 = apdat_.DrawWindow05(g, x3, y3, w, 18, AppData.COLOR_BLACK, Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(146, TYPE_ITEM_MATOMEGAI, 146), Graphics.GetColorOfRGB(255, 182, 207), Graphics.GetColorOfRGB(255, 182, 207));
-					int[] r3 = apdat_.FillCaption2(g, r2[0] + 3, r2[1] + 3, 18, 11, Graphics.GetColorOfRGB(169, TYPE_REACH_STAGE, TYPE_DEBUG_TIMEADVANCE), Graphics.GetColorOfRGB(254, 171, TYPE_HENSHIN_DETAIL));
+					int[] r2 = apdat_.DrawWindow05(g, x3, y3, w, 18, AppData.COLOR_BLACK, Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(146, 130, 146), Graphics.GetColorOfRGB(255, 182, 207), Graphics.GetColorOfRGB(255, 182, 207));
+					int[] r3 = apdat_.FillCaption2(g, r2[0] + 3, r2[1] + 3, 18, 11, Graphics.GetColorOfRGB(169, 139, 110), Graphics.GetColorOfRGB(254, 171, 101));
 					apdat_.DrawNumImage(g, 10, string.Empty, i + 1, string.Empty, r3[0] + r3[2] / 2, r3[1] + 2, 0, 2);
 
 					g.SetColor(AppData.COLOR_BLACK);
@@ -921,7 +921,7 @@ namespace form{
 
 					GameView.AddTouch(g, 35, x3, y3, w, h, 0x00020000 + i, TouchOption.Create().Margin(0, 0, 0, 0));
 				}
-				TextLayout.Draw(g, LT("戦闘中にチームリーダーだけ個性が発揮されます"), VIEW_W / 2 - TYPE_SOUBI_KAIHATSU_ENTYOU, VIEW_H - 16, 280, 16, AppData.COLOR_WHITE, 0, 34);
+				TextLayout.Draw(g, LT("戦闘中にチームリーダーだけ個性が発揮されます"), VIEW_W / 2 - 140, VIEW_H - 16, 280, 16, AppData.COLOR_WHITE, 0, 34);
 			}
 			else if(type_ == 67){
 				g.SetColor(AppData.COLOR_BLACK);
@@ -932,7 +932,7 @@ namespace form{
 				if(value3_ == 1){
 					title = LT("趣味一覧");
 				}
-				int[] r = DrawFullTitle(g, title, TYPE_HENSHIN_LIST);
+				int[] r = DrawFullTitle(g, title, 100);
 
 				int staY = 36;
 				int staX = (VIEW_W - 174) / 2 + 10;
@@ -958,18 +958,18 @@ namespace form{
 					SyumiData tempD = (SyumiData)ary1_.ElementAt(i);
 
 					int[] r2 = apdat_.FillCaption3(g, tempX, tempY2, 174, 61, Graphics.GetColorOfRGB(13, 56, 15), Graphics.GetColorOfRGB(53, 197, 123), AppData.COLOR_WHITE);
-					AppData.DrawGradation(g, r2[0] + 2, r2[1] + 2, r2[2] - 4, 16, Graphics.GetColorOfRGB(181, 246, DLGID_TICKET), Graphics.GetColorOfRGB(TYPE_ZISSEKI_GET, 255, TYPE_SOUBI_KAIHATSU_ENTYOU));
+					AppData.DrawGradation(g, r2[0] + 2, r2[1] + 2, r2[2] - 4, 16, Graphics.GetColorOfRGB(181, 246, DLGID_TICKET), Graphics.GetColorOfRGB(115, 255, 140));
 					g.SetColor(53, 197, 123);
 					g.FillRect(r2[0] + 2, r2[1] + 2 + 16, r2[2] - 4, 1);
 					g.SetColor(AppData.COLOR_BLACK);
 					g.DrawString(tempD.name_, r2[0] + 5, r2[1] + 2 + 8, 33);
-					apdat_.resCom_.seb[86].DrawFrame(g, r2[0] + r2[2] - 6 - TYPE_ZIGYOU_TOP, r2[1] + 4, apdat_.resCom_.img, tempD.GetLevel() * 2, -1);
+					apdat_.resCom_.seb[86].DrawFrame(g, r2[0] + r2[2] - 6 - 55, r2[1] + 4, apdat_.resCom_.img, tempD.GetLevel() * 2, -1);
 					apdat_.resCom_.seb[157].DrawFrame(g, r2[0] + 2, r2[1] + 2 + 16 + 1, apdat_.resCom_.img, tempD.icon_, -1);
 
 					if(value1_ == 0){
-						AppData.DrawString(g, LT("得意"), r2[0] + 44, r2[1] + 22, Graphics.GetColorOfRGB(5, TYPE_ZIGYOU_BAISYUU_WIN, 213), 1, 10);
-						apdat_.resCom_.seb[GUIDE_BOOK_LIST_H].DrawFrame(g, r2[0] + TYPE_NEW_SOUBI + (Language.English() ? -22 : 0), r2[1] + 22, apdat_.resCom_.img, tempD.tokui_, -1);	//得意アイコン背景
-						apdat_.resCom_.seb[TYPE_GETSUGAKU_LOGIN_BONUS].DrawFrame(g, r2[0] + TYPE_LOGIN_BONUS2 + (Language.English() ? -22 : 0), r2[1] + 22 - 1, apdat_.resCom_.img, tempD.tokui_, -1);	//得意アイコン
+						AppData.DrawString(g, LT("得意"), r2[0] + 44, r2[1] + 22, Graphics.GetColorOfRGB(5, 82, 213), 1, 10);
+						apdat_.resCom_.seb[GUIDE_BOOK_LIST_H].DrawFrame(g, r2[0] + 124 + (Language.English() ? -22 : 0), r2[1] + 22, apdat_.resCom_.img, tempD.tokui_, -1);	//得意アイコン背景
+						apdat_.resCom_.seb[133].DrawFrame(g, r2[0] + 134 + (Language.English() ? -22 : 0), r2[1] + 22 - 1, apdat_.resCom_.img, tempD.tokui_, -1);	//得意アイコン
 						AppData.DrawString(g, LT("最大ﾌﾚﾝﾄﾞ滞在数"), r2[0] + 44, r2[1] + 22 + 13, AppData.COLOR_BLACK, 1, 10);
 						apdat_.DrawNumImage(g, 21, string.Empty, tempD.GetNinzuuMax(), AppData.NUM_NIN, r2[0] + r2[2] - 7, r2[1] + 22 + 13, 0, 4);
 						AppData.DrawString(g, LT("ﾚﾍﾞﾙｱｯﾌﾟ"), r2[0] + 44, r2[1] + 22 + 26, AppData.COLOR_BLACK, 1, 10);
@@ -981,8 +981,8 @@ namespace form{
 					}
 					else{
 						string mes = StringUtil.Replace(LT("<0>で効力を発揮。"), data.Character.PARAM_TOKUI_TEXT[tempD.tokui_]);
-						g.SetColor(TYPE_HIKKOSHI_RESIDENT, TYPE_HIKKOSHI_RESIDENT, TYPE_TICKET_RIREKI);
-						TextLayout.Draw(g, mes, r2[0] + 44, r2[1] + 22, r2[2] - 48, r2[3] - 22, Graphics.GetColorOfRGB(TYPE_HIKKOSHI_RESIDENT, TYPE_HIKKOSHI_RESIDENT, TYPE_TICKET_RIREKI), 1, 34);
+						g.SetColor(117, 117, 118);
+						TextLayout.Draw(g, mes, r2[0] + 44, r2[1] + 22, r2[2] - 48, r2[3] - 22, Graphics.GetColorOfRGB(117, 117, 118), 1, 34);
 					}
 					if(value3_ != 1){
 						AddScrollListTouch(g, tempX, tempY2, 174, 61, staY, tempH, i);
@@ -991,7 +991,7 @@ namespace form{
 				g.PopClip();
 			}
 			else if(type_ == TYPE_EMPLOY_MENU){
-				g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+				g.SetRenderMode(1, 128, 127);
 				g.SetColor(0, 0, 0);
 				g.FillRect(0, 0, VIEW_W, VIEW_H);
 				g.SetRenderMode(0, 255, 0);
@@ -1006,8 +1006,8 @@ namespace form{
 				for(int i = 0;i < meses.Length;i++){
 					int x2 = x;
 					int y2 = y + i * (h + 2);
-					int[] r = apdat_.FillCaption2(g, x2, y2, w, h, Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(143, 222, TYPE_GETSUGAKU_LOGIN_BONUS));
-					AppData.DrawGradation(g, r[0] + 2, r[1] + 2, r[2] - 4, r[3] - 4, Graphics.GetColorOfRGB(173, 250, 177), Graphics.GetColorOfRGB(158, 246, TYPE_DEBUG_TIMEADVANCE));
+					int[] r = apdat_.FillCaption2(g, x2, y2, w, h, Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(143, 222, 133));
+					AppData.DrawGradation(g, r[0] + 2, r[1] + 2, r[2] - 4, r[3] - 4, Graphics.GetColorOfRGB(173, 250, 177), Graphics.GetColorOfRGB(158, 246, 110));
 					if(i != 3){
 						TextLayout.Draw(g, meses[i], r[0], r[1], r[2], r[3], AppData.COLOR_BLACK, 0, 34);
 					}
@@ -1017,8 +1017,8 @@ namespace form{
 					GameView.AddTouch(g, 40, r[0], r[1], r[2], r[3], 0x00020000 + i, TouchOption.Create().Margin(0, 0, 0, 0));
 
 					if(i == 0){
-						apdat_.resCom_.seb[TYPE_REACH_STAGE].DrawFrame(g, r[0] + TYPE_KAIZOU_POINT_GET2, r[1] + 7, apdat_.resCom_.img, 0, -1);	//アイテムアイコン
-						apdat_.DrawNumImage(g, 21, AppData.NUM_MUL, data.ItemData.GetItemData(0x01000000).GetStock(), string.Empty, r[0] + TYPE_TIME_CAPSUL2 + 21, r[1] + 20, 0, 1);	//数量
+						apdat_.resCom_.seb[139].DrawFrame(g, r[0] + 137, r[1] + 7, apdat_.resCom_.img, 0, -1);	//アイテムアイコン
+						apdat_.DrawNumImage(g, 21, AppData.NUM_MUL, data.ItemData.GetItemData(0x01000000).GetStock(), string.Empty, r[0] + 138 + 21, r[1] + 20, 0, 1);	//数量
 						if(BitUtil.Check(apdat_.save_.ints[6], 2048) && data.ItemData.GetItemData(0x01000000).GetStock() <= 0){
 							apdat_.resInterface_.seb[80].DrawFrame(g, r[0] + r[2] - 5, r[1] + 3, apdat_.resInterface_.img, 0, -1);	//広告
 							GameView.AddTouch(g, 40, r[0] + r[2] - 5, r[1] + 3, 50, 20, 0x00020000 + 4000, TouchOption.Create(4).Margin(20, 20, 20, 20));
@@ -1032,10 +1032,10 @@ namespace form{
 						int width = apdat_.DrawNumImage(g, 1, string.Empty, 25, string.Empty, r[0] + r[2] - 4, r[1] + r[3] / 2, 0, 36);
 						apdat_.resCom_.seb[197].DrawFrame(g, width - 13, r[1] + 14, apdat_.resCom_.img, 0, -1);
 
-						int[] r2 = apdat_.FillCaption2(g, r[0] + r[2] - TYPE_ZISSEKI_GET, r[1] + r[3] + 2, 115, 17, Graphics.GetColorOfRGB(66, TYPE_LOGIN_BONUS2, 0), Graphics.GetColorOfRGB(226, 255, TYPE_TIME_CAPSUL2));
-						g.SetColor(66, TYPE_LOGIN_BONUS2, 0);
+						int[] r2 = apdat_.FillCaption2(g, r[0] + r[2] - 115, r[1] + r[3] + 2, 115, 17, Graphics.GetColorOfRGB(66, 134, 0), Graphics.GetColorOfRGB(226, 255, 138));
+						g.SetColor(66, 134, 0);
 						apdat_.resCom_.seb[197].DrawFrame(g, r2[0] + 4, r2[1] + 3, apdat_.resCom_.img, 0, -1);
-						apdat_.resCom_.seb[TYPE_NEW_SOUBI].DrawFrame(g, r2[0] + 4 + 13, r2[1] + r2[3] / 2, apdat_.resCom_.img, 2, -1);	//友好ポイント
+						apdat_.resCom_.seb[124].DrawFrame(g, r2[0] + 4 + 13, r2[1] + r2[3] / 2, apdat_.resCom_.img, 2, -1);	//友好ポイント
 						apdat_.DrawNumImage(g, 1, string.Empty, apdat_.GetFriendPoint(), string.Empty, r2[0] + r2[2] - 4, r2[1] + r2[3] / 2, 0, 36);
 					}
 				}
@@ -1047,14 +1047,14 @@ namespace form{
 				resEvents_[evId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[evId].img, 0, -1);
 
 				if(type_ == TYPE_CHARA_MAKE){
-					DrawFullTitle(g, LT("新しい住民の作成"), TYPE_HENSHIN_LIST);
+					DrawFullTitle(g, LT("新しい住民の作成"), 100);
 				}
 				else if(type_ == 86){
-					DrawFullTitleShort(g, LT("最初の隊員の作成"), TYPE_HENSHIN_LIST);
+					DrawFullTitleShort(g, LT("最初の隊員の作成"), 100);
 				}
 
 				int w = 216;
-				int h = TYPE_FRIEND_COST_OVER;
+				int h = 145;
 				int rh = 23;
 				int rh2 = rh * 2;
 				if(type_ == 86){
@@ -1064,7 +1064,7 @@ namespace form{
 				int th2 = 38 + th;
 				int mgw = w - th2 - 2;
 				int x = (VIEW_W - w) / 2;
-				int y = TYPE_ITEM_SHOP;
+				int y = 39;
 				if(type_ == 86){
 					y = 19;
 				}
@@ -1077,7 +1077,7 @@ namespace form{
 				if(StringEx.Length(text_) > 0){
 					namae = text_;
 				}
-				r3 = apdat_.FillCaption(g, x + 67 + th / 2, (y + 1) + (rh + 1) * i + 1, TYPE_SOUBI_IPPAI, 21, Graphics.GetColorOfRGB(163, 255, TYPE_CUSTOMER_LIST));
+				r3 = apdat_.FillCaption(g, x + 67 + th / 2, (y + 1) + (rh + 1) * i + 1, 120, 21, Graphics.GetColorOfRGB(163, 255, 129));
 				TextLayout.Draw(g, namae, r3[0], r3[1], r3[2], r3[3], AppData.COLOR_BLACK, 0, 34);
 				g.SetColor(175, 217, 197);
 				g.FillRect(x + 1, y + (rh + 1) * (i + 1), w - 2, 1);
@@ -1088,15 +1088,15 @@ namespace form{
 				r2 = apdat_.FillCaption(g, x + 1, (y + 1) + (rh + 1) * i, th2, rh, Graphics.GetColorOfRGB(50, 165, 255));
 				TextLayout.Draw(g, LT("性別"), r2[0], r2[1], r2[2], r2[3], AppData.COLOR_WHITE, 0, 34);
 				int[][] col = new int[][]{
-					new int[]{Graphics.GetColorOfRGB(TYPE_NEW_SYOUHIN, 163, 255), Graphics.GetColorOfRGB(213, 255, 235)},
-					new int[]{Graphics.GetColorOfRGB(163, 255, TYPE_CUSTOMER_LIST), Graphics.GetColorOfRGB(163, 255, TYPE_CUSTOMER_LIST)},
+					new int[]{Graphics.GetColorOfRGB(112, 163, 255), Graphics.GetColorOfRGB(213, 255, 235)},
+					new int[]{Graphics.GetColorOfRGB(163, 255, 129), Graphics.GetColorOfRGB(163, 255, 129)},
 				};
 				int[] c = select2_ == 0 ? col[1] : col[0];
 				int[] c2 = select2_ == 0 ? col[0] : col[1];
-				r3 = apdat_.FillCaption2(g, x + TYPE_ZIGYOU_BAISYUU_WIN - 10 + th / 2, (y + 1) + (rh + 1) * i + 1, 43, 21, c[0], c[1]);
+				r3 = apdat_.FillCaption2(g, x + 82 - 10 + th / 2, (y + 1) + (rh + 1) * i + 1, 43, 21, c[0], c[1]);
 				TextLayout.Draw(g, LT("男"), r3[0], r3[1], r3[2], r3[3], AppData.COLOR_BLACK, 0, 34);
 				GameView.AddTouch(g, 35, r3[0], r3[1], r3[2], r3[3], 0x000200C9, TouchOption.Create().Margin(0, 0, 0, 0));	//男
-				r3 = apdat_.FillCaption2(g, x + TYPE_ZIGYOU_BAISYUU_WIN - 10 + 67 - 10 + th / 2, (y + 1) + (rh + 1) * i + 1, 43, 21, c2[0], c2[1]);
+				r3 = apdat_.FillCaption2(g, x + 82 - 10 + 67 - 10 + th / 2, (y + 1) + (rh + 1) * i + 1, 43, 21, c2[0], c2[1]);
 				TextLayout.Draw(g, LT("女"), r3[0], r3[1], r3[2], r3[3], AppData.COLOR_BLACK, 0, 34);
 				GameView.AddTouch(g, 35, r3[0], r3[1], r3[2], r3[3], 0x000200CA, TouchOption.Create().Margin(0, 0, 0, 0));	//女
 				g.SetColor(175, 217, 197);
@@ -1109,7 +1109,7 @@ namespace form{
 				if(value1_ != -1){
 					stSei = apdat_.koseiData_[value1_].name_;
 				}
-				r3 = apdat_.FillCaption(g, x + 67 + th / 2, (y + 1) + (rh + 1) * i + 1, TYPE_SOUBI_IPPAI, 21, Graphics.GetColorOfRGB(163, 255, TYPE_CUSTOMER_LIST));
+				r3 = apdat_.FillCaption(g, x + 67 + th / 2, (y + 1) + (rh + 1) * i + 1, 120, 21, Graphics.GetColorOfRGB(163, 255, 129));
 				TextLayout.Draw(g, stSei, r3[0], r3[1], r3[2], r3[3], AppData.COLOR_BLACK, 0, 34);
 				g.SetColor(175, 217, 197);
 				g.FillRect(x + 1, y + (rh + 1) * (i + 1), w - 2, 1);
@@ -1122,7 +1122,7 @@ namespace form{
 				if(value2_ != -1){
 					stSyumi = apdat_.syumiData_[value2_].name_;
 				}
-				r3 = apdat_.FillCaption(g, x + 67 + th / 2, (y + 1) + (rh + 1) * i + 1, TYPE_SOUBI_IPPAI, 21, Graphics.GetColorOfRGB(163, 255, TYPE_CUSTOMER_LIST));
+				r3 = apdat_.FillCaption(g, x + 67 + th / 2, (y + 1) + (rh + 1) * i + 1, 120, 21, Graphics.GetColorOfRGB(163, 255, 129));
 				TextLayout.Draw(g, stSyumi, r3[0], r3[1], r3[2], r3[3], AppData.COLOR_BLACK, 0, 34);
 				g.SetColor(175, 217, 197);
 				g.FillRect(x + 1, y + (rh + 1) * (i + 1), w - 2, 1);
@@ -1132,7 +1132,7 @@ namespace form{
 					i++;
 					r2 = apdat_.FillCaption(g, x + 1, (y + 1) + (rh + 1) * i, th2, rh, Graphics.GetColorOfRGB(50, 165, 255));
 					TextLayout.Draw(g, LT("カラー"), r2[0], r2[1], r2[2], r2[3], AppData.COLOR_WHITE, 0, 34);
-					r3 = apdat_.FillCaption2(g, x + TYPE_BOSS + th / 2, (y + 1) + (rh + 1) * i + 1, 78, 21, Graphics.GetColorOfRGB(255, 255, 255), AppData.ELEMENT_COLOR[value3_]);
+					r3 = apdat_.FillCaption2(g, x + 89 + th / 2, (y + 1) + (rh + 1) * i + 1, 78, 21, Graphics.GetColorOfRGB(255, 255, 255), AppData.ELEMENT_COLOR[value3_]);
 					AppData.DrawStringBold(g, AppData.ELEMENT_TEXT[value3_], r3[0] + r3[2] / 2, r3[1] + r3[3] / 2, AppData.COLOR_WHITE, AppData.COLOR_BLACK, 34, 12);
 					g.SetColor(175, 217, 197);
 					g.FillRect(x + 1, y + (rh + 1) * (i + 1), w - 2, 1);
@@ -1142,7 +1142,7 @@ namespace form{
 				r2 = apdat_.FillCaption(g, x + 1, (y + 1) + (rh + 1) * i, th2, rh2, Graphics.GetColorOfRGB(50, 165, 255));
 				TextLayout.Draw(g, LT("服装"), r2[0], r2[1], r2[2], r2[3], AppData.COLOR_WHITE, 0, 34);
 				r3 = new int[]{	//サムネル
-					x + TYPE_STAGE_SUSPEND + th / 2, (y + 1) + (rh + 1) * i + 1, 41, 43
+					x + 107 + th / 2, (y + 1) + (rh + 1) * i + 1, 41, 43
 				};
 				apdat_.resInterface_.seb[44].DrawFrame(g, r3[0], r3[1], apdat_.resInterface_.img, 0, -1);
 				Human tempHuman = select2_ == 0 ? human_ : human2_;
@@ -1157,13 +1157,13 @@ namespace form{
 					if(VIEW_H - bh < y + h){
 						bh -= y + h - (VIEW_H - bh);
 					}
-					r = apdat_.FillCaption2(g, (VIEW_W - bw) / 2, VIEW_H - bh, bw, bh, Graphics.GetColorOfRGB(86, TYPE_DEBUG_TIMEADVANCE, 6), AppData.COLOR_WHITE);
-					AppData.DrawGradation(g, r[0] + 2, r[1] + 2, r[2] - 4, r[3] - 4, Graphics.GetColorOfRGB(251, 254, 227), Graphics.GetColorOfRGB(248, 255, TYPE_ITEM_MATOMEGAI));
+					r = apdat_.FillCaption2(g, (VIEW_W - bw) / 2, VIEW_H - bh, bw, bh, Graphics.GetColorOfRGB(86, 110, 6), AppData.COLOR_WHITE);
+					AppData.DrawGradation(g, r[0] + 2, r[1] + 2, r[2] - 4, r[3] - 4, Graphics.GetColorOfRGB(251, 254, 227), Graphics.GetColorOfRGB(248, 255, 130));
 					g.SetColor(AppData.COLOR_BLACK);
 					g.DrawString(LT("住民を作成する"), r[0] + 30, r[1] + r[3] / 2, 32);
 
-					apdat_.resCom_.seb[TYPE_REACH_STAGE].DrawFrame(g, r[0] + TYPE_CONTINUE2, r[1] + 2, apdat_.resCom_.img, 0, -1);	//アイテムアイコン
-					apdat_.DrawNumImage(g, 21, AppData.NUM_MUL, data.ItemData.GetItemData(0x01000000).GetStock(), string.Empty, r[0] + TYPE_CONTINUE2 + 26, r[1] + 17, 0, 1);	//数量
+					apdat_.resCom_.seb[139].DrawFrame(g, r[0] + 135, r[1] + 2, apdat_.resCom_.img, 0, -1);	//アイテムアイコン
+					apdat_.DrawNumImage(g, 21, AppData.NUM_MUL, data.ItemData.GetItemData(0x01000000).GetStock(), string.Empty, r[0] + 135 + 26, r[1] + 17, 0, 1);	//数量
 
 					GameView.AddTouch(g, 35, r[0], r[1], r[2], r[3], 0x000202BC, TouchOption.Create().Margin(0, 0, 0, 0));	//キャラ作成
 				}
@@ -1173,8 +1173,8 @@ namespace form{
 					if(VIEW_H - bh < y + h){
 						bh -= y + h - (VIEW_H - bh);
 					}
-					r = apdat_.FillCaption2(g, (VIEW_W - bw) / 2, VIEW_H - bh, bw, bh, Graphics.GetColorOfRGB(86, TYPE_DEBUG_TIMEADVANCE, 6), AppData.COLOR_WHITE);
-					AppData.DrawGradation(g, r[0] + 2, r[1] + 2, r[2] - 4, r[3] - 4, Graphics.GetColorOfRGB(251, 254, 227), Graphics.GetColorOfRGB(248, 255, TYPE_ITEM_MATOMEGAI));
+					r = apdat_.FillCaption2(g, (VIEW_W - bw) / 2, VIEW_H - bh, bw, bh, Graphics.GetColorOfRGB(86, 110, 6), AppData.COLOR_WHITE);
+					AppData.DrawGradation(g, r[0] + 2, r[1] + 2, r[2] - 4, r[3] - 4, Graphics.GetColorOfRGB(251, 254, 227), Graphics.GetColorOfRGB(248, 255, 130));
 					g.SetColor(AppData.COLOR_BLACK);
 					g.DrawString(LT("スタート"), r[0] + r[2] / 2, r[1] + r[3] / 2, 34);
 					GameView.AddTouch(g, 35, r[0], r[1], r[2], r[3], 0x000202BC, TouchOption.Create().Margin(0, 0, 0, 0));	//キャラ作成
@@ -1185,7 +1185,7 @@ namespace form{
 				resEvents_[evId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[evId].img, 0, -1);
 				string[] sous = new string[]{ LT("髪"), LT("上半身"), LT("下半身") };
 				string title = StringUtil.Replace(LT("<0>を選択してください"), sous[page_]);
-				int[] r = DrawFullTitle(g, title, TYPE_HENSHIN_DETAIL);
+				int[] r = DrawFullTitle(g, title, 101);
 
 				int x1 = (VIEW_W - 320) / 2;
 				int y1 = r[1] + r[3] + (VIEW_H - (r[1] + r[3]) - 170) / 2;
@@ -1195,8 +1195,8 @@ namespace form{
 					int x2 = x1;
 					int y2 = y1 + 50 + i * (h2 + 5);
 					apdat_.resInterface_.seb[17].DrawFrame(g, x2, y2, apdat_.resInterface_.img, 0, -1);
-					TextLayout.Draw(g, sous[i], x2, y2, w2, h2, Graphics.GetColorOfRGB(26, 44, TYPE_KAIZOU_MAIN), 0, 34);
-					GameView.AddTouch(g, TYPE_STAGE_FAILE, x2, y2, w2, h2, 0x000e0000 + i, TouchOption.Create().Margin(0, 0, 0, 0));
+					TextLayout.Draw(g, sous[i], x2, y2, w2, h2, Graphics.GetColorOfRGB(26, 44, 78), 0, 34);
+					GameView.AddTouch(g, 37, x2, y2, w2, h2, 0x000e0000 + i, TouchOption.Create().Margin(0, 0, 0, 0));
 
 					int type = 0;
 					if(i == 0){ type = 0; }
@@ -1208,10 +1208,10 @@ namespace form{
 				}
 
 				int bw = 205;
-				int bh = TYPE_STAGE_CLEAR_BONUS;
+				int bh = 125;
 				int tmh = 27;
 				int tmh2 = 36;
-				int[] r2 = apdat_.FillCaption3(g, x1 + TYPE_BUILD_CONFIRM + 16, y1 + TYPE_GATYA, bw, bh, Graphics.GetColorOfRGB(196, 196, 196), Graphics.GetColorOfRGB(TYPE_KAIZOU_POINT_GET2, TYPE_KAIZOU_POINT_GET2, TYPE_KAIZOU_POINT_GET2), AppData.COLOR_WHITE);
+				int[] r2 = apdat_.FillCaption3(g, x1 + 94 + 16, y1 + 45, bw, bh, Graphics.GetColorOfRGB(196, 196, 196), Graphics.GetColorOfRGB(137, 137, 137), AppData.COLOR_WHITE);
 				int wNum = 6;
 				int hNum = 2;
 				int selX = -1;
@@ -1251,7 +1251,7 @@ namespace form{
 					if(select_ == idx){
 						col1 = Graphics.GetColorOfRGB(149, 231, 207);
 						col2 = Graphics.GetColorOfRGB(149, 231, 207);
-						g.SetColor(Graphics.GetColorOfRGB(255, 179, TYPE_SOUBI_KAIHATSU_ENTYOU));
+						g.SetColor(Graphics.GetColorOfRGB(255, 179, 140));
 						g.DrawRect2(r3[0] - 1, r3[1] - 1, r3[2] + 2, r3[3] + 2);
 					}
 					if(!AppData.IsWeakDrawDevice()){
@@ -1264,7 +1264,7 @@ namespace form{
 					apdat_.DrawMannequin(g, r3[0] + tmh / 2, r3[1] + 30, 22, 0, 0, cBody0, cHead, cHair, cFoot, cBody1, cAc1, cAc2, cExtra1, cExtra2);
 					apdat_.DrawNumImage(g, 8, string.Empty, idx + 1, string.Empty, r3[0], r3[1], 0, 1);
 					if(tempC.state_ != 1){
-						apdat_.DrawSebScale2(g, r3[0] + 19, r3[1] + 30 - 4, apdat_.resCom_.seb[TYPE_GATYA_TOP], 0, 50);
+						apdat_.DrawSebScale2(g, r3[0] + 19, r3[1] + 30 - 4, apdat_.resCom_.seb[99], 0, 50);
 					}
 					if(select2_ == idx){
 						selX = r3[0];
@@ -1278,7 +1278,7 @@ namespace form{
 					int bh3 = 18;
 					int[] r3 = apdat_.FillCaption2(g, selX + tmh / 2 - bw3 / 2, selY + tmh2, bw3, bh3, Graphics.GetColorOfRGB(205, 128, 54), Graphics.GetColorOfRGB(252, 249, 199));
 					int wc = apdat_.DrawNumImage(g, 4, string.Empty, 5, string.Empty, r3[0] + r3[2] / 2 + 6, r3[1] + 4, 0, 2);
-					apdat_.resCom_.seb[TYPE_BUILD_GROUP_LIST].DrawFrame(g, wc - 18, r3[1] + 3 - 2, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[93].DrawFrame(g, wc - 18, r3[1] + 3 - 2, apdat_.resCom_.img, 0, -1);
 				}
 				ClothData selClo = (ClothData)ary1_.ElementAt(select_);
 
@@ -1300,10 +1300,10 @@ namespace form{
 				else if(page_ == 2){
 					foot = selClo.GetData(0);
 				}
-				apdat_.DrawCharacter(g, human_.characterIndex_, VIEW_W / 2, y1 + 43 - 8, 21, 0, 0, body0, human_.head_, hair, foot, body1, ac1, ac2, TYPE_HENSHIN_LIST, 0);
+				apdat_.DrawCharacter(g, human_.characterIndex_, VIEW_W / 2, y1 + 43 - 8, 21, 0, 0, body0, human_.head_, hair, foot, body1, ac1, ac2, 100, 0);
 
-				GameView.AddTouch(g, TYPE_ITEM_SHOP, r2[0] - loopCounter_ % 20 / 5, r2[1] + r2[3] / 2, apdat_.resInterface_.seb[9], 0, 0x00000010, TouchOption.Create(4).Margin(20, 10, 20, 20));	//←
-				GameView.AddTouch(g, TYPE_ITEM_SHOP, r2[0] + r2[2] + loopCounter_ % 20 / 5, r2[1] + r2[3] / 2, apdat_.resInterface_.seb[9], 1, 0x00000012, TouchOption.Create(4).Margin(10, 20, 20, 20));	//→
+				GameView.AddTouch(g, 39, r2[0] - loopCounter_ % 20 / 5, r2[1] + r2[3] / 2, apdat_.resInterface_.seb[9], 0, 0x00000010, TouchOption.Create(4).Margin(20, 10, 20, 20));	//←
+				GameView.AddTouch(g, 39, r2[0] + r2[2] + loopCounter_ % 20 / 5, r2[1] + r2[3] / 2, apdat_.resInterface_.seb[9], 1, 0x00000012, TouchOption.Create(4).Margin(10, 20, 20, 20));	//→
 			}
 			else if(type_ == 71){
 				int t = GetAnimationFrame(frame_, 20, 0);
@@ -1313,7 +1313,7 @@ namespace form{
 				int w = 215;
 				int wh = 146;
 				data.SyumiData tempSyu = (data.SyumiData)apdat_.syumiData_[value1_];
-				int[] r = apdat_.FillCaption3(g, (VIEW_W - w) / 2, 50, w, wh, Graphics.GetColorOfRGB(13, 56, 15), Graphics.GetColorOfRGB(38, TYPE_SOUBI_KAIHATSU_ENTYOU, 43), AppData.COLOR_WHITE);
+				int[] r = apdat_.FillCaption3(g, (VIEW_W - w) / 2, 50, w, wh, Graphics.GetColorOfRGB(13, 56, 15), Graphics.GetColorOfRGB(38, 140, 43), AppData.COLOR_WHITE);
 
 				if(!AppData.IsWeakDrawDevice()){
 					AppData.DrawGradation(g, r[0] + 3, r[1] + 28, r[2] - 6, r[3] - 28 - 3, Graphics.GetColorOfRGB(230, 243, 231), Graphics.GetColorOfRGB(172, 214, 174));
@@ -1323,18 +1323,18 @@ namespace form{
 					g.FillRect(r[0] + 3, r[1] + 28, r[2] - 6, r[3] - 28 - 3);
 				}
 
-				g.SetColor(3, TYPE_ZIDOU_SETTEI, 249);
-				g.DrawString(LT("趣味"), r[0] + TYPE_ZIGYOU_TOP, r[1] + 12);
+				g.SetColor(3, 84, 249);
+				g.DrawString(LT("趣味"), r[0] + 55, r[1] + 12);
 				g.SetColor(AppData.COLOR_BLACK);
-				g.DrawString(tempSyu.name_, r[0] + TYPE_ADD_TEAM_PATROL, r[1] + 12, 2);
+				g.DrawString(tempSyu.name_, r[0] + 132, r[1] + 12, 2);
 				int lv = tempSyu.GetLevel();
 				if(s > 0 && s / 10 % 2 == 1){
 					lv -= 1;
 				}
-				apdat_.resCom_.seb[71].DrawFrame(g, r[0] + (r[2] - TYPE_ZIGYOU_TOP) / 2, r[1] + 29, apdat_.resCom_.img, lv, -1);
+				apdat_.resCom_.seb[71].DrawFrame(g, r[0] + (r[2] - 55) / 2, r[1] + 29, apdat_.resCom_.img, lv, -1);
 				if(s > 0){
 					int y = (int)AppData.QuadraticFunction(1, AppData.ClampMax(s, 4), 2, -4);
-					apdat_.DrawNumImage(g, 21, AppData.NUM_PLUS, 1, string.Empty, r[0] + (r[2] - TYPE_ZIGYOU_TOP) / 2 + TYPE_ZIGYOU_TOP + 1, (r[1] + 31) + y, 0, 1);
+					apdat_.DrawNumImage(g, 21, AppData.NUM_PLUS, 1, string.Empty, r[0] + (r[2] - 55) / 2 + 55 + 1, (r[1] + 31) + y, 0, 1);
 				}
 
 				apdat_.resCom_.seb[157].DrawFrame(g, r[0] + (r[2] - 40) / 2, r[1] + 42, apdat_.resCom_.img, tempSyu.icon_, -1);
@@ -1343,15 +1343,15 @@ namespace form{
 				apdat_.resCom_.seb[41].DrawFrame(g, r[0] + r[2] / 2 - 35, r[1] + 80, apdat_.resCom_.img, tmp, -1);
 				apdat_.resCom_.seb[42].DrawFrame(g, r[0] + r[2] / 2 + 35, r[1] + 80, apdat_.resCom_.img, tmp, -1);
 
-				AppData.DrawStringBold(g, LT("得意"), r[0] + TYPE_PATROL_FINISH, r[1] + TYPE_LOGIN_BONUS, AppData.COLOR_WHITE, AppData.COLOR_BLACK, 2, 10);
+				AppData.DrawStringBold(g, LT("得意"), r[0] + 76, r[1] + 92, AppData.COLOR_WHITE, AppData.COLOR_BLACK, 2, 10);
 				apdat_.resCom_.seb[GUIDE_BOOK_LIST_H].DrawFrame(g, r[0] + 108, r[1] + 91, apdat_.resCom_.img, tempSyu.tokui_, -1);	//得意アイコン背景
-				apdat_.resCom_.seb[TYPE_GETSUGAKU_LOGIN_BONUS].DrawFrame(g, r[0] + TYPE_KAIZOU_POINT_GET, r[1] + 91, apdat_.resCom_.img, tempSyu.tokui_, -1);	//得意アイコン
+				apdat_.resCom_.seb[133].DrawFrame(g, r[0] + 119, r[1] + 91, apdat_.resCom_.img, tempSyu.tokui_, -1);	//得意アイコン
 				g.SetColor(AppData.COLOR_BLUE);
-				g.DrawString(LF("9,,"), LT("最大ﾌﾚﾝﾄﾞ滞在数"), r[0] + TYPE_PATROL_FINISH, r[1] + TYPE_DEBUG_TIMEADVANCE, 2);
-				apdat_.DrawNumImage(g, 21, string.Empty, tempSyu.GetNinzuuMax(), AppData.NUM_NIN, r[0] + TYPE_SCORE_BONUS, r[1] + TYPE_DEBUG_TIMEADVANCE, 0, 4);
+				g.DrawString(LF("9,,"), LT("最大ﾌﾚﾝﾄﾞ滞在数"), r[0] + 76, r[1] + 110, 2);
+				apdat_.DrawNumImage(g, 21, string.Empty, tempSyu.GetNinzuuMax(), AppData.NUM_NIN, r[0] + 144, r[1] + 110, 0, 4);
 				if(s >= 10){
 					int y = (int)AppData.QuadraticFunction(1, AppData.ClampMax(s - 10, 4), 2, -4);
-					apdat_.DrawNumImage(g, 21, AppData.NUM_PLUS, 1, string.Empty, r[0] + 150, (r[1] + TYPE_DEBUG_TIMEADVANCE) + y, 0, 1);
+					apdat_.DrawNumImage(g, 21, AppData.NUM_PLUS, 1, string.Empty, r[0] + 150, (r[1] + 110) + y, 0, 1);
 				}
 				if(s > 0){
 					int next = tempSyu.GetNextExp();
@@ -1364,7 +1364,7 @@ namespace form{
 
 				int tempY = Graph.Easing(-20, r[1] - 19, 20, t, 80);
 				apdat_.DrawTitleBar01(g, r[0] + r[2] / 2, tempY, string.Empty);
-				apdat_.resInterface_.seb[TYPE_SOUBI_KAIHATSU3].DrawFrame(g, r[0] + r[2] / 2, tempY - 7, apdat_.resInterface_.img, 0, -1);
+				apdat_.resInterface_.seb[52].DrawFrame(g, r[0] + r[2] / 2, tempY - 7, apdat_.resInterface_.img, 0, -1);
 				if(h > 0){
 					apdat_.resCom_.seb[8].Draw(g, r[0] + r[2] - 10, r[1] + r[3] - 10, apdat_.resCom_.img, -1);
 					GameView.AddTouch(2);

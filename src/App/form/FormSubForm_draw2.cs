@@ -30,7 +30,7 @@ public partial class SubForm : MyFormBase
 
 				if ( flash )
 				{
-					g.SetRenderMode( 1, 128, TYPE_HAZIMETE_FRIEND );
+					g.SetRenderMode( 1, 128, 127 );
 					g.SetColor( AppData.COLOR_WHITE );
 					g.FillRect( 0, 0, view_.GetGameWidth(), view_.GetGameHeight() );
 					g.SetRenderMode( 0, 255, 0 );
@@ -44,7 +44,7 @@ public partial class SubForm : MyFormBase
 			int flag = WNDFLAG_BOX;
 			int[] pos = DrawWindow( g, 224, 174, title, 7, 105, 6, flag );
 
-			g.SetColor( TYPE_NEW_ITEM, 116, 255 );
+			g.SetColor( 97, 116, 255 );
 			g.FillRect( pos[WNDRET_LEFT] + 7, pos[WNDRET_TOP] + 26,
 				pos[WNDRET_WIDTH] - 14, 77 );
 			g.ClipRect( pos[WNDRET_LEFT] + 7 + 1, pos[WNDRET_TOP] + 26 + 1,
@@ -52,17 +52,17 @@ public partial class SubForm : MyFormBase
 			for ( int i = 0; i < 2; i++ )
 			{
 				apdat_.resStageBG_.seb[0].DrawFrame( g,
-					pos[WNDRET_LEFT] + 7 + 1 + i * TYPE_SOUBI_IPPAI, pos[WNDRET_TOP] + 6 + TYPE_KAIZOU_LIST + 58 + 19,
+					pos[WNDRET_LEFT] + 7 + 1 + i * 120, pos[WNDRET_TOP] + 6 + 77 + 58 + 19,
 					apdat_.resStageBG_.img, 0, -1 );
 			}
 			g.PopClip();
 
-			int itemsW = TYPE_SOUBI_IPPAI;
+			int itemsW = 120;
 			int itemsH = 64;
 			int itemsY = pos[WNDRET_TOP] + 30;
 			int itemsX = pos[WNDRET_LEFT] + ( pos[WNDRET_WIDTH] - itemsW ) / 2;
 			int[] dims = apdat_.DrawBuildBack( g, itemsX, itemsY, itemsW, itemsH, false, true,
-				Graphics.GetColorOfRGB( 214, 142, TYPE_GATYA_TOP ), AppData.COLOR_WHITE );
+				Graphics.GetColorOfRGB( 214, 142, 99 ), AppData.COLOR_WHITE );
 
 			int icW = 30;
 			int icH = 15;
@@ -75,7 +75,7 @@ public partial class SubForm : MyFormBase
 				icX = dims[0] + dims[2] / 2 - icW;
 				icY = dims[1] + dims[3] - icH;
 
-				ofsY = TYPE_HENSHIN_LIST;
+				ofsY = 100;
 			}
 			if ( chipModel_.sizeWidth_ < 2 && chipModel_.sizeHeight_ < 2 )
 			{
@@ -101,18 +101,18 @@ public partial class SubForm : MyFormBase
 			}
 			if ( frame_ >= animBase + 8 )
 			{
-				apdat_.resCom_.seb[TYPE_BOSS].DrawFrame( g,
+				apdat_.resCom_.seb[89].DrawFrame( g,
 					dims[0] + dims[2] / 2, pos[WNDRET_TOP] + 16 - loopCounter_ / 10 % 2,
 					apdat_.resCom_.img, 1, -1 );
 			}
 
-			int bagY = pos[WNDRET_TOP] + TYPE_LOGIN_BONUS;
+			int bagY = pos[WNDRET_TOP] + 92;
 			int bagFrame = ( frame_ - animBase ) % apdat_.resCom_.seb[41].GetMaxFrame();
 			if ( bagFrame < 0 ) bagFrame = 0;
 			apdat_.DrawSebScale2( g, pos[WNDRET_LEFT] + 36, bagY,
-				apdat_.resCom_.seb[41], bagFrame, TYPE_HENSHIN_LIST, null, null );
+				apdat_.resCom_.seb[41], bagFrame, 100, null, null );
 			apdat_.DrawSebScale2( g, pos[WNDRET_LEFT] + pos[WNDRET_WIDTH] - 36, bagY,
-				apdat_.resCom_.seb[42], bagFrame, TYPE_HENSHIN_LIST, null, null );
+				apdat_.resCom_.seb[42], bagFrame, 100, null, null );
 
 			int textOfs = frame_ - animBase;
 			if ( textOfs < 0 ) textOfs = 0;
@@ -151,7 +151,7 @@ public partial class SubForm : MyFormBase
 				g.SetOrigin( 0, 0 );
 				if ( flash )
 				{
-					g.SetRenderMode( 1, 128, TYPE_HAZIMETE_FRIEND );
+					g.SetRenderMode( 1, 128, 127 );
 					g.SetColor( AppData.COLOR_WHITE );
 					g.FillRect( 0, 0, view_.GetGameWidth(), view_.GetGameHeight() );
 					g.SetRenderMode( 0, 255, 0 );
@@ -166,7 +166,7 @@ public partial class SubForm : MyFormBase
 			int flag = WNDFLAG_BOX;
 			int[] pos = DrawWindow( g, 224, 174, title, 7, 105, 6, flag );
 
-			g.SetColor( TYPE_NEW_ITEM, 116, 255 );
+			g.SetColor( 97, 116, 255 );
 			g.FillRect( pos[WNDRET_LEFT] + 7, pos[WNDRET_TOP] + 26,
 				pos[WNDRET_WIDTH] - 14, 77 );
 			g.ClipRect( pos[WNDRET_LEFT] + 7 + 1, pos[WNDRET_TOP] + 26 + 1,
@@ -174,13 +174,13 @@ public partial class SubForm : MyFormBase
 			for ( int i = 0; i < 2; i++ )
 			{
 				apdat_.resStageBG_.seb[0].DrawFrame( g,
-					pos[WNDRET_LEFT] + 7 + 1 + i * TYPE_SOUBI_IPPAI, pos[WNDRET_TOP] + 6 + TYPE_KAIZOU_LIST + 58 + 19,
+					pos[WNDRET_LEFT] + 7 + 1 + i * 120, pos[WNDRET_TOP] + 6 + 77 + 58 + 19,
 					apdat_.resStageBG_.img, 0, -1 );
 			}
 			g.PopClip();
 
 			int icX = pos[WNDRET_LEFT] + ( pos[WNDRET_WIDTH] - 36 ) / 2;
-			int icY = pos[WNDRET_TOP] + TYPE_GATYA;
+			int icY = pos[WNDRET_TOP] + 45;
 			apdat_.itemData_[value1_].Draw( g, icX, icY );
 
 			int animBase = 30;
@@ -193,18 +193,18 @@ public partial class SubForm : MyFormBase
 			}
 			if ( frame_ >= animBase + 8 )
 			{
-				apdat_.resCom_.seb[TYPE_BOSS].DrawFrame( g,
+				apdat_.resCom_.seb[89].DrawFrame( g,
 					icX + 18, pos[WNDRET_TOP] + 16 - loopCounter_ / 10 % 2,
 					apdat_.resCom_.img, 1, -1 );
 			}
 
-			int bagY = pos[WNDRET_TOP] + TYPE_LOGIN_BONUS;
+			int bagY = pos[WNDRET_TOP] + 92;
 			int bagFrame = ( frame_ - animBase ) % apdat_.resCom_.seb[41].GetMaxFrame();
 			if ( bagFrame < 0 ) bagFrame = 0;
 			apdat_.DrawSebScale2( g, pos[WNDRET_LEFT] + 36, bagY,
-				apdat_.resCom_.seb[41], bagFrame, TYPE_HENSHIN_LIST, null, null );
+				apdat_.resCom_.seb[41], bagFrame, 100, null, null );
 			apdat_.DrawSebScale2( g, pos[WNDRET_LEFT] + pos[WNDRET_WIDTH] - 36, bagY,
-				apdat_.resCom_.seb[42], bagFrame, TYPE_HENSHIN_LIST, null, null );
+				apdat_.resCom_.seb[42], bagFrame, 100, null, null );
 
 			int textOfs = frame_ - animBase;
 			if ( textOfs < 0 ) textOfs = 0;
@@ -234,7 +234,7 @@ public partial class SubForm : MyFormBase
 				g.SetOrigin( 0, 0 );
 				if ( flash )
 				{
-					g.SetRenderMode( 1, 128, TYPE_HAZIMETE_FRIEND );
+					g.SetRenderMode( 1, 128, 127 );
 					g.SetColor( AppData.COLOR_WHITE );
 					g.FillRect( 0, 0, view_.GetGameWidth(), view_.GetGameHeight() );
 					g.SetRenderMode( 0, 255, 0 );
@@ -249,7 +249,7 @@ public partial class SubForm : MyFormBase
 			int flag = WNDFLAG_BOX;
 			int[] pos = DrawWindow( g, 224, 174, title, 7, 105, 6, flag );
 
-			g.SetColor( TYPE_NEW_ITEM, 116, 255 );
+			g.SetColor( 97, 116, 255 );
 			g.FillRect( pos[WNDRET_LEFT] + 7, pos[WNDRET_TOP] + 26,
 				pos[WNDRET_WIDTH] - 14, 77 );
 			g.ClipRect( pos[WNDRET_LEFT] + 7 + 1, pos[WNDRET_TOP] + 26 + 1,
@@ -257,13 +257,13 @@ public partial class SubForm : MyFormBase
 			for ( int i = 0; i < 2; i++ )
 			{
 				apdat_.resStageBG_.seb[0].DrawFrame( g,
-					pos[WNDRET_LEFT] + 7 + 1 + i * TYPE_SOUBI_IPPAI, pos[WNDRET_TOP] + 6 + TYPE_KAIZOU_LIST + 58 + 19,
+					pos[WNDRET_LEFT] + 7 + 1 + i * 120, pos[WNDRET_TOP] + 6 + 77 + 58 + 19,
 					apdat_.resStageBG_.img, 0, -1 );
 			}
 			g.PopClip();
 
 			int icX = pos[WNDRET_LEFT] + ( pos[WNDRET_WIDTH] - 36 ) / 2;
-			int icY = pos[WNDRET_TOP] + TYPE_GATYA;
+			int icY = pos[WNDRET_TOP] + 45;
 			apdat_.resCom_.seb[171].DrawFrame( g, icX, icY, apdat_.resCom_.img,
 				apdat_.syouhinData_[value1_].icon_, 0 );
 
@@ -277,18 +277,18 @@ public partial class SubForm : MyFormBase
 			}
 			if ( frame_ >= animBase + 8 )
 			{
-				apdat_.resCom_.seb[TYPE_BOSS].DrawFrame( g,
+				apdat_.resCom_.seb[89].DrawFrame( g,
 					icX + 18, pos[WNDRET_TOP] + 16 - loopCounter_ / 10 % 2,
 					apdat_.resCom_.img, 1, -1 );
 			}
 
-			int bagY = pos[WNDRET_TOP] + TYPE_LOGIN_BONUS;
+			int bagY = pos[WNDRET_TOP] + 92;
 			int bagFrame = ( frame_ - animBase ) % apdat_.resCom_.seb[41].GetMaxFrame();
 			if ( bagFrame < 0 ) bagFrame = 0;
 			apdat_.DrawSebScale2( g, pos[WNDRET_LEFT] + 36, bagY,
-				apdat_.resCom_.seb[41], bagFrame, TYPE_HENSHIN_LIST, null, null );
+				apdat_.resCom_.seb[41], bagFrame, 100, null, null );
 			apdat_.DrawSebScale2( g, pos[WNDRET_LEFT] + pos[WNDRET_WIDTH] - 36, bagY,
-				apdat_.resCom_.seb[42], bagFrame, TYPE_HENSHIN_LIST, null, null );
+				apdat_.resCom_.seb[42], bagFrame, 100, null, null );
 
 			int textOfs = frame_ - animBase;
 			if ( textOfs < 0 ) textOfs = 0;
@@ -319,7 +319,7 @@ public partial class SubForm : MyFormBase
 				g.SetOrigin( 0, 0 );
 				if ( flash )
 				{
-					g.SetRenderMode( 1, 128, TYPE_HAZIMETE_FRIEND );
+					g.SetRenderMode( 1, 128, 127 );
 					g.SetColor( AppData.COLOR_WHITE );
 					g.FillRect( 0, 0, view_.GetGameWidth(), view_.GetGameHeight() );
 					g.SetRenderMode( 0, 255, 0 );
@@ -334,7 +334,7 @@ public partial class SubForm : MyFormBase
 			int flag = WNDFLAG_BOX;
 			int[] pos = DrawWindow( g, 224, 174, title, 7, 105, 6, flag );
 
-			g.SetColor( TYPE_NEW_ITEM, 116, 255 );
+			g.SetColor( 97, 116, 255 );
 			g.FillRect( pos[WNDRET_LEFT] + 7, pos[WNDRET_TOP] + 26,
 				pos[WNDRET_WIDTH] - 14, 77 );
 			g.ClipRect( pos[WNDRET_LEFT] + 7 + 1, pos[WNDRET_TOP] + 26 + 1,
@@ -342,13 +342,13 @@ public partial class SubForm : MyFormBase
 			for ( int i = 0; i < 2; i++ )
 			{
 				apdat_.resStageBG_.seb[0].DrawFrame( g,
-					pos[WNDRET_LEFT] + 7 + 1 + i * TYPE_SOUBI_IPPAI, pos[WNDRET_TOP] + 6 + TYPE_KAIZOU_LIST + 58 + 19,
+					pos[WNDRET_LEFT] + 7 + 1 + i * 120, pos[WNDRET_TOP] + 6 + 77 + 58 + 19,
 					apdat_.resStageBG_.img, 0, -1 );
 			}
 			g.PopClip();
 
 			int cx = pos[WNDRET_LEFT] + pos[WNDRET_WIDTH] / 2;
-			int cy = pos[WNDRET_TOP] + TYPE_GATYA + 36;
+			int cy = pos[WNDRET_TOP] + 45 + 36;
 			apdat_.characters_[value1_].Draw( g, cx, cy, 22, 0 );
 
 			int animBase = 30;
@@ -361,18 +361,18 @@ public partial class SubForm : MyFormBase
 			}
 			if ( frame_ >= animBase + 8 )
 			{
-				apdat_.resCom_.seb[TYPE_BOSS].DrawFrame( g,
+				apdat_.resCom_.seb[89].DrawFrame( g,
 					cx, pos[WNDRET_TOP] + 16 - loopCounter_ / 10 % 2,
 					apdat_.resCom_.img, 1, -1 );
 			}
 
-			int bagY = pos[WNDRET_TOP] + TYPE_LOGIN_BONUS;
+			int bagY = pos[WNDRET_TOP] + 92;
 			int bagFrame = ( frame_ - animBase ) % apdat_.resCom_.seb[41].GetMaxFrame();
 			if ( bagFrame < 0 ) bagFrame = 0;
 			apdat_.DrawSebScale2( g, pos[WNDRET_LEFT] + 36, bagY,
-				apdat_.resCom_.seb[41], bagFrame, TYPE_HENSHIN_LIST, null, null );
+				apdat_.resCom_.seb[41], bagFrame, 100, null, null );
 			apdat_.DrawSebScale2( g, pos[WNDRET_LEFT] + pos[WNDRET_WIDTH] - 36, bagY,
-				apdat_.resCom_.seb[42], bagFrame, TYPE_HENSHIN_LIST, null, null );
+				apdat_.resCom_.seb[42], bagFrame, 100, null, null );
 
 			int textOfs = frame_ - animBase;
 			if ( textOfs < 0 ) textOfs = 0;
@@ -402,24 +402,24 @@ public partial class SubForm : MyFormBase
 			int backId = eventIds_[0];
 			resEvents_[backId].seb[0].DrawFrame( g, VIEW_W / 2, VIEW_H, resEvents_[backId].img, 0, -1 );
 
-			int[] pos1 = DrawFullTitle( g, LT( "ステージの選択" ), TYPE_HENSHIN_LIST );
+			int[] pos1 = DrawFullTitle( g, LT( "ステージの選択" ), 100 );
 
 			int tabH = 28;
 			int tabY = 65;
 
 			int winX = ( VIEW_W - 220 ) / 2;
-			if ( winX < TYPE_EMPLOY_MENU ) winX = TYPE_PATROL1;
+			if ( winX < 68 ) winX = 72;
 
 			int maxElems = numMaxViewH_;
 			int defTouch = -1;
 
 			for ( int i = 0; i < data.StageGroupData.CATEGORY_NAME.Length; i++ )
 			{
-				int caposX = winX + TYPE_DEBUG_TIMEADVANCE * i;
+				int caposX = winX + 110 * i;
 				int caposY = tabY - tabH - 1;
 
-				int col10 = Graphics.GetColorOfRGB( 0, TYPE_ITEM_SHOP, 250 );
-				int col11 = Graphics.GetColorOfRGB( 0, TYPE_CUSTOMER_LIST, SOUBI_KYOUKA_LIST_W );
+				int col10 = Graphics.GetColorOfRGB( 0, 39, 250 );
+				int col11 = Graphics.GetColorOfRGB( 0, 129, SOUBI_KYOUKA_LIST_W );
 
 				if ( i != page_ )
 				{
@@ -430,7 +430,7 @@ public partial class SubForm : MyFormBase
 				int[] result = apdat_.DrawCommandButton01a( g, null, caposX, caposY,
 					110, tabH,
 					Graphics.GetColorOfRGB( 47, 47, 71 ),
-					Graphics.GetColorOfRGB( TYPE_ITEM_USE_RESIDENT_LIST, TYPE_ITEM_USE_RESIDENT_LIST, 222 ),
+					Graphics.GetColorOfRGB( 102, 102, 222 ),
 					Graphics.GetColorOfRGB( 255, 255, 255 ),
 					col10,
 					col11 );
@@ -438,11 +438,11 @@ public partial class SubForm : MyFormBase
 				java.util.Vector v = (java.util.Vector)ary2_.ElementAt( i );
 				if ( v.Size() > 0 )
 				{
-					surface.GameView.AddTouch( g, TYPE_STAGE_FAILE,
+					surface.GameView.AddTouch( g, 37,
 						result[0], result[1], result[2], result[3],
 						917504 | i, TouchOption.Create().Margin( 0, 0, 0, 0 ) );
 				}
-				apdat_.resCom_.seb[TYPE_LOGIN_BONUS2].DrawFrame( g,
+				apdat_.resCom_.seb[134].DrawFrame( g,
 					result[0] + 5, result[1] + 3,
 					apdat_.resCom_.img, i, -1 );
 
@@ -502,7 +502,7 @@ public partial class SubForm : MyFormBase
 					}
 					if ( isNew && loopCounter_ / 10 % 2 == 0 )
 					{
-						apdat_.resCom_.seb[TYPE_SOUBI_LIST3].DrawFrame( g, result[0] + 2, result[1],
+						apdat_.resCom_.seb[49].DrawFrame( g, result[0] + 2, result[1],
 							apdat_.resCom_.img, 0, -1 );
 					}
 				}
@@ -512,7 +512,7 @@ public partial class SubForm : MyFormBase
 			g.FillRect( winX, tabY - 1, 220, 1 );
 			g.SetColor( AppData.COLOR_WHITE );
 			g.FillRect( winX + 1, tabY - 1, 218, 1 );
-			g.SetColor( Graphics.GetColorOfRGB( TYPE_ITEM_USE_RESIDENT_LIST, TYPE_ITEM_USE_RESIDENT_LIST, 222 ) );
+			g.SetColor( Graphics.GetColorOfRGB( 102, 102, 222 ) );
 			g.FillRect( winX + 220 - 2, tabY - 1, 1, 1 );
 
 			java.util.Vector stageList = (java.util.Vector)ary2_.ElementAt( page_ );
@@ -558,9 +558,9 @@ public partial class SubForm : MyFormBase
 						result = apdat_.DrawCommandButton01a( g, null, posx, posy,
 							220, 32,
 							Graphics.GetColorOfRGB( 47, 47, 71 ),
-							Graphics.GetColorOfRGB( TYPE_ITEM_USE_RESIDENT_LIST, TYPE_ITEM_USE_RESIDENT_LIST, 222 ),
+							Graphics.GetColorOfRGB( 102, 102, 222 ),
 							Graphics.GetColorOfRGB( 255, 255, 255 ),
-							Graphics.GetColorOfRGB( 0, TYPE_ITEM_SHOP, 250 ),
+							Graphics.GetColorOfRGB( 0, 39, 250 ),
 							Graphics.GetColorOfRGB( 0, 219, SOUBI_KYOUKA_LIST_W ) );
 					}
 					else
@@ -568,10 +568,10 @@ public partial class SubForm : MyFormBase
 						result = apdat_.DrawCommandButton01a( g, null, posx, posy,
 							220, 32,
 							Graphics.GetColorOfRGB( 47, 47, 71 ),
-							Graphics.GetColorOfRGB( TYPE_ITEM_USE_RESIDENT_LIST, TYPE_ITEM_USE_RESIDENT_LIST, 222 ),
+							Graphics.GetColorOfRGB( 102, 102, 222 ),
 							Graphics.GetColorOfRGB( 255, 255, 255 ),
-							Graphics.GetColorOfRGB( 0, TYPE_ITEM_SHOP, 250 ),
-							Graphics.GetColorOfRGB( 0, TYPE_ITEM_SHOP, 250 ) );
+							Graphics.GetColorOfRGB( 0, 39, 250 ),
+							Graphics.GetColorOfRGB( 0, 39, 250 ) );
 					}
 
 					java.util.Vector<StageData> done = sg.GetAllStageDataList();
@@ -580,7 +580,7 @@ public partial class SubForm : MyFormBase
 						StageData state = done.ElementAt( h );
 						if ( state.IsClearVeryHard() )
 						{
-							apdat_.resCom_.seb[TYPE_CONTINUE2].DrawFrame( g,
+							apdat_.resCom_.seb[135].DrawFrame( g,
 								result[0] + result[2] - 4
 								- done.Size() * 14 + 14 * h,
 								result[1] + 7,
@@ -588,7 +588,7 @@ public partial class SubForm : MyFormBase
 						}
 						else if ( state.IsClearHard() )
 						{
-							apdat_.resCom_.seb[TYPE_CONTINUE2].DrawFrame( g,
+							apdat_.resCom_.seb[135].DrawFrame( g,
 								result[0] + result[2] - 4
 								- done.Size() * 14 + 14 * h,
 								result[1] + 7,
@@ -596,7 +596,7 @@ public partial class SubForm : MyFormBase
 						}
 						else if ( state.IsClear() )
 						{
-							apdat_.resCom_.seb[TYPE_CONTINUE2].DrawFrame( g,
+							apdat_.resCom_.seb[135].DrawFrame( g,
 								result[0] + result[2] - 4
 								- done.Size() * 14 + 14 * h,
 								result[1] + 7,
@@ -605,7 +605,7 @@ public partial class SubForm : MyFormBase
 						else
 						{
 							g.SetRenderMode( 0, 0, 255 );
-							apdat_.resCom_.seb[TYPE_CONTINUE2].DrawFrame( g,
+							apdat_.resCom_.seb[135].DrawFrame( g,
 								result[0] + result[2] - 4
 								- done.Size() * 14 + 14 * h,
 								result[1] + 7,
@@ -666,7 +666,7 @@ public partial class SubForm : MyFormBase
 					}
 					if ( isNew && loopCounter_ / 10 % 2 == 0 )
 					{
-						apdat_.resCom_.seb[TYPE_SOUBI_LIST3].DrawFrame( g, result[0] + 2, result[1],
+						apdat_.resCom_.seb[49].DrawFrame( g, result[0] + 2, result[1],
 							apdat_.resCom_.img, 0, -1 );
 					}
 
@@ -678,14 +678,14 @@ public partial class SubForm : MyFormBase
 					result = apdat_.DrawCommandButton01a( g, null, posx, posy,
 						220, 32,
 						Graphics.GetColorOfRGB( 47, 47, 71 ),
-						Graphics.GetColorOfRGB( TYPE_ITEM_USE_RESIDENT_LIST, TYPE_ITEM_USE_RESIDENT_LIST, 222 ),
+						Graphics.GetColorOfRGB( 102, 102, 222 ),
 						Graphics.GetColorOfRGB( 255, 255, 255 ),
-						Graphics.GetColorOfRGB( 0, 11, TYPE_ZIGYOU_SKILL_LIST2 ),
-						Graphics.GetColorOfRGB( 0, 67, TYPE_PATROL_CONFIRM ) );
+						Graphics.GetColorOfRGB( 0, 11, 79 ),
+						Graphics.GetColorOfRGB( 0, 67, 74 ) );
 
 					TextLayout.Draw( g, LT( "？？？？" ), result[0], result[1], result[2], result[3],
 						Graphics.GetColorOfRGB( 123, 123, 123 ), 0, 34 );
-					apdat_.resCom_.seb[TYPE_GATYA_TOP].DrawFrame( g, result[0] + 65, result[1] + 4, apdat_.resCom_.img, 0, -1 );
+					apdat_.resCom_.seb[99].DrawFrame( g, result[0] + 65, result[1] + 4, apdat_.resCom_.img, 0, -1 );
 				}
 			}
 			g.PopClip();
@@ -711,7 +711,7 @@ public partial class SubForm : MyFormBase
 			}
 			if ( !apdat_.IsFriendCostOK( false ) && loopCounter_ / 10 % 2 == 0 )
 			{
-				apdat_.resCom_.seb[TYPE_ZIDOU_SETTEI].DrawFrame( g,
+				apdat_.resCom_.seb[84].DrawFrame( g,
 					backX + 3, backY + ( backHeight - 23 ) / 2, apdat_.resCom_.img, 0, -1 );
 			}
 			g.PopClip();
@@ -747,7 +747,7 @@ public partial class SubForm : MyFormBase
 			{
 				title += StringUtil.Replace( "  <0>/<1>", ( page_ + 1 ) + "\t" + ary2_.Size() );
 			}
-			int[] pos1 = DrawFullTitle( g, title, TYPE_HENSHIN_LIST );
+			int[] pos1 = DrawFullTitle( g, title, 100 );
 
 			int winW = 220;
 			int itemH = 24;
@@ -765,8 +765,8 @@ public partial class SubForm : MyFormBase
 			int btnH = 30;
 			int btnX = ( VIEW_W - btnW ) / 2;
 			int pT = VIEW_H - btnH - 2;
-			int overShift = row1y + itemH + TYPE_STAGE_CLEAR_BONUS - pT;
-			if ( row1y + itemH + TYPE_STAGE_CLEAR_BONUS > pT )
+			int overShift = row1y + itemH + 125 - pT;
+			if ( row1y + itemH + 125 > pT )
 			{
 				row1y -= overShift;
 				dataY -= overShift;
@@ -778,23 +778,23 @@ public partial class SubForm : MyFormBase
 
 			apdat_.DrawWindow01( g, winX, row1y, winW, itemH + 7,
 				AppData.COLOR_BLACK, AppData.COLOR_WHITE,
-				Graphics.GetColorOfRGB( 192, 255, 255 ), Graphics.GetColorOfRGB( 0, TYPE_FRIEND_COST_OVER, 255 ) );
+				Graphics.GetColorOfRGB( 192, 255, 255 ), Graphics.GetColorOfRGB( 0, 145, 255 ) );
 			TextLayout.Draw( g, groupData.GetName(), winX, row1y, winW, itemH,
 				Graphics.GetColorOfRGB( 0, 0, 0 ), 0, 34 );
 			if ( groupData.IsClear() && loopCounter_ / 10 % 2 == 0 )
 			{
-				apdat_.resCom_.seb[TYPE_NEW_ITEM].DrawFrame( g,
+				apdat_.resCom_.seb[97].DrawFrame( g,
 					winX + 2, row1y + 4,
 					apdat_.resCom_.img, 0, -1 );
 			}
 
 			apdat_.DrawWindow01( g, winX, row1y + itemH, winW, 125,
 				AppData.COLOR_BLACK, AppData.COLOR_WHITE,
-				Graphics.GetColorOfRGB( 192, 255, 255 ), Graphics.GetColorOfRGB( 0, TYPE_FRIEND_COST_OVER, 255 ) );
+				Graphics.GetColorOfRGB( 192, 255, 255 ), Graphics.GetColorOfRGB( 0, 145, 255 ) );
 
 			if ( groupData.category_ == 0 )
 			{
-				menuW = TYPE_EMPLOY_MENU;
+				menuW = 68;
 				menuX = 25;
 
 				for ( int i = 0; i < ary1_.Size() || i < 5; i++ )
@@ -817,7 +817,7 @@ public partial class SubForm : MyFormBase
 					{
 						col0 = Graphics.GetColorOfRGB( 116, 116, 116 );
 						col1 = Graphics.GetColorOfRGB( 116, 116, 116 );
-						col2 = Graphics.GetColorOfRGB( TYPE_BUILD_INFO2, TYPE_BUILD_INFO2, TYPE_BUILD_INFO2 );
+						col2 = Graphics.GetColorOfRGB( 136, 136, 136 );
 					}
 					if ( i == select_ )
 					{
@@ -827,9 +827,9 @@ public partial class SubForm : MyFormBase
 					}
 					if ( i >= ary1_.Size() )
 					{
-						col0 = Graphics.GetColorOfRGB( TYPE_STAGE_FAILE, 36, 25 );
-						col1 = Graphics.GetColorOfRGB( TYPE_STAGE_FAILE, 36, 25 );
-						col2 = Graphics.GetColorOfRGB( TYPE_STAGE_FAILE, 36, 25 );
+						col0 = Graphics.GetColorOfRGB( 37, 36, 25 );
+						col1 = Graphics.GetColorOfRGB( 37, 36, 25 );
+						col2 = Graphics.GetColorOfRGB( 37, 36, 25 );
 					}
 
 					int[] ed = apdat_.DrawCommandButton03( g, string.Empty,
@@ -857,19 +857,19 @@ public partial class SubForm : MyFormBase
 					{
 						if ( item.IsClear() )
 						{
-							apdat_.resCom_.seb[TYPE_CONTINUE2].DrawFrame( g,
+							apdat_.resCom_.seb[135].DrawFrame( g,
 								ed[0] + 4, ed[1] + 3,
 								apdat_.resCom_.img, 0, -1 );
 						}
 						if ( item.IsClearHard() )
 						{
-							apdat_.resCom_.seb[TYPE_CONTINUE2].DrawFrame( g,
+							apdat_.resCom_.seb[135].DrawFrame( g,
 								ed[0] + 4, ed[1] + 3,
 								apdat_.resCom_.img, 1, -1 );
 						}
 						if ( item.IsClearVeryHard() )
 						{
-							apdat_.resCom_.seb[TYPE_CONTINUE2].DrawFrame( g,
+							apdat_.resCom_.seb[135].DrawFrame( g,
 								ed[0] + 4, ed[1] + 3,
 								apdat_.resCom_.img, 2, -1 );
 						}
@@ -877,7 +877,7 @@ public partial class SubForm : MyFormBase
 						if ( item.state_ == 1 && item.new_
 							&& loopCounter_ / 10 % 2 == 0 && btnList )
 						{
-							apdat_.resCom_.seb[TYPE_SOUBI_LIST3].DrawFrame( g, ed[0] + 2, ed[1] + 3,
+							apdat_.resCom_.seb[49].DrawFrame( g, ed[0] + 2, ed[1] + 3,
 								apdat_.resCom_.img, 0, -1 );
 						}
 
@@ -899,7 +899,7 @@ public partial class SubForm : MyFormBase
 
 			int[] enw = apdat_.DrawWindow01( g, mX, mY, szX, szY,
 				AppData.COLOR_WHITE, AppData.COLOR_WHITE,
-				Graphics.GetColorOfRGB( 221, 223, 224 ), Graphics.GetColorOfRGB( TYPE_TICKET_RIREKI, TYPE_NEW_KICHI_EQUIP, TYPE_ADD_TEAM_PATROL ) );
+				Graphics.GetColorOfRGB( 221, 223, 224 ), Graphics.GetColorOfRGB( 118, 126, 132 ) );
 			AppData.DrawTextLayoutShadow( g, LT( "出現する敵" ), enw[0] + 3, enw[1] + 3 - ( Language.English() ? 2 : 0 ), enw[2] - 6, enw[3] - 6,
 				Graphics.GetColorOfRGB( 0, 0, 0 ), AppData.COLOR_WHITE, 0, 1 );
 
@@ -956,12 +956,12 @@ public partial class SubForm : MyFormBase
 				AppData.DrawStringBold( g, LT( "強さ" ),
 					enw[0] + 40, enw[1] + enw[3] - 3,
 					AppData.COLOR_BLACK, AppData.COLOR_WHITE,
-					TYPE_EMPLOY_MENU, 10, false );
+					68, 10, false );
 
 				for ( int i = 0; i < 20; i++ )
 				{
 					g.SetRenderMode( 0, 0, 255 );
-					apdat_.resCom_.seb[TYPE_CHARA_MAKE].DrawFrame( g,
+					apdat_.resCom_.seb[69].DrawFrame( g,
 						enw[0] + 42 + i / 2 * 9 + ( i % 2 == 1 ? 5 : 0 ), enw[1] + enw[3] - 12,
 						apdat_.resCom_.img, ( i % 2 == 1 ? 2 : 1 ), -1 );
 					g.SetRenderMode( 0, 255, 0 );
@@ -972,7 +972,7 @@ public partial class SubForm : MyFormBase
 					int bala = typeValue - 10 - ( i / 2 + 1 ) * 2;
 					if ( bala < 0 ) continue;
 
-					apdat_.resCom_.seb[TYPE_CHARA_MAKE].DrawFrame( g,
+					apdat_.resCom_.seb[69].DrawFrame( g,
 						enw[0] + 42 + i / 2 * 9 + ( i % 2 == 1 ? 5 : 0 ), enw[1] + enw[3] - 12,
 						apdat_.resCom_.img, ( i % 2 == 1 ? 2 : 1 ), -1 );
 				}
@@ -985,7 +985,7 @@ public partial class SubForm : MyFormBase
 			int[] iw = apdat_.DrawWindow00( g, itemX, itemY, itemW, itemH2,
 				Graphics.GetColorOfRGB( 191, 189, 186 ),
 				Graphics.GetColorOfRGB( 13, 0, 0 ),
-				Graphics.GetColorOfRGB( TYPE_SOUBI_LIST3, 32, 16 ) );
+				Graphics.GetColorOfRGB( 49, 32, 16 ) );
 
 			if ( bonusValue > 0 )
 			{
@@ -1000,7 +1000,7 @@ public partial class SubForm : MyFormBase
 				if ( StageShopData.GetNanido() == 1 && stageData.IsClearHard() ) isconditionOK = true;
 				if ( StageShopData.GetNanido() == 2 && stageData.IsClearVeryHard() ) isconditionOK = true;
 
-				apdat_.resCom_.seb[TYPE_ITEM_USE].DrawFrame( g, iw[0] + 56, iw[1] + iw[3] - 6 + flickFlame,
+				apdat_.resCom_.seb[103].DrawFrame( g, iw[0] + 56, iw[1] + iw[3] - 6 + flickFlame,
 					apdat_.resCom_.img, 1 + ( isconditionOK ? 2 : 0 ), -1 );
 				if ( isconditionOK && stageData.bossItem_ != -1 )
 				{
@@ -1014,7 +1014,7 @@ public partial class SubForm : MyFormBase
 				apdat_.DrawNumImage( g, 4, string.Empty, stageData.clearMoney_, string.Empty,
 					iw[0] + iw[2] / 2 + 18, iw[1] + 35 + flickFlame,
 					0, 1 );
-				apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame( g,
+				apdat_.resCom_.seb[92].DrawFrame( g,
 					iw[0] + iw[2] / 2, iw[1] + 35 - 2 + flickFlame,
 					apdat_.resCom_.img, 0, -1 );
 
@@ -1072,8 +1072,8 @@ public partial class SubForm : MyFormBase
 				ed = apdat_.DrawCommandButton03( g, null,
 					mX, pT, btnW, btnH,
 					AppData.COLOR_WHITE, Graphics.GetColorOfRGB( 146, 146, 146 ), AppData.COLOR_BLACK,
-					Graphics.GetColorOfRGB( 64, 188, TYPE_AISYOU_DETAIL_LIST ),
-					Graphics.GetColorOfRGB( 34, 177, TYPE_PATROL_FINISH ),
+					Graphics.GetColorOfRGB( 64, 188, 88 ),
+					Graphics.GetColorOfRGB( 34, 177, 76 ),
 					Graphics.GetColorOfRGB( 232, 248, 184 ) );
 				TextLayout.Draw( g, LT( "<co=255,0,0>あきらめる</co>" ),
 					ed[0], ed[1], ed[2], ed[3],
@@ -1091,14 +1091,14 @@ public partial class SubForm : MyFormBase
 				int mX2 = mX + winW;
 
 				int[] ed = apdat_.FillCaption2( g, mX, pT, 151, btnH,
-					Graphics.GetColorOfRGB( 233, 251, 217 ), Graphics.GetColorOfRGB( 201, 255, TYPE_BOSS ) );
+					Graphics.GetColorOfRGB( 233, 251, 217 ), Graphics.GetColorOfRGB( 201, 255, 89 ) );
 				apdat_.DrawGradationBox( g,
 					ed[0] + 2, ed[1] + 2, ed[2] - 4, ed[3] - 4,
-					Graphics.GetColorOfRGB( 163, 255, TYPE_SOUBI_KAIHATSU_ENTYOU ), Graphics.GetColorOfRGB( TYPE_PATROL_FINISH, 216, 40 ) );
-				apdat_.resCom_.seb[203].DrawFrame( g, ed[0] + TYPE_SOUBI_KAIHATSU2, ed[1] + 5,
+					Graphics.GetColorOfRGB( 163, 255, 140 ), Graphics.GetColorOfRGB( 76, 216, 40 ) );
+				apdat_.resCom_.seb[203].DrawFrame( g, ed[0] + 51, ed[1] + 5,
 					apdat_.resCom_.img, 0, -1 );
 				g.SetColor( AppData.COLOR_BLACK );
-				g.DrawString( LT( "出撃!" ), ed[0] + TYPE_PATROL1, ed[1] + ed[3] / 2, 32 );
+				g.DrawString( LT( "出撃!" ), ed[0] + 72, ed[1] + ed[3] / 2, 32 );
 				if ( btnList )
 				{
 					surface.GameView.AddTouch( g, 36,
@@ -1107,10 +1107,10 @@ public partial class SubForm : MyFormBase
 				}
 
 				ed = apdat_.FillCaption2( g, mX2 - 65, pT, 65, btnH,
-					Graphics.GetColorOfRGB( 233, 251, 217 ), Graphics.GetColorOfRGB( 201, 255, TYPE_BOSS ) );
+					Graphics.GetColorOfRGB( 233, 251, 217 ), Graphics.GetColorOfRGB( 201, 255, 89 ) );
 				apdat_.DrawGradationBox( g,
 					ed[0] + 2, ed[1] + 2, ed[2] - 4, ed[3] - 4,
-					Graphics.GetColorOfRGB( 163, 255, TYPE_SOUBI_KAIHATSU_ENTYOU ), Graphics.GetColorOfRGB( TYPE_PATROL_FINISH, 216, 40 ) );
+					Graphics.GetColorOfRGB( 163, 255, 140 ), Graphics.GetColorOfRGB( 76, 216, 40 ) );
 				apdat_.resCom_.seb[203].DrawFrame( g, ed[0] + 4, ed[1] + 5,
 					apdat_.resCom_.img, 1, -1 );
 				g.SetColor( AppData.COLOR_BLACK );
@@ -1140,7 +1140,7 @@ public partial class SubForm : MyFormBase
 
 				if ( apdat_.currentStage_ != null )
 				{
-					g.SetRenderMode( 0, 128, TYPE_HAZIMETE_FRIEND );
+					g.SetRenderMode( 0, 128, 127 );
 				}
 				apdat_.resInterface_.seb[14].DrawFrame( g, handX, handY, apdat_.resInterface_.img, 0, -1 );
 				g.ClipRect( handX + 3, handY + 3, handW - 6, handH - 6, true );
@@ -1154,7 +1154,7 @@ public partial class SubForm : MyFormBase
 				}
 				if ( !apdat_.IsFriendCostOK( false ) && loopCounter_ / 10 % 2 == 0 )
 				{
-					apdat_.resCom_.seb[TYPE_ZIDOU_SETTEI].DrawFrame( g,
+					apdat_.resCom_.seb[84].DrawFrame( g,
 						handX + 3, handY + ( handH - 23 ) / 2, apdat_.resCom_.img, 0, -1 );
 				}
 				g.PopClip();
@@ -1178,8 +1178,8 @@ public partial class SubForm : MyFormBase
 			int scH = 38;
 			int[] sq = apdat_.FillCaption3( g, 4, menuY + ( VIEW_H - menuY - scH ) / 2,
 				scW, scH,
-				Graphics.GetColorOfRGB( 128, 17, TYPE_TIME_CAPSUL2 ), Graphics.GetColorOfRGB( 246, 147, 255 ),
-				Graphics.GetColorOfRGB( 219, TYPE_ZIDOU_SETTEI, 231 ) );
+				Graphics.GetColorOfRGB( 128, 17, 138 ), Graphics.GetColorOfRGB( 246, 147, 255 ),
+				Graphics.GetColorOfRGB( 219, 84, 231 ) );
 			g.SetColor( AppData.COLOR_BLACK );
 			TextLayout.Draw( g, LT( "Netﾗﾝｷﾝｸﾞ" ), sq[0] + 2, sq[1] + 2, sq[2] - 4, 12,
 				AppData.COLOR_BLACK, 0, 2 );
@@ -1200,13 +1200,13 @@ public partial class SubForm : MyFormBase
 			{
 				if ( btnList )
 				{
-					surface.GameView.AddTouch( g, TYPE_ITEM_SHOP,
-						VIEW_W / 2 - TYPE_ZIGYOU_TOP - draw_ % 20 / 5 - 20 - 8, row1y + 12,
+					surface.GameView.AddTouch( g, 39,
+						VIEW_W / 2 - 55 - draw_ % 20 / 5 - 20 - 8, row1y + 12,
 						apdat_.resInterface_.seb[9], 0, 16, TouchOption.Create( 4 ).Margin( 40, 0, 20, 0 ) );
 				}
 				if ( btnList )
 				{
-					surface.GameView.AddTouch( g, TYPE_ITEM_SHOP,
+					surface.GameView.AddTouch( g, 39,
 						VIEW_W / 2 + 60 + draw_ % 20 / 5 + 20 + 2, row1y + 12,
 						apdat_.resInterface_.seb[9], 1, 18, TouchOption.Create( 4 ).Margin( 0, 40, 20, 0 ) );
 				}

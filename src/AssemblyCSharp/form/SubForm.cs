@@ -32,8 +32,8 @@ namespace form
                     return true;
                 }
                 frame_ = ((frame_ + 1) % int.MaxValue);
-                int menu = select_ % TYPE_HENSHIN_LIST;
-                TeamPatrolData teamPatrolData = (TeamPatrolData)ary1_.ElementAt(select_ / TYPE_HENSHIN_LIST);
+                int menu = select_ % 100;
+                TeamPatrolData teamPatrolData = (TeamPatrolData)ary1_.ElementAt(select_ / 100);
                 if (dialog_ != null)
                 {
                     int dialogId = dialog_.dialogId_;
@@ -90,7 +90,7 @@ namespace form
                     {
                         if (apdat_.GetMedal() < teamPatrolData.GetTansyukuTicket())
                         {
-                            dialog_ = apdat_.ExecEvent(TYPE_GET_ITEM, null, null);
+                            dialog_ = apdat_.ExecEvent(96, null, null);
                             dialog_.dialogId_ = DLGID_TICKET;
                             return Push(dialog_);
                         }
@@ -176,9 +176,9 @@ namespace form
             }
             else if (type_ == TYPE_PATROL_RESIDENT_LIST)
             {
-                if (!apdat_.CheckAlreadyEvent(TYPE_GATYA))
+                if (!apdat_.CheckAlreadyEvent(45))
                 {
-                    apdat_.ExecEvent(TYPE_GATYA, null, null);
+                    apdat_.ExecEvent(45, null, null);
                     return true;
                 }
                 frame_ = ((frame_ + 1) % int.MaxValue);
@@ -278,7 +278,7 @@ namespace form
                             {
                                 Human human = (Human)ary1_.ElementAt(i);
                                 human.ClearScript();
-                                human.y_ = VIEW_H - TYPE_NEW_HERO;
+                                human.y_ = VIEW_H - 85;
                                 human.x_ = 172 - 19 * i;
                                 human.ChangeState(11);
                                 human.AddCommandWait(int.MaxValue);
@@ -469,9 +469,9 @@ namespace form
                 {
                     return Pop();
                 }
-                if (!apdat_.CheckAlreadyEvent(TYPE_FRIEND_COST_OVER))
+                if (!apdat_.CheckAlreadyEvent(145))
                 {
-                    apdat_.ExecEvent(TYPE_FRIEND_COST_OVER, null, null);
+                    apdat_.ExecEvent(145, null, null);
                 }
                 frame_ = ((frame_ + 1) % int.MaxValue);
                 if (step_ == 1)
@@ -679,9 +679,9 @@ namespace form
                 if (canvas_.CheckKeyPulse(1048576))
                 {
                     ItemData itemData = apdat_.itemData_[value1_];
-                    if (itemData.Check(134217728) && !apdat_.CheckAlreadyEvent(TYPE_SCORE_BONUS))
+                    if (itemData.Check(134217728) && !apdat_.CheckAlreadyEvent(144))
                     {
-                        dialog_ = apdat_.ExecEvent(TYPE_SCORE_BONUS, null, null);
+                        dialog_ = apdat_.ExecEvent(144, null, null);
                         return true;
                     }
                     if (itemData.Check(8192) && !apdat_.CheckAlreadyEvent(146))
@@ -751,7 +751,7 @@ namespace form
                             {
                                 MyFriend.GetInstance().CgiSetHighScore(nanido * 1000 + stageId, highScore);
                             }
-                            ary1_ = (Vector)MyFriend.GetInstance().CgiGetHighScore(nanido * 1000 + stageId, page_ * 8, 8, TYPE_HENSHIN_LIST);
+                            ary1_ = (Vector)MyFriend.GetInstance().CgiGetHighScore(nanido * 1000 + stageId, page_ * 8, 8, 100);
                             threadState_ = 2;
                         }
                         catch (System.Exception ex)
@@ -813,7 +813,7 @@ namespace form
                 }
                 if (canvas_.CheckKeyPulse(1048576))
                 {
-                    if (select_ == TYPE_HENSHIN_LIST)
+                    if (select_ == 100)
                     {
                         SubForm subForm = new SubForm(TYPE_KAIZOU_LIST);
                         subForm.equip_ = equip_;
@@ -824,7 +824,7 @@ namespace form
                         EquipData equipData = (EquipData)ary1_.ElementAt(page_);
                         if (apdat_.GetMedal() < equipData.GetPurchaseTicket())
                         {
-                            dialog_ = apdat_.ExecEvent(TYPE_GET_ITEM, null, null);
+                            dialog_ = apdat_.ExecEvent(96, null, null);
                             dialog_.dialogId_ = DLGID_TICKET;
                             return Push(dialog_);
                         }
@@ -1167,7 +1167,7 @@ namespace form
                 }
                 if (frame_ == 1)
                 {
-                    apdat_.ExecEvent(TYPE_FRIND_LIST, null, null);
+                    apdat_.ExecEvent(122, null, null);
                     return true;
                 }
                 if (canvas_.CheckKeyPulse(1048576))
@@ -1179,7 +1179,7 @@ namespace form
                         Vector<Human> visitFriendResidentList = apdat_.GetVisitFriendResidentList(human.syumi_);
                         if (visitFriendResidentList.Size() >= ninzuuMax)
                         {
-                            apdat_.ExecEvent(TYPE_LOGIN_BONUS2, apdat_.syumiData_[human.syumi_].name_, null);
+                            apdat_.ExecEvent(134, apdat_.syumiData_[human.syumi_].name_, null);
                             return true;
                         }
                         bool hasVacancy = false;
@@ -1222,7 +1222,7 @@ namespace form
                         Human human = (Human)ary1_.ElementAt(i);
                         if (BitUtil.Check(human.friend_.flag_.Get(), 4))
                         {
-                            apdat_.save_.ints[TYPE_ITEM_SHOP] = AppData.ClampMax(apdat_.save_.ints[TYPE_ITEM_SHOP] + 1, int.MaxValue);
+                            apdat_.save_.ints[39] = AppData.ClampMax(apdat_.save_.ints[39] + 1, int.MaxValue);
                             largeBonusCount++;
                         }
                         if (BitUtil.Check(human.friend_.flag_.Get(), 8))
@@ -1237,9 +1237,9 @@ namespace form
                             human.friend_.flag_ = new SecureInt(flagValue);
                         }
                     }
-                    if (apdat_.GetFriendPoint() >= apdat_.fukubikiData_[0].cost_ && !apdat_.CheckAlreadyEvent(TYPE_SOUBI_LIST3))
+                    if (apdat_.GetFriendPoint() >= apdat_.fukubikiData_[0].cost_ && !apdat_.CheckAlreadyEvent(49))
                     {
-                        apdat_.ExecEvent(TYPE_SOUBI_LIST3, null, null);
+                        apdat_.ExecEvent(49, null, null);
                     }
                     try
                     {
@@ -1366,7 +1366,7 @@ namespace form
                 frame_ = ((frame_ + 1) % int.MaxValue);
                 if (canvas_.CheckKeyPulse(1048576))
                 {
-                    if (select_ == TYPE_HENSHIN_LIST)
+                    if (select_ == 100)
                     {
                         string url;
                         if (Language.Japanese())
@@ -1384,7 +1384,7 @@ namespace form
                     }
                     else
                     {
-                        if (select_ == TYPE_HENSHIN_DETAIL)
+                        if (select_ == 101)
                         {
                             try
                             {
@@ -1411,7 +1411,7 @@ namespace form
                             }
                             return Pop();
                         }
-                        if (select_ == TYPE_ITEM_USE_RESIDENT_LIST)
+                        if (select_ == 102)
                         {
                             formMan_.RemoveAllForms();
                             return true;
@@ -1421,9 +1421,9 @@ namespace form
             }
             else if (type_ == TYPE_ZISSEKI)
             {
-                if (apdat_.CheckAlreadyEvent(TYPE_SOUBI_KAIHATSU2) && !apdat_.CheckAlreadyEvent(TYPE_SOUBI_KAIHATSU3))
+                if (apdat_.CheckAlreadyEvent(51) && !apdat_.CheckAlreadyEvent(52))
                 {
-                    apdat_.ExecEvent(TYPE_SOUBI_KAIHATSU3, null, null);
+                    apdat_.ExecEvent(52, null, null);
                     return true;
                 }
                 if (dialog_ != null)
@@ -1567,7 +1567,7 @@ namespace form
                     {
                         return Pop();
                     }
-                    if (apdat_.IsPushSoftLabel(TYPE_SOUBI_LIST3))
+                    if (apdat_.IsPushSoftLabel(49))
                     {
                         Pop();
                         return Push(new RestoreForm(null));
@@ -1624,12 +1624,12 @@ namespace form
                 if (textLay_.IsEnd() && frame2_ >= 24 && type_ == TYPE_KAIZOU_POINT_GET && value3_ == 0)
                 {
                     value3_ = 1;
-                    apdat_.ExecEvent(TYPE_FRIND_LIST, null, null);
+                    apdat_.ExecEvent(122, null, null);
                     return true;
                 }
                 if (canvas_.CheckKeyPulse(1048576))
                 {
-                    if (select_ == TYPE_HENSHIN_LIST)
+                    if (select_ == 100)
                     {
                         select_ = 0;
                         SubForm subForm = new SubForm(TYPE_KAIZOU_LIST);
@@ -1688,17 +1688,17 @@ namespace form
                 {
                     if (select_ == 0)
                     {
-                        if (apdat_.GetMedal() >= TYPE_HENSHIN_LIST)
+                        if (apdat_.GetMedal() >= 100)
                         {
-                            apdat_.SubMedal(TYPE_HENSHIN_LIST);
+                            apdat_.SubMedal(100);
                             apdat_.save_.ints[57] = AppData.ClampMax(apdat_.save_.ints[57] + 1, int.MaxValue);
                             KairoService.GetInstance().AccessCounter(0, "soubi_box", 1, true);
                             apdat_.AddEquipLimitNum(10);
-                            apdat_.ExecEvent(TYPE_TIME_CAPSUL, null, null);
+                            apdat_.ExecEvent(104, null, null);
                         }
                         else
                         {
-                            dialog_ = apdat_.ExecEvent(TYPE_GET_ITEM, null, null);
+                            dialog_ = apdat_.ExecEvent(96, null, null);
                             dialog_.dialogId_ = DLGID_TICKET;
                             return Push(dialog_);
                         }
@@ -1731,9 +1731,9 @@ namespace form
                 if (page_ == 1)
                 {
                     frame2_ = ((frame2_ + 1) % int.MaxValue);
-                    if (frame2_ >= 10 && !apdat_.CheckAlreadyEvent(TYPE_HAZIMETE_FRIEND))
+                    if (frame2_ >= 10 && !apdat_.CheckAlreadyEvent(127))
                     {
-                        apdat_.ExecEvent(TYPE_HAZIMETE_FRIEND, null, null);
+                        apdat_.ExecEvent(127, null, null);
                         return true;
                     }
                 }
@@ -1904,9 +1904,9 @@ namespace form
                 frame_ = ((frame_ + 1) % int.MaxValue);
                 if (canvas_.CheckKeyPulse(1048576) || (Config.DEBUG_CMD && canvas_.CheckKeyState(64)))
                 {
-                    if (frame_ < TYPE_HENSHIN_LIST)
+                    if (frame_ < 100)
                     {
-                        frame_ = TYPE_HENSHIN_LIST;
+                        frame_ = 100;
                     }
                     else
                     {
@@ -1948,7 +1948,7 @@ namespace form
                     {
                         result_ = 1;
                     }
-                    else if (select_ == TYPE_HENSHIN_LIST)
+                    else if (select_ == 100)
                     {
                         return Push(new SubForm(43));
                     }

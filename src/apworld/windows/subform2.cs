@@ -18,12 +18,12 @@ namespace form
 				data.StageGroupData stageGroupData = apdat_.stageGroupData_[stageData.group_];
 				stageGroupData.GetStageDataList().IndexOf(stageData);
 				int eventId = eventIds_[0];
-				g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+				g.SetRenderMode(0, 128, 127);
 				resEvents_[eventId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[eventId].img, 0, -1);
 				g.SetRenderMode(0, 255, 0);
 				string title = string.Empty;
 				title = ((stageData.type_ != 0) ? kairo.unity.util.StringUtil.Replace(LT("Netランキング <0> <1>"), stageGroupData.name_ + "\t" + data.StageShopData.TEXT_NANIDO[difficulty]) : kairo.unity.util.StringUtil.Replace(LT("Netランキング <0>-<1> <2>"), stageGroupData.id_ + 1 + "\t" + (stageData.id_ % 5 + 1) + "\t" + data.StageShopData.TEXT_NANIDO[difficulty]));
-				int[] titleRect = DrawFullTitleShort(g, title, TYPE_HENSHIN_LIST);
+				int[] titleRect = DrawFullTitleShort(g, title, 100);
 				if (ary1_ != null && ary1_.Size() > 0)
 				{
 					for (int i = ary1_.Size() - 1; i >= 0; i--)
@@ -32,9 +32,9 @@ namespace form
 						game.Human human = friend.GetHuman();
 						int x = VIEW_W / 2 - 147;
 						int y = titleRect[1] + titleRect[3] + 3;
-						x += i % 2 * TYPE_LOGIN_BONUS2;
+						x += i % 2 * 134;
 						y += i * 19;
-						apdat_.resInterface_.seb[TYPE_DEBUG_TIMEADVANCE].DrawFrame(g, x, y, apdat_.resInterface_.img, 0, -1);
+						apdat_.resInterface_.seb[110].DrawFrame(g, x, y, apdat_.resInterface_.img, 0, -1);
 						string rankText = kairo.unity.util.StringUtil.Replace(LT("<si=10><co=92,241,130><0>位</co> <1></si>"), friend.ranking_ + "\t" + friend.name_.Get());
 						if (kairo.unity.util.Language.English())
 						{
@@ -45,11 +45,11 @@ namespace form
 						{
 							data.EquipData equipData = human.equip_[0].equipData_;
 							g.ClipRect(0f, 0f, VIEW_W, y + 17, true);
-							equipData.DrawBattleBody(g, x + TYPE_DEBUG_TIMEADVANCE + 12 - equipData.GetBattleBodyEyeX(), y + 12 + equipData.GetBattleBodyEyeY(), 22, 0);
+							equipData.DrawBattleBody(g, x + 110 + 12 - equipData.GetBattleBodyEyeX(), y + 12 + equipData.GetBattleBodyEyeY(), 22, 0);
 							g.PopClip();
 						}
-						human.DrawHumanBustUp(g, x + TYPE_DEBUG_TIMEADVANCE, y + 17, 2);
-						apdat_.DrawNumImage(g, 53, string.Empty, friend.score_, string.Empty, x + TYPE_CUSTOMER_LIST, y + 19, 0, 4);
+						human.DrawHumanBustUp(g, x + 110, y + 17, 2);
+						apdat_.DrawNumImage(g, 53, string.Empty, friend.score_, string.Empty, x + 129, y + 19, 0, 4);
 					}
 					int leftArrowX = (VIEW_W - WND_W) / 2 + 50;
 					int rightArrowX = (VIEW_W - WND_W) / 2 + WND_W - 50;
@@ -66,10 +66,10 @@ namespace form
 				{
 					string message = LT("ランキング登録がありません。");
 					int[] captionRect = apdat_.FillCaption2(g, (VIEW_W - 208) / 2, (VIEW_H - 50) / 2, 208f, 50f, kairo.unity.ui.Graphics.GetColorOfRGB(228, 241, 255), kairo.unity.ui.Graphics.GetColorOfRGB(123, KIGYOU_SKILL_LIST_STEP_X, 255));
-					kairo.unity.ui.TextLayout.Draw(g, message, captionRect[0], captionRect[1], captionRect[2], captionRect[3], kairo.unity.ui.Graphics.GetColorOfRGB(54, TYPE_ZIGYOU_TOP, TYPE_ZIGYOU_TOP), 4, 34);
+					kairo.unity.ui.TextLayout.Draw(g, message, captionRect[0], captionRect[1], captionRect[2], captionRect[3], kairo.unity.ui.Graphics.GetColorOfRGB(54, 55, 55), 4, 34);
 					apdat_.resCom_.seb[41].DrawFrame(g, captionRect[0] + captionRect[2] - 10, captionRect[1] + captionRect[3] - 3, apdat_.resCom_.img, 0, -1);
 				}
-				apdat_.DrawFukidashiBottom(g, string.Empty, (VIEW_W - 292) / 2, VIEW_H - 26, 292, kairo.unity.ui.Graphics.GetColorOfRGB(16, TYPE_BUILD_LEVEL_UP_CONFIRM, 255));
+				apdat_.DrawFukidashiBottom(g, string.Empty, (VIEW_W - 292) / 2, VIEW_H - 26, 292, kairo.unity.ui.Graphics.GetColorOfRGB(16, 95, 255));
 				g.SetColor(AppData.COLOR_BLACK);
 				g.DrawString(LT("あなたのスコア"), VIEW_W / 2 - 30, VIEW_H - 26 + 5, 4);
 				long highScore = stageData.highScore_;
@@ -82,14 +82,14 @@ namespace form
 					highScore = stageData.highScoreVeryHard_;
 				}
 				apdat_.DrawNumImage(g, 16, string.Empty, highScore, string.Empty, VIEW_W / 2, VIEW_H - 26 + 3, 0, 1);
-				apdat_.resCom_.seb[41].DrawFrame(g, VIEW_W / 2 - TYPE_ADD_TEAM_PATROL, VIEW_H + 3, apdat_.resCom_.img, 0, -1);
-				apdat_.resCom_.seb[42].DrawFrame(g, VIEW_W / 2 + TYPE_ADD_TEAM_PATROL, VIEW_H + 3, apdat_.resCom_.img, 0, -1);
+				apdat_.resCom_.seb[41].DrawFrame(g, VIEW_W / 2 - 132, VIEW_H + 3, apdat_.resCom_.img, 0, -1);
+				apdat_.resCom_.seb[42].DrawFrame(g, VIEW_W / 2 + 132, VIEW_H + 3, apdat_.resCom_.img, 0, -1);
 			}
 			else if (type_ == TYPE_HENSHIN_LIST)
 			{
 				int eventId = eventIds_[0];
 				resEvents_[eventId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[eventId].img, 0, -1);
-				int[] titleRect = DrawFullTitle(g, LT("変身スーツ図鑑"), TYPE_HENSHIN_LIST);
+				int[] titleRect = DrawFullTitle(g, LT("変身スーツ図鑑"), 100);
 				int listTop = SOUBI_LIST3_TOP;
 				int listLeft = (VIEW_W - SOUBI_LIST3_STEP_X * numMaxViewW_) / 2;
 				int viewRows = numMaxViewH_;
@@ -112,12 +112,12 @@ namespace form
 					{
 						tabY += 4;
 					}
-					int color_MM = kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_HAZIMETE_FRIEND, 161, 255);
+					int color_MM = kairo.unity.ui.Graphics.GetColorOfRGB(127, 161, 255);
 					int boxW = tabW;
 					int boxH = tabH + 10;
 					if (tab != page_)
 					{
-						g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(0, 128, 127);
 					}
 					int[] tabRect = apdat_.DrawArcBox(g, tabX, tabY, boxW, boxH, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), kairo.unity.ui.Graphics.GetColorOfRGB(255, 255, 255), color_MM, color_MM);
 					if (tab != page_)
@@ -152,7 +152,7 @@ namespace form
 					{
 						if (ary1_.Size() == 0)
 						{
-							g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+							g.SetRenderMode(0, 128, 127);
 						}
 						int[] emptyRect = apdat_.DrawGradationBox(g, cellX + panelW, cellY, cardW, cardH, kairo.unity.ui.Graphics.GetColorOfRGB(255, 255, 255), kairo.unity.ui.Graphics.GetColorOfRGB(91, 226, 255));
 						emptyRect = DrawEquipPanel(g, null, cellX, cellY, panelW, panelH, false, false);
@@ -168,7 +168,7 @@ namespace form
 					}
 					data.EquipData equipData = (data.EquipData)ary1_.ElementAt(i);
 					int[] cardRect = apdat_.DrawGradationBox(g, cellX + panelW, cellY, cardW, cardH, kairo.unity.ui.Graphics.GetColorOfRGB(255, 255, 255), kairo.unity.ui.Graphics.GetColorOfRGB(91, 226, 255));
-					g.SetColor(TYPE_ZIGYOU_BAISYUU_LOSE, 201, 232);
+					g.SetColor(83, 201, 232);
 					g.FillRect(cardRect[0] + 2, cardRect[1] + 13, cardRect[2] - 4, 23f);
 					if (!AppData.IsWeakDrawDevice() || page_ != 0)
 					{
@@ -182,13 +182,13 @@ namespace form
 					{
 						if (!AppData.IsWeakDrawDevice())
 						{
-							int starX = apdat_.DrawNumImage(g, TYPE_SOUBI_KAIHATSU2, string.Empty, equipData.star_, string.Empty, cardRect[0] + cardRect[2] - 3, cardRect[1] + 3, 0, 4);
-							apdat_.resCom_.seb[TYPE_CHARA_MAKE].DrawFrame(g, starX - 10, cardRect[1] + 2, apdat_.resCom_.img, 0, -1);
+							int starX = apdat_.DrawNumImage(g, 51, string.Empty, equipData.star_, string.Empty, cardRect[0] + cardRect[2] - 3, cardRect[1] + 3, 0, 4);
+							apdat_.resCom_.seb[69].DrawFrame(g, starX - 10, cardRect[1] + 2, apdat_.resCom_.img, 0, -1);
 						}
 						else
 						{
-							apdat_.resCom_.seb[TYPE_CHARA_MAKE].DrawFrame(g, cardRect[0] + 4, cardRect[1] + 2, apdat_.resCom_.img, 0, -1);
-							apdat_.DrawNumImage(g, TYPE_SOUBI_KAIHATSU2, string.Empty, equipData.star_, string.Empty, cardRect[0] + 4 + 10, cardRect[1] + 3, 0, 1);
+							apdat_.resCom_.seb[69].DrawFrame(g, cardRect[0] + 4, cardRect[1] + 2, apdat_.resCom_.img, 0, -1);
+							apdat_.DrawNumImage(g, 51, string.Empty, equipData.star_, string.Empty, cardRect[0] + 4 + 10, cardRect[1] + 3, 0, 1);
 						}
 					}
 					if (equip_ == null)
@@ -199,7 +199,7 @@ namespace form
 					equip_.level_ = equipData.levelHigh_;
 					if (!AppData.IsWeakDrawDevice())
 					{
-						int paramStepX = TYPE_SOUBI_KAIHATSU3;
+						int paramStepX = 52;
 						for (int j = 0; j < 2; j++)
 						{
 							for (int k = 0; k < 2; k++)
@@ -208,7 +208,7 @@ namespace form
 								int paramY = cardRect[1] + 3 + 11 * (j + 1);
 								int paramIndex = j * 2 + k;
 								apdat_.resCom_.seb[164].DrawFrame(g, paramX, paramY, apdat_.resCom_.img, paramIndex, -1);
-								apdat_.DrawNumImage(g, TYPE_SOUBI_KAIHATSU3, string.Empty, equip_.GetParam(paramIndex), string.Empty, paramX + 12 + 16, paramY + 1, 0, 2);
+								apdat_.DrawNumImage(g, 52, string.Empty, equip_.GetParam(paramIndex), string.Empty, paramX + 12 + 16, paramY + 1, 0, 2);
 							}
 						}
 					}
@@ -221,11 +221,11 @@ namespace form
 							int paramY = cardRect[1] + 14 + 6;
 							int paramIndex = l;
 							apdat_.resCom_.seb[164].DrawFrame(g, paramX, paramY, apdat_.resCom_.img, paramIndex, -1);
-							apdat_.DrawNumImage(g, TYPE_SOUBI_KAIHATSU3, string.Empty, equip_.GetParam(paramIndex), string.Empty, paramX + 12 + 16, paramY + 1, 0, 2);
+							apdat_.DrawNumImage(g, 52, string.Empty, equip_.GetParam(paramIndex), string.Empty, paramX + 12 + 16, paramY + 1, 0, 2);
 						}
 					}
 					apdat_.resCom_.seb[163].DrawFrame(g, cardRect[0] + 4, cardRect[1] + 36, apdat_.resCom_.img, 0, -1);
-					AppData.DrawString(g, apdat_.skillData_[equip_.equipData_.battleSkill_].name_, cardRect[0] + 62, cardRect[1] + TYPE_STAGE_FAILE, AppData.COLOR_BLACK, 2, 10);
+					AppData.DrawString(g, apdat_.skillData_[equip_.equipData_.battleSkill_].name_, cardRect[0] + 62, cardRect[1] + 37, AppData.COLOR_BLACK, 2, 10);
 					int[] panelRect = DrawEquipPanel(g, equip_, cellX, cellY, panelW, panelH, false, true);
 					AddScrollListTouch(g, cellX, cellY, SOUBI_LIST3_W, SOUBI_LIST3_H, listTop, listH, i, 5);
 				}
@@ -234,7 +234,7 @@ namespace form
 				{
 					string message = kairo.unity.util.StringUtil.Replace(LT("バトルをこなしたり\n福引で見つかるかも"), data.EquipData.TYPE_NAME[page_]);
 					int[] captionRect = apdat_.FillCaption2(g, (VIEW_W - 208) / 2, (VIEW_H - 50) / 2, 208f, 50f, kairo.unity.ui.Graphics.GetColorOfRGB(228, 241, 255), kairo.unity.ui.Graphics.GetColorOfRGB(123, KIGYOU_SKILL_LIST_STEP_X, 255));
-					kairo.unity.ui.TextLayout.Draw(g, message, captionRect[0], captionRect[1], captionRect[2], captionRect[3], kairo.unity.ui.Graphics.GetColorOfRGB(54, TYPE_ZIGYOU_TOP, TYPE_ZIGYOU_TOP), 4, 34);
+					kairo.unity.ui.TextLayout.Draw(g, message, captionRect[0], captionRect[1], captionRect[2], captionRect[3], kairo.unity.ui.Graphics.GetColorOfRGB(54, 55, 55), 4, 34);
 					apdat_.resCom_.seb[41].DrawFrame(g, captionRect[0] + captionRect[2] - 10, captionRect[1] + captionRect[3] - 3, apdat_.resCom_.img, 0, -1);
 				}
 				for (int tab = tabNames.Length - 1; tab >= 0; tab--)
@@ -245,7 +245,7 @@ namespace form
 					{
 						tabY += 4;
 					}
-					int color_MM = kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_HAZIMETE_FRIEND, 161, 255);
+					int color_MM = kairo.unity.ui.Graphics.GetColorOfRGB(127, 161, 255);
 					int[] tabRect = new int[4]
 					{
 						tabX,
@@ -294,7 +294,7 @@ namespace form
 				int boxY = (VIEW_H - boxH) / 2 + 8;
 				int[] boxRect = apdat_.FillCaption3(g, boxX, boxY, boxW, boxH, AppData.COLOR_BLUE, AppData.COLOR_WHITE, kairo.unity.ui.Graphics.GetColorOfRGB(199, 221, 238));
 				apdat_.DrawTitleBar01(g, boxRect[0] + boxRect[2] / 2, boxRect[1] - 16, LT("変身スーツ図鑑"));
-				g.SetColor(TYPE_LOGIN_BONUS, 157, 197);
+				g.SetColor(92, 157, 197);
 				g.FillRect(boxRect[0] + 2, boxRect[1] + 14, boxRect[2] - 4, 15f);
 				g.SetColor(172, 204, 206);
 				g.FillRect(boxRect[0] + 2, boxRect[1] + boxRect[3] - 61, boxRect[2] - 4, 59f);
@@ -304,10 +304,10 @@ namespace form
 				g.SetColor(AppData.COLOR_BLACK);
 				g.DrawString(equip_.equipData_.name_, boxRect[0] + boxRect[2] / 2, boxRect[1] + 15, 2);
 				int levelX = apdat_.DrawNumImage(g, 21, string.Empty, equip_.level_, string.Empty, boxRect[0] + boxRect[2] - 16, boxRect[1] + 16, 0, 4);
-				apdat_.resCom_.seb[TYPE_ADD_TEAM_BATTLE].DrawFrame(g, levelX - 16 - 1, boxRect[1] + 16, apdat_.resCom_.img, 0, -1);
+				apdat_.resCom_.seb[131].DrawFrame(g, levelX - 16 - 1, boxRect[1] + 16, apdat_.resCom_.img, 0, -1);
 				if (equip_.level_ >= equip_.equipData_.levelLimit_ && loopCounter_ / 10 % 2 == 0)
 				{
-					apdat_.resCom_.seb[TYPE_SOUBI_LIST_SUTERU].DrawFrame(g, boxRect[0] + boxRect[2] - 13 - 20 - 2, boxRect[1] + 16 + 3, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[121].DrawFrame(g, boxRect[0] + boxRect[2] - 13 - 20 - 2, boxRect[1] + 16 + 3, apdat_.resCom_.img, 0, -1);
 				}
 				if (equip_.equipData_.Check(2))
 				{
@@ -321,13 +321,13 @@ namespace form
 					int paramY = panelRect[1] + (m + 1) * 13;
 					apdat_.resCom_.seb[164].DrawFrame(g, paramX, paramY + 1, apdat_.resCom_.img, m, -1);
 					g.SetColor(AppData.COLOR_BLACK);
-					apdat_.resCom_.seb[TYPE_ADD_TEAM_PATROL].DrawFrame(g, paramX + 12, paramY, apdat_.resCom_.img, m, -1);
+					apdat_.resCom_.seb[132].DrawFrame(g, paramX + 12, paramY, apdat_.resCom_.img, m, -1);
 					int param = equip_.GetParam(m);
 					apdat_.DrawNumImage(g, 20, string.Empty, param, string.Empty, boxRect[0] + boxRect[2] - 16, paramY + 1, 0, 4);
 				}
-				apdat_.resCom_.seb[163].DrawFrame(g, panelRect[0] + panelRect[2] + 10, boxRect[1] + TYPE_HENSHIN_LIST, apdat_.resCom_.img, 0, -1);
+				apdat_.resCom_.seb[163].DrawFrame(g, panelRect[0] + panelRect[2] + 10, boxRect[1] + 100, apdat_.resCom_.img, 0, -1);
 				data.SkillData skill = equip_.GetSkill();
-				AppData.DrawString(g, skill.name_, boxRect[0] + boxRect[2] - 16, boxRect[1] + TYPE_ITEM_USE_RESIDENT_LIST, AppData.COLOR_BLACK, 4, 10);
+				AppData.DrawString(g, skill.name_, boxRect[0] + boxRect[2] - 16, boxRect[1] + 102, AppData.COLOR_BLACK, 4, 10);
 				int typeFrame = 9;
 				if (equip_.equipData_.Check(16))
 				{
@@ -337,7 +337,7 @@ namespace form
 				{
 					typeFrame = 10;
 				}
-				apdat_.resCom_.seb[199].DrawFrame(g, panelRect[0] + panelRect[2] / 2, boxRect[1] + TYPE_HENSHIN_LIST, apdat_.resCom_.img, typeFrame, -1);
+				apdat_.resCom_.seb[199].DrawFrame(g, panelRect[0] + panelRect[2] / 2, boxRect[1] + 100, apdat_.resCom_.img, typeFrame, -1);
 				int panelPosX_ = boxRect[0] + 17;
 				int panelPosY = boxRect[1] + 116;
 				DrawSpeedPanel(g, equip_, panelPosX_, panelPosY, null);
@@ -355,17 +355,17 @@ namespace form
 				}
 				if (canPurchase)
 				{
-					int[] buttonRect = apdat_.DrawCommandButton01(g, null, boxRect[0] + (boxRect[2] - TYPE_BUILD_INFO2) / 2, boxRect[1] + boxRect[3] - 36, 136f, 32f, kairo.unity.ui.Graphics.GetColorOfRGB(0, TYPE_NEW_ITEM, 0), kairo.unity.ui.Graphics.GetColorOfRGB(0, 142, 0), kairo.unity.ui.Graphics.GetColorOfRGB(231, 223, 231), kairo.unity.ui.Graphics.GetColorOfRGB(222, 247, 222), kairo.unity.ui.Graphics.GetColorOfRGB(222, 247, 222));
+					int[] buttonRect = apdat_.DrawCommandButton01(g, null, boxRect[0] + (boxRect[2] - 136) / 2, boxRect[1] + boxRect[3] - 36, 136f, 32f, kairo.unity.ui.Graphics.GetColorOfRGB(0, 97, 0), kairo.unity.ui.Graphics.GetColorOfRGB(0, 142, 0), kairo.unity.ui.Graphics.GetColorOfRGB(231, 223, 231), kairo.unity.ui.Graphics.GetColorOfRGB(222, 247, 222), kairo.unity.ui.Graphics.GetColorOfRGB(222, 247, 222));
 					g.SetColor(AppData.COLOR_BLACK);
 					g.DrawString(LT("購入する"), buttonRect[0] + 16, buttonRect[1] + buttonRect[3] / 2, 33);
 					int ticketX = apdat_.DrawNumImage(g, 15, string.Empty, equip_.equipData_.GetPurchaseTicket(), string.Empty, buttonRect[0] + buttonRect[2] - 18, buttonRect[1] + 11, 0, 4);
-					apdat_.resCom_.seb[TYPE_BUILD_GROUP_LIST].DrawFrame(g, ticketX - 17, buttonRect[1] + 11 - 3, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[93].DrawFrame(g, ticketX - 17, buttonRect[1] + 11 - 3, apdat_.resCom_.img, 0, -1);
 					surface.GameView.AddTouch(g, 35, buttonRect[0], buttonRect[1], buttonRect[2], buttonRect[3], 131272);
 				}
 				else
 				{
-					g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
-					int[] buttonRect = apdat_.DrawCommandButton01(g, null, boxRect[0] + (boxRect[2] - TYPE_BUILD_INFO2) / 2, boxRect[1] + boxRect[3] - 36, 136f, 32f, kairo.unity.ui.Graphics.GetColorOfRGB(0, TYPE_NEW_ITEM, 0), kairo.unity.ui.Graphics.GetColorOfRGB(0, 142, 0), kairo.unity.ui.Graphics.GetColorOfRGB(231, 223, 231), kairo.unity.ui.Graphics.GetColorOfRGB(222, 247, 222), kairo.unity.ui.Graphics.GetColorOfRGB(222, 247, 222));
+					g.SetRenderMode(0, 128, 127);
+					int[] buttonRect = apdat_.DrawCommandButton01(g, null, boxRect[0] + (boxRect[2] - 136) / 2, boxRect[1] + boxRect[3] - 36, 136f, 32f, kairo.unity.ui.Graphics.GetColorOfRGB(0, 97, 0), kairo.unity.ui.Graphics.GetColorOfRGB(0, 142, 0), kairo.unity.ui.Graphics.GetColorOfRGB(231, 223, 231), kairo.unity.ui.Graphics.GetColorOfRGB(222, 247, 222), kairo.unity.ui.Graphics.GetColorOfRGB(222, 247, 222));
 					string message = LT("ヒーローのスーツは\n1つしか保有できません");
 					if (equip_.equipData_.Check(4))
 					{
@@ -375,18 +375,18 @@ namespace form
 					g.SetRenderMode(0, 255, 0);
 				}
 				int buttonY = VIEW_H - 36;
-				int[] kaizouRect = apdat_.DrawCommandButton01a(g, null, 4f, buttonY, 67f, 32f, kairo.unity.ui.Graphics.GetColorOfRGB(0, TYPE_NEW_ITEM, 0), kairo.unity.ui.Graphics.GetColorOfRGB(0, TYPE_RESIDENT_OWAKARE_LIST, 0), kairo.unity.ui.Graphics.GetColorOfRGB(227, 223, 227), kairo.unity.ui.Graphics.GetColorOfRGB(221, 244, 221), kairo.unity.ui.Graphics.GetColorOfRGB(221, 244, 221));
+				int[] kaizouRect = apdat_.DrawCommandButton01a(g, null, 4f, buttonY, 67f, 32f, kairo.unity.ui.Graphics.GetColorOfRGB(0, 97, 0), kairo.unity.ui.Graphics.GetColorOfRGB(0, 141, 0), kairo.unity.ui.Graphics.GetColorOfRGB(227, 223, 227), kairo.unity.ui.Graphics.GetColorOfRGB(221, 244, 221), kairo.unity.ui.Graphics.GetColorOfRGB(221, 244, 221));
 				g.SetColor(AppData.COLOR_BLACK);
 				g.DrawString(LT("改造する"), kaizouRect[0] + kaizouRect[2] / 2, kaizouRect[1] + 3, 2);
-				apdat_.resCom_.seb[TYPE_VERSIONUP].DrawFrame(g, kaizouRect[0] + kaizouRect[2] / 2 - 16, kaizouRect[1] + 15, apdat_.resCom_.img, 0, -1);
+				apdat_.resCom_.seb[106].DrawFrame(g, kaizouRect[0] + kaizouRect[2] / 2 - 16, kaizouRect[1] + 15, apdat_.resCom_.img, 0, -1);
 				apdat_.DrawNumImage(g, 20, string.Empty, equip_.equipData_.kaizouPoint_, string.Empty, kaizouRect[0] + kaizouRect[2] / 2 + 1, kaizouRect[1] + 18, 0, 1);
 				surface.GameView.AddTouch(g, 35, kaizouRect[0], kaizouRect[1], kaizouRect[2], kaizouRect[3], 131172);
 				if (ary1_.Size() > 1)
 				{
 					int leftArrowX = (VIEW_W - WND_W) / 2 + 50;
 					int rightArrowX = (VIEW_W - WND_W) / 2 + WND_W - 50;
-					surface.GameView.AddTouch(g, 34, leftArrowX - frame_ % 20 / 5, TYPE_HENSHIN_LIST, apdat_.resInterface_.seb[7], 0, 16, kairo.unity.surface.TouchOption.Create(4).Margin(20, 20, 20, 20));
-					surface.GameView.AddTouch(g, 34, rightArrowX + frame_ % 20 / 5, TYPE_HENSHIN_LIST, apdat_.resInterface_.seb[7], 1, 18, kairo.unity.surface.TouchOption.Create(4).Margin(20, 20, 20, 20));
+					surface.GameView.AddTouch(g, 34, leftArrowX - frame_ % 20 / 5, 100, apdat_.resInterface_.seb[7], 0, 16, kairo.unity.surface.TouchOption.Create(4).Margin(20, 20, 20, 20));
+					surface.GameView.AddTouch(g, 34, rightArrowX + frame_ % 20 / 5, 100, apdat_.resInterface_.seb[7], 1, 18, kairo.unity.surface.TouchOption.Create(4).Margin(20, 20, 20, 20));
 				}
 			}
 			else if (type_ == TYPE_ITEM_USE)
@@ -396,12 +396,12 @@ namespace form
 				int cheerFrame = GetAnimationFrame(frame_, 10, 3);
 				int windowFlag = MyFormBase.WNDFLAG_BOX;
 				int[] wnd = DrawWindow(g, 224, 174, LT("アイテムを使う"), 7, 105, 6, windowFlag);
-				g.SetColor(TYPE_NEW_ITEM, 116, 255);
+				g.SetColor(97, 116, 255);
 				g.FillRect(wnd[MyFormBase.WNDRET_LEFT] + 7, wnd[MyFormBase.WNDRET_TOP] + 26, wnd[MyFormBase.WNDRET_WIDTH] - 14, 77f);
 				g.ClipRect(wnd[MyFormBase.WNDRET_LEFT] + 7 + 1, wnd[MyFormBase.WNDRET_TOP] + 26 + 1, wnd[MyFormBase.WNDRET_WIDTH] - 14 - 2, 75f, true);
 				for (int i = 0; i < 2; i++)
 				{
-					apdat_.resStageBG_.seb[0].DrawFrame(g, wnd[MyFormBase.WNDRET_LEFT] + 7 + 1 + i * TYPE_SOUBI_IPPAI, wnd[MyFormBase.WNDRET_TOP] + 6 + TYPE_KAIZOU_LIST + 58 + 19, apdat_.resStageBG_.img, 0, -1);
+					apdat_.resStageBG_.seb[0].DrawFrame(g, wnd[MyFormBase.WNDRET_LEFT] + 7 + 1 + i * 120, wnd[MyFormBase.WNDRET_TOP] + 6 + 77 + 58 + 19, apdat_.resStageBG_.img, 0, -1);
 				}
 				g.PopClip();
 				int humanX = wnd[MyFormBase.WNDRET_LEFT] + 7 + (wnd[MyFormBase.WNDRET_WIDTH] - 14 - ary1_.Size() / 2 + ((ary1_.Size() % 2 == 0) ? 10 : 0)) / 2;
@@ -433,14 +433,14 @@ namespace form
 					int effectFrame = frame_ - effectStart;
 					apdat_.resCom_.seb[60].DrawFrame(g, itemX + 18, itemY + 18, apdat_.resCom_.img, effectFrame, -1);
 				}
-				int noteY = wnd[MyFormBase.WNDRET_TOP] + TYPE_LOGIN_BONUS;
+				int noteY = wnd[MyFormBase.WNDRET_TOP] + 92;
 				int noteFrame = (frame_ - effectStart) % apdat_.resCom_.seb[41].GetMaxFrame();
 				if (noteFrame < 0)
 				{
 					noteFrame = 0;
 				}
-				apdat_.DrawSebScale2(g, wnd[MyFormBase.WNDRET_LEFT] + 36, noteY, apdat_.resCom_.seb[41], noteFrame, TYPE_HENSHIN_LIST, null, null);
-				apdat_.DrawSebScale2(g, wnd[MyFormBase.WNDRET_LEFT] + wnd[MyFormBase.WNDRET_WIDTH] - 36, noteY, apdat_.resCom_.seb[42], noteFrame, TYPE_HENSHIN_LIST, null, null);
+				apdat_.DrawSebScale2(g, wnd[MyFormBase.WNDRET_LEFT] + 36, noteY, apdat_.resCom_.seb[41], noteFrame, 100, null, null);
+				apdat_.DrawSebScale2(g, wnd[MyFormBase.WNDRET_LEFT] + wnd[MyFormBase.WNDRET_WIDTH] - 36, noteY, apdat_.resCom_.seb[42], noteFrame, 100, null, null);
 				int textFrame = frame_ - effectStart;
 				if (textFrame < 0)
 				{
@@ -493,7 +493,7 @@ namespace form
 			{
 				int offsetY = 0;
 				int color = kairo.unity.ui.Graphics.GetColorOfRGB(250, 245, 226);
-				int color2 = kairo.unity.ui.Graphics.GetColorOfRGB(255, 249, TYPE_LOGIN_BONUS2);
+				int color2 = kairo.unity.ui.Graphics.GetColorOfRGB(255, 249, 134);
 				int[] check_xywh = new int[4]
 				{
 					(VIEW_W - 256) / 2,
@@ -536,7 +536,7 @@ namespace form
 						{
 							y += rowH;
 						}
-						int scale = TYPE_HENSHIN_LIST;
+						int scale = 100;
 						g.ClipRect(buildingRect[0] + 2, buildingRect[1] + 2, buildingRect[2] - 4, buildingRect[3] - 4, true);
 						apdat_.DrawChipModel(g, model, x, y, building.GetFrame(), scale);
 						g.PopClip();
@@ -576,7 +576,7 @@ namespace form
 						}
 					}
 				}
-				g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+				g.SetRenderMode(1, 128, 127);
 				int[] nameRect = apdat_.FillCaption(g, buildingRect[0] + 2, buildingRect[1] + 2, buildingRect[2] - 4, 16, AppData.COLOR_WHITE);
 				string buildingName = string.Empty;
 				if (step_ == -1)
@@ -655,7 +655,7 @@ namespace form
 							g.SetRenderMode(1, alpha, 255 - alpha);
 							data.TimeCapsulData timeCapsulData = apdat_.timeCapsulData_[value1_];
 							apdat_.itemData_[timeCapsulData.item_].Draw(g, capsuleRect[0] + (capsuleRect[2] - 36) / 2, itemY);
-							apdat_.DrawNumImage(g, 21, AppData.NUM_MUL, timeCapsulData.num_, string.Empty, itemX + 36, itemY + 36, 0, TYPE_EMPLOY_MENU);
+							apdat_.DrawNumImage(g, 21, AppData.NUM_MUL, timeCapsulData.num_, string.Empty, itemX + 36, itemY + 36, 0, 68);
 							g.SetRenderMode(0, 255, 0);
 							g.PopClip();
 						}
@@ -681,7 +681,7 @@ namespace form
 					{
 						g.PopFont();
 					}
-					apdat_.DrawNumImage(g, 21, string.Empty, list1_[j], string.Empty, px + TYPE_EMPLOY_MENU, py + 2, 0, 4);
+					apdat_.DrawNumImage(g, 21, string.Empty, list1_[j], string.Empty, px + 68, py + 2, 0, 4);
 					if (frame2_ < 25)
 					{
 						continue;
@@ -699,7 +699,7 @@ namespace form
 					if (found != null)
 					{
 						int diff = found[2] - found[1];
-						apdat_.DrawNumImage(g, 20, AppData.NUM_PLUS, diff, string.Empty, px + TYPE_EMPLOY_MENU + 2, py + 2, 0, 1);
+						apdat_.DrawNumImage(g, 20, AppData.NUM_PLUS, diff, string.Empty, px + 68 + 2, py + 2, 0, 1);
 					}
 				}
 				if (frame3_ >= 60)
@@ -724,7 +724,7 @@ namespace form
 			{
 				if (dimScreen)
 				{
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(AppData.COLOR_WHITE);
 					g.FillRect(0f, 0f, VIEW_W, VIEW_H);
 					g.SetRenderMode(0, 255, 0);
@@ -735,7 +735,7 @@ namespace form
 				boxY += kairo.unity.graph.Graph.Easing(10, 0, 10, frame_, 80);
 				int alpha = kairo.unity.graph.Graph.Easing(0, 255, 10, frame_, 80);
 				g.SetRenderMode(1, alpha, 255 - alpha);
-				int[] boxRect = apdat_.FillCaption3(g, (VIEW_W - boxW) / 2, boxY, boxW, boxH, kairo.unity.ui.Graphics.GetColorOfRGB(5, TYPE_AISYOU_DETAIL_LIST, 19), kairo.unity.ui.Graphics.GetColorOfRGB(57, 249, TYPE_AISYOU_DETAIL_LIST), kairo.unity.ui.Graphics.GetColorOfRGB(208, 255, 216));
+				int[] boxRect = apdat_.FillCaption3(g, (VIEW_W - boxW) / 2, boxY, boxW, boxH, kairo.unity.ui.Graphics.GetColorOfRGB(5, 88, 19), kairo.unity.ui.Graphics.GetColorOfRGB(57, 249, 88), kairo.unity.ui.Graphics.GetColorOfRGB(208, 255, 216));
 				item_.Draw(g, boxRect[0] + 4, boxRect[1] + 4);
 				kairo.unity.ui.TextLayout.Draw(g, LT("タイムカプセルを\n開けるときが来ました"), boxRect[0] + 60, boxRect[1], boxRect[2] - 60, boxRect[3], AppData.COLOR_BLACK, 0, 32);
 				g.SetRenderMode(0, 255, 0);
@@ -747,12 +747,12 @@ namespace form
 				g.FillRect(0f, 0f, VIEW_W, VIEW_H);
 				int eventId = eventIds_[0];
 				resEvents_[eventId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[eventId].img, 0, -1);
-				int[] titleRect = DrawFullTitle2(g, null, TYPE_HENSHIN_LIST);
+				int[] titleRect = DrawFullTitle2(g, null, 100);
 				AppData.DrawStringShadow(g, LT("フレンドボーナス"), titleRect[0] + titleRect[2] / 2, titleRect[1] + 2, AppData.COLOR_WHITE, AppData.COLOR_BLACK, 2, 10);
-				int[] pointRect = apdat_.FillCaption2(g, titleRect[0] + (titleRect[2] - TYPE_ZISSEKI_GET) / 2, titleRect[1] + titleRect[3] - 3 - 17, 115f, 17f, kairo.unity.ui.Graphics.GetColorOfRGB(66, TYPE_LOGIN_BONUS2, 0), kairo.unity.ui.Graphics.GetColorOfRGB(226, 255, TYPE_TIME_CAPSUL2));
-				g.SetColor(66, TYPE_LOGIN_BONUS2, 0);
+				int[] pointRect = apdat_.FillCaption2(g, titleRect[0] + (titleRect[2] - 115) / 2, titleRect[1] + titleRect[3] - 3 - 17, 115f, 17f, kairo.unity.ui.Graphics.GetColorOfRGB(66, 134, 0), kairo.unity.ui.Graphics.GetColorOfRGB(226, 255, 138));
+				g.SetColor(66, 134, 0);
 				apdat_.resCom_.seb[197].DrawFrame(g, pointRect[0] + 4, pointRect[1] + 3, apdat_.resCom_.img, 0, -1);
-				apdat_.resCom_.seb[TYPE_NEW_SOUBI].DrawFrame(g, pointRect[0] + 4 + 13, pointRect[1] + pointRect[3] / 2, apdat_.resCom_.img, 2, -1);
+				apdat_.resCom_.seb[124].DrawFrame(g, pointRect[0] + 4 + 13, pointRect[1] + pointRect[3] / 2, apdat_.resCom_.img, 2, -1);
 				apdat_.DrawNumImage(g, 1, string.Empty, apdat_.GetFriendPoint(), string.Empty, pointRect[0] + pointRect[2] - 4, pointRect[1] + pointRect[3] / 2, 0, 36);
 				int listTop = 35;
 				int listLeft = (VIEW_W - 286) / 2;
@@ -779,7 +779,7 @@ namespace form
 						surface.GameView.AddTouch(g, 17, listLeft, listTop, 572, listH, 0, kairo.unity.surface.TouchOption.Drag(1, 1).Flag(1));
 					}
 				}
-				int scale = TYPE_HENSHIN_LIST;
+				int scale = 100;
 				for (int l = 0; l < numElements_; l++)
 				{
 					if (l / numMaxViewW_ < scrollValue_ - 2 || l / numMaxViewW_ > scrollValue_ + numMaxViewH_ + 2)
@@ -798,14 +798,14 @@ namespace form
 					g.DrawString(kairo.unity.util.StringUtil.Replace(LT("<0>さん"), human.GetName()), rowRect[0] + 60, rowRect[1] + 5);
 					if (kairo.unity.util.BitUtil.Check(human.friend_.flag_.Get(), 4))
 					{
-						g.SetColor(255, TYPE_NEW_SYOUHIN, 3);
+						g.SetColor(255, 112, 3);
 						g.DrawString(LT("チームメンバーに誘ってくれた!"), rowRect[0] + 4, rowRect[1] + 5 + 14);
 						g.SetColor(AppData.COLOR_BLUE);
 						g.DrawString(LT("入隊ﾎﾞｰﾅｽ"), rowRect[0] + 4, rowRect[1] + 5 + 28);
-						g.SetColor(66, TYPE_LOGIN_BONUS2, 0);
+						g.SetColor(66, 134, 0);
 						int offsetX = (kairo.unity.util.Language.English() ? 40 : 0);
-						apdat_.resCom_.seb[197].DrawFrame(g, rowRect[0] + TYPE_PATROL1 + offsetX, rowRect[1] + 5 + 28, apdat_.resCom_.img, 0, -1);
-						apdat_.DrawNumImage(g, 20, AppData.NUM_PLUS, 50, string.Empty, rowRect[0] + TYPE_PATROL1 + 14 + offsetX, rowRect[1] + 5 + 28 + 1, 0, 1);
+						apdat_.resCom_.seb[197].DrawFrame(g, rowRect[0] + 72 + offsetX, rowRect[1] + 5 + 28, apdat_.resCom_.img, 0, -1);
+						apdat_.DrawNumImage(g, 20, AppData.NUM_PLUS, 50, string.Empty, rowRect[0] + 72 + 14 + offsetX, rowRect[1] + 5 + 28 + 1, 0, 1);
 					}
 					else
 					{
@@ -814,10 +814,10 @@ namespace form
 						g.SetColor(AppData.COLOR_BLUE);
 						g.DrawString(LT("協力ﾎﾞｰﾅｽ"), rowRect[0] + 4, rowRect[1] + 5 + 28);
 						int offsetX = (kairo.unity.util.Language.English() ? 40 : 0);
-						apdat_.resCom_.seb[197].DrawFrame(g, rowRect[0] + TYPE_PATROL1 + offsetX, rowRect[1] + 5 + 28, apdat_.resCom_.img, 0, -1);
-						apdat_.DrawNumImage(g, 20, AppData.NUM_PLUS, 20, string.Empty, rowRect[0] + TYPE_PATROL1 + 14 + offsetX, rowRect[1] + 5 + 28 + 1, 0, 1);
+						apdat_.resCom_.seb[197].DrawFrame(g, rowRect[0] + 72 + offsetX, rowRect[1] + 5 + 28, apdat_.resCom_.img, 0, -1);
+						apdat_.DrawNumImage(g, 20, AppData.NUM_PLUS, 20, string.Empty, rowRect[0] + 72 + 14 + offsetX, rowRect[1] + 5 + 28 + 1, 0, 1);
 					}
-					int buttonW = TYPE_SOUBI_KAIHATSU3;
+					int buttonW = 52;
 					int buttonH = 34;
 					int color_MM = AppData.COLOR_WHITE;
 					int color = kairo.unity.ui.Graphics.GetColorOfRGB(191, 247, 255);
@@ -850,14 +850,14 @@ namespace form
 					AddScrollListTouch(g, cellX, cellY, 286, 48, listTop, listH, l);
 				}
 				g.PopClip();
-				apdat_.DrawFukidashiBottom(g, LT("ﾌﾚﾝﾄﾞﾎﾟｲﾝﾄを貯めて変身ｽｰﾂ福引を引こう"), (VIEW_W - 240) / 2, VIEW_H - 26, 240, kairo.unity.ui.Graphics.GetColorOfRGB(16, TYPE_BUILD_LEVEL_UP_CONFIRM, 255));
-				apdat_.resCom_.seb[42].DrawFrame(g, VIEW_W / 2 + TYPE_ZISSEKI_GET, VIEW_H + 3, apdat_.resCom_.img, 0, -1);
-				apdat_.resCom_.seb[41].DrawFrame(g, VIEW_W / 2 - TYPE_ZISSEKI_GET, VIEW_H + 3, apdat_.resCom_.img, 0, -1);
+				apdat_.DrawFukidashiBottom(g, LT("ﾌﾚﾝﾄﾞﾎﾟｲﾝﾄを貯めて変身ｽｰﾂ福引を引こう"), (VIEW_W - 240) / 2, VIEW_H - 26, 240, kairo.unity.ui.Graphics.GetColorOfRGB(16, 95, 255));
+				apdat_.resCom_.seb[42].DrawFrame(g, VIEW_W / 2 + 115, VIEW_H + 3, apdat_.resCom_.img, 0, -1);
+				apdat_.resCom_.seb[41].DrawFrame(g, VIEW_W / 2 - 115, VIEW_H + 3, apdat_.resCom_.img, 0, -1);
 			}
 			else if (type_ == TYPE_STAGE_SUSPEND)
 			{
 				apdat_.DrawStageTime(g, 0);
-				g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+				g.SetRenderMode(1, 128, 127);
 				g.SetColor(AppData.COLOR_BLACK);
 				g.FillRect(0f, 0f, VIEW_W, VIEW_H);
 				g.SetRenderMode(0, 255, 0);
@@ -886,7 +886,7 @@ namespace form
 				if (mode_ == 1)
 				{
 					y = wnd[MyFormBase.WNDRET_BOX_TOP] + 20;
-					g.SetColor(60, TYPE_HENSHIN_LIST, DLGID_TICKET);
+					g.SetColor(60, 100, DLGID_TICKET);
 					g.DrawString(LT("経過時間"), 120f, y, 2);
 					y += 32;
 					int hours = value1_;
@@ -900,22 +900,22 @@ namespace form
 					string text = "+" + value1_;
 					int textW = AppData.ClampMin(g.GetFont(null).StringWidth(text), 24) + 4;
 					g.SetColor(AppData.COLOR_BLACK);
-					int[] valueRect = apdat_.FillCaption(g, TYPE_HENSHIN_LIST, y, 40, 12, AppData.COLOR_AQUA);
+					int[] valueRect = apdat_.FillCaption(g, 100, y, 40, 12, AppData.COLOR_AQUA);
 					kairo.unity.ui.TextLayout.Draw(g, text, valueRect[0] + 1, valueRect[1] + 1, valueRect[2] - 2, valueRect[3] - 2, AppData.COLOR_BLACK, 0, 34);
 					y = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
-					g.SetColor(60, TYPE_HENSHIN_LIST, DLGID_TICKET);
+					g.SetColor(60, 100, DLGID_TICKET);
 					g.DrawString(LT("タッチで開始します"), 120f, y, 2);
 					surface.GameView.AddTouch(2, kairo.unity.surface.TouchOption.Create(2));
-					surface.GameView.AddTouch(g, TYPE_ITEM_SHOP, valueRect[0] - 15, valueRect[1] + valueRect[3] / 2, apdat_.resInterface_.seb[9], 0, 16, kairo.unity.surface.TouchOption.Create(4).Margin(50, 0, 50, 50));
-					surface.GameView.AddTouch(g, TYPE_ITEM_SHOP, valueRect[0] + valueRect[2] + 5, valueRect[1] + valueRect[3] / 2, apdat_.resInterface_.seb[9], 1, 18, kairo.unity.surface.TouchOption.Create(4).Margin(0, 50, 50, 50));
+					surface.GameView.AddTouch(g, 39, valueRect[0] - 15, valueRect[1] + valueRect[3] / 2, apdat_.resInterface_.seb[9], 0, 16, kairo.unity.surface.TouchOption.Create(4).Margin(50, 0, 50, 50));
+					surface.GameView.AddTouch(g, 39, valueRect[0] + valueRect[2] + 5, valueRect[1] + valueRect[3] / 2, apdat_.resInterface_.seb[9], 1, 18, kairo.unity.surface.TouchOption.Create(4).Margin(0, 50, 50, 50));
 				}
 			}
 			else if (type_ == TYPE_KIYAKU)
 			{
-				int boxY = (VIEW_H - TYPE_SCORE_BONUS) / 2 + kairo.unity.graph.Graph.Easing(10, 0, 10, frame_, 0);
+				int boxY = (VIEW_H - 144) / 2 + kairo.unity.graph.Graph.Easing(10, 0, 10, frame_, 0);
 				int alpha = kairo.unity.graph.Graph.Easing(10, 255, 10, frame_, 80);
 				g.SetRenderMode(1, alpha, 255 - alpha);
-				int[] boxRect = apdat_.FillCaption4(g, (VIEW_W - 228) / 2, boxY, 228, TYPE_SCORE_BONUS, kairo.unity.ui.Graphics.GetColorOfRGB(210, TYPE_GETSUGAKU_LOGIN_BONUS, 209), kairo.unity.ui.Graphics.GetColorOfRGB(210, TYPE_GETSUGAKU_LOGIN_BONUS, 209), kairo.unity.ui.Graphics.GetColorOfRGB(253, 152, 252), kairo.unity.ui.Graphics.GetColorOfRGB(253, 152, 252));
+				int[] boxRect = apdat_.FillCaption4(g, (VIEW_W - 228) / 2, boxY, 228, 144, kairo.unity.ui.Graphics.GetColorOfRGB(210, 133, 209), kairo.unity.ui.Graphics.GetColorOfRGB(210, 133, 209), kairo.unity.ui.Graphics.GetColorOfRGB(253, 152, 252), kairo.unity.ui.Graphics.GetColorOfRGB(253, 152, 252));
 				g.SetColor(AppData.COLOR_WHITE);
 				g.DrawString(LT("ゲームの前に…"), boxRect[0] + boxRect[2] / 2, boxRect[1] + 15, 2);
 				g.DrawString(LF("10,,"), LT("利用規約を読んで同意してね。"), boxRect[0] + boxRect[2] / 2, boxRect[1] + 35, 2);
@@ -925,21 +925,21 @@ namespace form
 				surface.GameView.AddTouch(g, 35, buttonRect[0], buttonRect[1], buttonRect[2], buttonRect[3], 131172, kairo.unity.surface.TouchOption.Create().Margin(0, 0, 0, 0));
 				int buttonW = 105;
 				int buttonH = 42;
-				buttonRect = apdat_.FillCaption(g, boxRect[0] + 8, boxRect[1] + 58 + 31, buttonW, buttonH, kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_ZIDOU_SETTEI, TYPE_ZIDOU_SETTEI, TYPE_ZIDOU_SETTEI));
-				AppData.DrawGradation(g, buttonRect[0] + 1, buttonRect[1] + 1, buttonRect[2] - 2, buttonRect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(143, 143, 143), kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_STAGE_CLEAR_BONUS, TYPE_STAGE_CLEAR_BONUS, TYPE_STAGE_CLEAR_BONUS));
+				buttonRect = apdat_.FillCaption(g, boxRect[0] + 8, boxRect[1] + 58 + 31, buttonW, buttonH, kairo.unity.ui.Graphics.GetColorOfRGB(84, 84, 84));
+				AppData.DrawGradation(g, buttonRect[0] + 1, buttonRect[1] + 1, buttonRect[2] - 2, buttonRect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(143, 143, 143), kairo.unity.ui.Graphics.GetColorOfRGB(125, 125, 125));
 				g.SetColor(204, 203, 203);
 				g.DrawString(LT("同意しない"), buttonRect[0] + buttonRect[2] / 2, buttonRect[1] + buttonRect[3] / 2, 34);
 				surface.GameView.AddTouch(g, 35, buttonRect[0], buttonRect[1], buttonRect[2], buttonRect[3], 131174, kairo.unity.surface.TouchOption.Create().Margin(0, 0, 0, 0));
-				buttonRect = apdat_.FillCaption(g, boxRect[0] + TYPE_ZISSEKI_GET, boxRect[1] + 58 + 31, buttonW, buttonH, kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_ZISSEKI_GET, TYPE_ZISSEKI_GET, TYPE_ZISSEKI_GET));
-				AppData.DrawGradation(g, buttonRect[0] + 1, buttonRect[1] + 1, buttonRect[2] - 2, buttonRect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(178, 206, 255), kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_BUILD_GROUP_LIST, 152, 255));
+				buttonRect = apdat_.FillCaption(g, boxRect[0] + 115, boxRect[1] + 58 + 31, buttonW, buttonH, kairo.unity.ui.Graphics.GetColorOfRGB(115, 115, 115));
+				AppData.DrawGradation(g, buttonRect[0] + 1, buttonRect[1] + 1, buttonRect[2] - 2, buttonRect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(178, 206, 255), kairo.unity.ui.Graphics.GetColorOfRGB(93, 152, 255));
 				g.SetColor(AppData.COLOR_WHITE);
 				if (kairo.unity.util.Language.Japanese())
 				{
-					g.DrawStringBold(LT("同意してスタート"), buttonRect[0] + buttonRect[2] / 2, buttonRect[1] + buttonRect[3] / 2, kairo.unity.ui.Graphics.GetColorOfRGB(1, 43, TYPE_ZISSEKI), 34);
+					g.DrawStringBold(LT("同意してスタート"), buttonRect[0] + buttonRect[2] / 2, buttonRect[1] + buttonRect[3] / 2, kairo.unity.ui.Graphics.GetColorOfRGB(1, 43, 113), 34);
 				}
 				else
 				{
-					AppData.DrawTextLayoutShadow(g, LT("同意してスタート"), buttonRect[0] + 2, buttonRect[1] + 2, buttonRect[2] - 4, buttonRect[3] - 4, AppData.COLOR_WHITE, kairo.unity.ui.Graphics.GetColorOfRGB(1, 43, TYPE_ZISSEKI), 4, 34);
+					AppData.DrawTextLayoutShadow(g, LT("同意してスタート"), buttonRect[0] + 2, buttonRect[1] + 2, buttonRect[2] - 4, buttonRect[3] - 4, AppData.COLOR_WHITE, kairo.unity.ui.Graphics.GetColorOfRGB(1, 43, 113), 4, 34);
 				}
 				surface.GameView.AddTouch(g, 35, buttonRect[0], buttonRect[1], buttonRect[2], buttonRect[3], 131173, kairo.unity.surface.TouchOption.Create().Margin(0, 0, 0, 0));
 				g.SetRenderMode(0, 255, 0);
@@ -948,10 +948,10 @@ namespace form
 			{
 				int eventId = eventIds_[0];
 				resEvents_[eventId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[eventId].img, 0, -1);
-				int[] titleRect = DrawFullTitle(g, LT("実績"), TYPE_HENSHIN_LIST);
+				int[] titleRect = DrawFullTitle(g, LT("実績"), 100);
 				int frameW = 286;
 				int frameH = listViewH_ + 14;
-				int[] frameRect = apdat_.FillCaption(g, (VIEW_W - frameW) / 2, TYPE_ITEM_SHOP, frameW, frameH, kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_ZIGYOU_SKILL_LIST2, 73, 143));
+				int[] frameRect = apdat_.FillCaption(g, (VIEW_W - frameW) / 2, 39, frameW, frameH, kairo.unity.ui.Graphics.GetColorOfRGB(79, 73, 143));
 				AppData.DrawGradation(g, frameRect[0] + 1, frameRect[1] + 1, frameRect[2] - 2, frameRect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(221, 217, 255), kairo.unity.ui.Graphics.GetColorOfRGB(172, GUIDE_BOOK_LIST_H, 228));
 				int listTop = 46;
 				int listLeft = frameRect[0] + 18;
@@ -986,14 +986,14 @@ namespace form
 					data.ZissekiData zissekiData = (data.ZissekiData)ary1_.ElementAt(m);
 					if (zissekiData.state_ != 2)
 					{
-						g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(0, 128, 127);
 					}
 					int[] rowRect = apdat_.FillCaption2(g, cellX, cellY, 242f, 32f, kairo.unity.ui.Graphics.GetColorOfRGB(147, 174, 220), kairo.unity.ui.Graphics.GetColorOfRGB(198, 215, 255));
 					g.SetColor(AppData.COLOR_BLACK);
 					kairo.unity.ui.TextLayout.Draw(g, zissekiData.GetExplain(), rowRect[0] + 10, rowRect[1] + 3, rowRect[2] - 10 - 40, 12f, AppData.COLOR_BLACK, 0, 1);
 					AppData.DrawString(g, zissekiData.GetGenzai(), rowRect[0] + rowRect[2] - 46, rowRect[1] + 19, kairo.unity.ui.Graphics.GetColorOfRGB(156, 156, 156), 4, 10);
 					int ticketX = apdat_.DrawNumImage(g, 21, string.Empty, zissekiData.ticket_, string.Empty, rowRect[0] + rowRect[2] - 8, rowRect[1] + 11, 0, 4);
-					apdat_.resCom_.seb[TYPE_BUILD_GROUP_LIST].DrawFrame(g, ticketX - 17, rowRect[1] + 11 - 2, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[93].DrawFrame(g, ticketX - 17, rowRect[1] + 11 - 2, apdat_.resCom_.img, 0, -1);
 					if (zissekiData.state_ == 2)
 					{
 						apdat_.resCom_.seb[143].DrawFrame(g, rowRect[0], rowRect[1] + 11, apdat_.resCom_.img, 2, -1);
@@ -1022,27 +1022,27 @@ namespace form
 						doneCount++;
 					}
 				}
-				int buttonW = TYPE_TIME_CAPSUL;
+				int buttonW = 104;
 				int stepX = buttonW + 5;
 				int buttonH = 26;
 				int buttonY = VIEW_H - buttonH - 1;
 				int left = (VIEW_W - (stepX * 2 - (stepX - buttonW))) / 2;
-				int[] buttonRect = apdat_.FillCaption3(g, left, buttonY, buttonW, buttonH, kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_SOUBI_KAIHATSU2, TYPE_PATROL_CONFIRM, TYPE_RESIDENT_OWAKARE_LIST), kairo.unity.ui.Graphics.GetColorOfRGB(235, 241, 255), kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_NEW_SYOUHIN, 149, 255));
+				int[] buttonRect = apdat_.FillCaption3(g, left, buttonY, buttonW, buttonH, kairo.unity.ui.Graphics.GetColorOfRGB(51, 74, 141), kairo.unity.ui.Graphics.GetColorOfRGB(235, 241, 255), kairo.unity.ui.Graphics.GetColorOfRGB(112, 149, 255));
 				string text = kairo.unity.util.StringUtil.Replace(LT("達成\u3000<0>件"), java.lang.JString.ValueOf(doneCount));
-				AppData.DrawStringBold(g, text, buttonRect[0] + buttonRect[2] / 2, buttonRect[1] + buttonRect[3] / 2, kairo.unity.ui.Graphics.GetColorOfRGB(17, 47, TYPE_BUILD_INFO2), kairo.unity.ui.Graphics.GetColorOfRGB(255, 253, 243), 34, false);
-				buttonRect = apdat_.FillCaption3(g, left + stepX, buttonY, buttonW, buttonH, kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_SOUBI_KAIHATSU2, TYPE_PATROL_CONFIRM, TYPE_RESIDENT_OWAKARE_LIST), kairo.unity.ui.Graphics.GetColorOfRGB(235, 241, 255), kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_NEW_SYOUHIN, 149, 255));
+				AppData.DrawStringBold(g, text, buttonRect[0] + buttonRect[2] / 2, buttonRect[1] + buttonRect[3] / 2, kairo.unity.ui.Graphics.GetColorOfRGB(17, 47, 136), kairo.unity.ui.Graphics.GetColorOfRGB(255, 253, 243), 34, false);
+				buttonRect = apdat_.FillCaption3(g, left + stepX, buttonY, buttonW, buttonH, kairo.unity.ui.Graphics.GetColorOfRGB(51, 74, 141), kairo.unity.ui.Graphics.GetColorOfRGB(235, 241, 255), kairo.unity.ui.Graphics.GetColorOfRGB(112, 149, 255));
 				if (doneCount > 0 && frame2_ <= 0)
 				{
 					surface.GameView.AddTouch(g, 35, buttonRect[0], buttonRect[1], buttonRect[2], buttonRect[3], 132072, kairo.unity.surface.TouchOption.Create().Margin(0, 0, 0, 0));
 				}
-				g.SetColor(TYPE_PATROL_FINISH, 64, 9);
+				g.SetColor(76, 64, 9);
 				if (kairo.unity.util.Language.Japanese())
 				{
 					AppData.DrawStringBold(g, LT("一括受取り"), buttonRect[0] + buttonRect[2] / 2, buttonRect[1] + buttonRect[3] / 2, kairo.unity.ui.Graphics.GetColorOfRGB(204, 217, 252), kairo.unity.ui.Graphics.GetColorOfRGB(235, 241, 255), 34, false);
 				}
 				else
 				{
-					AppData.DrawStringBold(g, LT("一括受取り"), buttonRect[0] + buttonRect[2] / 2, buttonRect[1] + buttonRect[3] / 2, kairo.unity.ui.Graphics.GetColorOfRGB(17, 47, TYPE_BUILD_INFO2), kairo.unity.ui.Graphics.GetColorOfRGB(255, 253, 243), 34, false);
+					AppData.DrawStringBold(g, LT("一括受取り"), buttonRect[0] + buttonRect[2] / 2, buttonRect[1] + buttonRect[3] / 2, kairo.unity.ui.Graphics.GetColorOfRGB(17, 47, 136), kairo.unity.ui.Graphics.GetColorOfRGB(255, 253, 243), 34, false);
 				}
 			}
 			else if (type_ == TYPE_ZISSEKI_GET)
@@ -1067,15 +1067,15 @@ namespace form
 				if (coinFrame > 0)
 				{
 					int coinX = apdat_.DrawNumImage(g, 21, string.Empty, value1_, string.Empty, VIEW_W / 2 + 2, top + 29, 0, 1);
-					apdat_.resCom_.seb[TYPE_BUILD_GROUP_LIST].DrawFrame(g, coinX - 17, top + 29 - 3, apdat_.resCom_.img, 0, -1);
-					apdat_.resCom_.seb[TYPE_AISYOU_DETAIL_LIST].DrawFrame(g, VIEW_W / 2, top - 9, apdat_.resCom_.img, 1, -1);
+					apdat_.resCom_.seb[93].DrawFrame(g, coinX - 17, top + 29 - 3, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[88].DrawFrame(g, VIEW_W / 2, top - 9, apdat_.resCom_.img, 1, -1);
 				}
 				if (textFrame > 0)
 				{
 					string text = kairo.unity.util.StringUtil.Replace(LT("コインを<0>枚GET!!"), java.lang.JString.ValueOf(value1_));
-					g.ClipRect(0f, top + TYPE_CHARA_MAKE, VIEW_W, kairo.unity.graph.Graph.Easing(1, 12, 20, textFrame, 80), true);
+					g.ClipRect(0f, top + 69, VIEW_W, kairo.unity.graph.Graph.Easing(1, 12, 20, textFrame, 80), true);
 					g.SetColor(AppData.COLOR_WHITE);
-					g.DrawString(text, VIEW_W / 2, top + TYPE_CHARA_MAKE, 2);
+					g.DrawString(text, VIEW_W / 2, top + 69, 2);
 					g.PopClip();
 				}
 				if (coinFrame > 0)

@@ -219,7 +219,7 @@ namespace form
 					int syumiId = human_.GetSyumi ().GetNinzuuMax ();
 					java.util.Vector<Human> visits = apdat_.GetVisitFriendResidentList (human_.syumi_);
 					if (visits.Size () >= syumiId) {
-						apdat_.ExecEvent (TYPE_LOGIN_BONUS2, apdat_.syumiData_ [human_.syumi_].name_);
+						apdat_.ExecEvent (134, apdat_.syumiData_ [human_.syumi_].name_);
 						return true;
 					}
 					human_.type_ = 0;
@@ -308,9 +308,9 @@ namespace form
 					return true;
 				}
 
-				if (!apdat_.CheckAlreadyEvent (TYPE_ZISSEKI)) {
+				if (!apdat_.CheckAlreadyEvent (113)) {
 					if (apdat_.GetResidentNum () >= 5 || apdat_.CheckAlreadyEvent (404)) {
-						apdat_.ExecEvent (TYPE_ZISSEKI);
+						apdat_.ExecEvent (113);
 						return true;
 					}
 				}
@@ -497,10 +497,10 @@ namespace form
 						select2_ = 0;
 						dialog_ = new SubForm (19);
 						return Push (dialog_);
-					} else if (select2_ == TYPE_HENSHIN_LIST) {
+					} else if (select2_ == 100) {
 						select2_ = 0;
 						button = true;
-					} else if (select2_ == TYPE_HENSHIN_DETAIL) {
+					} else if (select2_ == 101) {
 						select2_ = 0;
 						dialog_ = new SubForm (65);
 						dialog_.qlist1_ = qlist1_;
@@ -545,7 +545,7 @@ namespace form
 					} else {
 						if (dialog_.result_ == 0) {
 							human_.Dismissal ();
-							apdat_.ExecEvent (TYPE_ADD_TEAM_PATROL, null, new int[]{ human_.id_ });
+							apdat_.ExecEvent (132, null, new int[]{ human_.id_ });
 							result_ = page_;
 							return Pop ();
 						} else {
@@ -570,7 +570,7 @@ namespace form
 						dialog.page_ = select_;
 						return Push (dialog);
 					}
-					if (select_ == TYPE_HENSHIN_LIST) {
+					if (select_ == 100) {
 						SubForm dialog = new SubForm (70);
 						dialog.human_ = human_;
 						return Push (dialog);
@@ -644,7 +644,7 @@ namespace form
 					} else if (apdat_.currentStage_ != null && human_.IsBattleTeam ()) {
 						return Push (MakeDialog (LT ("戦闘ﾒﾝﾊﾞｰの隊員とは\nお別れできません。")));
 					} else {
-						dialog_ = apdat_.ExecEvent (TYPE_GETSUGAKU_LOGIN_BONUS, null, new int[]{ human_.id_ });	
+						dialog_ = apdat_.ExecEvent (133, null, new int[]{ human_.id_ });	
 					}
 				} else if (command_ == 43) {
 					apdat_.frmGame_.StartCatch (human_.home_.GetMapChip ());
@@ -661,7 +661,7 @@ namespace form
 					} else {
 						if (dialog_.result_ == 0) {
 							human_.Dismissal ();
-							apdat_.ExecEvent (TYPE_ADD_TEAM_PATROL, null, new int[]{ human_.id_ });
+							apdat_.ExecEvent (132, null, new int[]{ human_.id_ });
 							result_ = page_;
 							return Pop ();
 						} else {
@@ -684,7 +684,7 @@ namespace form
 					} else if (apdat_.currentStage_ != null && human_.IsBattleTeam ()) {
 						return Push (MakeDialog (LT ("戦闘ﾒﾝﾊﾞｰの隊員とは\nお別れできません。")));
 					} else {
-						dialog_ = apdat_.ExecEvent (TYPE_GETSUGAKU_LOGIN_BONUS, null, new int[]{ human_.id_ });	
+						dialog_ = apdat_.ExecEvent (133, null, new int[]{ human_.id_ });	
 					}
 				}
 			} else if (type_ == 40) {
@@ -695,8 +695,8 @@ namespace form
 					}
 				}
 				if (BitUtil.Check (apdat_.save_.ints [6], 1 << 6)) {
-					if (!apdat_.CheckAlreadyEvent (TYPE_ZIGYOU_BAISYUU_WIN)) {
-						apdat_.ExecEvent (TYPE_ZIGYOU_BAISYUU_WIN);
+					if (!apdat_.CheckAlreadyEvent (82)) {
+						apdat_.ExecEvent (82);
 						return true;
 					}
 				}
@@ -720,7 +720,7 @@ namespace form
 					return Pop ();
 				}
 			} else if (type_ == 41) {
-				if (apdat_.CheckAlreadyEvent (TYPE_HIKKOSHI_RESIDENT) && !apdat_.CheckAlreadyEvent (47)) {
+				if (apdat_.CheckAlreadyEvent (117) && !apdat_.CheckAlreadyEvent (47)) {
 					apdat_.ExecEvent (47);
 					return true;
 				}
@@ -850,8 +850,8 @@ namespace form
 						if (item.Check (1 << 5)) {
 							apdat_.RemoveAllSubForms ();
 							apdat_.frmGame_.ItemUseMode (item.id_);
-							if (item.Check (1 << 13) && !apdat_.CheckAlreadyEvent (TYPE_STAGE_FAILE)) {
-								apdat_.ExecEvent (TYPE_STAGE_FAILE);
+							if (item.Check (1 << 13) && !apdat_.CheckAlreadyEvent (37)) {
+								apdat_.ExecEvent (37);
 							}
 							return true;
 						}
@@ -960,13 +960,13 @@ namespace form
 					return Pop ();
 				}
 			} else if (type_ == 44) {
-				if (apdat_.CheckAlreadyEvent (80) && !apdat_.CheckAlreadyEvent (TYPE_ZIGYOU_BAISYUU_START)) {
-					apdat_.ExecEvent (TYPE_ZIGYOU_BAISYUU_START);
+				if (apdat_.CheckAlreadyEvent (80) && !apdat_.CheckAlreadyEvent (81)) {
+					apdat_.ExecEvent (81);
 					
 					return true;
 				}
-				if (apdat_.CheckAlreadyEvent (TYPE_ZIGYOU_BAISYUU_WIN) && !apdat_.CheckAlreadyEvent (TYPE_ZIGYOU_BAISYUU_LOSE)) {
-					apdat_.ExecEvent (TYPE_ZIGYOU_BAISYUU_LOSE);
+				if (apdat_.CheckAlreadyEvent (82) && !apdat_.CheckAlreadyEvent (83)) {
+					apdat_.ExecEvent (83);
 					
 					return true;
 				}
@@ -1023,7 +1023,7 @@ namespace form
 							if (tmp == null) {
 								continue;
 							}
-							float godRate = TYPE_HENSHIN_LIST + (tmp.level_ - 1) * 5;
+							float godRate = 100 + (tmp.level_ - 1) * 5;
 							list2_ [0] += (int)(tmp.equipData_.kichiCost_ * godRate / 100f);
 							list2_ [1] += (int)(tmp.equipData_.kichiExp_ * godRate / 100f);
 						}
@@ -1113,7 +1113,7 @@ namespace form
 					} else if (frame2_ > 0) {
 						frame2_ = 0;
 						value2_ = 0;
-					} else if (select_ == TYPE_HENSHIN_LIST) {
+					} else if (select_ == 100) {
 						if (apdat_.GetMoney () < list2_ [0]) {
 							return Push (MakeDialog (LT ("お金が足りません。")));
 						}
@@ -1129,7 +1129,7 @@ namespace form
 							qlist1_ [i] [1] = 0;
 							qlist1_ [i] [2] = index1_ * 20;
 
-							float godRate = TYPE_HENSHIN_LIST + (tmp.level_ - 1) * 5;
+							float godRate = 100 + (tmp.level_ - 1) * 5;
 							qlist1_ [i] [3] += (int)(tmp.equipData_.kichiExp_ * godRate / 100f);
 
 							qlist1_ [i] [4] = 0;
@@ -1215,7 +1215,7 @@ namespace form
 						}
 					} else if (fd.costType_ == 1) {
 						if (apdat_.GetMedal () < fd.cost_) {
-							dialog_ = apdat_.ExecEvent (TYPE_GET_ITEM);
+							dialog_ = apdat_.ExecEvent (96);
 							dialog_.dialogId_ = DLGID_TICKET;
 							return Push (dialog_);
 						}
@@ -1329,7 +1329,7 @@ namespace form
 							if (frame_ % 2 == 0) {
 								value4_ = (value4_ + 1) % 4;
 							}
-						} else if (frame_ < TYPE_ZIGYOU_BAISYUU_WIN) {
+						} else if (frame_ < 82) {
 							if (frame_ % 10 == 0) {
 								value4_ = (value4_ + 1) % 4;
 							}
@@ -1389,7 +1389,7 @@ namespace form
 								}
 							} else if (fukubikiData.costType_ == 1) {
 								if (apdat_.GetMedal () < cost) {
-									dialog_ = apdat_.ExecEvent (TYPE_GET_ITEM);
+									dialog_ = apdat_.ExecEvent (96);
 									
 									dialog_.dialogId_ = DLGID_TICKET;
 									return Push (dialog_);
@@ -1424,7 +1424,7 @@ namespace form
 								int index = AppData.Random (ary1_.Size ());
 								if (fukubikiData.type_ != 2) {
 									index = -1;
-									int ran = AppData.Random (TYPE_HENSHIN_LIST);
+									int ran = AppData.Random (100);
 							
 									int overflow = 0;
 									int[] frate_ = fukubikiData.ratio_;
@@ -1632,17 +1632,17 @@ namespace form
 					equip_.equipData_.AddStar (1);
 				}
 				if (frame_ >= 80 && equip_.equipData_.star_ > 1) {
-					if (!apdat_.CheckAlreadyEvent (TYPE_NEW_KICHI_EQUIP)) {
-						apdat_.ExecEvent (TYPE_NEW_KICHI_EQUIP);
+					if (!apdat_.CheckAlreadyEvent (126)) {
+						apdat_.ExecEvent (126);
 					}
 				}
 				if (canvas_.CheckKeyPulse (1048576) && frame_ >= 20) {
-					if (frame_ < TYPE_ZIGYOU_SKILL_LIST2) {
-						frame_ = TYPE_ZIGYOU_SKILL_LIST2;
+					if (frame_ < 79) {
+						frame_ = 79;
 					} else {
 						
 						equip_.equipData_.new_ = false;
-						if (select_ == TYPE_HENSHIN_LIST) {
+						if (select_ == 100) {
 							Pop ();
 							SubForm dialog = new SubForm (TYPE_KAIZOU_LIST);
 							dialog.equip_ = equip_;

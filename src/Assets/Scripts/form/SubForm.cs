@@ -26,7 +26,7 @@ namespace form {
 				int ei_=eventIds_[0];
 				resEvents_[ei_].seb[0].DrawFrame(g,VIEW_W/2,VIEW_H,resEvents_[ei_].img,0,-1);
 
-				int[] pt_=DrawFullTitle(g,LT("パトロール"),TYPE_HENSHIN_LIST);
+				int[] pt_=DrawFullTitle(g,LT("パトロール"),100);
 
 				int cap_w_=220,cap_h_=48;
 				for(int i=0;i<ary1_.Size();i++){
@@ -35,10 +35,10 @@ namespace form {
 					int x_=(VIEW_W-cap_w_)/2;
 					int y_=38+(cap_h_+1)*i+(VIEW_H+22-240)/2;
 					if(od_.state_!=1){
-						g.SetRenderMode(1,DLGID_TICKET,TYPE_ZIGYOU_TOP);
+						g.SetRenderMode(1,DLGID_TICKET,55);
 					}
 					int[] data_ =apdat_.FillCaption3(g,x_,y_,cap_w_,cap_h_,
-						Graphics.GetColorOfRGB(80,105,TYPE_ZIGYOU_BAISYUU_LOSE),Graphics.GetColorOfRGB(148,208,227),Graphics.GetColorOfRGB(66,188,227));
+						Graphics.GetColorOfRGB(80,105,83),Graphics.GetColorOfRGB(148,208,227),Graphics.GetColorOfRGB(66,188,227));
 					if(od_.state_!=1){
 						g.SetRenderMode(0,255,0);
 					}
@@ -48,7 +48,7 @@ namespace form {
 						g.DrawString(LT("チームを増やす"),data_[0]+67+42,data_[1]+data_[3]/2,34);
 
 						GameView.AddTouch(g,35,data_[0],data_[1],data_[2],data_[3],
-							131072|(i*TYPE_HENSHIN_LIST)+3,TouchOption.Create(4).Margin(0,0,0,0));
+							131072|(i*100)+3,TouchOption.Create(4).Margin(0,0,0,0));
 					}else if(!od_.IsRunPatrol()){//パトロール準備中（メンバー一覧表示）
 						for(int j_=0;j_<5;j_++){
 							int human_idx_=4-j_;
@@ -61,29 +61,29 @@ namespace form {
 									apdat_.DrawFukidashi2(g,LT("出動できます"),x2_,y2_-22+loopCounter_/20%2);
 								}
 							}else{
-								apdat_.resCom_.seb[TYPE_STAGE_SUSPEND].DrawFrame(g,x2_-2,y2_,apdat_.resCom_.img,0,-1);
+								apdat_.resCom_.seb[107].DrawFrame(g,x2_-2,y2_,apdat_.resCom_.img,0,-1);
 							}
 						}
 
-						apdat_.resInterface_.seb[28].DrawFrame(g,data_[0]+TYPE_FRIND_LIST+16,data_[1]+6,apdat_.resInterface_.img,0,-1);
-						AppData.DrawString(g,LT("出動"),data_[0]+TYPE_FRIND_LIST+36+16,data_[1]+6+4,Graphics.GetColorOfRGB(73,70,TYPE_EMPLOY_MENU),2,10);
-						GameView.AddTouch(g,40,data_[0]+TYPE_FRIND_LIST+16,data_[1]+6,71,17,
-							131072|(i*TYPE_HENSHIN_LIST),TouchOption.Create(4).Margin(10,10, 5, 5));
-						apdat_.resInterface_.seb[28].DrawFrame(g,data_[0]+TYPE_FRIND_LIST+16,data_[1]+26,apdat_.resInterface_.img,0,-1);
-						AppData.DrawString(g,LT("ﾒﾝﾊﾞｰ変更"),data_[0]+TYPE_FRIND_LIST+36+16,data_[1]+26+4,Graphics.GetColorOfRGB(73,70,TYPE_EMPLOY_MENU),2,10);
-						GameView.AddTouch(g,40,data_[0]+TYPE_FRIND_LIST+16,data_[1]+26,71,17,
-							131072|(i*TYPE_HENSHIN_LIST)+1,TouchOption.Create(4).Margin(10,10, 5, 5));
+						apdat_.resInterface_.seb[28].DrawFrame(g,data_[0]+122+16,data_[1]+6,apdat_.resInterface_.img,0,-1);
+						AppData.DrawString(g,LT("出動"),data_[0]+122+36+16,data_[1]+6+4,Graphics.GetColorOfRGB(73,70,68),2,10);
+						GameView.AddTouch(g,40,data_[0]+122+16,data_[1]+6,71,17,
+							131072|(i*100),TouchOption.Create(4).Margin(10,10, 5, 5));
+						apdat_.resInterface_.seb[28].DrawFrame(g,data_[0]+122+16,data_[1]+26,apdat_.resInterface_.img,0,-1);
+						AppData.DrawString(g,LT("ﾒﾝﾊﾞｰ変更"),data_[0]+122+36+16,data_[1]+26+4,Graphics.GetColorOfRGB(73,70,68),2,10);
+						GameView.AddTouch(g,40,data_[0]+122+16,data_[1]+26,71,17,
+							131072|(i*100)+1,TouchOption.Create(4).Margin(10,10, 5, 5));
 
 						//メンバーのコスト超過表示
 						if(od_.GetFriendCost()>apdat_.GetCostMax()){
-							apdat_.resCom_.seb[TYPE_ZIGYOU_SKILL_LIST].DrawFrame(g,data_[0]+2,data_[1]+4,apdat_.resCom_.img,0,-1);
-							apdat_.DrawSlushNum(g,25,data_[0]+2+TYPE_SOUBI_KAIHATSU3,data_[1]+3,od_.GetFriendCost(),apdat_.GetCostMax(),1);
+							apdat_.resCom_.seb[59].DrawFrame(g,data_[0]+2,data_[1]+4,apdat_.resCom_.img,0,-1);
+							apdat_.DrawSlushNum(g,25,data_[0]+2+52,data_[1]+3,od_.GetFriendCost(),apdat_.GetCostMax(),1);
 						}
 					}else{//パトロール中（時間表示）
 						StageGroupData sgd_=apdat_.stageGroupData_[od_.stageGroupId_];
 						g.ClipRect(data_[0]+2,data_[1]+2,data_[2]-4,data_[3]-4,true);
 						for(int k_=0;k_<2;k_++){
-							apdat_.resStageBG_.seb[sgd_.stageBGSeb_].DrawFrame(g,data_[0]+k_*TYPE_SOUBI_IPPAI,data_[1]+TYPE_DEBUG_TIMEADVANCE,apdat_.resStageBG_.img,0,-1);
+							apdat_.resStageBG_.seb[sgd_.stageBGSeb_].DrawFrame(g,data_[0]+k_*120,data_[1]+110,apdat_.resStageBG_.img,0,-1);
 						}
 						g.PopClip();
 						for(int j_=0;j_<5;j_++){
@@ -97,9 +97,9 @@ namespace form {
 							}
 						}
 
-						apdat_.DrawTimeImage(g,od_.second_,data_[0]+data_[2]-2,data_[1]+data_[3]-2,TYPE_EMPLOY_MENU,false);
+						apdat_.DrawTimeImage(g,od_.second_,data_[0]+data_[2]-2,data_[1]+data_[3]-2,68,false);
 
-						g.SetRenderMode(1,128,TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(1,128,127);
 						g.SetColor(AppData.COLOR_BLACK);
 						int name_w_=data_[2]/2-2;
 						g.FillRect(data_[0]+data_[2]-name_w_-2,data_[1]+2,name_w_,15);
@@ -108,27 +108,27 @@ namespace form {
 						TextLayout.Draw(g,name_,data_[0]+data_[2]-name_w_-2,data_[1]+2,name_w_,15,AppData.COLOR_WHITE,0,36);
 
 						int sx_=data_[0]+data_[2]-20;
-						if(sx_+(TYPE_ZIDOU_SETTEI)>VIEW_W)sx_=VIEW_W-(TYPE_ZIDOU_SETTEI);
+						if(sx_+(84)>VIEW_W)sx_=VIEW_W-(84);
 						apdat_.resInterface_.seb[27].DrawFrame(g,sx_,data_[1]+18,apdat_.resInterface_.img,0,-1);
-						int tansyuku_x_=apdat_.DrawNumImage(g,4,string.Empty,(long)od_.GetTansyukuTicket(),string.Empty,sx_+(TYPE_ZIDOU_SETTEI)-6,data_[1]+21,0,4);
-						apdat_.resCom_.seb[TYPE_BUILD_GROUP_LIST].DrawFrame(g,tansyuku_x_-18,data_[1]+21-2,apdat_.resCom_.img,0,-1);
+						int tansyuku_x_=apdat_.DrawNumImage(g,4,string.Empty,(long)od_.GetTansyukuTicket(),string.Empty,sx_+(84)-6,data_[1]+21,0,4);
+						apdat_.resCom_.seb[93].DrawFrame(g,tansyuku_x_-18,data_[1]+21-2,apdat_.resCom_.img,0,-1);
 
 
 						GameView.AddTouch(g,40,sx_+(Language.English()?-48:0),data_[1]+18,
-							(TYPE_ZIDOU_SETTEI)+(Language.English()?48:0),17,
-							131072|(i*TYPE_HENSHIN_LIST)+2,TouchOption.Create(4).Margin(10,10, 10, 10));
+							(84)+(Language.English()?48:0),17,
+							131072|(i*100)+2,TouchOption.Create(4).Margin(10,10, 10, 10));
 
-						data_ =apdat_.FillCaption3(g,data_[0]-TYPE_SOUBI_KAIHATSU3+2,data_[1]+(data_[3]-28)/2,TYPE_SOUBI_KAIHATSU3,28,
-							AppData.COLOR_RED,AppData.COLOR_WHITE,Graphics.GetColorOfRGB(DLGID_TICKET,53,(TYPE_ZIDOU_SETTEI)));
+						data_ =apdat_.FillCaption3(g,data_[0]-52+2,data_[1]+(data_[3]-28)/2,52,28,
+							AppData.COLOR_RED,AppData.COLOR_WHITE,Graphics.GetColorOfRGB(DLGID_TICKET,53,(84)));
 						TextLayout.Draw(g,LT("中断"),data_[0],data_[1],data_[2],data_[3],AppData.COLOR_WHITE,0,34);
-						GameView.AddTouch(g,35,data_[0],data_[1],(TYPE_ZIDOU_SETTEI),17,
-							131072|(i*TYPE_HENSHIN_LIST)+4,TouchOption.Create(4).Margin(10,10,10,10));
+						GameView.AddTouch(g,35,data_[0],data_[1],(84),17,
+							131072|(i*100)+4,TouchOption.Create(4).Margin(10,10,10,10));
 					}
 				}
-				apdat_.DrawFukidashiBottom(g,LT("パトロールでアイテムをGET!!"),(VIEW_W-cap_w_)/2,VIEW_H-26,cap_w_,Graphics.GetColorOfRGB(16,TYPE_BUILD_LEVEL_UP_CONFIRM,255));
+				apdat_.DrawFukidashiBottom(g,LT("パトロールでアイテムをGET!!"),(VIEW_W-cap_w_)/2,VIEW_H-26,cap_w_,Graphics.GetColorOfRGB(16,95,255));
 
 				if(Language.Japanese()) {
-					apdat_.resCom_.seb[41].DrawFrame(g,VIEW_W/2+TYPE_NEW_HERO,VIEW_H+3,apdat_.resCom_.img,0,-1);
+					apdat_.resCom_.seb[41].DrawFrame(g,VIEW_W/2+85,VIEW_H+3,apdat_.resCom_.img,0,-1);
 				}
 			}else if(type_==73){
 				g.SetColor(AppData.COLOR_BLACK);
@@ -136,13 +136,13 @@ namespace form {
 				int ei_=eventIds_[0];
 				resEvents_[ei_].seb[0].DrawFrame(g,VIEW_W/2,VIEW_H,resEvents_[ei_].img,0,-1);
 
-				int[] pt_=DrawFullTitle(g,LT("パトロール先を\n選択してください"),TYPE_HENSHIN_LIST);
+				int[] pt_=DrawFullTitle(g,LT("パトロール先を\n選択してください"),100);
 
 				int[] data_ =apdat_.DrawCommandButton01a(g,null,(VIEW_W-242)/2,34,242,24,
-					Graphics.GetColorOfRGB(TYPE_HIKKOSHI_RESIDENT,TYPE_TICKET_RIREKI,TYPE_HIKKOSHI_RESIDENT),Graphics.GetColorOfRGB(TYPE_BUILD_INFO2,TYPE_BUILD_INFO2,TYPE_BUILD_INFO2),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(251,251,251),Graphics.GetColorOfRGB(158,255,158));
+					Graphics.GetColorOfRGB(117,118,117),Graphics.GetColorOfRGB(136,136,136),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(251,251,251),Graphics.GetColorOfRGB(158,255,158));
 				g.SetColor(AppData.COLOR_BLACK);
 				g.DrawString(LT("行き先"),data_[0]+26,data_[1]+data_[3]/2,32);
-				g.DrawString(LT("報酬"),data_[0]+data_[2]-TYPE_PATROL_FINISH,data_[1]+data_[3]/2,32);
+				g.DrawString(LT("報酬"),data_[0]+data_[2]-76,data_[1]+data_[3]/2,32);
 
 				int wnd_oy_=58;
 
@@ -178,11 +178,11 @@ namespace form {
 
 						int[] data2_=apdat_.DrawCommandButton01a(g,null,px_,py_,242,
 							24,
-							Graphics.GetColorOfRGB(TYPE_HIKKOSHI_RESIDENT,TYPE_TICKET_RIREKI,TYPE_HIKKOSHI_RESIDENT),Graphics.GetColorOfRGB(TYPE_BUILD_INFO2,TYPE_BUILD_INFO2,TYPE_BUILD_INFO2),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(251,251,251),Graphics.GetColorOfRGB(223,223,223));
+							Graphics.GetColorOfRGB(117,118,117),Graphics.GetColorOfRGB(136,136,136),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(251,251,251),Graphics.GetColorOfRGB(223,223,223));
 
 						apdat_.resCom_.seb[34].DrawFrame(g,data2_[0]+2,data2_[1]+2,apdat_.resCom_.img,sgd_.rank_,-1);
 
-						g.ClipRect(0,data2_[1],data_[0]+data_[2]-TYPE_PATROL_FINISH,data2_[3],true);
+						g.ClipRect(0,data2_[1],data_[0]+data_[2]-76,data2_[3],true);
 
 						TextLayout.Draw(LF("10,,"),g,sgd_.GetName(),data2_[0]+20,data2_[1],data2_[2]-20,data2_[3],AppData.COLOR_BLACK,0,33);
 
@@ -190,7 +190,7 @@ namespace form {
 
 						//報酬アイテム
 						for(int j=0;j<sgd_.items_.Length;j++){
-							int item_x_=data2_[0]+data2_[2]-TYPE_PATROL_FINISH+j*18;
+							int item_x_=data2_[0]+data2_[2]-76+j*18;
 							int item_y_=data2_[1]+2;
 
 							ItemData itemData_=apdat_.itemData_[sgd_.items_[j][0]];
@@ -202,7 +202,7 @@ namespace form {
 
 							apdat_.DrawSebScale2(g,item_x_,item_y_,apdat_.resCom_.seb[170],seb_,0,50,null);
 							apdat_.DrawNumImage(g,10,string.Empty,
-								sgd_.items_[j][1],string.Empty,item_x_+16,item_y_+16,0,TYPE_EMPLOY_MENU);
+								sgd_.items_[j][1],string.Empty,item_x_+16,item_y_+16,0,68);
 						}
 					}
 					AddScrollListTouch(g,px_,py_,242,24,wnd_oy_,ss_h_,i);
@@ -215,7 +215,7 @@ namespace form {
 				int ei_=eventIds_[0];
 				resEvents_[ei_].seb[0].DrawFrame(g,VIEW_W/2,VIEW_H,resEvents_[ei_].img,0,-1);
 
-				int[] pt_=DrawFullTitle(g,LT("パトロール"),TYPE_HENSHIN_LIST);
+				int[] pt_=DrawFullTitle(g,LT("パトロール"),100);
 
 				int caption_w_=DLGID_TICKET;
 				int wc_h_=33;
@@ -223,7 +223,7 @@ namespace form {
 				if(Language.English()) {
 					wh_w_+=20;
 				}
-				int wr_h_=TYPE_ITEM_USE;
+				int wr_h_=103;
 				int tail_h_=212-170;
 				int ap_h_=32;
 
@@ -287,9 +287,9 @@ namespace form {
 						seb_ =presentItemData_.icon_;
 					}
 
-					apdat_.DrawSebScale2(g,ix_,iy_,apdat_.resCom_.seb[170],seb_,0,TYPE_HENSHIN_LIST,null);
+					apdat_.DrawSebScale2(g,ix_,iy_,apdat_.resCom_.seb[170],seb_,0,100,null);
 					apdat_.DrawNumImage(g,21,string.Empty,
-						sgd_.items_[i][1],string.Empty,ix_+32,iy_+32,0,TYPE_EMPLOY_MENU);
+						sgd_.items_[i][1],string.Empty,ix_+32,iy_+32,0,68);
 				}
 				if(!AppData.IsJapaneseStyle()){
 					g.PopFont();
@@ -300,22 +300,22 @@ namespace form {
 				g.DrawString(LT("隊員"),cap_x_+4,y_+wr_h_+1+4);
 				for(int i=0;i<5;i++){
 					int human_idx_=4-i;
-					int x2_=cap_x_+TYPE_ZIGYOU_BAISYUU_WIN+i*12;
+					int x2_=cap_x_+82+i*12;
 					int y2_=y_+wr_h_+1+tail_h_-4;
 					if(human_idx_<teamData_.humans_.Size()){
 						Human human_=teamData_.humans_.ElementAt(human_idx_);
 						human_.DrawHuman(g,x2_,y2_,1,0);
 					}else{
-						apdat_.resCom_.seb[TYPE_STAGE_SUSPEND].DrawFrame(g,x2_-2,y2_,apdat_.resCom_.img,0,-1);
+						apdat_.resCom_.seb[107].DrawFrame(g,x2_-2,y2_,apdat_.resCom_.img,0,-1);
 					}
 				}
 				if(teamData_.GetFriendCost()>apdat_.GetCostMax()){
-					apdat_.resCom_.seb[TYPE_ZIGYOU_SKILL_LIST].DrawFrame(g,cap_x_,y_+wr_h_+1+tail_h_-12,apdat_.resCom_.img,0,-1);
-					apdat_.DrawSlushNum(g,25,cap_x_+2+TYPE_SOUBI_KAIHATSU3,y_+wr_h_+1+tail_h_-12,teamData_.GetFriendCost(),apdat_.GetCostMax(),1);
+					apdat_.resCom_.seb[59].DrawFrame(g,cap_x_,y_+wr_h_+1+tail_h_-12,apdat_.resCom_.img,0,-1);
+					apdat_.DrawSlushNum(g,25,cap_x_+2+52,y_+wr_h_+1+tail_h_-12,teamData_.GetFriendCost(),apdat_.GetCostMax(),1);
 				}
 
 				int[] data2_=apdat_.DrawGradationBox(g,cap_x_,y_+wr_h_+1+tail_h_+1,caption_w_,ap_h_,
-					Graphics.GetColorOfRGB(87,TYPE_KIYAKU,6),Graphics.GetColorOfRGB(251,254,227),Graphics.GetColorOfRGB(251,254,227),Graphics.GetColorOfRGB(247,254,TYPE_CONTINUE2),0f);
+					Graphics.GetColorOfRGB(87,111,6),Graphics.GetColorOfRGB(251,254,227),Graphics.GetColorOfRGB(251,254,227),Graphics.GetColorOfRGB(247,254,135),0f);
 
 				TextLayout.Draw(g,LT("パトロール開始"),data2_[0],data2_[1],data2_[2],data2_[3],Graphics.GetColorOfRGB(50,53,54),0,34);
 
@@ -346,7 +346,7 @@ namespace form {
 					Human human_=(Human)ary1_.ElementAt(i);
 					int model_id_=1;
 					if(i==0 && human_.state_==0) {
-						model_id_ = TYPE_KAIZOU_LIST;
+						model_id_ = 77;
 					}
 					if(human_.state_==21) {
 						model_id_ = 6;
@@ -383,7 +383,7 @@ namespace form {
 							}
 						}
 
-						apdat_.resCom_.seb[TYPE_STAGE_FAILE].DrawFrame(g,x2_,y2_,apdat_.resCom_.img,frame3_,-1);
+						apdat_.resCom_.seb[37].DrawFrame(g,x2_,y2_,apdat_.resCom_.img,frame3_,-1);
 
 						if(frame3_!=10){
 							apdat_.DrawFukidashiBox(g,(int)x2_,(int)y2_-12,36);
@@ -393,7 +393,7 @@ namespace form {
 				}
 
 				int[] data_ =apdat_.FillCaption3(g,(VIEW_W-KIGYOU_SKILL_LIST_W)/2,23,KIGYOU_SKILL_LIST_W,24,
-					Graphics.GetColorOfRGB(155,150,TYPE_HENSHIN_DETAIL),Graphics.GetColorOfRGB(249,232,22),Graphics.GetColorOfRGB(255,255,212));
+					Graphics.GetColorOfRGB(155,150,101),Graphics.GetColorOfRGB(249,232,22),Graphics.GetColorOfRGB(255,255,212));
 				TextLayout.Draw(g,LT("パトロール結果"),data_[0],data_[1],data_[2],data_[3],AppData.COLOR_BLACK,0,34);
 
 
@@ -402,7 +402,7 @@ namespace form {
 				string message_=StringUtil.Replace(LT("<0>チームが帰還"),humanData_.GetName());
 
 				if(page_==1){
-					g.SetRenderMode(1,128,TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1,128,127);
 					g.SetColor(AppData.COLOR_WHITE);
 					g.FillRect(0,0,VIEW_W,VIEW_H);
 					g.SetRenderMode(0,255,0);
@@ -431,11 +431,11 @@ namespace form {
 						}
 
 						int[] data2_ =apdat_.DrawBackBox(g,item_wnd_x_,item_wnd_y_,36,36,
-							Graphics.GetColorOfRGB(0,255,0),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(TYPE_ZISSEKI_GET,239,TYPE_ZISSEKI_GET));
+							Graphics.GetColorOfRGB(0,255,0),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(115,239,115));
 
-						apdat_.DrawSebScale2(g,item_wnd_x_+2,item_wnd_y_+2,apdat_.resCom_.seb[170],seb_,0,TYPE_HENSHIN_LIST,null);
+						apdat_.DrawSebScale2(g,item_wnd_x_+2,item_wnd_y_+2,apdat_.resCom_.seb[170],seb_,0,100,null);
 						apdat_.DrawNumImage(g,21,string.Empty,
-							stageGroupData_.items_[i][1],string.Empty,item_wnd_x_+36,item_wnd_y_+36,0,TYPE_EMPLOY_MENU);
+							stageGroupData_.items_[i][1],string.Empty,item_wnd_x_+36,item_wnd_y_+36,0,68);
 						if(alpha_!=255){
 							g.SetRenderMode(0,255,0);
 						}
@@ -443,10 +443,10 @@ namespace form {
 				}
 
 				apdat_.DrawFukidashiBottom(g,message_,(VIEW_W-230)/2,VIEW_H-46,230,
-					Graphics.GetColorOfRGB(16,TYPE_BUILD_LEVEL_UP_CONFIRM,255));
+					Graphics.GetColorOfRGB(16,95,255));
 
 				if(Language.Japanese()) {
-					apdat_.resCom_.seb[41].DrawFrame(g,VIEW_W/2+TYPE_NEW_HERO,VIEW_H-17,apdat_.resCom_.img,0,-1);
+					apdat_.resCom_.seb[41].DrawFrame(g,VIEW_W/2+85,VIEW_H-17,apdat_.resCom_.img,0,-1);
 				}
 
 				//テレビの描写
@@ -455,23 +455,23 @@ namespace form {
 				g.SetColor(AppData.COLOR_BLACK);
 				g.DrawString("LIVE",VIEW_W-28,26,4);
 
-				if(anm_==0)AppData.DrawGradation(g,20,20,VIEW_W-40,VIEW_H-TYPE_ITEM_SHOP,Graphics.GetColorOfRGB(156,156,156),Graphics.GetColorOfRGB(TYPE_ZIGYOU_SKILL_LIST2,TYPE_ZIGYOU_SKILL_LIST2,TYPE_ZIGYOU_SKILL_LIST2));
+				if(anm_==0)AppData.DrawGradation(g,20,20,VIEW_W-40,VIEW_H-39,Graphics.GetColorOfRGB(156,156,156),Graphics.GetColorOfRGB(79,79,79));
 				else if(anm_<=6){
-					AppData.DrawGradation(g,20,20,VIEW_W-40,VIEW_H-TYPE_ITEM_SHOP,Graphics.GetColorOfRGB(156,156,156),Graphics.GetColorOfRGB(TYPE_ZIGYOU_SKILL_LIST2,TYPE_ZIGYOU_SKILL_LIST2,TYPE_ZIGYOU_SKILL_LIST2));
+					AppData.DrawGradation(g,20,20,VIEW_W-40,VIEW_H-39,Graphics.GetColorOfRGB(156,156,156),Graphics.GetColorOfRGB(79,79,79));
 					int y_=Graph.Easing(20,(VIEW_H),(6),anm_,0);
-					g.ClipRect(20,20,(VIEW_W-40),(VIEW_H-TYPE_ITEM_SHOP),true);
+					g.ClipRect(20,20,(VIEW_W-40),(VIEW_H-39),true);
 					AppData.DrawGradation(g,20,y_,VIEW_W-40,12,Graphics.GetColorOfRGB(176,174,158),Graphics.GetColorOfRGB(255,246,181));
 					AppData.DrawGradation(g,20,y_+12,VIEW_W-40,12,Graphics.GetColorOfRGB(255,246,181),Graphics.GetColorOfRGB(176,174,158));
 					g.PopClip();
 				}
 				else if(anm_<=10){
 					g.SetColor(AppData.COLOR_WHITE);
-					g.FillRect(20,20,VIEW_W-40,VIEW_H-TYPE_ITEM_SHOP);
+					g.FillRect(20,20,VIEW_W-40,VIEW_H-39);
 				}
 				else if(anm_<=14){
-					g.SetRenderMode(1,128,TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1,128,127);
 					g.SetColor(AppData.COLOR_BLACK);
-					g.FillRect(20,20,VIEW_W-40,VIEW_H-TYPE_ITEM_SHOP);
+					g.FillRect(20,20,VIEW_W-40,VIEW_H-39);
 					g.SetRenderMode(0,255,0);
 				}
 
@@ -486,11 +486,11 @@ namespace form {
 				}
 			}else if(type_==TYPE_KAIZOU_LIST){
 				int ei_=eventIds_[0];
-				if(debug_)g.SetRenderMode(0,128,TYPE_HAZIMETE_FRIEND);
+				if(debug_)g.SetRenderMode(0,128,127);
 				resEvents_[ei_].seb[0].DrawFrame(g,VIEW_W/2,VIEW_H,resEvents_[ei_].img,0,-1);
 				if(debug_)g.SetRenderMode(0,255,0);
 
-				int[] pt_=DrawFullTitle(g,LT("変身スーツの改造一覧"),TYPE_HENSHIN_LIST);
+				int[] pt_=DrawFullTitle(g,LT("変身スーツの改造一覧"),100);
 
 				int wnd_oy_=36;
 
@@ -524,7 +524,7 @@ namespace form {
 
 
 					if(equip_.equipData_.star_<row_[2]){
-						g.SetRenderMode(0,128,TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(0,128,127);
 					}
 					int[] data2_=apdat_.DrawListRow(g,px_,py_,240,i==select_);
 
@@ -572,15 +572,15 @@ namespace form {
 
 
 					}
-					TextLayout.Draw(g,name_,data2_[0]+8+30,data2_[1],data2_[2]-8-30-TYPE_SOUBI_KAIHATSU3,(data2_[3]-6),AppData.COLOR_BLACK,0,33);
+					TextLayout.Draw(g,name_,data2_[0]+8+30,data2_[1],data2_[2]-8-30-52,(data2_[3]-6),AppData.COLOR_BLACK,0,33);
 
 					if(equip_.equipData_.star_<row_[2]){
 						int x_=apdat_.DrawNumImage(g,20,string.Empty,(long)row_[2],string.Empty,data2_[0]+data2_[2]-5,data2_[1]+data2_[3]/2,0,36);
 						apdat_.resCom_.seb[71].DrawFrame(g,x_-12,data2_[1]+7,apdat_.resCom_.img,1,-1);
-						apdat_.resCom_.seb[TYPE_GATYA_TOP].DrawFrame(g,x_-12-19,data2_[1],apdat_.resCom_.img,0,-1);
+						apdat_.resCom_.seb[99].DrawFrame(g,x_-12-19,data2_[1],apdat_.resCom_.img,0,-1);
 					}else if(row_[3]==0){
 						int x_=apdat_.DrawNumImage(g,20,string.Empty,(long)row_[1],string.Empty,data2_[0]+data2_[2]-9,data2_[1]+data2_[3]/2,0,36);
-						apdat_.resCom_.seb[TYPE_VERSIONUP].DrawFrame(g,x_-17,data2_[1]+4,apdat_.resCom_.img,0,-1);
+						apdat_.resCom_.seb[106].DrawFrame(g,x_-17,data2_[1]+4,apdat_.resCom_.img,0,-1);
 
 					}else if(equip_.GetSkill()==skillData_){//すでに装備中のスキル
 						if(draw_/10%2==0)AppData.DrawStringBold(g,LT("装備中"),data2_[0]+data2_[2]-9,data2_[1]+data2_[3]/2-2,AppData.COLOR_RED,AppData.COLOR_WHITE,36,12,false);
@@ -602,9 +602,9 @@ namespace form {
 				}
 				g.PopClip();
 
-				int[] data_ =apdat_.FillCaption3(g,VIEW_W-TYPE_KAIZOU_LIST,wnd_oy_,TYPE_PATROL_FINISH,35,
-					Graphics.GetColorOfRGB(255,0,0),Graphics.GetColorOfRGB(248,TYPE_TIME_CAPSUL2,255),Graphics.GetColorOfRGB(252,204,255));
-				apdat_.resCom_.seb[TYPE_VERSIONUP].DrawFrame(g,data_[0]+data_[2]/2-16,data_[1]+20-4,apdat_.resCom_.img,0,-1);
+				int[] data_ =apdat_.FillCaption3(g,VIEW_W-77,wnd_oy_,76,35,
+					Graphics.GetColorOfRGB(255,0,0),Graphics.GetColorOfRGB(248,138,255),Graphics.GetColorOfRGB(252,204,255));
+				apdat_.resCom_.seb[106].DrawFrame(g,data_[0]+data_[2]/2-16,data_[1]+20-4,apdat_.resCom_.img,0,-1);
 				apdat_.DrawNumImage(g,20,string.Empty,(long)equip_.equipData_.kaizouPoint_,string.Empty,data_[0]+data_[2]/2,data_[1]+20,0,1);
 
 				apdat_.resCom_.seb[199].DrawFrame(g,data_[0]+3,data_[1]+3,apdat_.resCom_.img,4,-1);
@@ -612,8 +612,8 @@ namespace form {
 				apdat_.resCom_.seb[71].DrawFrame(g,star_x_-12,data_[1]+5-2,apdat_.resCom_.img,1,-1);
 
 				apdat_.DrawFukidashiBottom(g,LT("改造して変身ｽｰﾂを強化しましょう"),(VIEW_W-264)/2,VIEW_H-22,264, 
-					Graphics.GetColorOfRGB(16, TYPE_BUILD_LEVEL_UP_CONFIRM, 255));
-				apdat_.resCom_.seb[105].DrawFrame(g,VIEW_W/2+TYPE_DEBUG_TIMEADVANCE,VIEW_H+3,apdat_.resCom_.img,0,-1);//はいボタン
+					Graphics.GetColorOfRGB(16, 95, 255));
+				apdat_.resCom_.seb[105].DrawFrame(g,VIEW_W/2+110,VIEW_H+3,apdat_.resCom_.img,0,-1);//はいボタン
 
 			}else if(type_==TYPE_KAIZOU_MAIN){
 				int anm_=GetAnimationFrame(frame_,10,1);
@@ -624,7 +624,7 @@ namespace form {
 
 				//背景
 				int ei_=eventIds_[0];
-				if(debug_)g.SetRenderMode(0,128,TYPE_HAZIMETE_FRIEND);
+				if(debug_)g.SetRenderMode(0,128,127);
 				resEvents_[ei_].seb[0].DrawFrame(g,VIEW_W/2,VIEW_H,resEvents_[ei_].img,0,-1);
 				if(debug_)g.SetRenderMode(0,255,0);
 
@@ -632,7 +632,7 @@ namespace form {
 				resEvents_[ei_].seb[2].DrawFrame(g,VIEW_W/2,VIEW_H/2+56,resEvents_[ei_].img,0,-1);
 
 				//キャラクター
-				apdat_.DrawBattleCharacter(g,VIEW_W/2,VIEW_H/2+56-33,21,0,0,equip_.equipData_.GetBattleBodyImgId(),TYPE_HENSHIN_LIST,0,null, null);
+				apdat_.DrawBattleCharacter(g,VIEW_W/2,VIEW_H/2+56-33,21,0,0,equip_.equipData_.GetBattleBodyImgId(),100,0,null, null);
 
 				//グラス
 				resEvents_[ei_].seb[1].DrawFrame(g,VIEW_W/2,VIEW_H/2+56,resEvents_[ei_].img,0,-1);
@@ -647,20 +647,20 @@ namespace form {
 					int alpha=Graph.Easing(255,0,20,anm3_,-80);
 					if(alpha>0){
 						g.SetRenderMode(1,alpha,255);
-						apdat_.DrawSebScale2(g,VIEW_W/2,VIEW_H/2+56-53,resEvents_[ei_].seb[15],0,TYPE_HENSHIN_LIST,null,null);
+						apdat_.DrawSebScale2(g,VIEW_W/2,VIEW_H/2+56-53,resEvents_[ei_].seb[15],0,100,null,null);
 						g.SetRenderMode(0,255,0);
 					}
 				}else if(anm2_>0){
 					int alpha=Graph.Easing(0,255,20,anm2_,0);
 					g.SetRenderMode(1,alpha,255);
-					apdat_.DrawSebScale2(g,VIEW_W/2,VIEW_H/2+56-53,resEvents_[ei_].seb[15],0,TYPE_HENSHIN_LIST,null,null);
+					apdat_.DrawSebScale2(g,VIEW_W/2,VIEW_H/2+56-53,resEvents_[ei_].seb[15],0,100,null,null);
 					g.SetRenderMode(0,255,0);
 				}
 				//プログレスバー
-				int[] data2_ =apdat_.FillCaption2(g,(VIEW_W-80)/2,VIEW_H/2+56-TYPE_TIME_CAPSUL,80,16,
-					Graphics.GetColorOfRGB(220,255,239),Graphics.GetColorOfRGB(TYPE_ZIGYOU_TOP,TYPE_ZIGYOU_TOP,TYPE_ZIGYOU_TOP));
+				int[] data2_ =apdat_.FillCaption2(g,(VIEW_W-80)/2,VIEW_H/2+56-104,80,16,
+					Graphics.GetColorOfRGB(220,255,239),Graphics.GetColorOfRGB(55,55,55));
 
-				int w_=anm_*(80-2)/TYPE_HENSHIN_LIST;
+				int w_=anm_*(80-2)/100;
 				g.ClipRect(data2_[0]+1,data2_[1]+1,w_,(data2_[3]-2),true);
 				AppData.DrawGradation(g,data2_[0]+1,data2_[1]+1,data2_[2]-2,data2_[3]-2,Graphics.GetColorOfRGB(30,SOUBI_KYOUKA_LIST_W,KICHI_SOUBI_LIST_W),Graphics.GetColorOfRGB(32,195,239),0f);
 				g.PopClip();
@@ -674,9 +674,9 @@ namespace form {
 
 				//改造中…
 				data2_ =apdat_.FillCaption2(g,(VIEW_W-207)/2,VIEW_H-38,207,31,
-					Graphics.GetColorOfRGB(10,TYPE_ZIGYOU_BAISYUU_WIN,TYPE_GATYA),Graphics.GetColorOfRGB(TYPE_RESIDENT_OWAKARE_LIST,213,178));
+					Graphics.GetColorOfRGB(10,82,45),Graphics.GetColorOfRGB(141,213,178));
 
-				AppData.DrawGradation(g,data2_[0]+2,data2_[1]+2,data2_[2]-4,data2_[3]-4,Graphics.GetColorOfRGB(TYPE_HENSHIN_LIST,TYPE_PATROL_FINISH,253),Graphics.GetColorOfRGB(42,22,205),0f);
+				AppData.DrawGradation(g,data2_[0]+2,data2_[1]+2,data2_[2]-4,data2_[3]-4,Graphics.GetColorOfRGB(100,76,253),Graphics.GetColorOfRGB(42,22,205),0f);
 
 				string text_=StringUtil.Replace(LT("<0> 改造中…"),equip_.equipData_.name_);
 
@@ -689,11 +689,11 @@ namespace form {
 					int frame2_=Graph.Easing(0,data2_[3],20,anm5_,80);
 
 					g.ClipRect(data2_[0],data2_[1]+2,data2_[2],data2_[3]-4,true);
-					TextLayout.Draw(g,text_,data2_[0],data2_[1]-frame2_,data2_[2],data2_[3],Graphics.GetColorOfRGB(TYPE_ZISSEKI_GET,TYPE_DEBUG_TIMEADVANCE,56),0,34);
+					TextLayout.Draw(g,text_,data2_[0],data2_[1]-frame2_,data2_[2],data2_[3],Graphics.GetColorOfRGB(115,110,56),0,34);
 					TextLayout.Draw(g,text2_,data2_[0],data2_[1]+data2_[3]-frame2_,data2_[2],data2_[3],AppData.COLOR_WHITE,0,34);
 					g.PopClip();
 				}else{
-					TextLayout.Draw(g,text_,data2_[0],data2_[1],data2_[2],data2_[3],Graphics.GetColorOfRGB(TYPE_ZISSEKI_GET,TYPE_DEBUG_TIMEADVANCE,56),0,34);
+					TextLayout.Draw(g,text_,data2_[0],data2_[1],data2_[2],data2_[3],Graphics.GetColorOfRGB(115,110,56),0,34);
 				}
 
 				int frame3_=frame_%apdat_.resCom_.seb[105].GetMaxFrame();
@@ -705,12 +705,12 @@ namespace form {
 				resEvents_[ei_].seb[0].DrawFrame(g,VIEW_W/2,VIEW_H,resEvents_[ei_].img,0,-1);
 
 				string title_=StringUtil.Replace(LT("スポット辞典 <0>個"),JString.ValueOf(ary1_.Size()));
-				int[] data_=DrawFullWindow(g,title_,TYPE_HENSHIN_DETAIL);
+				int[] data_=DrawFullWindow(g,title_,101);
 
 				int captionH_ =24;
 				int[] data2_ =apdat_.DrawWindow05(g,(VIEW_W-223)/2,60-captionH_,223,
 						captionH_,
-						AppData.COLOR_BLACK,Graphics.GetColorOfRGB(64,64,64),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(128,128,128),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(TYPE_CUSTOMER_LIST,SOUBI_KYOUKA_LIST_W,150));
+						AppData.COLOR_BLACK,Graphics.GetColorOfRGB(64,64,64),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(128,128,128),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(129,SOUBI_KYOUKA_LIST_W,150));
 
 				g.SetColor(AppData.COLOR_BLACK);
 				g.DrawString(LT("スポット名"),data2_[0]+6,data2_[1]+data2_[3]/2,32);
@@ -764,7 +764,7 @@ namespace form {
 					g.DrawString(LF("8,,"),ChipModel.PARAM_DETAIL_NAME[cd_.paramType_],value_x_-26-10+add_x_,data2_[1]+data2_[3]/2,33);
 					apdat_.resCom_.seb[165].DrawFrame(g,value_x_-41-10+add_x_,data2_[1]+6,apdat_.resCom_.img,cd_.paramType_,-1);
 					if(cd_.new_ && loopCounter_/10%2==0){//新規
-						apdat_.resCom_.seb[TYPE_GATYA].DrawFrame(g,data2_[0]+1,data2_[1]+1,apdat_.resCom_.img,0,-1);
+						apdat_.resCom_.seb[45].DrawFrame(g,data2_[0]+1,data2_[1]+1,apdat_.resCom_.img,0,-1);
 					}
 
 					AddScrollListTouch(g,px_,py_,223,26,
@@ -776,7 +776,7 @@ namespace form {
 				resEvents_[ei_].seb[0].DrawFrame(g,VIEW_W/2,VIEW_H,resEvents_[ei_].img,0,-1);
 
 				string title_=StringUtil.Replace(LT("スポット辞典 <0>個"),JString.ValueOf(ary1_.Size()));
-				int[] data_=DrawFullWindow(g,title_,TYPE_HENSHIN_DETAIL);
+				int[] data_=DrawFullWindow(g,title_,101);
 
 				int captionH_ =36;
 				int wnd_x_ =(VIEW_W-240*numMaxViewW_)/2;
@@ -810,14 +810,14 @@ namespace form {
 
 					int[] data2_ =apdat_.DrawWindow05(g,px_,py_,240,
 						24,
-						AppData.COLOR_BLACK,Graphics.GetColorOfRGB(64,64,64),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(128,128,128),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(TYPE_CUSTOMER_LIST,SOUBI_KYOUKA_LIST_W,150));
+						AppData.COLOR_BLACK,Graphics.GetColorOfRGB(64,64,64),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(128,128,128),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(129,SOUBI_KYOUKA_LIST_W,150));
 
 					g.SetColor(AppData.COLOR_BLUE);
 					g.DrawString(LF("10,,"),cd_.name_,
 						data2_[0]+7,data2_[1]+data2_[3]/2,33);
 
 					if(cd_.new_ && loopCounter_/10%2==0){//新規
-						apdat_.resCom_.seb[TYPE_GATYA].DrawFrame(g,data2_[0]+1,data2_[1]+1,apdat_.resCom_.img,0,-1);
+						apdat_.resCom_.seb[45].DrawFrame(g,data2_[0]+1,data2_[1]+1,apdat_.resCom_.img,0,-1);
 					}
 
 					int value_x_ =apdat_.DrawNumImage(g,21,AppData.NUM_PLUS,(long)cd_.value_,string.Empty,
@@ -833,16 +833,16 @@ namespace form {
 
 					int winY_ =data2_[1]+data2_[3]-1;
 					data2_ =apdat_.DrawWindow05(g,px_,winY_,240,
-						TYPE_BOSS-data2_[3],
+						89-data2_[3],
 						AppData.COLOR_BLACK,Graphics.GetColorOfRGB(64,64,64),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(205,205,205));
 
-					int sw_=TYPE_ITEM_USE;
-					int sh_=TYPE_ZIGYOU_TOP;
+					int sw_=103;
+					int sh_=55;
 					for(int j=0;j<cd_.chips_.Length;j++){
 						int x2_=data2_[0]+6+(sw_+22)*j;
 
 						int y_=data2_[1]+5;
-						int[] data3_=apdat_.DrawBuildBack(g,x2_,y_,sw_,sh_,false,true,Graphics.GetColorOfRGB(240,TYPE_BUILD_INFO2,18),Graphics.GetColorOfRGB(240,TYPE_BUILD_INFO2,18));
+						int[] data3_=apdat_.DrawBuildBack(g,x2_,y_,sw_,sh_,false,true,Graphics.GetColorOfRGB(240,136,18),Graphics.GetColorOfRGB(240,136,18));
 
 						Vector<ChipModel> ary2_=cd_.GetChipModels(j);
 						if(ary2_.Size()==0)continue;
@@ -862,7 +862,7 @@ namespace form {
 						if(chipModel_.sizeWidth_==1){
 							x3_=data3_[0]+data3_[2]/2-w_*1;
 							y3_=data3_[1]+data3_[3]/2;
-							y4_=TYPE_HENSHIN_LIST;
+							y4_=100;
 						}
 
 						int frame3_=AppData.ClampMin(chipModel_.frame_,0);
@@ -872,14 +872,14 @@ namespace form {
 						g.PopClip();
 
 						//名前
-						g.SetRenderMode(1,128,TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(1,128,127);
 						g.SetColor(AppData.COLOR_WHITE);
 						g.FillRect(data3_[0]+3,data3_[1]+3,data3_[2]-6,11);
 						g.SetRenderMode(0,255,0);
 						AppData.DrawString(g,chipModel_.name_,data3_[0]+data3_[2]/2,data3_[1]+3+5,AppData.COLOR_BLUE,34,10);
 
 						if(ary2_.Size()>1){
-							g.SetRenderMode(1,128,TYPE_HAZIMETE_FRIEND);
+							g.SetRenderMode(1,128,127);
 							g.SetColor(AppData.COLOR_WHITE);
 							g.FillRect(data3_[0]+3,data3_[1]+data3_[3]-3-11,data3_[2]-6,11);
 							g.SetRenderMode(0,255,0);
@@ -887,7 +887,7 @@ namespace form {
 						}
 					}
 
-					apdat_.resNum_.seb[20].DrawFrame(g,data2_[0]+TYPE_SOUBI_LEVEL_UP,data2_[1]+28,apdat_.resNum_.img,12,-1);
+					apdat_.resNum_.seb[20].DrawFrame(g,data2_[0]+114,data2_[1]+28,apdat_.resNum_.img,12,-1);
 
 
 					AddScrollListTouch(g,px_,py_,240,90,
@@ -899,14 +899,14 @@ namespace form {
 				int alpha_=Graph.Easing(0,255,20,frame_,80);
 				if(debug_)g.SetRenderMode(1,alpha_,255-alpha_);
 
-				int[] data_ =apdat_.FillCaption3(g,(VIEW_W-KIGYOU_SKILL_LIST_W)/2,(VIEW_H-TYPE_ZISSEKI)/2+offset_y_,KIGYOU_SKILL_LIST_W,TYPE_ZISSEKI,
+				int[] data_ =apdat_.FillCaption3(g,(VIEW_W-KIGYOU_SKILL_LIST_W)/2,(VIEW_H-113)/2+offset_y_,KIGYOU_SKILL_LIST_W,113,
 					AppData.COLOR_WHITE,Graphics.GetColorOfRGB(188,184,226),Graphics.GetColorOfRGB(22,5,0));
 				g.ClipRect(data_[0]+2,data_[1]+2,data_[2]-4,data_[3]-4,true);
 
 				int ei_=eventIds_[0];
 				int alpha2_=alpha_*128/255;
 				if(debug_)g.SetRenderMode(1,alpha2_,255-alpha2_);
-				apdat_.DrawSebScale2(g,data_[0]+data_[2]/2,data_[1]+data_[3]/2,resEvents_[ei_].seb[15],0,TYPE_HENSHIN_LIST,null,null);
+				apdat_.DrawSebScale2(g,data_[0]+data_[2]/2,data_[1]+data_[3]/2,resEvents_[ei_].seb[15],0,100,null,null);
 				if(debug_)g.SetRenderMode(1,alpha_,255-alpha_);
 
 				for(int i=0;i<2;i++){
@@ -942,7 +942,7 @@ namespace form {
 
 				int ei_=eventIds_[0];
 
-				int[] pt_=DrawFullTitle2(g,string.Empty,TYPE_HENSHIN_LIST);
+				int[] pt_=DrawFullTitle2(g,string.Empty,100);
 
 				int[] data_=new int[]{0,apdat_.GetTopBarHeight()-1,VIEW_W,VIEW_H-apdat_.GetTopBarHeight()+1};
 
@@ -966,10 +966,10 @@ namespace form {
 				int l_w_=147,l_h_=KICHI_SOUBI_LIST_W;
 				int[] data2_;
 
-				int w_=158,h_=TYPE_ADD_TEAM_PATROL;
+				int w_=158,h_=132;
 				int[] list_pos_ =apdat_.FillCaption4(g,VIEW_W/2-1,data_[1]+29,w_,h_,
 					Graphics.GetColorOfRGB(211,203,203),Graphics.GetColorOfRGB(211,203,203),Graphics.GetColorOfRGB(195,182,161),Graphics.GetColorOfRGB(247,239,227));
-				g.SetColor(150,TYPE_LOGIN_BONUS2,TYPE_ZISSEKI);
+				g.SetColor(150,134,113);
 				g.FillRect(list_pos_[0]+3,list_pos_[1]+3,list_pos_[2]-6,10);
 				g.FillRect(list_pos_[0]+3,list_pos_[1]+list_pos_[3]-3-10,list_pos_[2]-6,10);
 
@@ -991,14 +991,14 @@ namespace form {
 					float hy_=list_pos_[1]+list_pos_[3]/2+(float)(48*java.lang.JMath.Sin(rad_));
 					var seb = resEvents_[ei_].seb[1].GetBoundingRect(0);
 					if(AppData.CheckHitLineRect(list_pos_[0]+list_pos_[2]/2,list_pos_[1]+list_pos_[3]/2,hx_,hy_,
-						list_pos_[0]+TYPE_TIME_CAPSUL2+seb[0],list_pos_[1]+TYPE_NEW_SYOUHIN+seb[1],seb[2],seb[3])){
+						list_pos_[0]+138+seb[0],list_pos_[1]+112+seb[1],seb[2],seb[3])){
 						answer_=true;
 						if(ea2>35){
 							value1_=(value1_+1+10)%10;
 						}
 					}
 				}
-				resEvents_[ei_].seb[1].DrawFrame(g,list_pos_[0]+TYPE_TIME_CAPSUL2,list_pos_[1]+TYPE_NEW_SYOUHIN,resEvents_[ei_].img,answer_?1:0,-1);
+				resEvents_[ei_].seb[1].DrawFrame(g,list_pos_[0]+138,list_pos_[1]+112,resEvents_[ei_].img,answer_?1:0,-1);
 
 				int lw_=VIEW_W/2-170;
 				if(lw_<4)lw_=4;
@@ -1012,13 +1012,13 @@ namespace form {
 				g.DrawString(LT("景品一覧"),data2_[0]+data2_[2]/2,data2_[1]+7,2);
 				for(int i=0;i<10;i++){
 					if((value1_-1+10)%10==i){
-						g.SetColor(TYPE_CHARA_MAKE,186,251);
+						g.SetColor(69,186,251);
 						g.FillRect(data2_[0]+6,data2_[1]+25+i*12-1,data2_[2]-12,11);
 					}
 
 					apdat_.DrawNumImage(g,4,string.Empty,(long)(i+1),string.Empty,data2_[0]+18,data2_[1]+25+i*12,0,2);
 					if(list1_[i]!=-1){
-						apdat_.resCom_.seb[TYPE_BUILD_GROUP_LIST].DrawFrame(g,data2_[0]+29,data2_[1]+25+i*12-2,apdat_.resCom_.img,0,-1);
+						apdat_.resCom_.seb[93].DrawFrame(g,data2_[0]+29,data2_[1]+25+i*12-2,apdat_.resCom_.img,0,-1);
 						apdat_.DrawNumImage(g,15,string.Empty,(long)list1_[i],string.Empty,data2_[0]+data2_[2]-20+8,data2_[1]+25+i*12,0,4);
 					}else{
 						ItemData itemData_=apdat_.itemData_[rouletteData_.items_[i][0]];
@@ -1026,7 +1026,7 @@ namespace form {
 
 						int color_=AppData.COLOR_WHITE;
 						if(i%2==0) {
-							color_=Graphics.GetColorOfRGB(17,TYPE_ZIGYOU_SKILL_LIST2,TYPE_BUILD_INFO2);
+							color_=Graphics.GetColorOfRGB(17,79,136);
 						}
 
 						AppData.DrawString(g,itemData_.name_,data2_[0]+29,data2_[1]+25+i*12,color_,1,10);
@@ -1038,14 +1038,14 @@ namespace form {
 
 				//ルーレット
 				apdat_.DrawFukidashiBottom(g,LT("8時間毎に1回ﾁｬﾚﾝｼﾞ! 景品をGETしよう!"),(VIEW_W-264)/2,VIEW_H-23,264,
-					Graphics.GetColorOfRGB(16,TYPE_BUILD_LEVEL_UP_CONFIRM,255));
-				apdat_.resCom_.seb[TYPE_GET_ITEM].DrawFrame(g,VIEW_W/2+TYPE_SOUBI_IPPAI,VIEW_H+3,apdat_.resCom_.img,0,-1);
+					Graphics.GetColorOfRGB(16,95,255));
+				apdat_.resCom_.seb[96].DrawFrame(g,VIEW_W/2+120,VIEW_H+3,apdat_.resCom_.img,0,-1);
 
 				//ルーレット説明
 				if(step_==0){
 					apdat_.DrawFukidashiBottom(g,LT("ﾀｯﾁしてﾙｰﾚｯﾄを回そう!"),
 						data_[0]+data_[2]/2-18,data_[1]+13-loopCounter_/10%2,192,
-					Graphics.GetColorOfRGB(16,TYPE_BUILD_LEVEL_UP_CONFIRM,255));
+					Graphics.GetColorOfRGB(16,95,255));
 				}else if(step_==1 && frame3_>20){
 					apdat_.DrawFukidashiBottom(g,LT("ﾀｯﾁしてﾙｰﾚｯﾄを止めよう!"),
 						data_[0]+data_[2]/2-18,data_[1]+13-loopCounter_/10%2,192, 
@@ -1061,7 +1061,7 @@ namespace form {
 
 				int ei_=eventIds_[0];
 
-				int[] pt_=DrawFullTitle2(g,string.Empty,TYPE_HENSHIN_LIST);
+				int[] pt_=DrawFullTitle2(g,string.Empty,100);
 
 				int[] data_=new int[]{0,apdat_.GetTopBarHeight()-1,VIEW_W,VIEW_H-apdat_.GetTopBarHeight()+1};
 
@@ -1073,10 +1073,10 @@ namespace form {
 				int[] data2_;
 
 
-				int w_=158,h_=TYPE_ADD_TEAM_PATROL;
+				int w_=158,h_=132;
 				int[] list_pos_=apdat_.FillCaption4(g,VIEW_W/2-1,data_[1]+29,w_,h_,
 					Graphics.GetColorOfRGB(211,203,203),Graphics.GetColorOfRGB(211,203,203),Graphics.GetColorOfRGB(195,182,161),Graphics.GetColorOfRGB(247,239,227));
-				g.SetColor(150,TYPE_LOGIN_BONUS2,TYPE_ZISSEKI);
+				g.SetColor(150,134,113);
 				g.FillRect(list_pos_[0]+3,list_pos_[1]+3,list_pos_[2]-6,10);
 				g.FillRect(list_pos_[0]+3,list_pos_[1]+list_pos_[3]-3-10,list_pos_[2]-6,10);
 
@@ -1098,27 +1098,27 @@ namespace form {
 					float hy_=list_pos_[1]+list_pos_[3]/2+(float)(48*java.lang.JMath.Sin(rad_));
 					var seb = resEvents_[ei_].seb[1].GetBoundingRect(0);
 					if(AppData.CheckHitLineRect(list_pos_[0]+list_pos_[2]/2,list_pos_[1]+list_pos_[3]/2,hx_,hy_,
-						list_pos_[0]+TYPE_TIME_CAPSUL2+seb[0],list_pos_[1]+TYPE_NEW_SYOUHIN+seb[1],seb[2],seb[3])){
+						list_pos_[0]+138+seb[0],list_pos_[1]+112+seb[1],seb[2],seb[3])){
 						answer_=true;
 						if(ea2>35){
 							value1_=(value1_+1+10)%10;
 						}
 					}
 				}
-				resEvents_[ei_].seb[1].DrawFrame(g,list_pos_[0]+TYPE_TIME_CAPSUL2,list_pos_[1]+TYPE_NEW_SYOUHIN,resEvents_[ei_].img,answer_?1:0,-1);
+				resEvents_[ei_].seb[1].DrawFrame(g,list_pos_[0]+138,list_pos_[1]+112,resEvents_[ei_].img,answer_?1:0,-1);
 
 				int lw_=VIEW_W/2-170;
 				if(lw_<4)lw_=4;
 
 				data2_ =apdat_.FillCaption2(g,lw_,data_[1]+8,l_w_,l_h_,
 					Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(186,211,255));
-				AppData.DrawGradation(g,data2_[0]+2,data2_[1]+2,data2_[2]-4,data2_[3]-4,Graphics.GetColorOfRGB(56,146,207),Graphics.GetColorOfRGB(65,TYPE_ZISSEKI,203));
+				AppData.DrawGradation(g,data2_[0]+2,data2_[1]+2,data2_[2]-4,data2_[3]-4,Graphics.GetColorOfRGB(56,146,207),Graphics.GetColorOfRGB(65,113,203));
 
 				g.SetColor(AppData.COLOR_WHITE);
 				g.DrawString(LT("景品一覧"),data2_[0]+data2_[2]/2,data2_[1]+7,2);
 				for(int i=0;i<10;i++){
 					if((value1_-1+10)%10==i){
-						g.SetColor(TYPE_CHARA_MAKE,186,251);
+						g.SetColor(69,186,251);
 						g.FillRect(data2_[0]+6,data2_[1]+25+i*12-1,data2_[2]-12,11);
 					}
 					{
@@ -1129,13 +1129,13 @@ namespace form {
 
 							int color_=AppData.COLOR_WHITE;
 							if(i%2==0) {
-								color_=Graphics.GetColorOfRGB(17,TYPE_ZIGYOU_SKILL_LIST2,TYPE_BUILD_INFO2);
+								color_=Graphics.GetColorOfRGB(17,79,136);
 							}
 							AppData.DrawString(g,equipData_.name_,data2_[0]+29,data2_[1]+25+i*12,color_,1,10);
 						}else{
 							apdat_.DrawNumImage(g,4,string.Empty,(long)(i+1),string.Empty,data2_[0]+18,data2_[1]+25+i*12,0,2);
 							if(list1_[i]!=-1){
-								apdat_.resCom_.seb[TYPE_BUILD_GROUP_LIST].DrawFrame(g,data2_[0]+29,data2_[1]+25+i*12-2,apdat_.resCom_.img,0,-1);
+								apdat_.resCom_.seb[93].DrawFrame(g,data2_[0]+29,data2_[1]+25+i*12-2,apdat_.resCom_.img,0,-1);
 								apdat_.DrawNumImage(g,15,string.Empty,(long)list1_[i],string.Empty,data2_[0]+data2_[2]-20+8,data2_[1]+25+i*12,0,4);
 							}else{
 								ItemData itemData_=apdat_.itemData_[foSearchKey[1]];
@@ -1144,7 +1144,7 @@ namespace form {
 								apdat_.DrawNumImage(g,4,string.Empty,(long)(i+1),string.Empty,data2_[0]+18,data2_[1]+25+i*12,0,2);
 								int color_=AppData.COLOR_WHITE;
 								if(i%2==0) {
-									color_=Graphics.GetColorOfRGB(17,TYPE_ZIGYOU_SKILL_LIST2,TYPE_BUILD_INFO2);
+									color_=Graphics.GetColorOfRGB(17,79,136);
 								}
 
 								AppData.DrawString(g,itemData_.name_,data2_[0]+29,data2_[1]+25+i*12,color_,1,10);
@@ -1161,14 +1161,14 @@ namespace form {
 
 				//ルーレット 
 				apdat_.DrawFukidashiBottom(g,LT(" 景品をGETしよう!"),(VIEW_W-264)/2,VIEW_H-23,264,
-					Graphics.GetColorOfRGB(16, TYPE_BUILD_LEVEL_UP_CONFIRM, 255));
-				apdat_.resCom_.seb[TYPE_GET_ITEM].DrawFrame(g,VIEW_W/2+TYPE_SOUBI_IPPAI,VIEW_H+3,apdat_.resCom_.img,0,-1);
+					Graphics.GetColorOfRGB(16, 95, 255));
+				apdat_.resCom_.seb[96].DrawFrame(g,VIEW_W/2+120,VIEW_H+3,apdat_.resCom_.img,0,-1);
 
 				//ルーレット説明
 				if(step_==0){
 					apdat_.DrawFukidashiBottom(g,LT("ﾀｯﾁしてﾙｰﾚｯﾄを回そう!"),
 						data_[0]+data_[2]/2-18,data_[1]+13-loopCounter_/10%2,192, 
-						Graphics.GetColorOfRGB(16, TYPE_BUILD_LEVEL_UP_CONFIRM, 255));
+						Graphics.GetColorOfRGB(16, 95, 255));
 				}else if(step_==1 && frame3_>20){
 					apdat_.DrawFukidashiBottom(g,LT("ﾀｯﾁしてﾙｰﾚｯﾄを止めよう!"),
 						data_[0]+data_[2]/2-18,data_[1]+13-loopCounter_/10%2,192,
@@ -1185,7 +1185,7 @@ namespace form {
 				int anim6Frame_=GetAnimationFrame(frame_,10,6);
 
 
-				DrawFullTitle(g,LT("レベルアップしますか？"),TYPE_HENSHIN_LIST);
+				DrawFullTitle(g,LT("レベルアップしますか？"),100);
 
 				int frameFill1_ =Graphics.GetColorOfRGB(198,243,214);
 				int frameFill2_ =Graphics.GetColorOfRGB(43,196,91);
@@ -1211,17 +1211,17 @@ namespace form {
 				if(AppData.IsSC()) {
 					wx=4;
 				}
-				apdat_.resCom_.seb[TYPE_ADD_TEAM_BATTLE].DrawFrame(g,data_[0]+TYPE_GATYA,data_[1]+6,apdat_.resCom_.img,0,-1);
+				apdat_.resCom_.seb[131].DrawFrame(g,data_[0]+45,data_[1]+6,apdat_.resCom_.img,0,-1);
 				if(level_<chipModel_.levelMax_){
-					apdat_.DrawNumImage(g,6,string.Empty,(long)level_,string.Empty,data_[0]+TYPE_GATYA+13+wx,data_[1]+6-1+add_y_,0,1);
+					apdat_.DrawNumImage(g,6,string.Empty,(long)level_,string.Empty,data_[0]+45+13+wx,data_[1]+6-1+add_y_,0,1);
 				}else{
-					apdat_.resCom_.seb[TYPE_SOUBI_LIST_SUTERU].DrawFrame(g,data_[0]+TYPE_GATYA+13+wx,data_[1]+6+3,apdat_.resCom_.img,0,-1);
+					apdat_.resCom_.seb[121].DrawFrame(g,data_[0]+45+13+wx,data_[1]+6+3,apdat_.resCom_.img,0,-1);
 				}
 
 
 				int[] data2_ =apdat_.DrawBuildBack(g,
-					data_[0]+(data_[2]-TYPE_SOUBI_IPPAI)/2,data_[1]+20,TYPE_SOUBI_IPPAI,64,false,true,
-					Graphics.GetColorOfRGB(214,142,TYPE_GATYA_TOP),AppData.COLOR_WHITE);
+					data_[0]+(data_[2]-120)/2,data_[1]+20,120,64,false,true,
+					Graphics.GetColorOfRGB(214,142,99),AppData.COLOR_WHITE);
 				g.ClipRect(data2_[0]+3,data2_[1]+3,data2_[2]-6,data2_[3]-6,true);
 				int x_=data2_[0]+(data2_[2]-30)/2;
 
@@ -1229,10 +1229,10 @@ namespace form {
 				int y2_=50;
 				if(chipModel_.sizeWidth_==1 || chipModel_.sizeHeight_==1){
 					y_=data2_[1]+data2_[3]-15;
-					y2_=TYPE_HENSHIN_LIST;
+					y2_=100;
 				}else if(chipModel_.sizeWidth_==2 || chipModel_.sizeHeight_==2){
 					y_=data2_[1]+data2_[3]-15;
-					y2_=TYPE_HENSHIN_LIST;
+					y2_=100;
 				}
 
 				int frame2_=chipModel_.frame_;
@@ -1241,15 +1241,15 @@ namespace form {
 
 				if(page_==1 && anim1Frame_>0){
 					int y3_=Graph.Easing(-50,data2_[1]-6,20,anim1Frame_,80);
-					apdat_.resInterface_.seb[TYPE_SOUBI_KAIHATSU3].DrawFrame(g,(VIEW_W/2),y3_,apdat_.resInterface_.img,0,-1);
+					apdat_.resInterface_.seb[52].DrawFrame(g,(VIEW_W/2),y3_,apdat_.resInterface_.img,0,-1);
 
-					int y4_=Graph.Easing(data_[1]+TYPE_NEW_HERO+30,data_[1]+TYPE_NEW_HERO-3,20,anim1Frame_,80);
+					int y4_=Graph.Easing(data_[1]+85+30,data_[1]+85-3,20,anim1Frame_,80);
 					int frameA_=anim2Frame_%apdat_.resCom_.seb[41].GetMaxFrame();
-					apdat_.DrawSebScale2(g,data_[0]+48,y4_,apdat_.resCom_.seb[41],frameA_,TYPE_HENSHIN_LIST,null,null);
-					apdat_.DrawSebScale2(g,data_[0]+data_[2]-48,y4_,apdat_.resCom_.seb[42],frameA_,TYPE_HENSHIN_LIST,null,null);
+					apdat_.DrawSebScale2(g,data_[0]+48,y4_,apdat_.resCom_.seb[41],frameA_,100,null,null);
+					apdat_.DrawSebScale2(g,data_[0]+data_[2]-48,y4_,apdat_.resCom_.seb[42],frameA_,100,null,null);
 				}
 
-				int[] data3_ =apdat_.DrawBoxCaption2(g,data_[0]+18,data_[1]+TYPE_NEW_HERO,data_[2]-36,61,
+				int[] data3_ =apdat_.DrawBoxCaption2(g,data_[0]+18,data_[1]+85,data_[2]-36,61,
 					Graphics.GetColorOfRGB(128,64,0),Graphics.GetColorOfRGB(255,216,176));
 
 				int[][] parameters_=chipModel_.GetParametersLvUp();
@@ -1284,7 +1284,7 @@ namespace form {
 					g.DrawString(LF("8,,+2"),ChipModel.PARAM_DETAIL_NAME[parameter_[0]],
 						data3_[0]+14+14,y_2,1);
 					if(parameter_[0]==5){
-						apdat_.DrawNumImage(g,21,string.Empty,(long)value_,string.Empty,data3_[0]+TYPE_SOUBI_IPPAI,y_2,0,4);
+						apdat_.DrawNumImage(g,21,string.Empty,(long)value_,string.Empty,data3_[0]+120,y_2,0,4);
 						if(page_==1 && (pNum_==0 && anim3Frame_>0 || pNum_==1 && anim4Frame_>0 || pNum_==2 && anim5Frame_>0)){
 							apdat_.DrawNumImage(g,20,string.Empty,(long)value2_,string.Empty,data3_[0]+188,y_2,0,4);
 							apdat_.resCom_.seb[123].DrawFrame(g,data3_[0]+188+9,y_2+3+add_y_,apdat_.resCom_.img,2,-1);
@@ -1292,7 +1292,7 @@ namespace form {
 							apdat_.DrawNumImage(g,21,string.Empty,(long)value2_,string.Empty,data3_[0]+data3_[2]-12,y_2,0,4);
 						}
 					}else if(parameter_[0]==7){
-						apdat_.DrawTimeImage(g,(long)value_,data3_[0]+TYPE_SOUBI_IPPAI,y_2,4,21,false);
+						apdat_.DrawTimeImage(g,(long)value_,data3_[0]+120,y_2,4,21,false);
 						if(page_==1 && (pNum_==0 && anim3Frame_>0 || pNum_==1 && anim4Frame_>0 || pNum_==2 && anim5Frame_>0)){
 							apdat_.DrawNumImage(g,20,string.Empty,(long)value2_,string.Empty,data3_[0]+188,y_2,0,4);
 							apdat_.resCom_.seb[123].DrawFrame(g,data3_[0]+188+9,y_2+3+add_y_,apdat_.resCom_.img,2,-1);
@@ -1300,7 +1300,7 @@ namespace form {
 							apdat_.DrawTimeImage(g,(long)value2_,data3_[0]+data3_[2]-12,y_2,4,21,false);
 						}
 					}else{
-						apdat_.DrawNumImage(g,21,string.Empty,(long)value_,string.Empty,data3_[0]+TYPE_SOUBI_IPPAI,y_2,0,4);
+						apdat_.DrawNumImage(g,21,string.Empty,(long)value_,string.Empty,data3_[0]+120,y_2,0,4);
 						if(page_==1 && (pNum_==0 && anim3Frame_>0 || pNum_==1 && anim4Frame_>0 || pNum_==2 && anim5Frame_>0)){
 							apdat_.DrawNumImage(g,20,string.Empty,(long)value2_,string.Empty,data3_[0]+188,y_2,0,4);
 							apdat_.resCom_.seb[123].DrawFrame(g,data3_[0]+188+9,y_2+3+add_y_,apdat_.resCom_.img,2,-1);
@@ -1308,7 +1308,7 @@ namespace form {
 							apdat_.DrawNumImage(g,21,string.Empty,(long)value2_,string.Empty,data3_[0]+data3_[2]-12,y_2,0,4);
 						}
 					}
-					apdat_.resCom_.seb[9].DrawFrame(g,data3_[0]+TYPE_CONTINUE2,y_2+2,apdat_.resCom_.img,1,-1);
+					apdat_.resCom_.seb[9].DrawFrame(g,data3_[0]+135,y_2+2,apdat_.resCom_.img,1,-1);
 					pNum_++;
 				}
 				int y_3=data3_[1]+3+14*pNum_;
@@ -1322,8 +1322,8 @@ namespace form {
 					add_y_=(int)(AppData.QuadraticFunction(1,AppData.ClampMax(anim6Frame_,4),2,-4));
 				}
 
-				int num_w_=apdat_.DrawNumImage(g,21,string.Empty,(long)price_,string.Empty,data3_[0]+TYPE_SOUBI_IPPAI,y_3,0,4);
-				apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g,num_w_-18,y_3-1,apdat_.resCom_.img,0,-1);
+				int num_w_=apdat_.DrawNumImage(g,21,string.Empty,(long)price_,string.Empty,data3_[0]+120,y_3,0,4);
+				apdat_.resCom_.seb[92].DrawFrame(g,num_w_-18,y_3-1,apdat_.resCom_.img,0,-1);
 				if(Language.Japanese()) {
 					g.SetColor(AppData.COLOR_BLACK);
 					g.DrawString(LF("8,,+2"),LT("建築費"),data3_[0]+14,y_3);
@@ -1332,13 +1332,13 @@ namespace form {
 					g.SetColor(AppData.COLOR_BLACK);
 					g.DrawString(LF("8,,+2"),LT("建築費"), num_w_-18-2, y_3,4);
 				}
-				apdat_.resCom_.seb[9].DrawFrame(g,data3_[0]+TYPE_CONTINUE2,y_3+2,apdat_.resCom_.img,1,-1);
+				apdat_.resCom_.seb[9].DrawFrame(g,data3_[0]+135,y_3+2,apdat_.resCom_.img,1,-1);
 				if(page_==1 && pNum_==parameters_.Length && frame_>30+parameters_.Length*10){
 					apdat_.DrawNumImage(g,20,string.Empty,(long)price2_,string.Empty,data3_[0]+188,y_3,0,4);
 					apdat_.resCom_.seb[123].DrawFrame(g,data3_[0]+188+9,y_3+3+add_y_,apdat_.resCom_.img,2,-1);
 				}else{
 					num_w_=apdat_.DrawNumImage(g,21,string.Empty,(long)price2_,string.Empty,data3_[0]+data3_[2]-12,y_3,0,4);
-					apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g,num_w_-18,y_3-1,apdat_.resCom_.img,0,-1);
+					apdat_.resCom_.seb[92].DrawFrame(g,num_w_-18,y_3-1,apdat_.resCom_.img,0,-1);
 				}
 
 
@@ -1352,7 +1352,7 @@ namespace form {
 						seb_=9;
 					}
 					num_w_=apdat_.DrawNumImage(g,seb_,string.Empty,(long)chipModel_.GetLevelUpPrice(),string.Empty,data4_[0]+data4_[2]-12,data4_[1]+8,0,4);
-					apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g,num_w_-18,data4_[1]+8-1,apdat_.resCom_.img,0,-1);
+					apdat_.resCom_.seb[92].DrawFrame(g,num_w_-18,data4_[1]+8-1,apdat_.resCom_.img,0,-1);
 				}else{
 					TextLayout.Draw(g,LT("最大レベルです"),data4_[0],data4_[1],data4_[2],data4_[3],AppData.COLOR_RED,0,34);
 				}
@@ -1378,7 +1378,7 @@ namespace form {
 
 			}else if(type_==TYPE_GET_ITEM){
 				if(debug_){
-					g.SetRenderMode(1,128,TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1,128,127);
 					g.SetColor(AppData.COLOR_WHITE);
 					g.FillRect(0,0,VIEW_W,VIEW_H);
 					g.SetRenderMode(0,255,0);
@@ -1388,7 +1388,7 @@ namespace form {
 				int anim_ =GetAnimationFrame(frame_,10,0);
 				var itemData_=apdat_.itemData_[value1_];
 
-				int w_=178,h_=TYPE_NEW_SYOUHIN;
+				int w_=178,h_=112;
 				int x_=(VIEW_W-w_)/2;
 				int y_=(VIEW_H-h_)/2+Graph.Easing(-10,0,10,v_,80);
 
@@ -1398,29 +1398,29 @@ namespace form {
 					Graphics.GetColorOfRGB(0,GUIDE_BOOK_LIST_H,66),
 					AppData.COLOR_WHITE,
 					Graphics.GetColorOfRGB(172,255,206),
-					Graphics.GetColorOfRGB(TYPE_ZIGYOU_TOP,255,TYPE_CONTINUE2),0f);
+					Graphics.GetColorOfRGB(55,255,135),0f);
 
-				g.SetColor(TYPE_REACH_STAGE,235,TYPE_GATYA_TOP);
+				g.SetColor(139,235,99);
 				g.FillRect(data_[0]+2,data_[1]+14,data_[2]-4,16);
 
 				TextLayout.Draw(g,itemData_.name_,data_[0]+2,data_[1]+14,data_[2]-4,16,AppData.COLOR_BLACK,0,34);
 				//枠
 				apdat_.DrawTitleBar01(g,data_[0]+data_[2]/2,data_[1]-16,null);
-				apdat_.resCom_.seb[TYPE_AISYOU_DETAIL_LIST].DrawFrame(g,data_[0]+data_[2]/2,data_[1]-16-1,apdat_.resCom_.img,1,-1);
+				apdat_.resCom_.seb[88].DrawFrame(g,data_[0]+data_[2]/2,data_[1]-16-1,apdat_.resCom_.img,1,-1);
 				//アイテムデータ
 				itemData_.Draw(g,(int)(data_[0]+70),(int)(data_[1]+32));
 				//横の矢印
 				if(!itemData_.Check(134217728)){
 					var arrow_frame_=anim_%apdat_.resCom_.seb[41].GetMaxFrame();
-					apdat_.DrawSebScale2(g,data_[0]+18,data_[1]+66,apdat_.resCom_.seb[41],arrow_frame_,TYPE_HENSHIN_LIST,null,null);
-					apdat_.DrawSebScale2(g,data_[0]+data_[2]-18,data_[1]+66,apdat_.resCom_.seb[42],arrow_frame_,TYPE_HENSHIN_LIST,null,null);
+					apdat_.DrawSebScale2(g,data_[0]+18,data_[1]+66,apdat_.resCom_.seb[41],arrow_frame_,100,null,null);
+					apdat_.DrawSebScale2(g,data_[0]+data_[2]-18,data_[1]+66,apdat_.resCom_.seb[42],arrow_frame_,100,null,null);
 				}else{
 					var arrow_frame_=anim_%apdat_.resCom_.seb[43].GetMaxFrame();
-					apdat_.DrawSebScale2(g,data_[0]+18,data_[1]+66,apdat_.resCom_.seb[43],arrow_frame_,TYPE_HENSHIN_LIST,null,null);
-					apdat_.DrawSebScale2(g,data_[0]+data_[2]-18,data_[1]+66,apdat_.resCom_.seb[44],arrow_frame_,TYPE_HENSHIN_LIST,null,null);
+					apdat_.DrawSebScale2(g,data_[0]+18,data_[1]+66,apdat_.resCom_.seb[43],arrow_frame_,100,null,null);
+					apdat_.DrawSebScale2(g,data_[0]+data_[2]-18,data_[1]+66,apdat_.resCom_.seb[44],arrow_frame_,100,null,null);
 				}
 
-				int[] data2_ =apdat_.DrawBoxCaption2(g,data_[0]+6,data_[1]+70,data_[2]-12,36,Graphics.GetColorOfRGB(0,TYPE_AISYOU_DETAIL_LIST,35),AppData.COLOR_WHITE);
+				int[] data2_ =apdat_.DrawBoxCaption2(g,data_[0]+6,data_[1]+70,data_[2]-12,36,Graphics.GetColorOfRGB(0,88,35),AppData.COLOR_WHITE);
 				int captionY_=Graph.Easing(0,data2_[3],10,anim_,0);
 				g.ClipRect(data2_[0],data2_[1],data2_[2],captionY_,true);
 

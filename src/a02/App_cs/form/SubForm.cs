@@ -50,9 +50,9 @@ namespace form
             VIEW_X = (view_.GetGameWidth() - VIEW_W) / 2;
             VIEW_Y = 0;
 
-            SOUBI_KAIHATSU_LIST_TOP = TYPE_CHARA_MAKE;
+            SOUBI_KAIHATSU_LIST_TOP = 69;
             SOUBI_KAIHATSU_LIST_W = (!AppData.IsWeakDrawDevice() ? 142 : 213);
-            SOUBI_KAIHATSU_LIST_H = TYPE_LOGIN_BONUS;
+            SOUBI_KAIHATSU_LIST_H = 92;
             SOUBI_KAIHATSU_LIST_STEP_X = SOUBI_KAIHATSU_LIST_W + 1;
             SOUBI_KAIHATSU_LIST_STEP_Y = SOUBI_KAIHATSU_LIST_H + 1;
             SOUBI_KAIHATSU_LIST_NUM_X = (!AppData.IsWeakDrawDevice() ? 2 : 1);
@@ -460,7 +460,7 @@ namespace form
                         break;
                     }
                 case 21:
-                    jingle_ = TYPE_ZIGYOU_TOP;
+                    jingle_ = 55;
                     resEvents_ = new ResourceManager[20];
                     eventIds_ = new int[] { 5 };
                     SetEvent(0);
@@ -657,13 +657,13 @@ namespace form
                         TextLayout textLayout2 = new TextLayout();
                         textLayout2.SetSize(textLayout.GetRenderingWidth(), textLayout.GetRenderingHeight());
                         textLayout2.SetSpeed(500);
-                        textLayout2.SetColor(Graphics.GetColorOfRGB(26, 0, TYPE_KAIZOU_LIST));
+                        textLayout2.SetColor(Graphics.GetColorOfRGB(26, 0, 77));
                         textLayout2.SetFontSize(fontSize);
                         textLayout2.SetLineSpace(lineSpace);
                         textLayout2.SetAnchor(34);
                         textLayout2.SetText(text);
                         textLay_ = textLayout2;
-                        apdat_.ExecEvent(TYPE_ITEM_MATOMEGAI, null, null);
+                        apdat_.ExecEvent(130, null, null);
                         break;
                     }
                 case TYPE_STAGE_FAILE:
@@ -694,7 +694,7 @@ namespace form
                         TextLayout textLayout2 = new TextLayout();
                         textLayout2.SetSize(textLayout.GetRenderingWidth(), textLayout.GetRenderingHeight());
                         textLayout2.SetSpeed(500);
-                        textLayout2.SetColor(Graphics.GetColorOfRGB(26, 0, TYPE_KAIZOU_LIST));
+                        textLayout2.SetColor(Graphics.GetColorOfRGB(26, 0, 77));
                         textLayout2.SetFontSize(fontSize);
                         textLayout2.SetLineSpace(lineSpace);
                         textLayout2.SetAnchor(34);
@@ -716,7 +716,7 @@ namespace form
                         if (apdat_.currentStage_.type_ == 0 && apdat_.currentStage_.id_ > apdat_.save_.ints[44])
                         {
                             apdat_.save_.ints[44] = apdat_.currentStage_.id_;
-                            apdat_.save_.ints[TYPE_GATYA] = StageShopData.GetNanido();
+                            apdat_.save_.ints[45] = StageShopData.GetNanido();
                         }
                         textLay_ = textLayout2;
                         break;
@@ -1117,7 +1117,7 @@ namespace form
                         }
                         qlist1_ = new int[][]
                         {
-                            new int[] { VIEW_W / 2 + 128, TYPE_HENSHIN_LIST, 0 },
+                            new int[] { VIEW_W / 2 + 128, 100, 0 },
                             new int[] { VIEW_W / 2 + 20, 150, 0 },
                             new int[] { VIEW_W / 2, 150, 0 }
                         };

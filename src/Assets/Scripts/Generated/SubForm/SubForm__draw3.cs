@@ -47,11 +47,11 @@ namespace form {
                     }
                 }
 
-                int[] rect = DrawFullWindow(g, title, TYPE_HENSHIN_DETAIL);
+                int[] rect = DrawFullWindow(g, title, 101);
                 // 本体
                 int baseY = rect[1] + rect[3] + 3 + (VIEW_H + 22 - 240) / 2;
                 int baseX = (VIEW_W - 360) / 2 + 40;
-                int w1 = TYPE_HENSHIN_LIST;
+                int w1 = 100;
                 int w2 = 60;
                 int[] rect2 = apdat_.DrawBuildBack(g, baseX, baseY, w1, w2, false, true);
                 if (human_.home_ != null) {
@@ -61,8 +61,8 @@ namespace form {
                     int hy = rect2[1] + rect2[3] - 15 - 3 + 18;
                     int frm = human_.home_.GetFrame();
                     apdat_.DrawBuilding(g, human_.home_, hx, hy, frm, 50);
-                    g.SetRenderMode(1, TYPE_GET_ITEM, 159);
-                    g.SetColor(TYPE_ZISSEKI_GET, 215, 255);
+                    g.SetRenderMode(1, 96, 159);
+                    g.SetColor(115, 215, 255);
                     g.FillRect(rect2[0] + 3, rect2[1] + 3, rect2[2] - 6, rect2[3] - 6);
                     g.SetRenderMode(0, 255, 0);
                     g.ClearClip();
@@ -72,7 +72,7 @@ namespace form {
                     if (human_.friend_ == null) {
                         apdat_.resInterface_.seb[21].DrawFrame(g, rect2[0] + rect2[2] - 1 - 38, rect2[1] + rect2[3] - 1 - 14, apdat_.resInterface_.img, 0, -1);
                         GameView.AddTouch(g, 40, rect2[0], rect2[1], rect2[2], rect2[3], 131172, TouchOption.Create().Margin(0, 0, 0, 0));
-                        apdat_.resInterface_.seb[TYPE_KAIZOU_MAIN].DrawFrame(g, rect2[0] + rect2[2] - 5, rect2[1] + rect2[3] - 22, apdat_.resInterface_.img, loopCounter_ / 10 % 2, -1);
+                        apdat_.resInterface_.seb[78].DrawFrame(g, rect2[0] + rect2[2] - 5, rect2[1] + rect2[3] - 22, apdat_.resInterface_.img, loopCounter_ / 10 % 2, -1);
                     }
                 } else {
                     human_.Draw(g, rect2[0] + rect2[2] / 2, rect2[1] + rect2[3] - 10, 21, 0, null);
@@ -83,8 +83,8 @@ namespace form {
                     int[] fr = apdat_.resCom_.seb[90].GetSprite(0, 0);
                     int fy = fr[4] - 19;
                     apdat_.DrawNumImage(g, 6, "", human_.GetRank(), "", rect2[0] + 1 + 29 + fy, rect2[1] + 1, 0, 2);
-                    int drawx = apdat_.DrawNumImage(g, 25, "", human_.GetFriendCost(), "", rect2[0] + rect2[2], rect2[1] + rect2[3], 0, TYPE_EMPLOY_MENU);
-                    apdat_.resCom_.seb[TYPE_ZIGYOU_SKILL_LIST].DrawFrame(g, drawx - TYPE_SOUBI_KAIHATSU3, rect2[1] + rect2[3] - 8, apdat_.resCom_.img, 0, -1);
+                    int drawx = apdat_.DrawNumImage(g, 25, "", human_.GetFriendCost(), "", rect2[0] + rect2[2], rect2[1] + rect2[3], 0, 68);
+                    apdat_.resCom_.seb[59].DrawFrame(g, drawx - 52, rect2[1] + rect2[3] - 8, apdat_.resCom_.img, 0, -1);
                 }
 
                 int textY = baseY + 10;
@@ -92,7 +92,7 @@ namespace form {
                 int w5 = 168;
                 // 背景
                 g.SetColor(main.AppData.COLOR_WHITE);
-                g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+                g.SetRenderMode(1, 128, 127);
                 g.FillRect(textX, textY - 1, w5, 14);
                 g.FillRect(textX, textY + 16 - 1, w5, 14);
                 g.FillRect(textX, textY + 32 - 1, w5, 14);
@@ -100,18 +100,18 @@ namespace form {
 
                 if (human_.friend_ != null) {
                     if (loopCounter_ / 10 % 2 == 0) {
-                        apdat_.resCom_.seb[KIGYOU_SKILL_LIST_STEP_X].DrawFrame(g, textX + TYPE_NEW_SOUBI, textY + 1, apdat_.resCom_.img, 0, -1);
+                        apdat_.resCom_.seb[KIGYOU_SKILL_LIST_STEP_X].DrawFrame(g, textX + 124, textY + 1, apdat_.resCom_.img, 0, -1);
                     }
                 } else {
                     if (human_.characterIndex_ != 19) {
-                        apdat_.resInterface_.seb[23].DrawFrame(g, textX + TYPE_NEW_SOUBI, textY - 1, apdat_.resInterface_.img, 0, -1);
+                        apdat_.resInterface_.seb[23].DrawFrame(g, textX + 124, textY - 1, apdat_.resInterface_.img, 0, -1);
                         GameView.AddTouch(g, 40, textX, textY, w5, 46, 131272, TouchOption.Create().Margin(0, 0, 0, 0));
-                        apdat_.resInterface_.seb[TYPE_KAIZOU_MAIN].DrawFrame(g, textX + 155, textY - 5, apdat_.resInterface_.img, loopCounter_ / 10 % 2, -1);
+                        apdat_.resInterface_.seb[78].DrawFrame(g, textX + 155, textY - 5, apdat_.resInterface_.img, loopCounter_ / 10 % 2, -1);
                     }
                 }
 
                 // 背景
-                int w6 = TYPE_ZIGYOU_BAISYUU_WIN;
+                int w6 = 82;
                 int buki = 53;
                 int clo = textX;
                 int acc = clo + w6 + 4;
@@ -122,7 +122,7 @@ namespace form {
                 }
                 rect = apdat_.DrawParamBack(g, clo, hookY);
                 if (canEditEquip) {
-                    apdat_.resInterface_.seb[TYPE_KAIZOU_MAIN].DrawFrame(g, rect[0] + 73, rect[1], apdat_.resInterface_.img, loopCounter_ / 10 % 2, -1);
+                    apdat_.resInterface_.seb[78].DrawFrame(g, rect[0] + 73, rect[1], apdat_.resInterface_.img, loopCounter_ / 10 % 2, -1);
                 }
 
                 if (!canEditEquip) {
@@ -136,7 +136,7 @@ namespace form {
                         offy = human_.equip_[0].GetOffY();
                     }
                     g.ClipRect(rect[0] + 2, 0, rect[2] - 4, rect[1] + 2 + rect[3] - 4, true);
-                    human_.DrawHensin(g, rect[0] + rect[2] - rect[2] / 4, rect[1] + rect[3] + offy, 22, 0, false, TYPE_HENSHIN_LIST);
+                    human_.DrawHensin(g, rect[0] + rect[2] - rect[2] / 4, rect[1] + rect[3] + offy, 22, 0, false, 100);
                     g.PopClip();
                     apdat_.resCom_.seb[167].DrawFrame(g, rect[0] + 8, rect[1] + 13, apdat_.resCom_.img, 0, -1);
                     apdat_.DrawSpeedGauge(g, rect[0] + 8 + 10, rect[1] + 13 + 1, human_.GetSpeedPower());
@@ -162,14 +162,14 @@ namespace form {
                 main.AppData.DrawStringShadow(g, EquipData.TYPE_NAME[0], rect[0] + 2, rect[1] + 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), main.AppData.COLOR_WHITE, 1, offx2);
                 if (human_.equip_[0] != null) {
                     apdat_.resCom_.seb[25].DrawFrame(g, rect[0], rect[1] + rect[3] - 16, apdat_.resCom_.img, human_.equip_[0].equipData_.GetElement(), -1);
-                    main.AppData.DrawString(g, human_.equip_[0].GetName(), rect[0] + rect[2] - 2, rect[1] + rect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), TYPE_EMPLOY_MENU, 9);
+                    main.AppData.DrawString(g, human_.equip_[0].GetName(), rect[0] + rect[2] - 2, rect[1] + rect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), 68, 9);
                     if (kairo.unity.util.Language.Japanese()) {
                         apdat_.resCom_.seb[34].DrawFrame(g, rect[0] + 16, rect[1] + rect[3] - 12, apdat_.resCom_.img, human_.equip_[0].equipData_.rank_, -1);
                     } else {
                         apdat_.resCom_.seb[34].DrawFrame(g, rect[0] + 16 - 6, rect[1] + rect[3] - 12 - 5, apdat_.resCom_.img, human_.equip_[0].equipData_.rank_, -1);
                     }
                 } else {
-                    main.AppData.DrawString(g, MyFormBase.LT("なし"), rect[0] + rect[2] - 2, rect[1] + rect[3] - 2, main.AppData.COLOR_RED, TYPE_EMPLOY_MENU, 9);
+                    main.AppData.DrawString(g, MyFormBase.LT("なし"), rect[0] + rect[2] - 2, rect[1] + rect[3] - 2, main.AppData.COLOR_RED, 68, 9);
                 }
 
                 if (!canEditEquip) {
@@ -177,7 +177,7 @@ namespace form {
                 }
                 rect = apdat_.DrawParamBack(g, acc, hookY);
                 if (canEditEquip) {
-                    apdat_.resInterface_.seb[TYPE_KAIZOU_MAIN].DrawFrame(g, rect[0] + 73, rect[1], apdat_.resInterface_.img, loopCounter_ / 10 % 2, -1);
+                    apdat_.resInterface_.seb[78].DrawFrame(g, rect[0] + 73, rect[1], apdat_.resInterface_.img, loopCounter_ / 10 % 2, -1);
                 }
 
                 if (!canEditEquip) {
@@ -204,10 +204,10 @@ namespace form {
                 }
 
                 main.AppData.DrawStringShadow(g, EquipData.TYPE_NAME[1], rect[0] + 2, rect[1] + 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), main.AppData.COLOR_WHITE, 1, offx2);
-                main.AppData.DrawString(g, veName, rect[0] + rect[2] - 2, rect[1] + rect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), TYPE_EMPLOY_MENU, 9);
+                main.AppData.DrawString(g, veName, rect[0] + rect[2] - 2, rect[1] + rect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), 68, 9);
 
                 g.SetColor(main.AppData.COLOR_WHITE);
-                g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+                g.SetRenderMode(1, 128, 127);
                 g.FillRect(rect[0] + 2, rect[1] + 13, 43, 21);
                 g.SetRenderMode(0, 255, 0);
                 g.SetColor(main.AppData.COLOR_BLACK);
@@ -222,7 +222,7 @@ namespace form {
                 }
                 rect = apdat_.DrawParamBack(g, clo, hookY + buki + 1);
                 if (canEditEquip) {
-                    apdat_.resInterface_.seb[TYPE_KAIZOU_MAIN].DrawFrame(g, rect[0] + 73, rect[1], apdat_.resInterface_.img, loopCounter_ / 10 % 2, -1);
+                    apdat_.resInterface_.seb[78].DrawFrame(g, rect[0] + 73, rect[1], apdat_.resInterface_.img, loopCounter_ / 10 % 2, -1);
                 }
 
                 if (!canEditEquip) {
@@ -233,7 +233,7 @@ namespace form {
                 string clName = MyFormBase.LT("なし");
                 if (equip4 != null) {
                     clName = equip4.GetName();
-                    int[] cf = apdat_.resBody_.seb[TYPE_CONTINUE2].GetSprite(0, 10);
+                    int[] cf = apdat_.resBody_.seb[135].GetSprite(0, 10);
                     int ca = apdat_.clothData_[equip4.equipData_.clothAccessory_].GetData(0);
                     apdat_.DrawSebImageScale(g, rect[0] + rect[2] / 2, rect[1] + rect[3] / 2 + (equip4.equipData_.type_ == 2 ? 15 : 0), apdat_.resAccessary_.img[ca], cf, 250, null, null);
                 }
@@ -247,14 +247,14 @@ namespace form {
                 }
 
                 main.AppData.DrawStringShadow(g, EquipData.TYPE_NAME[2], rect[0] + 2, rect[1] + 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), main.AppData.COLOR_WHITE, 1, offx2);
-                main.AppData.DrawString(g, clName, rect[0] + rect[2] - 2, rect[1] + rect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), TYPE_EMPLOY_MENU, 9);
+                main.AppData.DrawString(g, clName, rect[0] + rect[2] - 2, rect[1] + rect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), 68, 9);
 
                 if (!canEditEquip) {
                     g.SetRenderMode(0, 192, 63);
                 }
                 rect = apdat_.DrawParamBack(g, acc, hookY + buki + 1);
                 if (canEditEquip) {
-                    apdat_.resInterface_.seb[TYPE_KAIZOU_MAIN].DrawFrame(g, rect[0] + 73, rect[1], apdat_.resInterface_.img, loopCounter_ / 10 % 2, -1);
+                    apdat_.resInterface_.seb[78].DrawFrame(g, rect[0] + 73, rect[1], apdat_.resInterface_.img, loopCounter_ / 10 % 2, -1);
                 }
 
                 if (!canEditEquip) {
@@ -265,7 +265,7 @@ namespace form {
                 string adName = MyFormBase.LT("なし");
                 if (equip5 != null) {
                     adName = equip5.GetName();
-                    int[] adf = apdat_.resBody_.seb[TYPE_CONTINUE2].GetSprite(0, 10);
+                    int[] adf = apdat_.resBody_.seb[135].GetSprite(0, 10);
                     int ad = apdat_.clothData_[equip5.equipData_.clothAccessory_].GetData(0);
                     apdat_.DrawSebImageScale(g, rect[0] + rect[2] / 2, rect[1] + rect[3] / 2 + (equip5.equipData_.type_ == 2 ? 15 : 0), apdat_.resAccessary_.img[ad], adf, 250, null, null);
                 }
@@ -279,7 +279,7 @@ namespace form {
                 }
 
                 main.AppData.DrawStringShadow(g, EquipData.TYPE_NAME[3], rect[0] + 2, rect[1] + 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), main.AppData.COLOR_WHITE, 1, offx2);
-                main.AppData.DrawString(g, adName, rect[0] + rect[2] - 2, rect[1] + rect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), TYPE_EMPLOY_MENU, 9);
+                main.AppData.DrawString(g, adName, rect[0] + rect[2] - 2, rect[1] + rect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 0), 68, 9);
 
                 // 名前等
 
@@ -303,33 +303,33 @@ namespace form {
 
                 // 戦闘
                 int windowX = baseX;
-                g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
-                rect = apdat_.DrawWindow00(g, windowX, baseY + w2 + 1, w1, 72, Graphics.GetColorOfRGB(TYPE_BUILD_GROUP_LIST, TYPE_TIME_CAPSUL2, 249), main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(233, 255, 253));
+                g.SetRenderMode(0, 128, 127);
+                rect = apdat_.DrawWindow00(g, windowX, baseY + w2 + 1, w1, 72, Graphics.GetColorOfRGB(93, 138, 249), main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(233, 255, 253));
                 g.SetRenderMode(0, 255, 0);
 
                 textY = rect[1] + 8;
 
                 for (int i = 0; i < 4; i++) {
                     apdat_.resCom_.seb[164].DrawFrame(g, rect[0] + 6 + (kairo.unity.util.Language.English() ? (-2) : (0)), textY + 15 * i, apdat_.resCom_.img, i, -1);
-                    apdat_.resCom_.seb[TYPE_ADD_TEAM_PATROL].DrawFrame(g, rect[0] + 6 + 12 + (kairo.unity.util.Language.English() ? (-7) : (0)), textY + 15 * i - 1, apdat_.resCom_.img, i, -1);
+                    apdat_.resCom_.seb[132].DrawFrame(g, rect[0] + 6 + 12 + (kairo.unity.util.Language.English() ? (-7) : (0)), textY + 15 * i - 1, apdat_.resCom_.img, i, -1);
                     apdat_.DrawNumImage(g, 20, "", human_.GetParamBattle(i), "", rect[0] + rect[2] - 6, textY + 15 * i, 0, 4);
                 }
 
                 // 得意
-                g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
-                rect = apdat_.DrawWindow00(g, windowX, rect[1] + rect[3] + 1, w1, 34, Graphics.GetColorOfRGB(TYPE_HENSHIN_DETAIL, 23, 0), main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(240, 230, 181));
+                g.SetRenderMode(0, 128, 127);
+                rect = apdat_.DrawWindow00(g, windowX, rect[1] + rect[3] + 1, w1, 34, Graphics.GetColorOfRGB(101, 23, 0), main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(240, 230, 181));
                 g.SetRenderMode(0, 255, 0);
 
                 if (kairo.unity.util.Language.Japanese()) {
                     textY = rect[1] + 11;
                     main.AppData.DrawStringBold(g, MyFormBase.LT("得意"), rect[0] + 6, textY + 1, main.AppData.COLOR_WHITE, main.AppData.COLOR_BLACK, 1, 10, false);
                     apdat_.resCom_.seb[GUIDE_BOOK_LIST_H].DrawFrame(g, rect[0] + 47, textY, apdat_.resCom_.img, human_.GetSyumi().tokui_, -1);
-                    apdat_.resCom_.seb[TYPE_GETSUGAKU_LOGIN_BONUS].DrawFrame(g, rect[0] + 57, textY - 1, apdat_.resCom_.img, human_.GetSyumi().tokui_, -1);
+                    apdat_.resCom_.seb[133].DrawFrame(g, rect[0] + 57, textY - 1, apdat_.resCom_.img, human_.GetSyumi().tokui_, -1);
                 } else {
                     textY = rect[1] + 4;
                     main.AppData.DrawStringBold(g, MyFormBase.LT("得意"), rect[0] + 6, textY + 1, main.AppData.COLOR_WHITE, main.AppData.COLOR_BLACK, 1, 10, false);
                     apdat_.resCom_.seb[GUIDE_BOOK_LIST_H].DrawFrame(g, rect[0] + 47, textY, apdat_.resCom_.img, human_.GetSyumi().tokui_, -1);
-                    apdat_.resCom_.seb[TYPE_GETSUGAKU_LOGIN_BONUS].DrawFrame(g, rect[0] + rect[2] / 2, textY + 14, apdat_.resCom_.img, human_.GetSyumi().tokui_ + 10, -1);
+                    apdat_.resCom_.seb[133].DrawFrame(g, rect[0] + rect[2] / 2, textY + 14, apdat_.resCom_.img, human_.GetSyumi().tokui_ + 10, -1);
                 }
 
                 if (ary1_ != null && ary1_.Size() > 1) {
@@ -391,7 +391,7 @@ namespace form {
                             tabOffY = -2;
                         }
 
-                        int[] xywh = apdat_.FillCaption2(g, baseX3, baseY3 + tabOffY, tabW, by2, Graphics.GetColorOfRGB(TYPE_SOUBI_KAIHATSU3, 47, 142), Graphics.GetColorOfRGB(142, TYPE_TIME_CAPSUL2, 222));
+                        int[] xywh = apdat_.FillCaption2(g, baseX3, baseY3 + tabOffY, tabW, by2, Graphics.GetColorOfRGB(52, 47, 142), Graphics.GetColorOfRGB(142, 138, 222));
                         apdat_.resCom_.seb[213].DrawFrame(g, baseX3 + 1, baseY3 + 1 + tabOffY, apdat_.resCom_.img, apdat_.syumiData_[i].icon_ + 10, -1);
                         int numimg = 21;
                         // 満員の場合、赤くする
@@ -410,11 +410,11 @@ namespace form {
                 if (type_ == 12 && human_.friend_ != null) {
                     if (hint != null) {
                         if (draw_ / 10 % 2 == 0) {
-                            kairo.unity.ui.TextLayout.Draw(g, hint, (float) (WND_W / 2 - TYPE_SOUBI_KAIHATSU_ENTYOU), VIEW_H - 22, 280, 18, main.AppData.COLOR_RED, 0, 34);
+                            kairo.unity.ui.TextLayout.Draw(g, hint, (float) (WND_W / 2 - 140), VIEW_H - 22, 280, 18, main.AppData.COLOR_RED, 0, 34);
                         }
                     }
                 } else if (hint != null) {
-                    kairo.unity.ui.TextLayout.Draw(g, hint, (float) (WND_W / 2 - TYPE_SOUBI_KAIHATSU_ENTYOU), VIEW_H - 22, 280, 18, main.AppData.COLOR_BLACK, 0, 34);
+                    kairo.unity.ui.TextLayout.Draw(g, hint, (float) (WND_W / 2 - 140), VIEW_H - 22, 280, 18, main.AppData.COLOR_BLACK, 0, 34);
                 }
             } else if (type_ == 40) {
                 // 黒
@@ -423,10 +423,10 @@ namespace form {
                 // 背景
                 int mtype = eventIds_[0];
                 this.resEvents_[mtype].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, this.resEvents_[mtype].img, 0, -1);
-                int[] rect = DrawFullTitle(g, MyFormBase.LT("秘密基地"), TYPE_HENSHIN_LIST);
+                int[] rect = DrawFullTitle(g, MyFormBase.LT("秘密基地"), 100);
 
                 int windowH = 156;
-                int windowW = TYPE_SOUBI_KAIHATSU_ENTYOU;
+                int windowW = 140;
 
                 int baseX = (VIEW_W - 360) / 2 + 48;
                 int eqCnt = 2;
@@ -436,16 +436,16 @@ namespace form {
                     baseY -= baseY + windowH - (VIEW_H - 22);
                 }
 
-                int[] rect2 = apdat_.FillCaption2(g, baseX, baseY, windowW, windowH, Graphics.GetColorOfRGB(TYPE_ZIGYOU_SKILL_LIST2, 128, TYPE_KAIZOU_MAIN), Graphics.GetColorOfRGB(TYPE_SOUBI_LEVEL_UP, DLGID_TICKET, TYPE_NEW_SYOUHIN));
-                g.SetColor(TYPE_CONTINUE2, 255, KICHI_SOUBI_LIST_W);
+                int[] rect2 = apdat_.FillCaption2(g, baseX, baseY, windowW, windowH, Graphics.GetColorOfRGB(79, 128, 78), Graphics.GetColorOfRGB(114, DLGID_TICKET, 112));
+                g.SetColor(135, 255, KICHI_SOUBI_LIST_W);
                 g.FillRect(rect2[0] + 3, rect2[1] + 2, rect2[2] - 6, 18);
-                g.SetColor(TYPE_TIME_CAPSUL, TYPE_NEW_KICHI_EQUIP, TYPE_HENSHIN_DETAIL);
+                g.SetColor(104, 126, 101);
                 g.FillRect(rect2[0] + 3, rect2[1] + 2 + 18 + 1, rect2[2] - 6, 95);
                 g.SetColor(main.AppData.COLOR_BLACK);
                 g.DrawString(MyFormBase.LT("全体情報"), rect2[0] + rect2[2] / 2, rect2[1] + 4, 2);
 
                 main.AppData.DrawString(g, MyFormBase.LT("次のﾗﾝｸまで"), rect2[0] + 6, rect2[1] + 18 + 8, main.AppData.COLOR_WHITE, 1, 9);
-                apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g, rect2[0] + 6, rect2[1] + 18 + 22 - 3, apdat_.resCom_.img, 0, -1);
+                apdat_.resCom_.seb[92].DrawFrame(g, rect2[0] + 6, rect2[1] + 18 + 22 - 3, apdat_.resCom_.img, 0, -1);
                 apdat_.resCom_.seb[50].DrawFrame(g, rect2[0] + 6, rect2[1] + 18 + 36 - 4, apdat_.resCom_.img, 0, -1);
                 main.AppData.DrawString(g, MyFormBase.LT("隊員の数"), rect2[0] + 6, rect2[1] + 18 + 50, main.AppData.COLOR_WHITE, 1, 9);
                 main.AppData.DrawString(g, MyFormBase.LT("施設の数"), rect2[0] + 6, rect2[1] + 18 + 64, main.AppData.COLOR_WHITE, 1, 9);
@@ -472,13 +472,13 @@ namespace form {
                 s = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("<0>人"), java.lang.JString.ValueOf(total));
                 main.AppData.DrawString(g, s, rect2[0] + rect2[2] - 6, rect2[1] + 18 + 78, main.AppData.COLOR_WHITE, 4, 9);
 
-                int iw = TYPE_SOUBI_IPPAI;
+                int iw = 120;
                 int i_h = 32;
                 // 詳細を見る
                 rect2 = apdat_.DrawCommandButton01(g, MyFormBase.LT("詳細を見る"), rect2[0] + (rect2[2] - iw) / 2, rect2[1] + rect2[3] - i_h - 6, iw, i_h);
                 GameView.AddTouch(g, 35, rect2[0], rect2[1], rect2[2], rect2[3], 131072, TouchOption.Create().Margin(0, 0, 0, 0));
                 // メニュー
-                int fw = TYPE_SOUBI_IPPAI;
+                int fw = 120;
                 int f_h = 48;
                 string[] txts = new string[3];
                 txts[0] = MyFormBase.LT("研究開発");
@@ -577,7 +577,7 @@ namespace form {
                             }
 
                             string s6 = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("出動  <0>/<1>件"), run + "\t" + active);
-                            kairo.unity.ui.TextLayout.Draw(g, s6, x2, y2, fw - 4, f_h - 4, Graphics.GetColorOfRGB(255, 255, 0), 0, TYPE_EMPLOY_MENU);
+                            kairo.unity.ui.TextLayout.Draw(g, s6, x2, y2, fw - 4, f_h - 4, Graphics.GetColorOfRGB(255, 255, 0), 0, 68);
                         }
                     }
 
@@ -608,17 +608,17 @@ namespace form {
                         // 解放
                         title = MyFormBase.LT("隊員7人で解放");
                         kairo.unity.ui.TextLayout.Draw(g, title, x2 + 24, y2, fw - 28, f_h, main.AppData.COLOR_WHITE, 0, 34);
-                        apdat_.resCom_.seb[TYPE_GATYA_TOP].DrawFrame(g, x2 + 3, y2 + 10, apdat_.resCom_.img, 0, -1);
+                        apdat_.resCom_.seb[99].DrawFrame(g, x2 + 3, y2 + 10, apdat_.resCom_.img, 0, -1);
                     } else {
                         GameView.AddTouch(g, 35, x2, y2, fw, f_h, 131072 | (i + 1), TouchOption.Create().Margin(0, 0, 0, 0));
                         if (new_flag) {
-                            apdat_.resCom_.seb[TYPE_SOUBI_LIST3].DrawFrame(g, x2 - 2, y2 - 4, apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
+                            apdat_.resCom_.seb[49].DrawFrame(g, x2 - 2, y2 - 4, apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
                         }
                     }
                 }
 
                 if (apdat_.CheckAlreadyEvent(403) && kairo.unity.util.Language.Japanese()) {
-                    int[] pm = apdat_.FillCaption3(g, (VIEW_W - 212) / 2, VIEW_H - 22, 212, 20, kairo.unity.ui.Graphics.GetColorOfRGB(70, 73, TYPE_KAIZOU_POINT_GET), kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_ADD_TEAM_BATTLE, 211, 219), kairo.unity.ui.Graphics.GetColorOfRGB(235, 253, 254));
+                    int[] pm = apdat_.FillCaption3(g, (VIEW_W - 212) / 2, VIEW_H - 22, 212, 20, kairo.unity.ui.Graphics.GetColorOfRGB(70, 73, 119), kairo.unity.ui.Graphics.GetColorOfRGB(131, 211, 219), kairo.unity.ui.Graphics.GetColorOfRGB(235, 253, 254));
                     TextLayout.Draw(g, MyFormBase.LT("チャットでフレンド募集"), pm[0], pm[1], pm[2], pm[3], main.AppData.COLOR_BLACK, 0, 34);
                     GameView.AddTouch(g, 2, pm[0], pm[1], pm[2], pm[3], 132072, TouchOption.Create(256).Margin(10, 10, 10, 10));
                 }
@@ -626,11 +626,11 @@ namespace form {
                 if (type_ == TYPE_BUILD_CONFIRM) {
                     int mType = eventIds_[0];
                     this.resEvents_[mType].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, this.resEvents_[mType].img, 0, -1);
-                    DrawFullTitle(g, MyFormBase.LT("建築する施設の確認"), TYPE_HENSHIN_LIST);
+                    DrawFullTitle(g, MyFormBase.LT("建築する施設の確認"), 100);
                 }
 
                 if (type_ == TYPE_BUILD_INFO2) {
-                    DrawFullTitle(g, null, TYPE_HENSHIN_LIST);
+                    DrawFullTitle(g, null, 100);
                 }
 
                 game.Building b3 = null;
@@ -645,7 +645,7 @@ namespace form {
 
                 int offsetY = 0;
                 int hoohoColor = kairo.unity.ui.Graphics.GetColorOfRGB(250, 245, 226);
-                int waku1Color = kairo.unity.ui.Graphics.GetColorOfRGB(255, 249, TYPE_LOGIN_BONUS2);
+                int waku1Color = kairo.unity.ui.Graphics.GetColorOfRGB(255, 249, 134);
 
                 if (type_ == TYPE_BUILD_CONFIRM || type_ == TYPE_BUILD_INFO2) {
                     hoohoColor = kairo.unity.ui.Graphics.GetColorOfRGB(198, 243, 214);
@@ -662,7 +662,7 @@ namespace form {
                 apdat_.DrawWindow01(g, (VIEW_W - 256) / 2, (VIEW_H - 176) / 2 + 18 + offsetY, 256, by2, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, hoohoColor, waku1Color);
                 // 見出し
                 kairo.unity.ui.TextLayout.Draw(g, title, baseX, baseY + 4, 256, 12, main.AppData.COLOR_BLACK, 0, 2);
-                int[] rect = apdat_.DrawBoxCaption2(g, baseX + 16, baseY + 22, 256 - 32, TYPE_SOUBI_LEVEL_UP, kairo.unity.ui.Graphics.GetColorOfRGB(128, 64, 0), kairo.unity.ui.Graphics.GetColorOfRGB(255, 216, 176));
+                int[] rect = apdat_.DrawBoxCaption2(g, baseX + 16, baseY + 22, 256 - 32, 114, kairo.unity.ui.Graphics.GetColorOfRGB(128, 64, 0), kairo.unity.ui.Graphics.GetColorOfRGB(255, 216, 176));
                 // ボタン
                 if (ary2_ != null && ary2_.Size() > 0) {
 
@@ -686,11 +686,11 @@ namespace form {
                     if (chipModel_.sizeHeight_ == 1) {
                         hmx1 = backRect[0] + backRect[2] / 2 - hx1;
                         hmy1 = backRect[1] + backRect[3] / 2;
-                        foo1 = TYPE_HENSHIN_LIST;
+                        foo1 = 100;
                     } else if (chipModel_.sizeHeight_ == 2) {
                         hmx1 = backRect[0] + backRect[2] / 2 - hx1;
                         hmy1 = backRect[1] + backRect[3] - hy1;
-                        foo1 = TYPE_HENSHIN_LIST;
+                        foo1 = 100;
                     }
                     int frm = main.AppData.ClampMin(chipModel_.frame_, 0);
                     if (mapchip_ != null) {
@@ -754,7 +754,7 @@ namespace form {
                     if (chipModel_.sozaiId_ == 0) {
                         if (draw_ / 10 % 2 == 0) {
                             int drawx = apdat_.DrawMinuteImage(g, chipModel_.GetPrice(), infoRect[0] + infoRect[2] - 8, infoRect[1] + 4, 4, false);
-                            apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g, drawx - 18, infoRect[1] + 4 - 1, apdat_.resCom_.img, 0, -1);
+                            apdat_.resCom_.seb[92].DrawFrame(g, drawx - 18, infoRect[1] + 4 - 1, apdat_.resCom_.img, 0, -1);
                         }
                     } else if (chipModel_.sozaiId_ == 2) {
                         if (draw_ / 10 % 2 == 0) {
@@ -768,11 +768,11 @@ namespace form {
                             offref = 4;
                         }
 
-                        apdat_.resCom_.seb[TYPE_ADD_TEAM_BATTLE].DrawFrame(g, backRect[0], backRect[1], apdat_.resCom_.img, 0, -1);
+                        apdat_.resCom_.seb[131].DrawFrame(g, backRect[0], backRect[1], apdat_.resCom_.img, 0, -1);
                         if (chipModel_.level_ < chipModel_.levelMax_) {
                             apdat_.DrawNumImage(g, 6, "", chipModel_.level_, "", backRect[0] + 13 + offref, backRect[1] - 1, 0, 1);
                         } else {
-                            apdat_.resCom_.seb[TYPE_SOUBI_LIST_SUTERU].DrawFrame(g, backRect[0] + 13 + offref, backRect[1] + 3, apdat_.resCom_.img, 0, -1);
+                            apdat_.resCom_.seb[121].DrawFrame(g, backRect[0] + 13 + offref, backRect[1] + 3, apdat_.resCom_.img, 0, -1);
                         }
                     }
 
@@ -925,7 +925,7 @@ namespace form {
                                     if (oikiFlag) {
                                         int drawx = apdat_.DrawNumImage(g, 21, main.AppData.NUM_PLUS, cm.childBonus_[i2], "", listRect[0] + listRect[2] - 27, baseY2 + 2, 0, 4);
                                         apdat_.resNum_.seb[21].DrawFrame(g, listRect[0] + listRect[2] - 27, baseY2 + 2, apdat_.resNum_.img, 16, -1);
-                                        apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g, drawx - 18, baseY2, apdat_.resCom_.img, 0, -1);
+                                        apdat_.resCom_.seb[92].DrawFrame(g, drawx - 18, baseY2, apdat_.resCom_.img, 0, -1);
                                     }
                                     break;
                                 } else if (i2 == 2) {
@@ -999,7 +999,7 @@ namespace form {
                     int baseY1 = apdat_.resInterface_.seb[17].GetBoundingRect()[3];
                     int baseY2 = rect[1] + rect[3] + 2;
                     if (chipModel_.levelMax_ <= 0 || chipModel_.level_ >= chipModel_.levelMax_)
-                        g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+                        g.SetRenderMode(0, 128, 127);
                     apdat_.resInterface_.seb[17].DrawFrame(g, rect[0], baseY2, apdat_.resInterface_.img, 0, -1);
                     if (chipModel_.levelMax_ <= 0 || chipModel_.level_ >= chipModel_.levelMax_)
                         g.SetRenderMode(0, 255, 0);
@@ -1011,7 +1011,7 @@ namespace form {
                             cc3 = 9;
                         }
                         int lvDrawx = apdat_.DrawNumImage(g, cc3, "", chipModel_.GetLevelUpPrice(), "", rect[0] + 50, baseY2 + 19, 0, 2);
-                        apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g, lvDrawx - 18, baseY2 + 19 - 1, apdat_.resCom_.img, 0, -1);
+                        apdat_.resCom_.seb[92].DrawFrame(g, lvDrawx - 18, baseY2 + 19 - 1, apdat_.resCom_.img, 0, -1);
                         GameView.AddTouch(g, 40, rect[0], baseY2, baseX1, baseY1, 131072, TouchOption.Create(4).Margin(0, 0, 0, 0));
                     } else {
                         kairo.unity.ui.TextLayout.Draw(g, MyFormBase.LT("レベルアップ"), rect[0], baseY2, baseX1, baseY1, main.AppData.COLOR_BLACK, 0, 34);
@@ -1024,14 +1024,14 @@ namespace form {
                         cc2 = 9;
                     }
                     int drawx = apdat_.DrawNumImage(g, cc2, "", chipModel_.GetPrice(), "", rect[0] + rect[2] - baseX1 + 50, baseY2 + 19, 0, 2);
-                    apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g, drawx - 18, baseY2 + 19 - 1, apdat_.resCom_.img, 0, -1);
+                    apdat_.resCom_.seb[92].DrawFrame(g, drawx - 18, baseY2 + 19 - 1, apdat_.resCom_.img, 0, -1);
                     GameView.AddTouch(g, 40, rect[0] + rect[2] - baseX1, baseY2, baseX1, baseY1, 131073, TouchOption.Create(4).Margin(0, 0, 0, 0));
                 } else if (type_ == TYPE_BUILD_INFO2) {
                     int baseX1 = apdat_.resInterface_.seb[17].GetBoundingRect()[2];
                     int baseY1 = apdat_.resInterface_.seb[17].GetBoundingRect()[3];
                     int baseY2 = rect[1] + rect[3] + 2;
                     if (chipModel_.levelMax_ <= 0 || chipModel_.level_ >= chipModel_.levelMax_)
-                        g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+                        g.SetRenderMode(0, 128, 127);
                     apdat_.resInterface_.seb[17].DrawFrame(g, rect[0] + (rect[2] - baseX1) / 2, baseY2, apdat_.resInterface_.img, 0, -1);
                     if (chipModel_.levelMax_ <= 0 || chipModel_.level_ >= chipModel_.levelMax_)
                         g.SetRenderMode(0, 255, 0);
@@ -1043,7 +1043,7 @@ namespace form {
                             cc3 = 9;
                         }
                         int drawx = apdat_.DrawNumImage(g, cc3, "", chipModel_.GetLevelUpPrice(), "", rect[0] + (rect[2] - baseX1) / 2 + 50, baseY2 + 19, 0, 2);
-                        apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g, drawx - 18, baseY2 + 19 - 1, apdat_.resCom_.img, 0, -1);
+                        apdat_.resCom_.seb[92].DrawFrame(g, drawx - 18, baseY2 + 19 - 1, apdat_.resCom_.img, 0, -1);
                         GameView.AddTouch(g, 40, rect[0] + (rect[2] - baseX1) / 2, baseY2, baseX1, baseY1, 131072, TouchOption.Create(4).Margin(0, 0, 0, 0));
                     } else {
                         kairo.unity.ui.TextLayout.Draw(g, MyFormBase.LT("レベルアップ"), rect[0] + (rect[2] - baseX1) / 2, baseY2, baseX1, baseY1, main.AppData.COLOR_BLACK, 0, 34);
@@ -1083,7 +1083,7 @@ namespace form {
                         GameView.AddTouch(g, 36, iX + iW2 * i, iY, iW, iH, 786432 | i, TouchOption.Create().Margin(0, 0, 0, 0));
 
                         if (i == 1 && apdat_.save_.ints[43] == 0) {
-                            apdat_.resCom_.seb[TYPE_GATYA_TOP].DrawFrame(g, iX + iW2 * i + 2, iY + 4, apdat_.resCom_.img, 0, -1);
+                            apdat_.resCom_.seb[99].DrawFrame(g, iX + iW2 * i + 2, iY + 4, apdat_.resCom_.img, 0, -1);
                             if (BitUtil.Check(apdat_.save_.ints[6], 0x800)) {
                                 apdat_.resInterface_.seb[80].DrawFrame(g, iX + iW2 * i + iW - 19, iY - 3, apdat_.resInterface_.img, 0, -1);
                                 GameView.AddTouch(g, 40, iX + iW2 * i + iW - 19, iY - 3, 50, 20, 790432, TouchOption.Create(4).Margin(20, 20, 0, 20));
@@ -1116,7 +1116,7 @@ namespace form {
                         GameView.AddTouch(g, 36, adfo1 + offset1 * i, adfo2, button1Width, button1Height, 786432 | i, TouchOption.Create().Margin(0, 0, 0, 0));
 
                         if (i == 1 && apdat_.save_.ints[43] == 0) {
-                            apdat_.resCom_.seb[TYPE_GATYA_TOP].DrawFrame(g, adfo1 + offset1 * i + 2, adfo2 + 4, apdat_.resCom_.img, 0, -1);
+                            apdat_.resCom_.seb[99].DrawFrame(g, adfo1 + offset1 * i + 2, adfo2 + 4, apdat_.resCom_.img, 0, -1);
                             if (BitUtil.Check(apdat_.save_.ints[6], 0x800)) {
                                 apdat_.resInterface_.seb[80].DrawFrame(g, adfo1 + offset1 * i + button1Width - 19, adfo2 - 3, apdat_.resInterface_.img, 0, -1);
                                 GameView.AddTouch(g, 40, adfo1 + offset1 * i + button1Width - 19, adfo2 - 3, 50, 20, 790432, TouchOption.Create(4).Margin(20, 20, 20, 20));
@@ -1152,33 +1152,33 @@ namespace form {
 
                 if (pagecnt > 1) {
                     apdat_.DrawVerticalScroll01(g, rect[0] + rect[2] + 2, rect[1] + 38, 8, 14, page_, pagecnt);
-                    GameView.AddTouch(g, 29, rect[0] + rect[2] + 7, rect[1] + 10 - loopCounter_ % 20 / 5, apdat_.resCom_.seb[TYPE_ZIGYOU_BAISYUU_LOSE], 2, 17, TouchOption.Create(2).Margin(20, 20, 20, 20));
-                    GameView.AddTouch(g, 29, rect[0] + rect[2] + 7, rect[1] + rect[3] - 10 + loopCounter_ % 20 / 5, apdat_.resCom_.seb[TYPE_ZIGYOU_BAISYUU_LOSE], 3, 19, TouchOption.Create(2).Margin(20, 20, 20, 20));
+                    GameView.AddTouch(g, 29, rect[0] + rect[2] + 7, rect[1] + 10 - loopCounter_ % 20 / 5, apdat_.resCom_.seb[83], 2, 17, TouchOption.Create(2).Margin(20, 20, 20, 20));
+                    GameView.AddTouch(g, 29, rect[0] + rect[2] + 7, rect[1] + rect[3] - 10 + loopCounter_ % 20 / 5, apdat_.resCom_.seb[83], 3, 19, TouchOption.Create(2).Margin(20, 20, 20, 20));
                 }
 
                 if (type_ == 13 && chipModel_.level_ < chipModel_.levelMax_) {
-                    int[] rect1 = apdat_.DrawCommandButton01a(g, null, 4, VIEW_H - 41, 67, 32, Graphics.GetColorOfRGB(0, TYPE_NEW_ITEM, 0), Graphics.GetColorOfRGB(0, TYPE_RESIDENT_OWAKARE_LIST, 0), Graphics.GetColorOfRGB(227, 223, 227), Graphics.GetColorOfRGB(221, 244, 221), Graphics.GetColorOfRGB(221, 244, 221));
-                    apdat_.resCom_.seb[TYPE_DEBUG_TIMEADVANCE].DrawFrame(g, rect1[0] + (rect1[2] - 43) / 2, rect1[1] + 5, apdat_.resCom_.img, 0, -1);
+                    int[] rect1 = apdat_.DrawCommandButton01a(g, null, 4, VIEW_H - 41, 67, 32, Graphics.GetColorOfRGB(0, 97, 0), Graphics.GetColorOfRGB(0, 141, 0), Graphics.GetColorOfRGB(227, 223, 227), Graphics.GetColorOfRGB(221, 244, 221), Graphics.GetColorOfRGB(221, 244, 221));
+                    apdat_.resCom_.seb[110].DrawFrame(g, rect1[0] + (rect1[2] - 43) / 2, rect1[1] + 5, apdat_.resCom_.img, 0, -1);
                     int cc2 = 4;
                     if (apdat_.GetMoney() < chipModel_.GetLevelUpPrice()) {
                         cc2 = 9;
                     }
-                    int drawx = apdat_.DrawNumImage(g, cc2, "", chipModel_.GetLevelUpPrice(), "", rect1[0] + rect1[2] - 4, rect1[1] + rect1[3] - 5, 0, TYPE_EMPLOY_MENU);
-                    apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g, drawx - 18, rect1[1] + rect1[3] - 5 - 11, apdat_.resCom_.img, 0, -1);
+                    int drawx = apdat_.DrawNumImage(g, cc2, "", chipModel_.GetLevelUpPrice(), "", rect1[0] + rect1[2] - 4, rect1[1] + rect1[3] - 5, 0, 68);
+                    apdat_.resCom_.seb[92].DrawFrame(g, drawx - 18, rect1[1] + rect1[3] - 5 - 11, apdat_.resCom_.img, 0, -1);
                     GameView.AddTouch(g, 35, rect1[0], rect1[1], rect1[2], rect1[3], 786532);
                 }
             } else if (type_ == TYPE_ZIDOU_SETTEI) {
                 int hx1 = (VIEW_W - 286) / 2;
                 int hy1 = (VIEW_H - 176) / 2;
                 int hx2 = 286;
-                apdat_.DrawWindow01(g, (VIEW_W - 286) / 2, (VIEW_H - 176) / 2, 286, 26, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, kairo.unity.ui.Graphics.GetColorOfRGB(250, 245, 226), kairo.unity.ui.Graphics.GetColorOfRGB(255, 249, TYPE_LOGIN_BONUS2));
-                apdat_.DrawWindow01(g, (VIEW_W - 286) / 2, (VIEW_H - 176) / 2 + 18, 286, 158, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, kairo.unity.ui.Graphics.GetColorOfRGB(250, 245, 226), kairo.unity.ui.Graphics.GetColorOfRGB(255, 249, TYPE_LOGIN_BONUS2));
+                apdat_.DrawWindow01(g, (VIEW_W - 286) / 2, (VIEW_H - 176) / 2, 286, 26, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, kairo.unity.ui.Graphics.GetColorOfRGB(250, 245, 226), kairo.unity.ui.Graphics.GetColorOfRGB(255, 249, 134));
+                apdat_.DrawWindow01(g, (VIEW_W - 286) / 2, (VIEW_H - 176) / 2 + 18, 286, 158, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, kairo.unity.ui.Graphics.GetColorOfRGB(250, 245, 226), kairo.unity.ui.Graphics.GetColorOfRGB(255, 249, 134));
                 kairo.unity.ui.TextLayout.Draw(g, MyFormBase.LT("自動設定"), hx1, hy1 + 4, hx2, 12, main.AppData.COLOR_BLUE, 0, 2);
 
                 int xyw = 254;
-                int xyh = TYPE_GATYA;
+                int xyh = 45;
                 int xyw2 = 254;
-                int xyh2 = TYPE_ITEM_USE_RESIDENT_LIST;
+                int xyh2 = 102;
                 if (page_ == 0) {
                     int[] rect = apdat_.FillCaption(g, hx1 + (hx2 - xyw) / 2, hy1 + 23, xyw, xyh, Graphics.GetColorOfRGB(230, 198, 181));
                     apdat_.DrawSebRepeat(g, rect[0] + 1, rect[1] + 1, apdat_.resInterface_.seb[70], 0, rect[2] - 2, rect[3] - 2);
@@ -1193,19 +1193,19 @@ namespace form {
                     int drawy = rect[1] + 15;
                     int[] rect2;
                     if (apdat_.save_.ints[30] == 0) {
-                        rect2 = apdat_.FillCaption4(g, drawx - 1, drawy - 1, btnW + 2, btnH + 2, Graphics.GetColorOfRGB(255, 165, 0), Graphics.GetColorOfRGB(255, 247, 1), Graphics.GetColorOfRGB(255, 165, 0), Graphics.GetColorOfRGB(255, 239, TYPE_ADD_TEAM_PATROL));
+                        rect2 = apdat_.FillCaption4(g, drawx - 1, drawy - 1, btnW + 2, btnH + 2, Graphics.GetColorOfRGB(255, 165, 0), Graphics.GetColorOfRGB(255, 247, 1), Graphics.GetColorOfRGB(255, 165, 0), Graphics.GetColorOfRGB(255, 239, 132));
                         apdat_.resInterface_.seb[10].DrawFrame(g, rect2[0] - 22, rect2[1], apdat_.resInterface_.img, 1, -1);
                     } else {
-                        rect2 = apdat_.FillCaption2(g, drawx, drawy, btnW, btnH, Graphics.GetColorOfRGB(66, TYPE_EMPLOY_MENU, 65), Graphics.GetColorOfRGB(181, 181, 181));
+                        rect2 = apdat_.FillCaption2(g, drawx, drawy, btnW, btnH, Graphics.GetColorOfRGB(66, 68, 65), Graphics.GetColorOfRGB(181, 181, 181));
                     }
                     g.SetColor(main.AppData.COLOR_BLACK);
                     g.DrawString("ON", rect2[0] + rect2[2] / 2, rect2[1] + rect2[3] / 2, 34);
                     GameView.AddTouch(g, 35, rect2[0], rect2[1], rect2[2], rect2[3], 131172);
                     if (apdat_.save_.ints[30] != 0) {
-                        rect2 = apdat_.FillCaption4(g, drawx2 - 1, drawy - 1, btnW + 2, btnH + 2, Graphics.GetColorOfRGB(255, 165, 0), Graphics.GetColorOfRGB(255, 247, 1), Graphics.GetColorOfRGB(255, 165, 0), Graphics.GetColorOfRGB(255, 239, TYPE_ADD_TEAM_PATROL));
+                        rect2 = apdat_.FillCaption4(g, drawx2 - 1, drawy - 1, btnW + 2, btnH + 2, Graphics.GetColorOfRGB(255, 165, 0), Graphics.GetColorOfRGB(255, 247, 1), Graphics.GetColorOfRGB(255, 165, 0), Graphics.GetColorOfRGB(255, 239, 132));
                         apdat_.resInterface_.seb[10].DrawFrame(g, rect2[0] - 22, rect2[1], apdat_.resInterface_.img, 1, -1);
                     } else {
-                        rect2 = apdat_.FillCaption2(g, drawx2, drawy, btnW, btnH, Graphics.GetColorOfRGB(66, TYPE_EMPLOY_MENU, 65), Graphics.GetColorOfRGB(181, 181, 181));
+                        rect2 = apdat_.FillCaption2(g, drawx2, drawy, btnW, btnH, Graphics.GetColorOfRGB(66, 68, 65), Graphics.GetColorOfRGB(181, 181, 181));
                     }
                     g.SetColor(main.AppData.COLOR_BLACK);
                     g.DrawString("OFF", rect2[0] + rect2[2] / 2, rect2[1] + rect2[3] / 2, 34);
@@ -1224,10 +1224,10 @@ namespace form {
                         int dx = rect[0] + (rect[2] - btnW2) / 2;
                         int dy = rect[1] + 15 + i * (btnH2 + 2);
                         if (apdat_.save_.ints[30] == 0 && apdat_.save_.ints[31] == i) {
-                            rect2 = apdat_.FillCaption4(g, dx - 1, dy - 1, btnW2 + 2, btnH2 + 2, Graphics.GetColorOfRGB(255, 165, 0), Graphics.GetColorOfRGB(255, 247, 1), Graphics.GetColorOfRGB(255, 165, 0), Graphics.GetColorOfRGB(255, 239, TYPE_ADD_TEAM_PATROL));
+                            rect2 = apdat_.FillCaption4(g, dx - 1, dy - 1, btnW2 + 2, btnH2 + 2, Graphics.GetColorOfRGB(255, 165, 0), Graphics.GetColorOfRGB(255, 247, 1), Graphics.GetColorOfRGB(255, 165, 0), Graphics.GetColorOfRGB(255, 239, 132));
                             apdat_.resInterface_.seb[10].DrawFrame(g, rect2[0] - 22, rect2[1], apdat_.resInterface_.img, 1, -1);
                         } else {
-                            rect2 = apdat_.FillCaption2(g, dx, dy, btnW2, btnH2, Graphics.GetColorOfRGB(66, TYPE_EMPLOY_MENU, 65), Graphics.GetColorOfRGB(181, 181, 181));
+                            rect2 = apdat_.FillCaption2(g, dx, dy, btnW2, btnH2, Graphics.GetColorOfRGB(66, 68, 65), Graphics.GetColorOfRGB(181, 181, 181));
                         }
                         g.SetColor(main.AppData.COLOR_BLACK);
                         kairo.unity.ui.TextLayout.Draw(g, titles[i], rect2[0] + 6, rect2[1] + 4, rect2[2] - 12, rect2[3] - 8, main.AppData.COLOR_BLACK, 1, 34);
@@ -1240,8 +1240,8 @@ namespace form {
                     g.SetColor(main.AppData.COLOR_BLACK);
                     g.DrawString(MyFormBase.LT("商品制作でのON/OFF設定"), hx1 + hx2 / 2, hy1 + 22, 2);
                     main.AppData.DrawString(g, MyFormBase.LT("残したいモノをOFFにしておきましょう"), hx1 + hx2 / 2, hy1 + 22 + 13, main.AppData.COLOR_RED, 2, 9);
-                    int w1 = TYPE_STAGE_FAILE;
-                    int h1 = TYPE_STAGE_FAILE;
+                    int w1 = 37;
+                    int h1 = 37;
                     int xw = w1 + 1;
                     int xh = h1 + 4;
                     for (int t = 0; t < 3; t++) {
@@ -1252,13 +1252,13 @@ namespace form {
                             int c3 = Graphics.GetColorOfRGB(0, 255, 0);
                             int c4 = kairo.unity.ui.Graphics.GetColorOfRGB(255, 255, 255);
                             int c5 = kairo.unity.ui.Graphics.GetColorOfRGB(248, 248, 248);
-                            int c6 = kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_KIYAKU, 238, TYPE_ZISSEKI);
+                            int c6 = kairo.unity.ui.Graphics.GetColorOfRGB(111, 238, 113);
 
                             int x1 = hx1 + 4 + xw * i;
                             int y1 = hy1 + 47 + xh * t;
                             if (sd.state_ == 1) {
                                 if (!sd.auto_)
-                                    g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+                                    g.SetRenderMode(0, 128, 127);
                                 apdat_.DrawBackBox(g, x1, y1, w1, h1, c3, c4, c5, c6);
                                 apdat_.resCom_.seb[170].DrawFrame(g, x1 + w1 / 2 + 1, y1 + h1 - 3, apdat_.resCom_.img, sd.icon_, 1);
                                 if (!sd.auto_)
@@ -1270,7 +1270,7 @@ namespace form {
                                     main.AppData.DrawStringBold(g, "OFF", x1 + w1 / 2, y1 + 1, main.AppData.COLOR_WHITE, main.AppData.COLOR_DARK_BLUE, 2, 9, false);
                                 }
                             } else {
-                                apdat_.DrawBoxCaption(g, x1, y1, w1, h1, kairo.unity.ui.Graphics.GetColorOfRGB(65, 116, TYPE_NEW_SYOUHIN));
+                                apdat_.DrawBoxCaption(g, x1, y1, w1, h1, kairo.unity.ui.Graphics.GetColorOfRGB(65, 116, 112));
                                 apdat_.resCom_.seb[186].DrawFrame(g, x1 + w1 / 2, y1 + h1 / 2, apdat_.resCom_.img, 3, -1);
                             }
                         }
@@ -1278,15 +1278,15 @@ namespace form {
                 }
                 if (apdat_.save_.ints[30] == 0) {
                     int x3 = hx1 + (hx2 - xyw) / 2 + xyw2 + 2;
-                    int y3 = hy1 + 23 + TYPE_PATROL_FINISH - 16;
+                    int y3 = hy1 + 23 + 76 - 16;
                     int x3s = hx1 + (hx2 - xyw) / 2 + xyw2 + 7;
                     {
                         apdat_.DrawVerticalScroll01(g, x3, y3, 8, 14, page_, 2);
-                        GameView.AddTouch(g, 29, x3s, y3 - 20 - loopCounter_ % 20 / 5, apdat_.resCom_.seb[TYPE_ZIGYOU_BAISYUU_LOSE], 2, 17, TouchOption.Create(2).Margin(20, 20, 20, 20));
-                        GameView.AddTouch(g, 29, x3s, y3 + 40 + loopCounter_ % 20 / 5, apdat_.resCom_.seb[TYPE_ZIGYOU_BAISYUU_LOSE], 3, 19, TouchOption.Create(2).Margin(20, 20, 20, 20));
+                        GameView.AddTouch(g, 29, x3s, y3 - 20 - loopCounter_ % 20 / 5, apdat_.resCom_.seb[83], 2, 17, TouchOption.Create(2).Margin(20, 20, 20, 20));
+                        GameView.AddTouch(g, 29, x3s, y3 + 40 + loopCounter_ % 20 / 5, apdat_.resCom_.seb[83], 3, 19, TouchOption.Create(2).Margin(20, 20, 20, 20));
                     }
                 }
-                int[] rect3 = apdat_.FillCaption2(g, (VIEW_W - 256) / 2, VIEW_H - 19, 256, 19, Graphics.GetColorOfRGB(8, 66, TYPE_SOUBI_LEVEL_UP), Graphics.GetColorOfRGB(239, 255, 255));
+                int[] rect3 = apdat_.FillCaption2(g, (VIEW_W - 256) / 2, VIEW_H - 19, 256, 19, Graphics.GetColorOfRGB(8, 66, 114), Graphics.GetColorOfRGB(239, 255, 255));
                 kairo.unity.ui.TextLayout.Draw(g, MyFormBase.LT("すべての施設に適用されます"), rect3[0], rect3[1], rect3[2], rect3[3], main.AppData.COLOR_BLACK, 0, 34);
             } else {
                 _draw4(g);

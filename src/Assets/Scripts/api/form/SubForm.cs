@@ -498,7 +498,7 @@ namespace form
 								int vol_ = effData_.Length >= 3 ? effData_[2] : 1;
 								if(vol_ > 1)
 								{
-									apdat_.DrawNumImage(g,21,AppData.NUM_MUL,vol_,"",p2_[0] + (p2_[2] - 36) / 2 + 36,p2_[1] + 7 + 36,0,TYPE_EMPLOY_MENU);
+									apdat_.DrawNumImage(g,21,AppData.NUM_MUL,vol_,"",p2_[0] + (p2_[2] - 36) / 2 + 36,p2_[1] + 7 + 36,0,68);
 									str2_ = StringUtil.Replace(LT("<0>を<1>個GET!!"),apdat_.itemData_[effData_[1]].name_ + "\t" + vol_);
 								}
 								else
@@ -695,12 +695,12 @@ namespace form
 			{
 				int evid_ = eventIds_[0];
 				resEvents_[evid_].seb[0].DrawFrame(g,VIEW_W / 2,VIEW_H,resEvents_[evid_].img);
-				int[] p1_ = DrawFullTitle(g,LT("よく来るお客さん"),TYPE_HENSHIN_DETAIL);
+				int[] p1_ = DrawFullTitle(g,LT("よく来るお客さん"),101);
 				if(ary1_.Size() <= 0)
 				{
 					string str_ = LT("お客さんがいません。\nバトルをこなすと見つかるかも");
 					int[] cap_ = apdat_.FillCaption2(g,(VIEW_W - 208) / 2,(VIEW_H - 50) / 2,208,50,Graphics.GetColorOfRGB(228,241,255),Graphics.GetColorOfRGB(123,156,255));
-					TextLayout.Draw(g,str_,cap_[0] + 12,cap_[1],cap_[2] - 24,cap_[3],Graphics.GetColorOfRGB(54,TYPE_ZIGYOU_TOP,TYPE_ZIGYOU_TOP),4,34);
+					TextLayout.Draw(g,str_,cap_[0] + 12,cap_[1],cap_[2] - 24,cap_[3],Graphics.GetColorOfRGB(54,55,55),4,34);
 					apdat_.resCom_.seb[41].DrawFrame(g,cap_[0] + cap_[2] - 10,cap_[1] + cap_[3] - 3,apdat_.resCom_.img);
 					return;
 				}
@@ -793,7 +793,7 @@ namespace form
 					g.SetRenderMode(Graphics.COM_NORMAL,255,0);
 				}
 				int w_ = 165;
-				int h_ = TYPE_CUSTOMER_LIST;
+				int h_ = 129;
 				int[] p1_ = apdat_.FillCaption2(g,(VIEW_W - w_) / 2,(VIEW_H - h_) / 2,w_,h_,Graphics.GetColorOfRGB(67,189,116),Graphics.GetColorOfRGB(206,231,231));
 				AppData.DrawGradation(g,p1_[0] + 2,p1_[1] + 2,p1_[2] - 4,(p1_[3] - 4) / 2,Graphics.GetColorOfRGB(174,60,205),AppData.COLOR_WHITE);
 				AppData.DrawGradation(g,p1_[0] + 2,p1_[1] + p1_[3] / 2,p1_[2] - 4,(p1_[3] - 4) / 2,AppData.COLOR_WHITE,Graphics.GetColorOfRGB(174,60,205));

@@ -21,7 +21,7 @@ namespace form
 			{
 				if (enableAlpha)
 				{
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(AppData.COLOR_BLACK);
 					g.FillRect(0f, 0f, (float)VIEW_W, (float)VIEW_H);
 					g.SetRenderMode(0, 255, 0);
@@ -50,28 +50,28 @@ namespace form
 						scoreY -= scoreY + scoreH + 2 + 34 + 2 + 40 + 38 - VIEW_H;
 					}
 					int[] panel = apdat_.FillCaption(g, scoreX, scoreY, scoreW, scoreH, Graphics.GetColorOfRGB(184, 235, 255));
-					AppData.DrawGradation(g, panel[0] + 1, panel[1] + 1, panel[2] - 2, panel[3] - 2, Graphics.GetColorOfRGB(73, TYPE_SCORE_BONUS, 255), Graphics.GetColorOfRGB(30, TYPE_KAIZOU_POINT_GET, 255));
+					AppData.DrawGradation(g, panel[0] + 1, panel[1] + 1, panel[2] - 2, panel[3] - 2, Graphics.GetColorOfRGB(73, 144, 255), Graphics.GetColorOfRGB(30, 119, 255));
 					int[] row;
 					if (scoreFrame > 0)
 					{
-						row = apdat_.FillCaption(g, panel[0] + 2, panel[1] + 3, panel[2] - 4, 16, Graphics.GetColorOfRGB(9, 57, TYPE_NEW_KICHI_EQUIP));
-						apdat_.resCom_.seb[TYPE_NEW_SYOUHIN].DrawFrame(g, row[0] + 23, row[1] + 4, apdat_.resCom_.img, 0, -1);
+						row = apdat_.FillCaption(g, panel[0] + 2, panel[1] + 3, panel[2] - 4, 16, Graphics.GetColorOfRGB(9, 57, 126));
+						apdat_.resCom_.seb[112].DrawFrame(g, row[0] + 23, row[1] + 4, apdat_.resCom_.img, 0, -1);
 						long score = apdat_.stageMap_.score_;
-						apdat_.DrawNumImage(g, 16, string.Empty, score, string.Empty, row[0] + row[2] - TYPE_KAIZOU_LIST, row[1] + row[3] / 2, 0, 36);
+						apdat_.DrawNumImage(g, 16, string.Empty, score, string.Empty, row[0] + row[2] - 77, row[1] + row[3] / 2, 0, 36);
 						long scoreGain = apdat_.stageMap_.score_ - apdat_.currentStage_.score_;
-						apdat_.DrawNumImage(g, 21, AppData.NUM_PLUS, scoreGain, string.Empty, row[0] + row[2] - TYPE_PATROL1, row[1] + row[3] / 2, 0, 32);
+						apdat_.DrawNumImage(g, 21, AppData.NUM_PLUS, scoreGain, string.Empty, row[0] + row[2] - 72, row[1] + row[3] / 2, 0, 32);
 					}
 					if (expFrame > 0)
 					{
-						row = apdat_.FillCaption(g, panel[0] + 73, panel[1] + 25, TYPE_NEW_SOUBI, 16, Graphics.GetColorOfRGB(9, 57, TYPE_NEW_KICHI_EQUIP));
+						row = apdat_.FillCaption(g, panel[0] + 73, panel[1] + 25, 124, 16, Graphics.GetColorOfRGB(9, 57, 126));
 						apdat_.resCom_.seb[32].DrawFrame(g, row[0] + 8, row[1] + 3, apdat_.resCom_.img, 0, -1);
 						int stageExp = apdat_.stageMap_.GetExp();
 						apdat_.DrawNumConnmaImage(g, 21, string.Empty, stageExp, string.Empty, row[0] + row[2] - 10, row[1] + 3, 0, 4);
 					}
 					if (coinFrame > 0)
 					{
-						row = apdat_.FillCaption(g, panel[0] + 73, panel[1] + 25 + 17, TYPE_NEW_SOUBI, 16, Graphics.GetColorOfRGB(9, 57, TYPE_NEW_KICHI_EQUIP));
-						apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g, row[0] + 8, row[1] + 2, apdat_.resCom_.img, 0, -1);
+						row = apdat_.FillCaption(g, panel[0] + 73, panel[1] + 25 + 17, 124, 16, Graphics.GetColorOfRGB(9, 57, 126));
+						apdat_.resCom_.seb[92].DrawFrame(g, row[0] + 8, row[1] + 2, apdat_.resCom_.img, 0, -1);
 						long coinValue = apdat_.stageMap_.GetCoinValue();
 						apdat_.DrawNumConnmaImage(g, 21, string.Empty, coinValue, string.Empty, row[0] + row[2] - 10, row[1] + 3, 0, 4);
 					}
@@ -80,7 +80,7 @@ namespace form
 					int rankY = scoreY + scoreH + 2;
 					int rankX = (VIEW_W - rankW) / 2 + Graph.Easing(VIEW_W, 0, 10, rankSlideFrame, 80);
 					panel = apdat_.FillCaption(g, rankX, rankY, rankW, rankH, Graphics.GetColorOfRGB(184, 235, 255));
-					AppData.DrawGradation(g, panel[0] + 1, panel[1] + 1, panel[2] - 2, panel[3] - 2, Graphics.GetColorOfRGB(73, TYPE_SCORE_BONUS, 255), Graphics.GetColorOfRGB(30, TYPE_KAIZOU_POINT_GET, 255));
+					AppData.DrawGradation(g, panel[0] + 1, panel[1] + 1, panel[2] - 2, panel[3] - 2, Graphics.GetColorOfRGB(73, 144, 255), Graphics.GetColorOfRGB(30, 119, 255));
 					int rank = apdat_.GetRank();
 					apdat_.resCom_.seb[90].DrawFrame(g, panel[0] + 35, panel[1] + 6, apdat_.resCom_.img, 0, -1);
 					int[] rankSprite = apdat_.resCom_.seb[90].GetSprite(0, 0);
@@ -109,11 +109,11 @@ namespace form
 						apdat_.DrawNumImage(g, 21, AppData.NUM_PLUS, (long)value4_, string.Empty, panel[0] + panel[2] / 2, panel[1] + 17, 0, 34);
 					}
 					int treasureW = scoreW;
-					int treasureH = TYPE_KAIZOU_MAIN;
+					int treasureH = 78;
 					int treasureY = rankY + rankH + 2;
 					int treasureX = (VIEW_W - rankW) / 2 + Graph.Easing(VIEW_W, 0, 10, treasureSlideFrame, 80);
 					panel = apdat_.FillCaption(g, treasureX, treasureY, treasureW, treasureH, Graphics.GetColorOfRGB(184, 235, 255));
-					AppData.DrawGradation(g, panel[0] + 1, panel[1] + 1, panel[2] - 2, panel[3] - 2, Graphics.GetColorOfRGB(73, TYPE_SCORE_BONUS, 255), Graphics.GetColorOfRGB(30, TYPE_KAIZOU_POINT_GET, 255));
+					AppData.DrawGradation(g, panel[0] + 1, panel[1] + 1, panel[2] - 2, panel[3] - 2, Graphics.GetColorOfRGB(73, 144, 255), Graphics.GetColorOfRGB(30, 119, 255));
 					int cellW = 36;
 					int cellH = 36;
 					int cellStep = cellW + 2;
@@ -125,12 +125,12 @@ namespace form
 						int cellY = panel[1] + 2 + i / 6 * (cellH + 1);
 						if (index >= treasureList.Size())
 						{
-							g.SetColor(60, TYPE_PATROL1, KICHI_SOUBI_LIST_W);
+							g.SetColor(60, 72, KICHI_SOUBI_LIST_W);
 							g.FillRect(cellX, cellY, cellW, cellH);
 						}
 						else
 						{
-							int[] box = apdat_.FillCaption2(g, cellX, cellY, cellW, cellH, Graphics.GetColorOfRGB(224, 194, 22), Graphics.GetColorOfRGB(255, 233, TYPE_GET_ITEM));
+							int[] box = apdat_.FillCaption2(g, cellX, cellY, cellW, cellH, Graphics.GetColorOfRGB(224, 194, 22), Graphics.GetColorOfRGB(255, 233, 96));
 							int openFrame = treasureOpenFrame - i * 10;
 							int boxFrame = 1;
 							if (openFrame > 10)
@@ -138,7 +138,7 @@ namespace form
 								boxFrame = 3;
 							}
 							g.ClipRect(box[0] + 1, box[1] + 1, box[2] - 2, box[3] - 2, true);
-							apdat_.resCom_.seb[TYPE_ITEM_USE].DrawFrame(g, cellX + cellW / 2, cellY + cellH + 7, apdat_.resCom_.img, boxFrame, -1);
+							apdat_.resCom_.seb[103].DrawFrame(g, cellX + cellW / 2, cellY + cellH + 7, apdat_.resCom_.img, boxFrame, -1);
 							g.PopClip();
 							if (boxFrame == 3)
 							{
@@ -168,7 +168,7 @@ namespace form
 									{
 										itemData.Draw(g, cellX, cellY);
 										g.SetColor(AppData.COLOR_WHITE);
-										g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+										g.SetRenderMode(1, 128, 127);
 										int[] caption = apdat_.FillCaption(g, cellX, cellY + cellH - 1 - 10, cellW, 10, AppData.COLOR_WHITE);
 										TextLayout.Draw(g, itemData.name_, (float)caption[0], (float)caption[1], (float)caption[2], (float)caption[3], AppData.COLOR_BLACK, 0, 34);
 										g.SetRenderMode(0, 255, 0);
@@ -195,7 +195,7 @@ namespace form
 				}
 				else
 				{
-					int gaugeW = TYPE_ITEM_USE_RESIDENT_LIST;
+					int gaugeW = 102;
 					int gaugeH = 13;
 					int headerW = 220;
 					int headerH = 24;
@@ -214,7 +214,7 @@ namespace form
 						}
 					}
 					int[] header = apdat_.FillCaption(g, headerX, 3, headerW, headerH, Graphics.GetColorOfRGB(184, 235, 255));
-					AppData.DrawGradation(g, header[0] + 1, header[1] + 1, header[2] - 2, header[3] - 2, Graphics.GetColorOfRGB(73, TYPE_SCORE_BONUS, 255), Graphics.GetColorOfRGB(30, TYPE_KAIZOU_POINT_GET, 255));
+					AppData.DrawGradation(g, header[0] + 1, header[1] + 1, header[2] - 2, header[3] - 2, Graphics.GetColorOfRGB(73, 144, 255), Graphics.GetColorOfRGB(30, 119, 255));
 					TextLayout.Draw(LF("10,,"), g, LT("友情ﾎﾟｲﾝﾄ獲得"), (float)header[0], (float)header[1], (float)header[2], (float)header[3], AppData.COLOR_WHITE, 0, 34);
 					apdat_.resCom_.seb[195].DrawFrame(g, header[0] + 44 - 20, header[1] + 4, apdat_.resCom_.img, 0, -1);
 					apdat_.resCom_.seb[195].DrawFrame(g, header[0] + 161 + 20, header[1] + 4, apdat_.resCom_.img, 0, -1);
@@ -248,10 +248,10 @@ namespace form
 						int rowY = listTop + k / numMaxViewW_ * 31 + touchScroll_;
 						if (k >= rewardList.Size())
 						{
-							g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+							g.SetRenderMode(0, 128, 127);
 						}
 						int[] rowBox = apdat_.FillCaption(g, rowX, rowY, 271, 30, Graphics.GetColorOfRGB(184, 235, 255));
-						AppData.DrawGradation(g, rowBox[0] + 1, rowBox[1] + 1, rowBox[2] - 2, rowBox[3] - 2, Graphics.GetColorOfRGB(73, TYPE_SCORE_BONUS, 255), Graphics.GetColorOfRGB(30, TYPE_KAIZOU_POINT_GET, 255));
+						AppData.DrawGradation(g, rowBox[0] + 1, rowBox[1] + 1, rowBox[2] - 2, rowBox[3] - 2, Graphics.GetColorOfRGB(73, 144, 255), Graphics.GetColorOfRGB(30, 119, 255));
 						if (k >= rewardList.Size())
 						{
 							g.SetRenderMode(0, 255, 0);
@@ -263,9 +263,9 @@ namespace form
 							g.ClipRect(rowBox[0], rowBox[1], rowBox[2], rowBox[3] - 2, true);
 							equipData.DrawBattleBody(g, rowBox[0] + 16 - equipData.GetBattleBodyEyeX(), rowBox[1] + 12 + equipData.GetBattleBodyEyeY() + 12, 21, 0);
 							g.PopClip();
-							g.SetColor(TYPE_KAIZOU_MAIN, TYPE_KAIZOU_MAIN, TYPE_NEW_KICHI_EQUIP);
-							g.FillRect(rowBox[0] + TYPE_BOSS + 1, rowBox[1] + 8 + 1, gaugeW, gaugeH);
-							int[] gauge = apdat_.DrawFillGaugeBarGradation(g, rowBox[0] + TYPE_BOSS, rowBox[1] + 8, gaugeW, gaugeH, (long)equipData.yuujyouPoint_, 1000L, Graphics.GetColorOfRGB(230, 230, 230), Graphics.GetColorOfRGB(255, 163, 252), Graphics.GetColorOfRGB(238, TYPE_ZISSEKI, 233), Graphics.GetColorOfRGB(230, 230, 230));
+							g.SetColor(78, 78, 126);
+							g.FillRect(rowBox[0] + 89 + 1, rowBox[1] + 8 + 1, gaugeW, gaugeH);
+							int[] gauge = apdat_.DrawFillGaugeBarGradation(g, rowBox[0] + 89, rowBox[1] + 8, gaugeW, gaugeH, (long)equipData.yuujyouPoint_, 1000L, Graphics.GetColorOfRGB(230, 230, 230), Graphics.GetColorOfRGB(255, 163, 252), Graphics.GetColorOfRGB(238, 113, 233), Graphics.GetColorOfRGB(230, 230, 230));
 							apdat_.resCom_.seb[195].DrawFrame(g, gauge[0] + gauge[2] + 6, rowBox[1] + 7, apdat_.resCom_.img, 0, -1);
 							apdat_.DrawNumImage(g, 21, AppData.NUM_PLUS, (long)list2_[k], string.Empty, gauge[0] + gauge[2] + 24, rowBox[1] + rowBox[3] / 2, 0, 33);
 							g.SetColor(AppData.COLOR_WHITE);
@@ -282,7 +282,7 @@ namespace form
 						}
 					}
 					g.PopClip();
-					int buttonW = TYPE_SOUBI_IPPAI;
+					int buttonW = 120;
 					int buttonH = 28;
 					int[] button = apdat_.DrawCommandButton01(g, LT("閉じる"), (float)((VIEW_W - buttonW) / 2), (float)(VIEW_H - buttonH - 2), (float)buttonW, (float)buttonH);
 					if (canClose)
@@ -352,7 +352,7 @@ namespace form
 				int iconRow = 0;
 				if (apdat_.GetMoneyMax() != prevMoneyMax)
 				{
-					apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g, box[0] + 22, box[1] + 8 + 1 + 14 * iconRow++, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[92].DrawFrame(g, box[0] + 22, box[1] + 8 + 1 + 14 * iconRow++, apdat_.resCom_.img, 0, -1);
 				}
 				if (apdat_.GetResearchPointMax() != prevResearchPointMax)
 				{
@@ -360,7 +360,7 @@ namespace form
 				}
 				if (apdat_.GetCostMax() != prevCostMax)
 				{
-					apdat_.resCom_.seb[TYPE_ZIGYOU_SKILL_LIST].DrawFrame(g, box[0] + 4, box[1] + 8 + 2 + 14 * iconRow++, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[59].DrawFrame(g, box[0] + 4, box[1] + 8 + 2 + 14 * iconRow++, apdat_.resCom_.img, 0, -1);
 				}
 				g.PopClip();
 				for (int l = 0; l < ((Vector<object>)ary1_).Size(); l++)
@@ -371,20 +371,20 @@ namespace form
 					int faceNo = 21;
 					if (frame_ / 10 % 2 == 0)
 					{
-						faceNo = TYPE_KAIZOU_LIST;
+						faceNo = 77;
 					}
 					human.Draw(g, x, y, faceNo, 0, 2, -1, (int[])null);
 				}
 				int frame = frame_ % apdat_.resCom_.seb[41].GetMaxFrame();
-				apdat_.DrawSebScale2(g, (float)(centerX - TYPE_HENSHIN_LIST), (float)VIEW_H, apdat_.resCom_.seb[41], frame, DLGID_TICKET, (Vector<Matrix>)null, (int[])null);
-				apdat_.DrawSebScale2(g, (float)(centerX + TYPE_HENSHIN_LIST), (float)VIEW_H, apdat_.resCom_.seb[42], frame, DLGID_TICKET, (Vector<Matrix>)null, (int[])null);
+				apdat_.DrawSebScale2(g, (float)(centerX - 100), (float)VIEW_H, apdat_.resCom_.seb[41], frame, DLGID_TICKET, (Vector<Matrix>)null, (int[])null);
+				apdat_.DrawSebScale2(g, (float)(centerX + 100), (float)VIEW_H, apdat_.resCom_.seb[42], frame, DLGID_TICKET, (Vector<Matrix>)null, (int[])null);
 				surface.GameView.AddTouch(2);
 			}
 			else if (type_ == 22)
 			{
 				int noiseFrame = GetAnimationFrame(frame_, 10, 1);
 				int touchFrame = GetAnimationFrame(frame_, 10, 3);
-				g.SetColor(16, TYPE_STAGE_FAILE, TYPE_PATROL_FINISH);
+				g.SetColor(16, 37, 76);
 				g.FillRect(0f, 0f, (float)VIEW_W, (float)VIEW_H);
 				int eventId = eventIds_[0];
 				DrawTVWaku(g, 0, 0, VIEW_W, VIEW_H, resEvents_[eventId].seb[1]);
@@ -402,28 +402,28 @@ namespace form
 					surface.GameView.AddTouch(g, 40, (VIEW_W - buttonW) / 2, 90, buttonW, buttonH, 131072, TouchOption.Create(4).Margin(0, 0, 0, 0));
 				}
 				TextLayout.Draw(g, LT("復活する"), (float)((VIEW_W - buttonW) / 2), 95f, (float)buttonW, 12f, AppData.COLOR_BLACK, 0, 34);
-				apdat_.DrawNumImage(g, 4, string.Empty, 100L, string.Empty, VIEW_W / 2 + 1, TYPE_EDIT_TEAM_LIST_FRIEND, 0, 1);
-				apdat_.resCom_.seb[TYPE_BUILD_GROUP_LIST].DrawFrame(g, VIEW_W / 2 - 18, 107f, apdat_.resCom_.img, 0, -1);
+				apdat_.DrawNumImage(g, 4, string.Empty, 100L, string.Empty, VIEW_W / 2 + 1, 109, 0, 1);
+				apdat_.resCom_.seb[93].DrawFrame(g, VIEW_W / 2 - 18, 107f, apdat_.resCom_.img, 0, -1);
 				apdat_.resInterface_.seb[17].DrawFrame(g, (VIEW_W - buttonW) / 2, 131f, apdat_.resInterface_.img, 0, -1);
 				if (touchFrame > 0)
 				{
-					surface.GameView.AddTouch(g, 40, (VIEW_W - buttonW) / 2, TYPE_ADD_TEAM_BATTLE, buttonW, buttonH, 131073, TouchOption.Create(4).Margin(0, 0, 0, 0));
+					surface.GameView.AddTouch(g, 40, (VIEW_W - buttonW) / 2, 131, buttonW, buttonH, 131073, TouchOption.Create(4).Margin(0, 0, 0, 0));
 				}
 				TextLayout.Draw(g, LT("諦める…"), (float)((VIEW_W - buttonW) / 2), 131f, (float)buttonW, (float)buttonH, AppData.COLOR_RED, 0, 34);
-				TextLayout.Draw(g, LT("※獲得していたお宝も失います"), (float)(VIEW_W / 2 - TYPE_HENSHIN_LIST), 168f, 200f, 14f, AppData.COLOR_GRAY, 0, 34);
+				TextLayout.Draw(g, LT("※獲得していたお宝も失います"), (float)(VIEW_W / 2 - 100), 168f, 200f, 14f, AppData.COLOR_GRAY, 0, 34);
 				resEvents_[eventId].seb[6].DrawFrame(g, VIEW_W / 2, VIEW_H - 4, resEvents_[eventId].img, 0, -1);
 				resEvents_[eventId].seb[7].DrawFrame(g, VIEW_W / 2 + 142, VIEW_H - 5, resEvents_[eventId].img, 0, -1);
 				g.SetColor(Graphics.GetColorOfRGB(60, 60, 60));
 				g.DrawString(LT("LIVE"), VIEW_W - 28, 26f, 4);
 				if (noiseFrame == 0)
 				{
-					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2));
+					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - 39, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(79, 79, 79));
 				}
 				else if (noiseFrame <= 6)
 				{
-					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2));
+					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - 39, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(79, 79, 79));
 					int noiseY = Graph.Easing(20, VIEW_H, 6, noiseFrame, 0);
-					g.ClipRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP, true);
+					g.ClipRect(20f, 20f, VIEW_W - 40, VIEW_H - 39, true);
 					AppData.DrawGradation(g, 20f, noiseY, VIEW_W - 40, 12f, Graphics.GetColorOfRGB(176, 174, 158), Graphics.GetColorOfRGB(255, 246, 181));
 					AppData.DrawGradation(g, 20f, noiseY + 12, VIEW_W - 40, 12f, Graphics.GetColorOfRGB(255, 246, 181), Graphics.GetColorOfRGB(176, 174, 158));
 					g.PopClip();
@@ -431,13 +431,13 @@ namespace form
 				else if (noiseFrame <= 10)
 				{
 					g.SetColor(AppData.COLOR_WHITE);
-					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP);
+					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - 39);
 				}
 				else if (noiseFrame <= 14)
 				{
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(AppData.COLOR_BLACK);
-					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP);
+					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - 39);
 					g.SetRenderMode(0, 255, 0);
 				}
 			}
@@ -447,7 +447,7 @@ namespace form
 				int[] wnd = DrawWindow(g, 250, 179, LT("確認"), 8, 28, 42, 0, windowFlag);
 				AppData.DrawStringShadow(g, LT("本当にあきらめますか？"), 120f, (float)(wnd[MyFormBase.WNDRET_BOX_TOP] + wnd[MyFormBase.WNDRET_BOX_HEIGHT] / 2), AppData.COLOR_BLACK, AppData.COLOR_GRAY, 34);
 				AppData.DrawString(g, LT("※獲得していたお宝も失います"), 120f, wnd[MyFormBase.WNDRET_BOX_TOP] + 90, AppData.COLOR_GRAY, 2, 9);
-				int buttonStep = TYPE_HENSHIN_LIST;
+				int buttonStep = 100;
 				int buttonY = wnd[MyFormBase.WNDRET_BOTTOM] - 35;
 				for (int m = 0; m < selectButtons_.Length; m++)
 				{
@@ -459,9 +459,9 @@ namespace form
 			{
 				int windowFlag = MyFormBase.WNDFLAG_BOX;
 				int[] wnd = DrawWindow(g, 250, 149, LT("確認"), 8, 28, 42, 0, windowFlag);
-				string message = StringUtil.Replace(LT("スタミナが足りません…\nコイン<0>枚で\n回復しますか？"), JString.ValueOf(TYPE_HENSHIN_LIST));
+				string message = StringUtil.Replace(LT("スタミナが足りません…\nコイン<0>枚で\n回復しますか？"), JString.ValueOf(100));
 				AppData.DrawTextLayoutShadow(g, message, (float)wnd[MyFormBase.WNDRET_BOX_LEFT], (float)wnd[MyFormBase.WNDRET_BOX_TOP], (float)wnd[MyFormBase.WNDRET_BOX_WIDTH], (float)wnd[MyFormBase.WNDRET_BOX_HEIGHT], AppData.COLOR_BLACK, AppData.COLOR_GRAY, 4, 34);
-				int buttonStep = TYPE_HENSHIN_LIST;
+				int buttonStep = 100;
 				int buttonY = wnd[MyFormBase.WNDRET_BOTTOM] - 35;
 				string[] labels = new string[2]
 				{
@@ -479,7 +479,7 @@ namespace form
 				int noiseFrame = GetAnimationFrame(frame_, 10, 1);
 				int talkFrame = GetAnimationFrame(frame_, 10, 3);
 				int eventId = eventIds_[0];
-				AppData.DrawGradation(g, 0f, 20f, VIEW_W, VIEW_H - 36, Graphics.GetColorOfRGB(TYPE_ZIDOU_SETTEI, 172, SOUBI_KYOUKA_LIST_W), Graphics.GetColorOfRGB(255, 255, 255));
+				AppData.DrawGradation(g, 0f, 20f, VIEW_W, VIEW_H - 36, Graphics.GetColorOfRGB(84, 172, SOUBI_KYOUKA_LIST_W), Graphics.GetColorOfRGB(255, 255, 255));
 				apdat_.DrawSebRepeat(g, 0, 0, resEvents_[eventId].seb[9], 0, (VIEW_W - 260) / 2, VIEW_H);
 				apdat_.DrawSebRepeat(g, VIEW_W - (VIEW_W - 260) / 2, 0, resEvents_[eventId].seb[9], 0, (VIEW_W - 260) / 2, VIEW_H);
 				DrawTVWaku(g, 0, 0, VIEW_W, VIEW_H, resEvents_[eventId].seb[1]);
@@ -489,7 +489,7 @@ namespace form
 				resEvents_[eventId].seb[4].DrawFrame(g, baseX, baseY, resEvents_[eventId].img, 0, -1);
 				g.ClipRect(baseX + sprites[2][6], baseY + sprites[2][7], sprites[2][4], sprites[2][5], true);
 				apdat_.resStageBG_.seb[2].DrawFrame(g, baseX + sprites[2][6], baseY + sprites[2][7] + sprites[2][5] + 50, apdat_.resStageBG_.img, 0, -1);
-				apdat_.resStageBG_.seb[2].DrawFrame(g, baseX + sprites[2][6] + TYPE_SOUBI_IPPAI, baseY + sprites[2][7] + sprites[2][5] + 50, apdat_.resStageBG_.img, 0, -1);
+				apdat_.resStageBG_.seb[2].DrawFrame(g, baseX + sprites[2][6] + 120, baseY + sprites[2][7] + sprites[2][5] + 50, apdat_.resStageBG_.img, 0, -1);
 				StageData stageData = apdat_.stageData_[value1_];
 				int enemyCount = 0;
 				EquipData[][] enemyList = stageData.GetEnemyList();
@@ -512,7 +512,7 @@ namespace form
 						break;
 					}
 				}
-				int memberX = baseX + TYPE_HENSHIN_LIST;
+				int memberX = baseX + 100;
 				for (int i = 0; i < apdat_.editResidents_[0].Size(); i++)
 				{
 					Human human = apdat_.editResidents_[0].ElementAt(i);
@@ -520,7 +520,7 @@ namespace form
 					memberX -= 16;
 				}
 				g.PopClip();
-				int[] caption = apdat_.FillCaption3(g, baseX + sprites[1][6], baseY + sprites[1][7], sprites[1][4], sprites[1][5], Graphics.GetColorOfRGB(255, 228, TYPE_ZIGYOU_BAISYUU_WIN), Graphics.GetColorOfRGB(241, KIGYOU_SKILL_LIST_STEP_X, TYPE_TIME_CAPSUL2), Graphics.GetColorOfRGB(255, 250, 211));
+				int[] caption = apdat_.FillCaption3(g, baseX + sprites[1][6], baseY + sprites[1][7], sprites[1][4], sprites[1][5], Graphics.GetColorOfRGB(255, 228, 82), Graphics.GetColorOfRGB(241, KIGYOU_SKILL_LIST_STEP_X, 138), Graphics.GetColorOfRGB(255, 250, 211));
 				string title = StringUtil.Replace(LT("<0>　第<1>話"), stageData.GetStageGroupData().GetName() + "\t" + JString.ValueOf(stageData.GetStageIndex() + 1));
 				TextLayout.Draw(g, title, (float)(caption[0] + 4), (float)caption[1], (float)(caption[2] - 8), (float)caption[3], AppData.COLOR_BLACK, 0, 34);
 				AppData.DrawStringBold(g, LT("スタート！！"), (float)(caption[0] + caption[2] / 2), (float)(caption[1] + caption[3] + 10), AppData.COLOR_BLUE, AppData.COLOR_WHITE, 2, 18, false);
@@ -533,13 +533,13 @@ namespace form
 				g.DrawString("LIVE", VIEW_W - 28, 26f, 4);
 				if (noiseFrame == 0)
 				{
-					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2));
+					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - 39, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(79, 79, 79));
 				}
 				else if (noiseFrame <= 6)
 				{
-					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2));
+					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - 39, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(79, 79, 79));
 					int noiseY = Graph.Easing(20, VIEW_H, 6, noiseFrame, 0);
-					g.ClipRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP, true);
+					g.ClipRect(20f, 20f, VIEW_W - 40, VIEW_H - 39, true);
 					AppData.DrawGradation(g, 20f, noiseY, VIEW_W - 40, 12f, Graphics.GetColorOfRGB(176, 174, 158), Graphics.GetColorOfRGB(255, 246, 181));
 					AppData.DrawGradation(g, 20f, noiseY + 12, VIEW_W - 40, 12f, Graphics.GetColorOfRGB(255, 246, 181), Graphics.GetColorOfRGB(176, 174, 158));
 					g.PopClip();
@@ -547,13 +547,13 @@ namespace form
 				else if (noiseFrame <= 10)
 				{
 					g.SetColor(AppData.COLOR_WHITE);
-					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP);
+					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - 39);
 				}
 				else if (noiseFrame <= 14)
 				{
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(AppData.COLOR_BLACK);
-					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP);
+					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - 39);
 					g.SetRenderMode(0, 255, 0);
 				}
 				resEvents_[eventId].seb[6].DrawFrame(g, VIEW_W / 2, VIEW_H - 4, resEvents_[eventId].img, 0, -1);
@@ -572,13 +572,13 @@ namespace form
 				int fadeFrame = GetAnimationFrame(frame_, 10, 4);
 				int touchFrame = GetAnimationFrame(frame_, 10, 6);
 				int eventId = eventIds_[0];
-				AppData.DrawGradation(g, 0f, 20f, VIEW_W, VIEW_H - 36, Graphics.GetColorOfRGB(TYPE_ZIDOU_SETTEI, 172, SOUBI_KYOUKA_LIST_W), Graphics.GetColorOfRGB(255, 255, 255));
+				AppData.DrawGradation(g, 0f, 20f, VIEW_W, VIEW_H - 36, Graphics.GetColorOfRGB(84, 172, SOUBI_KYOUKA_LIST_W), Graphics.GetColorOfRGB(255, 255, 255));
 				apdat_.DrawSebRepeat(g, 0, 0, resEvents_[eventId].seb[9], 0, (VIEW_W - 260) / 2, VIEW_H);
 				apdat_.DrawSebRepeat(g, VIEW_W - (VIEW_W - 260) / 2, 0, resEvents_[eventId].seb[9], 0, (VIEW_W - 260) / 2, VIEW_H);
 				DrawTVWaku(g, 0, 0, VIEW_W, VIEW_H, resEvents_[eventId].seb[1]);
 				if (fadeFrame > 0)
 				{
-					g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(0, 128, 127);
 				}
 				int[][] sprites = resEvents_[eventId].seb[4].GetSprites(0);
 				int baseX = (VIEW_W - sprites[0][4]) / 2;
@@ -586,7 +586,7 @@ namespace form
 				resEvents_[eventId].seb[4].DrawFrame(g, baseX, baseY, resEvents_[eventId].img, 0, -1);
 				g.ClipRect(baseX + sprites[2][6], baseY + sprites[2][7], sprites[2][4], sprites[2][5], true);
 				apdat_.resStageBG_.seb[2].DrawFrame(g, baseX + sprites[2][6], baseY + sprites[2][7] + sprites[2][5] + 50, apdat_.resStageBG_.img, 0, -1);
-				apdat_.resStageBG_.seb[2].DrawFrame(g, baseX + sprites[2][6] + TYPE_SOUBI_IPPAI, baseY + sprites[2][7] + sprites[2][5] + 50, apdat_.resStageBG_.img, 0, -1);
+				apdat_.resStageBG_.seb[2].DrawFrame(g, baseX + sprites[2][6] + 120, baseY + sprites[2][7] + sprites[2][5] + 50, apdat_.resStageBG_.img, 0, -1);
 				StageData stageData = apdat_.stageData_[value1_];
 				int enemyCount = 0;
 				EquipData[][] enemyList = stageData.GetEnemyList();
@@ -615,7 +615,7 @@ namespace form
 						break;
 					}
 				}
-				int memberX = baseX + TYPE_HENSHIN_LIST;
+				int memberX = baseX + 100;
 				for (int i = apdat_.editResidents_[0].Size() - 1; i >= 0; i--)
 				{
 					Human human = apdat_.editResidents_[0].ElementAt(i);
@@ -650,7 +650,7 @@ namespace form
 						Vector<Matrix> matrices = new Vector<Matrix>();
 						matrices.AddElement(Matrix.Translate((float)(x + offsetX), (float)(groundY + offsetY)));
 						matrices.AddElement(Matrix.Rotate(270f, 0f, 0f));
-						apdat_.DrawCharacter(g, human.characterIndex_, 0f, 0f, TYPE_RESIDENT_OWAKARE_LIST, 0, character.height_, clothBody, human.head_, clothHair, clothFoot, clothBody2, accessory1, accessory2, 1, -1, -1, TYPE_HENSHIN_LIST, -1, matrices, (int[])null);
+						apdat_.DrawCharacter(g, human.characterIndex_, 0f, 0f, 141, 0, character.height_, clothBody, human.head_, clothHair, clothFoot, clothBody2, accessory1, accessory2, 1, -1, -1, 100, -1, matrices, (int[])null);
 					}
 					finally
 					{
@@ -662,7 +662,7 @@ namespace form
 				{
 					g.SetRenderMode(0, 255, 0);
 				}
-				int[] caption = apdat_.FillCaption3(g, baseX + sprites[1][6], baseY + sprites[1][7], sprites[1][4], sprites[1][5], Graphics.GetColorOfRGB(255, 228, TYPE_ZIGYOU_BAISYUU_WIN), Graphics.GetColorOfRGB(241, KIGYOU_SKILL_LIST_STEP_X, TYPE_TIME_CAPSUL2), Graphics.GetColorOfRGB(255, 250, 211));
+				int[] caption = apdat_.FillCaption3(g, baseX + sprites[1][6], baseY + sprites[1][7], sprites[1][4], sprites[1][5], Graphics.GetColorOfRGB(255, 228, 82), Graphics.GetColorOfRGB(241, KIGYOU_SKILL_LIST_STEP_X, 138), Graphics.GetColorOfRGB(255, 250, 211));
 				string title = StringUtil.Replace(LT("<0>　第<1>話"), stageData.GetStageGroupData().GetName() + "\t" + JString.ValueOf(stageData.GetStageIndex() + 1));
 				TextLayout.Draw(g, title, (float)(caption[0] + 4), (float)caption[1], (float)(caption[2] - 8), (float)caption[3], AppData.COLOR_BLACK, 0, 34);
 				sprites = resEvents_[eventId].seb[4].GetSprites(0);
@@ -677,13 +677,13 @@ namespace form
 				resEvents_[eventId].seb[5].DrawFrame(g, VIEW_W / 2 - 14, VIEW_H - 19, resEvents_[eventId].img, 0, -1);
 				if (noiseFrame == 0)
 				{
-					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2));
+					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - 39, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(79, 79, 79));
 				}
 				else if (noiseFrame <= 6)
 				{
-					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2));
+					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - 39, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(79, 79, 79));
 					int noiseY = Graph.Easing(20, VIEW_H, 6, noiseFrame, 0);
-					g.ClipRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP, true);
+					g.ClipRect(20f, 20f, VIEW_W - 40, VIEW_H - 39, true);
 					AppData.DrawGradation(g, 20f, noiseY, VIEW_W - 40, 12f, Graphics.GetColorOfRGB(176, 174, 158), Graphics.GetColorOfRGB(255, 246, 181));
 					AppData.DrawGradation(g, 20f, noiseY + 12, VIEW_W - 40, 12f, Graphics.GetColorOfRGB(255, 246, 181), Graphics.GetColorOfRGB(176, 174, 158));
 					g.PopClip();
@@ -691,13 +691,13 @@ namespace form
 				else if (noiseFrame <= 10)
 				{
 					g.SetColor(AppData.COLOR_WHITE);
-					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP);
+					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - 39);
 				}
 				else if (noiseFrame <= 14)
 				{
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(AppData.COLOR_BLACK);
-					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP);
+					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - 39);
 					g.SetRenderMode(0, 255, 0);
 				}
 				resEvents_[eventId].seb[6].DrawFrame(g, VIEW_W / 2, VIEW_H - 4, resEvents_[eventId].img, 0, -1);
@@ -724,7 +724,7 @@ namespace form
 				g.SetColor(AppData.COLOR_BLACK);
 				g.FillRect(0f, VIEW_H - 2, (float)VIEW_W, 4f);
 				int eventId = eventIds_[0];
-				AppData.DrawGradation(g, 0f, 20f, VIEW_W, VIEW_H - 36, Graphics.GetColorOfRGB(TYPE_ZIDOU_SETTEI, 172, SOUBI_KYOUKA_LIST_W), Graphics.GetColorOfRGB(255, 255, 255));
+				AppData.DrawGradation(g, 0f, 20f, VIEW_W, VIEW_H - 36, Graphics.GetColorOfRGB(84, 172, SOUBI_KYOUKA_LIST_W), Graphics.GetColorOfRGB(255, 255, 255));
 				apdat_.DrawSebRepeat(g, 0, 0, resEvents_[eventId].seb[9], 0, (VIEW_W - 260) / 2, VIEW_H);
 				apdat_.DrawSebRepeat(g, VIEW_W - (VIEW_W - 260) / 2, 0, resEvents_[eventId].seb[9], 0, (VIEW_W - 260) / 2, VIEW_H);
 				DrawTVWaku(g, 0, 0, VIEW_W, VIEW_H, resEvents_[eventId].seb[1]);
@@ -734,10 +734,10 @@ namespace form
 				resEvents_[eventId].seb[4].DrawFrame(g, baseX, baseY, resEvents_[eventId].img, 0, -1);
 				g.ClipRect(baseX + sprites[2][6], baseY + sprites[2][7], sprites[2][4], sprites[2][5], true);
 				apdat_.resStageBG_.seb[2].DrawFrame(g, baseX + sprites[2][6], baseY + sprites[2][7] + sprites[2][5] + 50, apdat_.resStageBG_.img, 0, -1);
-				apdat_.resStageBG_.seb[2].DrawFrame(g, baseX + sprites[2][6] + TYPE_SOUBI_IPPAI, baseY + sprites[2][7] + sprites[2][5] + 50, apdat_.resStageBG_.img, 0, -1);
+				apdat_.resStageBG_.seb[2].DrawFrame(g, baseX + sprites[2][6] + 120, baseY + sprites[2][7] + sprites[2][5] + 50, apdat_.resStageBG_.img, 0, -1);
 				StageData currentStage = apdat_.currentStage_;
 				EquipData bossEquipData = currentStage.GetBossEquipData();
-				int bossX = baseX + TYPE_STAGE_CLEAR_BONUS;
+				int bossX = baseX + 125;
 				int groundY = baseY + 116;
 				try
 				{
@@ -749,7 +749,7 @@ namespace form
 					Vector<Matrix> matrices = new Vector<Matrix>();
 					matrices.AddElement(Matrix.Translate((float)(bossX + offsetX), (float)(groundY + offsetY)));
 					matrices.AddElement(Matrix.Rotate(90f, 0f, 0f));
-					apdat_.DrawBattleCharacter(g, 0, 0, 22, 0, 0, bossEquipData.battleBodyImgId_, TYPE_HENSHIN_LIST, -1, matrices, null);
+					apdat_.DrawBattleCharacter(g, 0, 0, 22, 0, 0, bossEquipData.battleBodyImgId_, 100, -1, matrices, null);
 					if (explodeFrame < apdat_.resStageObj_.seb[7].GetMaxFrame())
 					{
 						if (explodeFrame == 1)
@@ -763,7 +763,7 @@ namespace form
 				{
 					g.ClearLocalMatrix();
 				}
-				int memberX = baseX + TYPE_HENSHIN_LIST;
+				int memberX = baseX + 100;
 				for (int i = 0; i < apdat_.editResidents_[0].Size(); i++)
 				{
 					Human human = apdat_.editResidents_[0].ElementAt(i);
@@ -788,10 +788,10 @@ namespace form
 				{
 					int barX = Graph.Easing(VIEW_W, baseX + sprites[2][6], 10, scoreFrame, 80);
 					g.SetColor(AppData.COLOR_WHITE);
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.FillRect(barX, baseY + 38, barW, barH);
 					g.SetRenderMode(0, 255, 0);
-					apdat_.resCom_.seb[TYPE_NEW_SYOUHIN].DrawFrame(g, barX + 18, baseY + 38 + 3, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[112].DrawFrame(g, barX + 18, baseY + 38 + 3, apdat_.resCom_.img, 0, -1);
 					apdat_.DrawNumImage(g, 16, string.Empty, score, string.Empty, barX + barW / 2, baseY + 38 + barH / 2, 0, 34);
 					long highScore = currentStage.highScore_;
 					if (StageShopData.GetNanido() == 1)
@@ -804,17 +804,17 @@ namespace form
 					}
 					if (bonusFrame > 0 && score > highScore && frame_ / 10 % 2 == 0)
 					{
-						apdat_.resCom_.seb[TYPE_HENSHIN_DETAIL].DrawFrame(g, barX + 3, baseY + 38, apdat_.resCom_.img, 0, -1);
+						apdat_.resCom_.seb[101].DrawFrame(g, barX + 3, baseY + 38, apdat_.resCom_.img, 0, -1);
 					}
 				}
 				if (bonusFrame > 0)
 				{
 					int barX = Graph.Easing(VIEW_W, baseX + sprites[2][6], 10, bonusFrame, 80);
 					g.SetColor(AppData.COLOR_WHITE);
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.FillRect(barX, baseY + 38 + barH, barW, barH);
 					g.SetRenderMode(0, 255, 0);
-					apdat_.resCom_.seb[TYPE_ITEM_USE_RESIDENT_LIST].DrawFrame(g, barX + 14, baseY + 38 + barH + 2, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[102].DrawFrame(g, barX + 14, baseY + 38 + barH + 2, apdat_.resCom_.img, 0, -1);
 					apdat_.DrawNumImage(g, 21, AppData.NUM_PLUS, (long)apdat_.GetScoreBonusPercent(), AppData.NUM_PERCENT, barX + barW / 2, baseY + 38 + barH + barH / 2, 0, 34);
 				}
 				g.PopClip();
@@ -830,7 +830,7 @@ namespace form
 					}
 					apdat_.DrawNumImagePlusMinus(g, 21, apdat_.GetScoreBonusPercent() * apdat_.currentStage_.score_ / 100L, string.Empty, barX + 4 + barW / 2 + numW / 2, numY, 0, 32);
 				}
-				int[] caption = apdat_.FillCaption3(g, baseX + sprites[1][6], baseY + sprites[1][7], sprites[1][4], sprites[1][5], Graphics.GetColorOfRGB(255, 228, TYPE_ZIGYOU_BAISYUU_WIN), Graphics.GetColorOfRGB(241, KIGYOU_SKILL_LIST_STEP_X, TYPE_TIME_CAPSUL2), Graphics.GetColorOfRGB(255, 250, 211));
+				int[] caption = apdat_.FillCaption3(g, baseX + sprites[1][6], baseY + sprites[1][7], sprites[1][4], sprites[1][5], Graphics.GetColorOfRGB(255, 228, 82), Graphics.GetColorOfRGB(241, KIGYOU_SKILL_LIST_STEP_X, 138), Graphics.GetColorOfRGB(255, 250, 211));
 				string title = StringUtil.Replace(LT("<0>　第<1>話"), currentStage.GetStageGroupData().GetName() + "\t" + JString.ValueOf(currentStage.GetStageIndex() + 1));
 				TextLayout.Draw(g, title, (float)(caption[0] + 4), (float)caption[1], (float)(caption[2] - 8), (float)caption[3], AppData.COLOR_BLACK, 0, 34);
 				resEvents_[eventId].seb[5].DrawFrame(g, VIEW_W / 2 - 14, VIEW_H - 19, resEvents_[eventId].img, 0, -1);
@@ -842,13 +842,13 @@ namespace form
 				g.DrawString("LIVE", VIEW_W - 28, 26f, 4);
 				if (noiseFrame == 0)
 				{
-					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2));
+					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - 39, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(79, 79, 79));
 				}
 				else if (noiseFrame <= 6)
 				{
-					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2));
+					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - 39, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(79, 79, 79));
 					int noiseY = Graph.Easing(20, VIEW_H, 6, noiseFrame, 0);
-					g.ClipRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP, true);
+					g.ClipRect(20f, 20f, VIEW_W - 40, VIEW_H - 39, true);
 					AppData.DrawGradation(g, 20f, noiseY, VIEW_W - 40, 12f, Graphics.GetColorOfRGB(176, 174, 158), Graphics.GetColorOfRGB(255, 246, 181));
 					AppData.DrawGradation(g, 20f, noiseY + 12, VIEW_W - 40, 12f, Graphics.GetColorOfRGB(255, 246, 181), Graphics.GetColorOfRGB(176, 174, 158));
 					g.PopClip();
@@ -856,13 +856,13 @@ namespace form
 				else if (noiseFrame <= 10)
 				{
 					g.SetColor(AppData.COLOR_WHITE);
-					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP);
+					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - 39);
 				}
 				else if (noiseFrame <= 14)
 				{
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(AppData.COLOR_BLACK);
-					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP);
+					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - 39);
 					g.SetRenderMode(0, 255, 0);
 				}
 				resEvents_[eventId].seb[6].DrawFrame(g, VIEW_W / 2, VIEW_H - 4, resEvents_[eventId].img, 0, -1);
@@ -882,7 +882,7 @@ namespace form
 				if (bonusFrame > 0)
 				{
 					int barX = Graph.Easing(VIEW_W, baseX + sprites[2][6], 10, bonusFrame, 80);
-					int[] detail = apdat_.FillCaption2(g, barX - 50, baseY + 38 + barH, 43f, 15f, Graphics.GetColorOfRGB(50, 47, 188), Graphics.GetColorOfRGB(TYPE_SOUBI_KAIHATSU3, 148, 255));
+					int[] detail = apdat_.FillCaption2(g, barX - 50, baseY + 38 + barH, 43f, 15f, Graphics.GetColorOfRGB(50, 47, 188), Graphics.GetColorOfRGB(52, 148, 255));
 					AppData.DrawString(g, LT("詳細"), (float)(detail[0] + detail[2] / 2), (float)(detail[1] + detail[3] / 2), AppData.COLOR_WHITE, 34, 10);
 					apdat_.resCom_.seb[0].Draw(g, (float)(detail[0] + detail[2] + 4), (float)(detail[1] + detail[3] / 2), apdat_.resCom_.img, -1);
 					surface.GameView.AddTouch(g, 35, detail[0], detail[1], detail[2], detail[3], 786433, TouchOption.Create(8).Margin(20, 20, 20, 20));
@@ -900,7 +900,7 @@ namespace form
 				apdat_.DrawSebRepeat(g, 0, 0, resEvents_[eventId].seb[9], 0, VIEW_W, VIEW_H);
 				int centerX = VIEW_W / 2;
 				int centerY = VIEW_H / 2 + 40;
-				apdat_.DrawSebScale2(g, (float)centerX, (float)(centerY - 35), resEvents_[eventId].seb[15], 0, TYPE_HENSHIN_LIST, (Vector<Matrix>)null, (int[])null);
+				apdat_.DrawSebScale2(g, (float)centerX, (float)(centerY - 35), resEvents_[eventId].seb[15], 0, 100, (Vector<Matrix>)null, (int[])null);
 				int alpha = Graph.Easing(0, 255, 20, fadeFrame, 0);
 				g.SetRenderMode(0, alpha, 255);
 				int scale = Graph.Easing(10, DLGID_TICKET_PATROL, 20, fadeFrame, 80);
@@ -913,13 +913,13 @@ namespace form
 				{
 					human_.DrawHuman(g, centerX, centerY, 22, 0, -1, -1, scale, (int[])null);
 				}
-				resEvents_[eventId].seb[11].DrawFrame(g, VIEW_W / 2, VIEW_H / 2 - TYPE_AISYOU_DETAIL_LIST, resEvents_[eventId].img, 0, -1);
+				resEvents_[eventId].seb[11].DrawFrame(g, VIEW_W / 2, VIEW_H / 2 - 88, resEvents_[eventId].img, 0, -1);
 				if (showFrame > 0 && human_.friend_ != null)
 				{
 					apdat_.resCom_.seb[KIGYOU_SKILL_LIST_STEP_X].DrawFrame(g, VIEW_W / 2, centerY - 4, apdat_.resCom_.img, 1, -1);
 				}
 				int nameY = Graph.Easing(VIEW_H, VIEW_H / 2 + 56, 10, nameFrame, 80);
-				int[] nameBox = apdat_.DrawWindow04(g, (VIEW_W - 208) / 2, nameY, 208f, 26f, Graphics.GetColorOfRGB(219, 220, 211), Graphics.GetColorOfRGB(63, 87, TYPE_ZIGYOU_BAISYUU_LOSE), Graphics.GetColorOfRGB(27, TYPE_ZIGYOU_TOP, 0), 255);
+				int[] nameBox = apdat_.DrawWindow04(g, (VIEW_W - 208) / 2, nameY, 208f, 26f, Graphics.GetColorOfRGB(219, 220, 211), Graphics.GetColorOfRGB(63, 87, 83), Graphics.GetColorOfRGB(27, 55, 0), 255);
 				TextLayout.Draw(g, human_.GetName(), (float)nameBox[0], (float)nameBox[1], (float)nameBox[2], (float)nameBox[3], AppData.COLOR_WHITE, 0, 34);
 				if (human_.friend_ != null)
 				{
@@ -931,13 +931,13 @@ namespace form
 				DrawTVWaku(g, 0, 0, VIEW_W, VIEW_H, resEvents_[eventId].seb[1]);
 				if (noiseFrame == 0)
 				{
-					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2));
+					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - 39, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(79, 79, 79));
 				}
 				else if (noiseFrame <= 6)
 				{
-					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2));
+					AppData.DrawGradation(g, 20f, 20f, VIEW_W - 40, VIEW_H - 39, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(79, 79, 79));
 					int noiseY = Graph.Easing(20, VIEW_H, 6, noiseFrame, 0);
-					g.ClipRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP, true);
+					g.ClipRect(20f, 20f, VIEW_W - 40, VIEW_H - 39, true);
 					AppData.DrawGradation(g, 20f, noiseY, VIEW_W - 40, 12f, Graphics.GetColorOfRGB(176, 174, 158), Graphics.GetColorOfRGB(255, 246, 181));
 					AppData.DrawGradation(g, 20f, noiseY + 12, VIEW_W - 40, 12f, Graphics.GetColorOfRGB(255, 246, 181), Graphics.GetColorOfRGB(176, 174, 158));
 					g.PopClip();
@@ -945,13 +945,13 @@ namespace form
 				else if (noiseFrame <= 10)
 				{
 					g.SetColor(AppData.COLOR_WHITE);
-					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP);
+					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - 39);
 				}
 				else if (noiseFrame <= 14)
 				{
-					g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(1, 128, 127);
 					g.SetColor(AppData.COLOR_BLACK);
-					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP);
+					g.FillRect(20f, 20f, VIEW_W - 40, VIEW_H - 39);
 					g.SetRenderMode(0, 255, 0);
 				}
 				resEvents_[eventId].seb[6].DrawFrame(g, VIEW_W / 2, VIEW_H - 4, resEvents_[eventId].img, 0, -1);
@@ -965,17 +965,17 @@ namespace form
 			{
 				int eventId = eventIds_[0];
 				resEvents_[eventId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[eventId].img, 0, -1);
-				int[] panel = DrawFullWindow(g, LT("お助けコマンドの設定"), TYPE_ITEM_USE);
+				int[] panel = DrawFullWindow(g, LT("お助けコマンドの設定"), 103);
 				int panelW = 164;
 				int panelH = 180;
-				int sideW = TYPE_SCORE_BONUS;
-				int comboH = TYPE_PATROL_CONFIRM;
-				int robotH = TYPE_ITEM_USE_RESIDENT_LIST;
+				int sideW = 144;
+				int comboH = 74;
+				int robotH = 102;
 				int slotW = KICHI_SOUBI_LIST_W;
 				int slotH = 56;
 				int panelX = (VIEW_W - 314) / 2;
 				int panelY = panel[1] + panel[3] + 3 + (VIEW_H + 22 - 240) / 2;
-				panel = apdat_.DrawWindow03(g, panelX, panelY, panelW, panelH, Graphics.GetColorOfRGB(0, 0, 0), Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(128, 128, 128), Graphics.GetColorOfRGB(202, 246, TYPE_REACH_STAGE));
+				panel = apdat_.DrawWindow03(g, panelX, panelY, panelW, panelH, Graphics.GetColorOfRGB(0, 0, 0), Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(128, 128, 128), Graphics.GetColorOfRGB(202, 246, 139));
 				AppData.DrawStringShadow(g, LT("お助けコマンド"), (float)(panel[0] + 4), (float)(panel[1] + 2), AppData.COLOR_BLACK, AppData.COLOR_WHITE, 1, 10);
 				bool hasNew = false;
 				for (int i = 0; i < apdat_.kichiEquipData_.Length; i++)
@@ -988,7 +988,7 @@ namespace form
 				}
 				if (hasNew)
 				{
-					apdat_.resCom_.seb[TYPE_GATYA].DrawFrame(g, panel[0] + panel[2] - 27, panel[1] + 2, apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
+					apdat_.resCom_.seb[45].DrawFrame(g, panel[0] + panel[2] - 27, panel[1] + 2, apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
 				}
 				for (int j = 0; j < 3; j++)
 				{
@@ -998,7 +998,7 @@ namespace form
 					int[] slot = DrawKichiEquipDataPanel(g, x, y, slotW, slotH, apdat_.kichiEquips_[j]);
 					if (apdat_.kichiEquips_[j] == null)
 					{
-						g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(1, 128, 127);
 						g.SetColor(AppData.COLOR_BLACK);
 						g.FillRect(slot[0], slot[1], slot[2], slot[3]);
 						g.SetRenderMode(0, 255, 0);
@@ -1006,7 +1006,7 @@ namespace form
 					}
 					surface.GameView.AddTouch(g, 35, slot[0], slot[1], slot[2], slot[3], 131072 | j, TouchOption.Create().Margin(0, 0, 0, 0));
 				}
-				panel = apdat_.DrawWindow03(g, panelX + panelW + 4, panelY, sideW, comboH, Graphics.GetColorOfRGB(0, 0, 0), Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(128, 128, 128), Graphics.GetColorOfRGB(202, 246, TYPE_REACH_STAGE));
+				panel = apdat_.DrawWindow03(g, panelX + panelW + 4, panelY, sideW, comboH, Graphics.GetColorOfRGB(0, 0, 0), Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(128, 128, 128), Graphics.GetColorOfRGB(202, 246, 139));
 				AppData.DrawStringShadow(g, LT("合体技"), (float)(panel[0] + 4), (float)(panel[1] + 2), AppData.COLOR_BLACK, AppData.COLOR_WHITE, 1, 10);
 				hasNew = false;
 				for (int k = 0; k < apdat_.kichiEquipData_.Length; k++)
@@ -1019,16 +1019,16 @@ namespace form
 				}
 				if (hasNew)
 				{
-					apdat_.resCom_.seb[TYPE_GATYA].DrawFrame(g, panel[0] + panel[2] - 27, panel[1] + 2, apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
+					apdat_.resCom_.seb[45].DrawFrame(g, panel[0] + panel[2] - 27, panel[1] + 2, apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
 				}
 				int[] combo = DrawKichiEquipDataPanel(g, panel[0] + 4, panel[1] + 12, slotW - 20, slotH, apdat_.kichiEquips_[3]);
 				surface.GameView.AddTouch(g, 35, combo[0], combo[1], combo[2], combo[3], 131075, TouchOption.Create().Margin(0, 0, 0, 0));
-				panel = apdat_.DrawWindow03(g, panelX + panelW + 4, panelY + comboH + 4, sideW, robotH, Graphics.GetColorOfRGB(0, 0, 0), Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(128, 128, 128), Graphics.GetColorOfRGB(202, 246, TYPE_REACH_STAGE));
-				if (!apdat_.CheckAlreadyEvent(TYPE_DEBUG_TIMEADVANCE))
+				panel = apdat_.DrawWindow03(g, panelX + panelW + 4, panelY + comboH + 4, sideW, robotH, Graphics.GetColorOfRGB(0, 0, 0), Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(128, 128, 128), Graphics.GetColorOfRGB(202, 246, 139));
+				if (!apdat_.CheckAlreadyEvent(110))
 				{
 					g.SetColor(AppData.COLOR_BLACK);
 					g.DrawString(LT("？？？？？"), (float)(panel[0] + panel[2] / 2), (float)(panel[1] + panel[3] / 2), 34);
-					apdat_.resCom_.seb[TYPE_GATYA_TOP].DrawFrame(g, panel[0] + 22, panel[1] + 40, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[99].DrawFrame(g, panel[0] + 22, panel[1] + 40, apdat_.resCom_.img, 0, -1);
 				}
 				else
 				{
@@ -1047,12 +1047,12 @@ namespace form
 						if (robotEquip != null)
 						{
 							g.ClipRect(0f, 0f, VIEW_W, y + height - 2, true);
-							apdat_.DrawBattleCharacter(g, x + TYPE_GATYA, y + height + 40, 21, 0, 0, robotEquip.GetBattleBodyImgId(), DLGID_TICKET, 0, null, null);
+							apdat_.DrawBattleCharacter(g, x + 45, y + height + 40, 21, 0, 0, robotEquip.GetBattleBodyImgId(), DLGID_TICKET, 0, null, null);
 							g.PopClip();
 							apdat_.resCom_.seb[25].DrawFrame(g, x + 3, y + 16, apdat_.resCom_.img, robotEquip.equipData_.element_, -1);
 							if (Language.Japanese())
 							{
-								apdat_.resCom_.seb[TYPE_ADD_TEAM_BATTLE].DrawFrame(g, x + 56, y + 2, apdat_.resCom_.img, 0, -1);
+								apdat_.resCom_.seb[131].DrawFrame(g, x + 56, y + 2, apdat_.resCom_.img, 0, -1);
 								apdat_.DrawNumImage(g, 21, string.Empty, (long)robotEquip.level_, string.Empty, x + 56 + 14, y + 2, 0, 1);
 								AppData.DrawString(g, robotEquip.equipData_.name_, x + width - 5, y + 2, AppData.COLOR_BLACK, 4, 10);
 							}
@@ -1060,14 +1060,14 @@ namespace form
 							{
 								AppData.DrawStringShadow(g, robotEquip.equipData_.name_, (float)(panel[0] + 4), (float)(panel[1] + 2), AppData.COLOR_BLACK, AppData.COLOR_WHITE, 1, 10);
 								int levelX = apdat_.DrawNumImage(g, 21, string.Empty, (long)robotEquip.level_, string.Empty, x + width - 5, y + 2, 0, 4);
-								apdat_.resCom_.seb[TYPE_ADD_TEAM_BATTLE].DrawFrame(g, levelX - 14, y + 2, apdat_.resCom_.img, 0, -1);
+								apdat_.resCom_.seb[131].DrawFrame(g, levelX - 14, y + 2, apdat_.resCom_.img, 0, -1);
 							}
 							for (int l = 0; l < 4; l++)
 							{
 								int iconX = x + 90;
 								int iconY = y + 16 + l * 11;
 								apdat_.resCom_.seb[164].DrawFrame(g, iconX, iconY, apdat_.resCom_.img, l, -1);
-								apdat_.DrawNumImage(g, TYPE_SOUBI_KAIHATSU3, string.Empty, (long)robotEquip.GetParam(l), string.Empty, x + width - 13, iconY + 1, 0, 4);
+								apdat_.DrawNumImage(g, 52, string.Empty, (long)robotEquip.GetParam(l), string.Empty, x + width - 13, iconY + 1, 0, 4);
 							}
 							apdat_.resCom_.seb[167].DrawFrame(g, x + 90, y + 61, apdat_.resCom_.img, 0, -1);
 							apdat_.DrawSpeedGauge(g, x + 90 + 10, y + 61 + 1, robotEquip.GetSpeedPower(null));
@@ -1079,12 +1079,12 @@ namespace form
 							apdat_.DrawSpeedGauge(g, x + 90 + 10, y + 61 + 14 + 1, robotEquip.GetSpeedSkill(null));
 							apdat_.DrawNumImage(g, 2, string.Empty, (long)robotEquip.GetSpeedSkill(null), string.Empty, x + 90 + 36, y + 61 + 14, 2, 1);
 							g.SetColor(AppData.COLOR_WHITE);
-							g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+							g.SetRenderMode(1, 128, 127);
 							g.FillRect(x + 1, y + height - 16, width - 4, 14f);
 							g.SetRenderMode(1, 255, 0);
 							apdat_.resCom_.seb[163].DrawFrame(g, x + 6, y + height - 13, apdat_.resCom_.img, 0, -1);
 							g.SetRenderMode(0, 255, 0);
-							AppData.DrawString(g, robotEquip.GetSkill().name_, x + TYPE_NEW_HERO, y + height - 13, AppData.COLOR_BLACK, 2, 10);
+							AppData.DrawString(g, robotEquip.GetSkill().name_, x + 85, y + height - 13, AppData.COLOR_BLACK, 2, 10);
 						}
 						else
 						{
@@ -1099,10 +1099,10 @@ namespace form
 				int eventId = eventIds_[0];
 				resEvents_[eventId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[eventId].img, 0, -1);
 				string title = string.Empty;
-				int titleH = TYPE_ITEM_USE;
+				int titleH = 103;
 				if (type_ == 48)
 				{
-					titleH = TYPE_HENSHIN_LIST;
+					titleH = 100;
 				}
 				if (type_ == 42)
 				{
@@ -1165,7 +1165,7 @@ namespace form
 						noneText = LT("合体技がありません。\nバトルをこなすと見つかるかも");
 					}
 					int[] box = apdat_.FillCaption2(g, (VIEW_W - 208) / 2, (VIEW_H - 50) / 2, 208f, 50f, Graphics.GetColorOfRGB(228, 241, 255), Graphics.GetColorOfRGB(123, KIGYOU_SKILL_LIST_STEP_X, 255));
-					TextLayout.Draw(g, noneText, (float)box[0], (float)box[1], (float)box[2], (float)box[3], Graphics.GetColorOfRGB(54, TYPE_ZIGYOU_TOP, TYPE_ZIGYOU_TOP), 4, 34);
+					TextLayout.Draw(g, noneText, (float)box[0], (float)box[1], (float)box[2], (float)box[3], Graphics.GetColorOfRGB(54, 55, 55), 4, 34);
 					apdat_.resCom_.seb[41].DrawFrame(g, box[0] + box[2] - 10, box[1] + box[3] - 3, apdat_.resCom_.img, 0, -1);
 				}
 			}
@@ -1177,13 +1177,13 @@ namespace form
 				{
 					return;
 				}
-				int[] infoBox = DrawFullWindow(g, LT("アイテム"), TYPE_TIME_CAPSUL);
-				int tabW = TYPE_ZIGYOU_BAISYUU_WIN;
+				int[] infoBox = DrawFullWindow(g, LT("アイテム"), 104);
+				int tabW = 82;
 				int tabH = 30;
 				int tabStep = tabW;
 				int tabY = 35;
 				int boxW = 302;
-				int boxH = TYPE_SOUBI_IPPAI + (VIEW_H + 22 - 240) / 2;
+				int boxH = 120 + (VIEW_H + 22 - 240) / 2;
 				int boxX = (VIEW_W - boxW) / 2;
 				int boxY = tabY + tabH - 4;
 				string[] tabNames = new string[3]
@@ -1200,7 +1200,7 @@ namespace form
 					int w = tabW;
 					if (t != page_)
 					{
-						g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(0, 128, 127);
 					}
 					apdat_.DrawArcBox(g, x, y, w, tabH, Graphics.GetColorOfRGB(58, 41, 25), Graphics.GetColorOfRGB(255, 255, 255), color, color);
 					if (t != page_)
@@ -1245,15 +1245,15 @@ namespace form
 					{
 						frame = 0;
 					}
-					apdat_.resInterface_.seb[TYPE_BUILD_LEVEL_UP_CONFIRM].DrawFrame(g, x, y, apdat_.resInterface_.img, frame, -1);
+					apdat_.resInterface_.seb[95].DrawFrame(g, x, y, apdat_.resInterface_.img, frame, -1);
 					if (page_ == 0)
 					{
 						ItemData itemData = (ItemData)((Vector<object>)items).ElementAt(i);
 						itemData.Draw(g, x + 2, y + 3);
-						apdat_.DrawNumImage(g, 21, AppData.NUM_MUL, (long)itemData.GetStock(), string.Empty, x + 42, y + 42, 0, TYPE_EMPLOY_MENU);
+						apdat_.DrawNumImage(g, 21, AppData.NUM_MUL, (long)itemData.GetStock(), string.Empty, x + 42, y + 42, 0, 68);
 						if (itemData.new_)
 						{
-							apdat_.resCom_.seb[TYPE_GATYA].DrawFrame(g, x - 2, y - 2, apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
+							apdat_.resCom_.seb[45].DrawFrame(g, x - 2, y - 2, apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
 						}
 						if (itemData.enableNum_ > 0 && !itemData.Check(536870912) && update_ / 10 % 2 == 0)
 						{
@@ -1264,17 +1264,17 @@ namespace form
 					{
 						ItemData itemData = (ItemData)((Vector<object>)items).ElementAt(i);
 						itemData.Draw(g, x + 2, y + 3);
-						apdat_.DrawNumImage(g, 21, AppData.NUM_MUL, (long)itemData.GetStock(), string.Empty, x + 42, y + 42, 0, TYPE_EMPLOY_MENU);
+						apdat_.DrawNumImage(g, 21, AppData.NUM_MUL, (long)itemData.GetStock(), string.Empty, x + 42, y + 42, 0, 68);
 						if (itemData.new_)
 						{
-							apdat_.resCom_.seb[TYPE_GATYA].DrawFrame(g, x - 2, y - 2, apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
+							apdat_.resCom_.seb[45].DrawFrame(g, x - 2, y - 2, apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
 						}
 					}
 					else if (page_ == 2)
 					{
 						SozaiData sozaiData = (SozaiData)((Vector<object>)items).ElementAt(i);
-						apdat_.DrawSebScale2(g, (float)(x + 21), (float)(y + 42 - 8), apdat_.resCom_.seb[170], sozaiData.icon_, 1, TYPE_HENSHIN_LIST, (Vector<Matrix>)null);
-						apdat_.DrawNumImage(g, 21, AppData.NUM_MUL, (long)sozaiData.GetStock(), string.Empty, x + 42, y + 42, 0, TYPE_EMPLOY_MENU);
+						apdat_.DrawSebScale2(g, (float)(x + 21), (float)(y + 42 - 8), apdat_.resCom_.seb[170], sozaiData.icon_, 1, 100, (Vector<Matrix>)null);
+						apdat_.DrawNumImage(g, 21, AppData.NUM_MUL, (long)sozaiData.GetStock(), string.Empty, x + 42, y + 42, 0, 68);
 						apdat_.resCom_.seb[34].DrawFrame(g, x + 1, y + 1, apdat_.resCom_.img, sozaiData.rank_, -1);
 					}
 					AddScrollListTouch(g, x, y, 42, 42, listTop, viewH, i, 21, 131072);
@@ -1307,7 +1307,7 @@ namespace form
 					}
 					if (!view_.CheckFirstTouch(17))
 					{
-						surface.GameView.AddTouch(g, TYPE_STAGE_FAILE, tab[0], tab[1], tab[2], tab[3], 917504 | t, TouchOption.Create().Margin(0, 0, 0, 0));
+						surface.GameView.AddTouch(g, 37, tab[0], tab[1], tab[2], tab[3], 917504 | t, TouchOption.Create().Margin(0, 0, 0, 0));
 					}
 					g.SetColor(AppData.COLOR_BLACK);
 					if (Language.Japanese())

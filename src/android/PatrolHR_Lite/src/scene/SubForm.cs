@@ -36,8 +36,8 @@ namespace form
 			if (type_ == 1 || type_ == 6 || type_ == 9 || type_ == TYPE_VERSIONUP)
 			{
 				// 選択肢選択
-				int[] wnd = DrawWindow(g, 210, TYPE_DEBUG_TIMEADVANCE, LT("メッセージ"), 8, 28, 28, WNDFLAG_BOX);
-				TextLayout.Draw(g, this.text_, wnd[WNDRET_BOX_LEFT] + 5, wnd[WNDRET_BOX_TOP] + 5, wnd[WNDRET_BOX_WIDTH] - 10, wnd[WNDRET_BOX_HEIGHT] - 10, Graphics.GetColorOfRGB(TYPE_STAGE_FAILE, 35, 54), 6, 34);
+				int[] wnd = DrawWindow(g, 210, 110, LT("メッセージ"), 8, 28, 28, WNDFLAG_BOX);
+				TextLayout.Draw(g, this.text_, wnd[WNDRET_BOX_LEFT] + 5, wnd[WNDRET_BOX_TOP] + 5, wnd[WNDRET_BOX_WIDTH] - 10, wnd[WNDRET_BOX_HEIGHT] - 10, Graphics.GetColorOfRGB(37, 35, 54), 6, 34);
 				
 				if (type_ != 6 || saveState_ == 2)
 				{
@@ -60,7 +60,7 @@ namespace form
 							g.SetColor(AppData.COLOR_SELECT);
 							g.FillRect(btnX - maxWidth / 2 - 5, wnd[WNDRET_BOTTOM] - 24, maxWidth + 10, 14);
 						}
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_STAGE_FAILE, 35, 54));
+						g.SetColor(Graphics.GetColorOfRGB(37, 35, 54));
 						g.DrawString(LF(",,-1"), this.selectButtons_[btn], btnX, wnd[WNDRET_BOTTOM] - 22, 2);
 						if (this.selectButtons_.Length == 1)
 						{
@@ -78,9 +78,9 @@ namespace form
 				// フレンド
 				DrawMenu(g, 1);
 				System.String message = StringUtil.Replace(LT("ﾌﾚﾝﾄﾞID   <0>"), AppData.CommaSeparate(java.lang.JLong.ParseLong(system.friend.MyFriend.GetInstance().GetFriendID())));
-				apdat_.DrawFukidashiBottom(g, message, (view_.GetGameWidth() - 220) / 2, view_.GetGameHeight() - 26, 220, Graphics.GetColorOfRGB(16, TYPE_BUILD_LEVEL_UP_CONFIRM, 255));
-				apdat_.resCom_.seb[42].DrawFrame(g, view_.GetGameWidth() / 2 + TYPE_DEBUG_TIMEADVANCE - 5, view_.GetGameHeight() + 3, apdat_.resCom_.img, 0, - 1);
-				apdat_.resCom_.seb[41].DrawFrame(g, view_.GetGameWidth() / 2 - TYPE_DEBUG_TIMEADVANCE + 5, view_.GetGameHeight() + 3, apdat_.resCom_.img, 0, - 1);
+				apdat_.DrawFukidashiBottom(g, message, (view_.GetGameWidth() - 220) / 2, view_.GetGameHeight() - 26, 220, Graphics.GetColorOfRGB(16, 95, 255));
+				apdat_.resCom_.seb[42].DrawFrame(g, view_.GetGameWidth() / 2 + 110 - 5, view_.GetGameHeight() + 3, apdat_.resCom_.img, 0, - 1);
+				apdat_.resCom_.seb[41].DrawFrame(g, view_.GetGameWidth() / 2 - 110 + 5, view_.GetGameHeight() + 3, apdat_.resCom_.img, 0, - 1);
 				if (apdat_.GetOwn().home_ != null)
 				{
 					int[] button = apdat_.AddCommandButton00(g, (VIEW_W - KIGYOU_SKILL_LIST_W) / 2, 2, 160, 32, 1);
@@ -92,29 +92,29 @@ namespace form
 			else if (type_ == 18)
 			{
 				apdat_.DrawSebRepeat(g, 0, 0, apdat_.resInterface_.seb[33], 0, VIEW_W, VIEW_H);
-				int[] title = DrawFullTitle(g, null, TYPE_HENSHIN_LIST);
-				int bannerWidth = apdat_.resInterface_.seb[TYPE_ZIGYOU_TOP].GetBoundingRect()[2];
-				int bannerHeight = apdat_.resInterface_.seb[TYPE_ZIGYOU_TOP].GetBoundingRect()[3];
+				int[] title = DrawFullTitle(g, null, 100);
+				int bannerWidth = apdat_.resInterface_.seb[55].GetBoundingRect()[2];
+				int bannerHeight = apdat_.resInterface_.seb[55].GetBoundingRect()[3];
 				if (apdat_.IsSubscriptionBonus())
 				{
-					apdat_.resInterface_.seb[TYPE_ZIGYOU_TOP].DrawFrame(g, title[0] + (title[2] - bannerWidth) / 2, 0, apdat_.resInterface_.img, 0, - 1);
+					apdat_.resInterface_.seb[55].DrawFrame(g, title[0] + (title[2] - bannerWidth) / 2, 0, apdat_.resInterface_.img, 0, - 1);
 					surface.GameView.AddTouch(g, 35, title[0] + (title[2] - bannerWidth) / 2, 0, bannerWidth, bannerHeight, 0x20064);
 				}
 				else
 				{
 					if (AppData.CheckInstallAppli("net.welmelia.android.kairoclub") && apdat_.save_.ints[62] == 0)
 					{
-						apdat_.resInterface_.seb[TYPE_ZIGYOU_TOP].DrawFrame(g, title[0] + (title[2] - bannerWidth) / 2, 0, apdat_.resInterface_.img, 0, - 1);
+						apdat_.resInterface_.seb[55].DrawFrame(g, title[0] + (title[2] - bannerWidth) / 2, 0, apdat_.resInterface_.img, 0, - 1);
 					}
 					else
 					{
-						apdat_.resInterface_.seb[TYPE_ZIGYOU_TOP].DrawFrame(g, title[0] + (title[2] - bannerWidth) / 2, 0, apdat_.resInterface_.img, value1_, - 1);
+						apdat_.resInterface_.seb[55].DrawFrame(g, title[0] + (title[2] - bannerWidth) / 2, 0, apdat_.resInterface_.img, value1_, - 1);
 					}
 					surface.GameView.AddTouch(g, 35, title[0] + (title[2] - bannerWidth) / 2, 0, bannerWidth, bannerHeight, 0x20064);
 				}
 				
 				// ボタン表示
-				int buttonWidth = TYPE_HENSHIN_LIST;
+				int buttonWidth = 100;
 				int buttonHeight = 70;
 				int iconWidth = apdat_.resInterface_.seb[32].GetBoundingRect(0)[2];
 				int iconHeight = apdat_.resInterface_.seb[32].GetBoundingRect(0)[3];
@@ -186,9 +186,9 @@ namespace form
 					
 					if (enabled == false)
 					{
-						g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(0, 128, 127);
 					}
-					int[] caption = apdat_.FillCaption3(g, buttonX, buttonY, buttonWidth, buttonHeight, Graphics.GetColorOfRGB(21, 108, TYPE_VERSIONUP), Graphics.GetColorOfRGB(208, 251, SOUBI_KYOUKA_LIST_W), Graphics.GetColorOfRGB(90, 233, 255));
+					int[] caption = apdat_.FillCaption3(g, buttonX, buttonY, buttonWidth, buttonHeight, Graphics.GetColorOfRGB(21, 108, 106), Graphics.GetColorOfRGB(208, 251, SOUBI_KYOUKA_LIST_W), Graphics.GetColorOfRGB(90, 233, 255));
 					if (enabled == false)
 					{
 						g.SetRenderMode(0, 255, 0);
@@ -202,7 +202,7 @@ namespace form
 						g.DrawString(names[i], caption[0] + caption[2] / 2, caption[1] + 6, 2);
 						if (showNew)
 						{
-							apdat_.resCom_.seb[TYPE_GATYA].DrawFrame(g, caption[0] - 6, caption[1] - 4, apdat_.resCom_.img, loopCounter_ / 10 % 2, - 1);
+							apdat_.resCom_.seb[45].DrawFrame(g, caption[0] - 6, caption[1] - 4, apdat_.resCom_.img, loopCounter_ / 10 % 2, - 1);
 						}
 						surface.GameView.AddTouch(g, 35, caption[0], caption[1], caption[2], caption[3], 0x20000 | i);
 						// 新規があるかどうかチェック
@@ -227,7 +227,7 @@ namespace form
 						}
 						if (i == 1)
 						{
-							apdat_.resInterface_.seb[53].DrawFrame(g, caption[0] + TYPE_ZIGYOU_BAISYUU_LOSE, caption[1] + (caption[3] - 30) / 2 + loopCounter_ / 10 % 2, apdat_.resInterface_.img, 0, - 1);
+							apdat_.resInterface_.seb[53].DrawFrame(g, caption[0] + 83, caption[1] + (caption[3] - 30) / 2 + loopCounter_ / 10 % 2, apdat_.resInterface_.img, 0, - 1);
 						}
 						if (i == 3)
 						{
@@ -235,7 +235,7 @@ namespace form
 							{
 								apdat_.resCom_.seb[1].Draw(g, caption[0], caption[1] + caption[3] / 2, apdat_.resCom_.img, - 1);
 							}
-							apdat_.resInterface_.seb[54].DrawFrame(g, caption[0] + TYPE_ZIGYOU_BAISYUU_LOSE, caption[1] + 13, apdat_.resInterface_.img, loopCounter_ / 10 % 2, - 1);
+							apdat_.resInterface_.seb[54].DrawFrame(g, caption[0] + 83, caption[1] + 13, apdat_.resInterface_.img, loopCounter_ / 10 % 2, - 1);
 						}
 					}
 				}
@@ -246,14 +246,14 @@ namespace form
 					int offerY = (VIEW_H -  36);
 					int offerX = (VIEW_W - stepX*2 + (stepX-buttonWidth)) / 2;
 					int[] caption = apdat_.FillCaption3(g, (VIEW_W-209)/2, offerY + 3, 209, 31,
-						Graphics.GetColorOfRGB(TYPE_NEW_KICHI_EQUIP, TYPE_ZIGYOU_BAISYUU_LOSE, 8), Graphics.GetColorOfRGB(254, 189, 60), Graphics.GetColorOfRGB(254, 211, 61));
+						Graphics.GetColorOfRGB(126, 83, 8), Graphics.GetColorOfRGB(254, 189, 60), Graphics.GetColorOfRGB(254, 211, 61));
 					AppData.DrawStringBold(g, "無料コインGET!!", (caption[0] + 40) + (caption[2] - 40) / 2, caption[1] + caption[3] / 2, 
-						Graphics.GetColorOfRGB(TYPE_NEW_KICHI_EQUIP, TYPE_ZIGYOU_BAISYUU_LOSE, 8), AppData.COLOR_WHITE, 34, false);
+						Graphics.GetColorOfRGB(126, 83, 8), AppData.COLOR_WHITE, 34, false);
 					surface.GameView.AddTouch(g, 35, caption[0], caption[1], caption[2], caption[3], 0x200C8);
 					
-					int[] icon = apdat_.FillCaption4(g, offerX, offerY, 36, 36,  Graphics.GetColorOfRGB(19, TYPE_ITEM_SHOP, TYPE_SOUBI_KAIHATSU_ENTYOU),  
-						Graphics.GetColorOfRGB(0, 0, 255), Graphics.GetColorOfRGB(TYPE_PATROL_RESIDENT_LIST, 219, 255),  Graphics.GetColorOfRGB(163, 237, 255));
-					apdat_.DrawSebScale2(g, icon[0], icon[1] + 3, apdat_.resCom_.seb[TYPE_BUILD_GROUP_LIST], 0, DLGID_TICKET, null, null);
+					int[] icon = apdat_.FillCaption4(g, offerX, offerY, 36, 36,  Graphics.GetColorOfRGB(19, 39, 140),  
+						Graphics.GetColorOfRGB(0, 0, 255), Graphics.GetColorOfRGB(75, 219, 255),  Graphics.GetColorOfRGB(163, 237, 255));
+					apdat_.DrawSebScale2(g, icon[0], icon[1] + 3, apdat_.resCom_.seb[93], 0, DLGID_TICKET, null, null);
 					apdat_.resCom_.seb[17].DrawFrame(g, icon[0] + icon[2] / 2, icon[1] - 10 - update_ / 10 % 2, apdat_.resCom_.img, 1, - 1);
 	                apdat_.resCom_.seb[1].Draw(g, icon[0] - (10 - 4), icon[1] + icon[3] / 2, apdat_.resCom_.img, - 1);
 				} // 無料コイン
@@ -261,11 +261,11 @@ namespace form
 				{
 					int offerY = (VIEW_H -  36);
 					int offerX = (VIEW_W - stepX*2 + (stepX-buttonWidth)) / 2;
-					int[] caption = apdat_.FillCaption2(g, (VIEW_W-209)/2, offerY + 3, 209, 31, Graphics.GetColorOfRGB(34, TYPE_STAGE_FAILE, 33), Graphics.GetColorOfRGB(TYPE_GATYA, TYPE_GATYA, TYPE_GATYA));
+					int[] caption = apdat_.FillCaption2(g, (VIEW_W-209)/2, offerY + 3, 209, 31, Graphics.GetColorOfRGB(34, 37, 33), Graphics.GetColorOfRGB(45, 45, 45));
 					apdat_.itemData_[value2_].Draw(g, offerX, offerY);
 					g.SetColor(AppData.COLOR_WHITE);
-					AppData.DrawStringBold(g, LT("オススメ！"), caption[0] + 40, caption[1] + 2, Graphics.GetColorOfRGB(KIGYOU_SKILL_LIST_STEP_X, TYPE_TICKET_RIREKI, 22), AppData.COLOR_WHITE, 1, false);
-					TextLayout.Draw(g, apdat_.itemData_[value2_].explainOsusume_, caption[0] + 40, caption[1] + 17, caption[2] - 40 - 4, 12, Graphics.GetColorOfRGB(188, TYPE_STAGE_CLEAR_BONUS, 16), 0, 1);
+					AppData.DrawStringBold(g, LT("オススメ！"), caption[0] + 40, caption[1] + 2, Graphics.GetColorOfRGB(KIGYOU_SKILL_LIST_STEP_X, 118, 22), AppData.COLOR_WHITE, 1, false);
+					TextLayout.Draw(g, apdat_.itemData_[value2_].explainOsusume_, caption[0] + 40, caption[1] + 17, caption[2] - 40 - 4, 12, Graphics.GetColorOfRGB(188, 125, 16), 0, 1);
 					surface.GameView.AddTouch(g, 35, caption[0], caption[1], caption[2], caption[3], 0x200C8);
 				}// チケット
 			}
@@ -282,21 +282,21 @@ namespace form
 				textLay_.Draw(g, VIEW_W / 2 + sprite[6], (VIEW_H - height) / 2 + sprite[7]);
 				if (textLay_.IsEnd())
 				{
-					apdat_.resCom_.seb[8].Draw(g, x + 194, y + TYPE_BUILD_CONFIRM, apdat_.resCom_.img, - 1);
+					apdat_.resCom_.seb[8].Draw(g, x + 194, y + 94, apdat_.resCom_.img, - 1);
 				}
 				g.SetColor(Graphics.GetColorOfRGB(28, 61, 25));
 				if (equipData_ != null)
 				{
 					// 支給表示
-					g.DrawString(equipData_.name_, x + TYPE_LOGIN_BONUS2, y + TYPE_NEW_SYOUHIN, 2);
-					equipData_.DrawBattleBody(g, x + 42, y + TYPE_STAGE_CLEAR_BONUS, 149, 0);
+					g.DrawString(equipData_.name_, x + 134, y + 112, 2);
+					equipData_.DrawBattleBody(g, x + 42, y + 125, 149, 0);
 				}
 				else if (human_ != null)
 				{
 					// 採用表示
 					int characterType = 1;
-					g.DrawString(human_.GetName(), x + TYPE_LOGIN_BONUS2, y + TYPE_NEW_SYOUHIN, 2);
-					human_.Draw(g, x + 42, y + TYPE_STAGE_CLEAR_BONUS, characterType, 0);
+					g.DrawString(human_.GetName(), x + 134, y + 112, 2);
+					human_.Draw(g, x + 42, y + 125, characterType, 0);
 				}
 				else
 				{
@@ -305,26 +305,26 @@ namespace form
 					{
 						chara = apdat_.characters_[0];
 					}
-					g.DrawString(LF("11,,"), chara.GetName(), x + TYPE_LOGIN_BONUS2, y + TYPE_NEW_SYOUHIN, 2);
+					g.DrawString(LF("11,,"), chara.GetName(), x + 134, y + 112, 2);
 					if (chara.talk_ == - 2)
 					{
-						apdat_.resCom_.seb[TYPE_BUILD_LEVEL_UP_CONFIRM].DrawFrame(g, x + 42, y + TYPE_STAGE_CLEAR_BONUS, apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[TYPE_BUILD_LEVEL_UP_CONFIRM].GetMaxFrame(), - 1);
+						apdat_.resCom_.seb[95].DrawFrame(g, x + 42, y + 125, apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[95].GetMaxFrame(), - 1);
 					}
 					else if (chara.talk_ == - 3)
 					{
-						apdat_.resCom_.seb[TYPE_TIME_CAPSUL].DrawFrame(g, x + 42, y + TYPE_STAGE_CLEAR_BONUS, apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[TYPE_TIME_CAPSUL].GetMaxFrame(), - 1);
+						apdat_.resCom_.seb[104].DrawFrame(g, x + 42, y + 125, apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[104].GetMaxFrame(), - 1);
 					}
 					else if (chara.talk_ == - 4)
 					{
-						apdat_.resCom_.seb[TYPE_TICKET_RIREKI].DrawFrame(g, x + 42, y + TYPE_STAGE_CLEAR_BONUS, apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[TYPE_TICKET_RIREKI].GetMaxFrame(), - 1);
+						apdat_.resCom_.seb[118].DrawFrame(g, x + 42, y + 125, apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[118].GetMaxFrame(), - 1);
 					}
 					else if (chara.talk_ != - 1)
 					{
-						apdat_.DrawCommonCharacter(g, x + 42, y + TYPE_STAGE_CLEAR_BONUS, 57, chara.talk_);
+						apdat_.DrawCommonCharacter(g, x + 42, y + 125, 57, chara.talk_);
 					}
 					else
 					{
-						chara.Draw(g, x + 42, y + TYPE_STAGE_CLEAR_BONUS, 21, 0);
+						chara.Draw(g, x + 42, y + 125, 21, 0);
 					}
 				}
 
@@ -351,7 +351,7 @@ namespace form
 					if (eventId == 1)
 					{
 						// モザイクの場合表示モード変更
-						g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(0, 128, 127);
 					}
 					g.SetColor(243, 244, 226);
 					g.FillRect(0, VIEW_H - 19 - 220 - 2, VIEW_W, 4);
@@ -361,7 +361,7 @@ namespace form
 					{
 						game.Human human = (game.Human) ary1_.ElementAt(i);
 						int humanX = VIEW_W / 2 + offsets[i][0];
-						int humanY = VIEW_H - TYPE_PATROL1 + offsets[i][1];
+						int humanY = VIEW_H - 72 + offsets[i][1];
 						int characterType = 0x15;
 						if (humanX > VIEW_W / 2)
 						{
@@ -371,10 +371,10 @@ namespace form
 						{
 							if (motionFrame / 10 % 2 == 0)
 							{
-								characterType = TYPE_KAIZOU_LIST;
+								characterType = 77;
 								if (humanX > VIEW_W / 2)
 								{
-									characterType = TYPE_KAIZOU_MAIN;
+									characterType = 78;
 								}
 							}
 							human.Draw(g, humanX, humanY, characterType, 0, 2, - 1);
@@ -396,15 +396,15 @@ namespace form
 					{
 						cameraFrame = 0;
 					}
-					apdat_.DrawSebScale2(g, VIEW_W / 2 - TYPE_HENSHIN_LIST, VIEW_H - 12, apdat_.resCom_.seb[41], cameraFrame, DLGID_TICKET, null, null);
-					apdat_.DrawSebScale2(g, VIEW_W / 2 + TYPE_HENSHIN_LIST, VIEW_H - 12, apdat_.resCom_.seb[42], cameraFrame, DLGID_TICKET, null, null);
+					apdat_.DrawSebScale2(g, VIEW_W / 2 - 100, VIEW_H - 12, apdat_.resCom_.seb[41], cameraFrame, DLGID_TICKET, null, null);
+					apdat_.DrawSebScale2(g, VIEW_W / 2 + 100, VIEW_H - 12, apdat_.resCom_.seb[42], cameraFrame, DLGID_TICKET, null, null);
 					
 					// テキスト
 					int boxHeight = 56;
 					int boxWidth = DLGID_TICKET;
 					
 					int boxY = Graph.Easing(- boxHeight - 10, 32, 10, captionFrame, 80);
-					int[] box = apdat_.DrawBoxCaption3(g, (VIEW_W - boxWidth) / 2, boxY, boxWidth, boxHeight, Graphics.GetColorOfRGB(40, TYPE_ITEM_MATOMEGAI, 214), Graphics.GetColorOfRGB(233, 255, 253));
+					int[] box = apdat_.DrawBoxCaption3(g, (VIEW_W - boxWidth) / 2, boxY, boxWidth, boxHeight, Graphics.GetColorOfRGB(40, 130, 214), Graphics.GetColorOfRGB(233, 255, 253));
 					
 					int clipHeight = Graph.Easing(0, box[3], 20, textFrame, 0);
                     g.ClipRect(box[0], box[1], box[2], clipHeight, true);
@@ -422,15 +422,15 @@ namespace form
 					if (flashFrame == 0)
 					{
 						// 0frame
-						AppData.DrawGradation(g, 20, 20, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2));
+						AppData.DrawGradation(g, 20, 20, VIEW_W - 40, VIEW_H - 39, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(79, 79, 79));
 					}
 					else if (flashFrame <= 6)
 					{
 						// 1〜6frame
-						AppData.DrawGradation(g, 20, 20, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2, TYPE_ZIGYOU_SKILL_LIST2));
+						AppData.DrawGradation(g, 20, 20, VIEW_W - 40, VIEW_H - 39, Graphics.GetColorOfRGB(156, 156, 156), Graphics.GetColorOfRGB(79, 79, 79));
 						int scanY = Graph.Easing(20, VIEW_H, 6, flashFrame, 0);
 						
-						g.ClipRect(20, 20, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP, true);
+						g.ClipRect(20, 20, VIEW_W - 40, VIEW_H - 39, true);
 
 						AppData.DrawGradation(g, 20, scanY, VIEW_W - 40, 12, Graphics.GetColorOfRGB(176, 174, 158), Graphics.GetColorOfRGB(255, 246, 181));
 						AppData.DrawGradation(g, 20, scanY + 12, VIEW_W - 40, 12, Graphics.GetColorOfRGB(255, 246, 181), Graphics.GetColorOfRGB(176, 174, 158));
@@ -440,14 +440,14 @@ namespace form
 					{
 						// 7〜10frame
 						g.SetColor(AppData.COLOR_WHITE);
-						g.FillRect(20, 20, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP);
+						g.FillRect(20, 20, VIEW_W - 40, VIEW_H - 39);
 					}
 					else if (flashFrame <= 14)
 					{
 						// 11〜14frame
-						g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(1, 128, 127);
 						g.SetColor(AppData.COLOR_BLACK);
-						g.FillRect(20, 20, VIEW_W - 40, VIEW_H - TYPE_ITEM_SHOP);
+						g.FillRect(20, 20, VIEW_W - 40, VIEW_H - 39);
 						g.SetRenderMode(0, 255, 0);
 					}
 					resEvents_[eventId].seb[6].DrawFrame(g, VIEW_W / 2, VIEW_H - 4, resEvents_[eventId].img, 0, - 1);
@@ -462,7 +462,7 @@ namespace form
 			else if (type_ == 4)
 			{
 				// 設定
-				int[] wnd = DrawWindow(g, 210, 174, LT("設定"), 8, 31, TYPE_ITEM_SHOP, WNDFLAG_BOX);
+				int[] wnd = DrawWindow(g, 210, 174, LT("設定"), 8, 31, 39, WNDFLAG_BOX);
 				int x = wnd[WNDRET_BOX_LEFT] + 10;
 				int y = wnd[WNDRET_BOX_TOP] + 10;
 				int rowHeight = 24;
@@ -489,7 +489,7 @@ namespace form
 						}
 					}
 					int labelRight = x + textSize;
-					surface.GameView.AddTouch(g, 6, - 120, y - 6, TYPE_SOUBI_IPPAI + labelRight, rowHeight, 0x20000 | i);
+					surface.GameView.AddTouch(g, 6, - 120, y - 6, 120 + labelRight, rowHeight, 0x20000 | i);
 
 					g.SetColor(30, 30, 30);
 					g.DrawString(CONFIG_NAMES[i], x, y);
@@ -585,14 +585,14 @@ namespace form
 				}
 				int margin =  0;
 				int[] wnd = DrawWindow(g, 210 + elementWidth, 180, LT("遊び方") + " " + (page_ + 1) + "/" + this.apdat_.manualTexts_.Length, 5, 31, 9, WNDFLAG_BOX);
-				surface.GameView.AddTouch(g, TYPE_ITEM_SHOP, 44 - this.frame_ % 20 / 5 - elementWidth / 2, (VIEW_H - 180) / 2 + 6, this.apdat_.resInterface_.seb[9], 0, 16, TouchOption.Create(4).Margin(20, 10, 20, 20));
-				surface.GameView.AddTouch(g, TYPE_ITEM_SHOP, 193 + this.frame_ % 20 / 5 + elementWidth / 2, (VIEW_H - 180) / 2 + 6, this.apdat_.resInterface_.seb[9], 1, 18, TouchOption.Create(4).Margin(10, 20, 20, 20));
+				surface.GameView.AddTouch(g, 39, 44 - this.frame_ % 20 / 5 - elementWidth / 2, (VIEW_H - 180) / 2 + 6, this.apdat_.resInterface_.seb[9], 0, 16, TouchOption.Create(4).Margin(20, 10, 20, 20));
+				surface.GameView.AddTouch(g, 39, 193 + this.frame_ % 20 / 5 + elementWidth / 2, (VIEW_H - 180) / 2 + 6, this.apdat_.resInterface_.seb[9], 1, 18, TouchOption.Create(4).Margin(10, 20, 20, 20));
 				if (page_ == this.apdat_.manualTexts_.Length - 1)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString(LT("このゲームについて"), 120, wnd[WNDRET_BOX_TOP] + 8, 2);
 					g.SetColor(AppData.COLOR_BLACK);
-					g.DrawString(LT("発進!!ヒーロー基地") + " " + (Config.TRIAL_VERSION?LT("Lite版"):string.Empty), 120, wnd[WNDRET_BOX_TOP] + 8 + TYPE_HENSHIN_LIST, 2);
+					g.DrawString(LT("発進!!ヒーロー基地") + " " + (Config.TRIAL_VERSION?LT("Lite版"):string.Empty), 120, wnd[WNDRET_BOX_TOP] + 8 + 100, 2);
 					g.DrawString(LT("(C)callelin"), 120, wnd[WNDRET_BOX_TOP] + 8 + 116, 2);
 					int eventId;
 					eventId = eventIds_[0];
@@ -609,23 +609,23 @@ namespace form
 				// メダル購入履歴
 				int boxWidth = 196;
 				int boxHeight = 183;
-				int sy = TYPE_SOUBI_IPPAI - boxHeight / 2;
-				int sx = TYPE_SOUBI_IPPAI - boxWidth / 2;
+				int sy = 120 - boxHeight / 2;
+				int sx = 120 - boxWidth / 2;
 				int borderColor = Graphics.GetColorOfRGB(34, 34, 34);
 				int fillColor = Graphics.GetColorOfRGB(179, 179, 179);
 				int shadowColor = Graphics.GetColorOfRGB(0, KIGYOU_SKILL_LIST_STEP_X, 24);
 				AppData.FillRect3(g, sx, sy, boxWidth, boxHeight, borderColor, fillColor, shadowColor);
-				AppData.DrawGradation(g, sx + 3, sy + 3, boxWidth - 6, boxHeight - 5, 0, TYPE_BOSS 
+				AppData.DrawGradation(g, sx + 3, sy + 3, boxWidth - 6, boxHeight - 5, 0, 89 
 						, 15, 0, 151, 13);
 				int bodyWidth = 178;
 				int bodyHeight = 164;
-				int bodyX = TYPE_SOUBI_IPPAI - bodyWidth / 2;
+				int bodyX = 120 - bodyWidth / 2;
 				int bodyY = sy + 13;
 				int bodyBottom = bodyY + bodyHeight;
-				int backColor1 = Graphics.GetColorOfRGB(TYPE_GET_ITEM, 108, 105);
+				int backColor1 = Graphics.GetColorOfRGB(96, 108, 105);
 				int backColor2 = Graphics.GetColorOfRGB(202, 214, 205);
 				int backColor3 = Graphics.GetColorOfRGB(247, 253, 247);
-				int innerColor = Graphics.GetColorOfRGB(TYPE_TIME_CAPSUL, TYPE_LOGIN_BONUS2, 212);
+				int innerColor = Graphics.GetColorOfRGB(104, 134, 212);
 				AppData.FillRect3(g, bodyX, bodyY, bodyWidth, bodyHeight, backColor1, backColor2, backColor3);
 				g.SetColor(innerColor);
 				g.DrawRect(bodyX + 5, bodyY + 3, bodyWidth - 10 - 1, bodyHeight - 6 - 2);
@@ -643,8 +643,8 @@ namespace form
 				}
 				g.SetColor(Graphics.GetColorOfRGB(246, 245, 243));
 				g.DrawString(StringUtil.Replace(text_, "<name>", apdat_.save_.strs[0]), 120, sy + 29, 2);
-				textLay_.Draw(g, bodyX + 10, bodyY + TYPE_STAGE_FAILE, page_ * 18 * 6);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_ITEM_SHOP, 56, TYPE_ZIDOU_SETTEI));
+				textLay_.Draw(g, bodyX + 10, bodyY + 37, page_ * 18 * 6);
+				g.SetColor(Graphics.GetColorOfRGB(39, 56, 84));
 				g.DrawString(System.Convert.ToString(page_ + 1) + "/" + pagesNum_, 120, bodyBottom - 20, 2);
 				surface.GameView.AddTouch(2, TouchOption.Create(2));
 			}
@@ -669,9 +669,9 @@ namespace form
 				{
 					title = LT("施設一覧");
 				}
-				int[] titleRect = DrawFullTitle(g, title, TYPE_HENSHIN_LIST);
+				int[] titleRect = DrawFullTitle(g, title, 100);
 				
-				int tabWidth = TYPE_ZIGYOU_TOP;
+				int tabWidth = 55;
 				if(Language.English() && VIEW_W > 336)
 				{
 					tabWidth = tabWidth + 16;
@@ -692,7 +692,7 @@ namespace form
 					int arcWidth = tabWidth + 6;
 					if (cat != buildCategory_)
 					{
-						g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(0, 128, 127);
 					}
 					int[] tabRect = apdat_.DrawArcBox(g, tabX, tabY, arcWidth, tabHeight, Graphics.GetColorOfRGB(58, 41, 25), Graphics.GetColorOfRGB(255, 255, 255), colorOut, colorOut);
 					if (cat != buildCategory_)
@@ -790,7 +790,7 @@ namespace form
 							}
 							if (chip.id_ == 1)
 							{
-								modelScale = TYPE_HENSHIN_LIST;
+								modelScale = 100;
 								drawX -= halfH;
 								drawY -= halfD / 4;
 							}
@@ -821,7 +821,7 @@ namespace form
 								back = apdat_.DrawBuildBackDisable(g, innerX, innerY, 105, 58, false);
 							}
 							g.ClipRect(back[0] + 3, back[1] + 3, back[2] - 6, back[3] - 6, true);
-							apdat_.resCom_.seb[16].Draw(g, innerX + TYPE_SOUBI_KAIHATSU3, innerY + 58 - 10, apdat_.resCom_.img, - 1);
+							apdat_.resCom_.seb[16].Draw(g, innerX + 52, innerY + 58 - 10, apdat_.resCom_.img, - 1);
 							g.PopClip();
 							g.ClipRect(back[0] + 3, back[1] + 3, back[2] - 6, back[3] - 6, true);
 							apdat_.DrawChipModel(g, chip, drawX, drawY, chip.frame_, modelScale);
@@ -843,14 +843,14 @@ namespace form
 								}
 								if (showLevel)
 								{
-									apdat_.resCom_.seb[TYPE_ADD_TEAM_BATTLE].DrawFrame(g, innerX - 2, innerY - 2, apdat_.resCom_.img, 0, - 1);
+									apdat_.resCom_.seb[131].DrawFrame(g, innerX - 2, innerY - 2, apdat_.resCom_.img, 0, - 1);
 									if (chip.level_ < chip.levelMax_)
 									{
 										apdat_.DrawNumImage(g, 6, string.Empty, chip.level_, string.Empty, innerX - 2 + 13, innerY - 2 - 1, 0, 1);
 									}
 									else
 									{
-										apdat_.resCom_.seb[TYPE_SOUBI_LIST_SUTERU].DrawFrame(g, innerX - 2 + 13, innerY - 2 + 3, apdat_.resCom_.img, 0, - 1);
+										apdat_.resCom_.seb[121].DrawFrame(g, innerX - 2 + 13, innerY - 2 + 3, apdat_.resCom_.img, 0, - 1);
 									}
 								}
 							}
@@ -863,7 +863,7 @@ namespace form
 									numColor = 9;
 								}
 								int priceX = apdat_.DrawNumImage(g, numColor, string.Empty, chip.GetPrice(), string.Empty, innerX + 105 + 5, innerY - 2, 0, 4);
-								apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g, priceX - 18, innerY - 2 - 1, apdat_.resCom_.img, 0, - 1);
+								apdat_.resCom_.seb[92].DrawFrame(g, priceX - 18, innerY - 2 - 1, apdat_.resCom_.img, 0, - 1);
 								// 新作
 								if (chip.Check(64) && !chip.Check(2050))
 								{
@@ -872,7 +872,7 @@ namespace form
 										int newFrame = 0;
 										if (loopCounter_ % 20 / 10 == 0)
 										{
-											apdat_.resCom_.seb[TYPE_GATYA].DrawFrame(g, innerX - 3, innerY - 3, apdat_.resCom_.img, newFrame, - 1);
+											apdat_.resCom_.seb[45].DrawFrame(g, innerX - 3, innerY - 3, apdat_.resCom_.img, newFrame, - 1);
 										}
 									}
 								}
@@ -886,7 +886,7 @@ namespace form
 									{
 										numColor = 9;
 									}
-									apdat_.DrawNumImage(g, numColor, ":" + owned, innerX + 105 - 3 + 6, innerY + 58 - 3 + 6, 0, TYPE_EMPLOY_MENU);
+									apdat_.DrawNumImage(g, numColor, ":" + owned, innerX + 105 - 3 + 6, innerY + 58 - 3 + 6, 0, 68);
 								}
 								maxSize = chip.GetWidthNum();
 								if (chip.GetWidthNum() < chip.GetHeightNum())
@@ -900,7 +900,7 @@ namespace form
 								else if (maxSize > 1)
 								{
 									apdat_.DrawNumImage(g, 23, string.Empty, maxSize, string.Empty, innerX + 6 - 6, innerY + 58 - 3 + 6, 0, 65);
-									apdat_.resCom_.seb[TYPE_FRIND_LIST].DrawFrame(g, innerX + 6 + 9 * main.AppData.GetFig(maxSize) - 6, innerY + 58 - 12 + 6, apdat_.resCom_.img, 0, - 1);
+									apdat_.resCom_.seb[122].DrawFrame(g, innerX + 6 + 9 * main.AppData.GetFig(maxSize) - 6, innerY + 58 - 12 + 6, apdat_.resCom_.img, 0, - 1);
 								}
 							}
 							else if (type_ == TYPE_BUILD_GROUP_LIST)
@@ -908,7 +908,7 @@ namespace form
 								int count = apdat_.scene_.maps_.FirstElement().modelTable_[chip.id_];
 								int totalX = apdat_.DrawNumImage(g, 4, string.Empty, chip.GetPrice() * count, string.Empty, innerX + 105 + 5, innerY - 2, 0, 4);
 								apdat_.resCom_.seb[191].DrawFrame(g, totalX - 22 - (Language.English() ? 7 : 0), innerY - 2 - 3, apdat_.resCom_.img, 0, - 1);
-								apdat_.DrawNumImage(g, 4, ":" + count, innerX + 105 - 3 + 6, innerY + 58 - 3 + 6, 0, TYPE_EMPLOY_MENU);
+								apdat_.DrawNumImage(g, 4, ":" + count, innerX + 105 - 3 + 6, innerY + 58 - 3 + 6, 0, 68);
 							}
 						}
 						if (idx == select_)
@@ -948,8 +948,8 @@ namespace form
 
 					if (empty == false)
 					{
-						surface.GameView.AddTouch(g, TYPE_STAGE_FAILE, tabRect[0], tabRect[1], tabRect[2], tabRect[3], 0x050000 | cat, TouchOption.Create().Margin(0, 0, 0, 0));
-						apdat_.resCom_.seb[TYPE_ITEM_MATOMEGAI].DrawFrame(g, tabRect[0] + 4, tabRect[1] + 7, apdat_.resCom_.img, cat, - 1);
+						surface.GameView.AddTouch(g, 37, tabRect[0], tabRect[1], tabRect[2], tabRect[3], 0x050000 | cat, TouchOption.Create().Margin(0, 0, 0, 0));
+						apdat_.resCom_.seb[130].DrawFrame(g, tabRect[0] + 4, tabRect[1] + 7, apdat_.resCom_.img, cat, - 1);
 						int textColor = AppData.COLOR_BLACK;
 						if (cat != buildCategory_)
 						{
@@ -960,7 +960,7 @@ namespace form
 					}
 					else
 					{
-						apdat_.resCom_.seb[TYPE_GATYA_TOP].DrawFrame(g, tabRect[0] + 17, tabRect[1] + 3, apdat_.resCom_.img, 0, - 1);
+						apdat_.resCom_.seb[99].DrawFrame(g, tabRect[0] + 17, tabRect[1] + 3, apdat_.resCom_.img, 0, - 1);
 					}
 					bool hasNew = false;
 					if (type_ == 10)
@@ -1005,15 +1005,15 @@ namespace form
 						{
 							blinkFrame = 1;
 						}
-						apdat_.resCom_.seb[TYPE_GATYA].DrawFrame(g, tabRect[0] + 1, tabRect[1] + 1, apdat_.resCom_.img, blinkFrame, - 1);
+						apdat_.resCom_.seb[45].DrawFrame(g, tabRect[0] + 1, tabRect[1] + 1, apdat_.resCom_.img, blinkFrame, - 1);
 					}
 					apdat_.DrawNumImage(g, 8, string.Empty, buildList_[cat].Length, string.Empty, tabRect[0] + tabWidth, tabRect[1] + 1, 0, 4);
 				}
 				if (type_ == 10 && BitUtil.Check(apdat_.save_.ints[6], 4096))
 				{
 					int pickX = x0 - tabWidth;
-					int pickY = VIEW_H - TYPE_SOUBI_KAIHATSU3 - 1;
-					apdat_.resInterface_.seb[TYPE_ZIGYOU_BAISYUU_START].DrawFrame(g, pickX, pickY, apdat_.resInterface_.img, 0, - 1);
+					int pickY = VIEW_H - 52 - 1;
+					apdat_.resInterface_.seb[81].DrawFrame(g, pickX, pickY, apdat_.resInterface_.img, 0, - 1);
 					data.FukubikiData gatya = data.FukubikiData.GetMapChipGatya();
 					// 必要経費
 					int costColor = 4;
@@ -1024,9 +1024,9 @@ namespace form
 					}
 					else
 					{
-						apdat_.resCom_.seb[TYPE_BUILD_GROUP_LIST].DrawFrame(g, costX - 17, pickY - 5 - 2 + loopCounter_ / 10 % 2, apdat_.resCom_.img, 0, - 1);
+						apdat_.resCom_.seb[93].DrawFrame(g, costX - 17, pickY - 5 - 2 + loopCounter_ / 10 % 2, apdat_.resCom_.img, 0, - 1);
 					}
-					surface.GameView.AddTouch(g, 35, pickX, pickY, 54, TYPE_SOUBI_KAIHATSU3, 0x203E8, TouchOption.Create().Margin(0, 0, 0, 0));
+					surface.GameView.AddTouch(g, 35, pickX, pickY, 54, 52, 0x203E8, TouchOption.Create().Margin(0, 0, 0, 0));
 				}
 			}
 			else

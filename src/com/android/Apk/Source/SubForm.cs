@@ -19,8 +19,8 @@ namespace form
             {
                 int eventId = this.eventIds_[0];
                 this.resEvents_[eventId].seb[0].DrawFrame(g, (float)(VIEW_W / 2), (float)VIEW_H, this.resEvents_[eventId].img, 0, -1);
-                this.DrawFullTitle(g, LT("研究メニュー"), TYPE_HENSHIN_LIST);
-                int textW = TYPE_DEBUG_TIMEADVANCE;
+                this.DrawFullTitle(g, LT("研究メニュー"), 100);
+                int textW = 110;
                 int iconW = 0x30;
                 int iconH = 0x30;
                 int stepX = (iconW + textW) + 3;
@@ -139,7 +139,7 @@ namespace form
                         {
                             text = LT("ランク3から解放");
                         }
-                        this.apdat_.resCom_.seb[TYPE_GATYA_TOP].DrawFrame(g, (float)(x + 14), (float)(y + 13), this.apdat_.resCom_.img, 0, -1);
+                        this.apdat_.resCom_.seb[99].DrawFrame(g, (float)(x + 14), (float)(y + 13), this.apdat_.resCom_.img, 0, -1);
                     }
                     int align = 4;
                     if (Language.English())
@@ -153,7 +153,7 @@ namespace form
                     }
                     if (isNew)
                     {
-                        this.apdat_.resCom_.seb[TYPE_SOUBI_LIST3].DrawFrame(g, (float)x, (float)y, this.apdat_.resCom_.img, (this.loopCounter_ / 10) % 2, -1);
+                        this.apdat_.resCom_.seb[49].DrawFrame(g, (float)x, (float)y, this.apdat_.resCom_.img, (this.loopCounter_ / 10) % 2, -1);
                     }
                     if (badgeCount > 0)
                     {
@@ -170,15 +170,15 @@ namespace form
                         this.apdat_.resCom_.seb[1].Draw(g, (float)x, (float)(y + (iconH / 2)), this.apdat_.resCom_.img, -1);
                     }
                 }
-                this.apdat_.DrawFukidashiBottom(g, LT("フフフ…何をしますか？"), (VIEW_W - 180) / 2, VIEW_H - 0x1a, 180, Graphics.GetColorOfRGB(0x10, TYPE_BUILD_LEVEL_UP_CONFIRM, 0xff));
-                this.apdat_.resCom_.seb[0x2a].DrawFrame(g, (float)((VIEW_W / 2) + TYPE_NEW_HERO), (float)(VIEW_H + 3), this.apdat_.resCom_.img, 0, -1);
+                this.apdat_.DrawFukidashiBottom(g, LT("フフフ…何をしますか？"), (VIEW_W - 180) / 2, VIEW_H - 0x1a, 180, Graphics.GetColorOfRGB(0x10, 95, 0xff));
+                this.apdat_.resCom_.seb[0x2a].DrawFrame(g, (float)((VIEW_W / 2) + 85), (float)(VIEW_H + 3), this.apdat_.resCom_.img, 0, -1);
             }
             else if (this.type_ == 0x2f)
             {
                 KichiEquipData command = this.apdat_.kichiEquipData_[this.value1_];
                 int eventId = this.eventIds_[0];
                 this.resEvents_[eventId].seb[0].DrawFrame(g, (float)(VIEW_W / 2), (float)VIEW_H, this.resEvents_[eventId].img, 0, -1);
-                int[] titleRect = this.DrawFullTitle(g, LT("お助けコマンドの強化"), TYPE_HENSHIN_LIST);
+                int[] titleRect = this.DrawFullTitle(g, LT("お助けコマンドの強化"), 100);
                 int panelW = 50;
                 int panelH = 50;
                 int panelStep = panelW + 10;
@@ -193,19 +193,19 @@ namespace form
                 }
                 int windowW = 260;
                 int windowX = (VIEW_W - windowW) / 2;
-                int[] window = this.apdat_.DrawWindow01(g, windowX, windowY, windowW, windowH, AppData.COLOR_BLACK, AppData.COLOR_WHITE, Graphics.GetColorOfRGB(250, 0xf5, 0xe2), Graphics.GetColorOfRGB(0xff, 0xce, TYPE_SOUBI_IPPAI));
+                int[] window = this.apdat_.DrawWindow01(g, windowX, windowY, windowW, windowH, AppData.COLOR_BLACK, AppData.COLOR_WHITE, Graphics.GetColorOfRGB(250, 0xf5, 0xe2), Graphics.GetColorOfRGB(0xff, 0xce, 120));
                 g.SetColor(AppData.COLOR_BLACK);
                 g.DrawString(LF("10,,"), command.GetName(), (float)(window[0] + 0xae), (float)(window[1] + 5), 2);
-                this.apdat_.resCom_.seb[TYPE_ADD_TEAM_BATTLE].DrawFrame(g, (float)(window[0] + 60 + 13), (float)(window[1] + 6), this.apdat_.resCom_.img, 0, -1);
+                this.apdat_.resCom_.seb[131].DrawFrame(g, (float)(window[0] + 60 + 13), (float)(window[1] + 6), this.apdat_.resCom_.img, 0, -1);
                 this.apdat_.DrawNumImage(g, 0x15, string.Empty, (long)command.level_, string.Empty, window[0] + 60 + 13 + 17, window[1] + 6, 0, 1);
                 if ((((this.draw_ / 10) % 2) == 0) && (command.level_ >= command.levelLimit_))
                 {
-                    this.apdat_.resCom_.seb[TYPE_SOUBI_LIST_SUTERU].DrawFrame(g, (float)(window[0] + 60 + 13 + 17), (float)(window[1] + 6 + 2), this.apdat_.resCom_.img, 0, -1);
+                    this.apdat_.resCom_.seb[121].DrawFrame(g, (float)(window[0] + 60 + 13 + 17), (float)(window[1] + 6 + 2), this.apdat_.resCom_.img, 0, -1);
                 }
                 if (this.frame3_ > 0)
                 {
                     int levelUpFrame = 70 - this.frame3_;
-                    this.apdat_.resCom_.seb[TYPE_DEBUG_TIMEADVANCE].DrawFrame(g, (float)(window[0] + 60 + 13 + 17 + 17), (float)(window[1] + 6), this.apdat_.resCom_.img, 10 + levelUpFrame, -1);
+                    this.apdat_.resCom_.seb[110].DrawFrame(g, (float)(window[0] + 60 + 13 + 17 + 17), (float)(window[1] + 6), this.apdat_.resCom_.img, 10 + levelUpFrame, -1);
                 }
                 int gaugeW = 90;
                 int gaugeH = 10;
@@ -225,7 +225,7 @@ namespace form
                 int nextExp = command.GetNextExp();
                 if (nextExp < 0)
                 {
-                    exp = nextExp = TYPE_HENSHIN_LIST;
+                    exp = nextExp = 100;
                 }
                 int gaugeColor = AppData.COLOR_BLUE;
                 if (this.frame3_ > 0)
@@ -234,7 +234,7 @@ namespace form
                     exp = 10;
                     nextExp = 10;
                 }
-                this.apdat_.DrawFillGaugeBar(g, window[0] + 60 + TYPE_EMPLOY_MENU, window[1] + 20, gaugeW, gaugeH, (long)exp, (long)nextExp, AppData.COLOR_BLACK, gaugeColor, AppData.COLOR_WHITE);
+                this.apdat_.DrawFillGaugeBar(g, window[0] + 60 + 68, window[1] + 20, gaugeW, gaugeH, (long)exp, (long)nextExp, AppData.COLOR_BLACK, gaugeColor, AppData.COLOR_WHITE);
                 if (this.value2_ > 0)
                 {
                     int alpha = 0xff;
@@ -246,7 +246,7 @@ namespace form
                     {
                         g.SetRenderMode(1, alpha, 0xff - alpha);
                     }
-                    this.apdat_.DrawNumImage(g, 20, AppData.NUM_PLUS, (long)this.value2_, string.Empty, window[0] + 60 + TYPE_EMPLOY_MENU + gaugeW + 5, window[1] + 20, 0, 1);
+                    this.apdat_.DrawNumImage(g, 20, AppData.NUM_PLUS, (long)this.value2_, string.Empty, window[0] + 60 + 68 + gaugeW + 5, window[1] + 20, 0, 1);
                     if (alpha != 0xff)
                     {
                         g.SetRenderMode(0, 0xff, 0);
@@ -292,8 +292,8 @@ namespace form
                     valueText = JString.ValueOf(kouka);
                 }
                 g.SetColor(AppData.COLOR_BLUE);
-                g.DrawString(LF("8,,+12"), command.header_, (float)(window[0] + 60 + TYPE_EMPLOY_MENU + 70), (float)(window[1] + 0x22), 4);
-                g.DrawString(LF("8,,+12"), valueText, (float)(window[0] + 60 + TYPE_EMPLOY_MENU + 90 + 24), (float)(window[1] + 0x22), 4);
+                g.DrawString(LF("8,,+12"), command.header_, (float)(window[0] + 60 + 68 + 70), (float)(window[1] + 0x22), 4);
+                g.DrawString(LF("8,,+12"), valueText, (float)(window[0] + 60 + 68 + 90 + 24), (float)(window[1] + 0x22), 4);
                 if (this.frame3_ > 0)
                 {
                     if (command.unitType_ == 0)
@@ -320,7 +320,7 @@ namespace form
                         size = 8;
                         offsetY += 12;
                     }
-                    AppData.DrawStringBold(g, valueText, (float)(window[0] + 60 + TYPE_EMPLOY_MENU + 90 + 24 + 2), (float)(window[1] + 0x22 + offsetY), AppData.COLOR_WHITE, AppData.COLOR_BLUE, 1, size, false);
+                    AppData.DrawStringBold(g, valueText, (float)(window[0] + 60 + 68 + 90 + 24 + 2), (float)(window[1] + 0x22 + offsetY), AppData.COLOR_WHITE, AppData.COLOR_BLUE, 1, size, false);
                 }
                 int iconW = 0x24;
                 int iconH = 0x24;
@@ -328,7 +328,7 @@ namespace form
                 int iconY = windowY + ((windowH - iconH) / 2);
                 this.apdat_.resCom_.seb[0x9f].DrawFrame(g, (float)iconX, (float)iconY, this.apdat_.resCom_.img, command.icon_, -1);
                 GameView.AddTouch(g, 40, iconX, iconY, iconW, iconH, 0x200c8, TouchOption.Create(4).Margin(0, 0, 0, 0));
-                int panelY = TYPE_TIME_CAPSUL;
+                int panelY = 104;
                 int panelLeft = ((VIEW_W - (panelStep * 5)) + (panelStep - panelW)) / 2;
                 for (int j = 0; j < this.list1_.Length; j++)
                 {
@@ -389,11 +389,11 @@ namespace form
                         break;
                     }
                 }
-                int buttonW = TYPE_SOUBI_IPPAI;
+                int buttonW = 120;
                 int buttonH = 0x20;
                 if (!hasMaterial)
                 {
-                    g.SetRenderMode(0, 0x80, TYPE_HAZIMETE_FRIEND);
+                    g.SetRenderMode(0, 0x80, 127);
                 }
                 titleRect = this.apdat_.DrawCommandButton01(g, LT("強化する"), (float)((VIEW_W - buttonW) / 2), (float)((VIEW_H - buttonH) - 2), (float)buttonW, (float)buttonH);
                 if (!hasMaterial)
@@ -408,15 +408,15 @@ namespace form
                 int costH = 0x18;
                 int[] costRect = this.apdat_.DrawWindow04(g, (VIEW_W - costW) / 2, ((VIEW_H - buttonH) - 2) - costH - 3, costW, costH, Graphics.GetColorOfRGB(0xc7, 0xdd, 0xee), Graphics.GetColorOfRGB(0xe9, 0xff, 0xfd), Graphics.GetColorOfRGB(0xc7, 0xdd, 0xee), 0xff);
                 g.SetColor(AppData.COLOR_BLACK);
-                this.apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g, (float)(costRect[0] + 14), (float)(costRect[1] + 6), this.apdat_.resCom_.img, 0, -1);
+                this.apdat_.resCom_.seb[92].DrawFrame(g, (float)(costRect[0] + 14), (float)(costRect[1] + 6), this.apdat_.resCom_.img, 0, -1);
                 int moneyNumId = 4;
                 if (this.apdat_.GetMoney() < this.list2_[0])
                 {
                     moneyNumId = 9;
                 }
                 this.apdat_.DrawNumImage(g, moneyNumId, string.Empty, (long)this.list2_[0], string.Empty, costRect[0] + 80, costRect[1] + (costRect[3] / 2), 0, 0x22);
-                this.apdat_.resCom_.seb[0x20].DrawFrame(g, (float)(costRect[0] + TYPE_DEBUG_TIMEADVANCE), (float)(costRect[1] + 8), this.apdat_.resCom_.img, 0, -1);
-                this.apdat_.DrawNumImage(g, 8, string.Empty, (long)this.list2_[1], string.Empty, costRect[0] + TYPE_DEBUG_TIMEADVANCE + TYPE_GATYA, costRect[1] + 10, 0, 2);
+                this.apdat_.resCom_.seb[0x20].DrawFrame(g, (float)(costRect[0] + 110), (float)(costRect[1] + 8), this.apdat_.resCom_.img, 0, -1);
+                this.apdat_.DrawNumImage(g, 8, string.Empty, (long)this.list2_[1], string.Empty, costRect[0] + 110 + 45, costRect[1] + 10, 0, 2);
                 if (this.qlist1_ != null)
                 {
                     if (this.view_.CheckTouch(0x36))
@@ -433,12 +433,12 @@ namespace form
             else if (this.type_ == TYPE_GATYA_TOP)
             {
                 int eventId = this.eventIds_[0];
-                this.apdat_.DrawSebScale2(g, (float)(VIEW_W / 2), (float)VIEW_H, this.resEvents_[eventId].seb[0], 0, TYPE_HENSHIN_LIST, (Vector<Matrix>)null, (int[])null);
-                int[] titleRect = this.DrawFullTitle(g, LT("変身スーツ福引"), TYPE_HENSHIN_LIST);
-                int captionW = TYPE_BUILD_CONFIRM;
+                this.apdat_.DrawSebScale2(g, (float)(VIEW_W / 2), (float)VIEW_H, this.resEvents_[eventId].seb[0], 0, 100, (Vector<Matrix>)null, (int[])null);
+                int[] titleRect = this.DrawFullTitle(g, LT("変身スーツ福引"), 100);
+                int captionW = 94;
                 int captionH = 70;
                 int cellW = 0xa8;
-                int cellH = TYPE_ZIGYOU_SKILL_LIST2;
+                int cellH = 79;
                 for (int m = 0; m < this.ary1_.Size(); m++)
                 {
                     int delay = this.frame_ - (m * 5);
@@ -448,7 +448,7 @@ namespace form
                     }
                     FukubikiData lot = (FukubikiData)this.ary1_.ElementAt(m);
                     int cellX = (((VIEW_W - (cellW * 2)) - (cellW - KIGYOU_SKILL_LIST_W)) / 2) + ((m % 2) * cellW);
-                    int cellY = TYPE_SOUBI_KAIHATSU2 + (cellH * (m / 2));
+                    int cellY = 51 + (cellH * (m / 2));
                     int firstX = (((VIEW_W - (cellW * 2)) - (cellW - KIGYOU_SKILL_LIST_W)) / 2) + (0 * cellW);
                     int shift = 0;
                     if (firstX < 0)
@@ -463,7 +463,7 @@ namespace form
                     }
                     if ((lot.findTermScript_.Length > 0) && !this.apdat_.CheckTermScript(lot.findTermScript_, (int[])null))
                     {
-                        g.SetRenderMode(0, 0x80, TYPE_HAZIMETE_FRIEND);
+                        g.SetRenderMode(0, 0x80, 127);
                     }
                     this.apdat_.DrawSebScale2(g, (float)((cellX + 31) + shift), (float)(cellY + 70), this.resEvents_[eventId].seb[0x10 + m], this.value4_, DLGID_TICKET, (Vector<Matrix>)null, (int[])null);
                     int[] caption = this.apdat_.FillCaption2(g, cellX + 65, cellY, captionW, captionH, AppData.COLOR_WHITE, Graphics.GetColorOfRGB(0x26, 0x3e, 90));
@@ -484,7 +484,7 @@ namespace form
                     }
                     else
                     {
-                        this.apdat_.resCom_.seb[TYPE_BUILD_GROUP_LIST].DrawFrame(g, (float)(costRight - 0x11), (float)(((cellY + 12) - 2) + ((this.loopCounter_ / 10) % 2)), this.apdat_.resCom_.img, 0, -1);
+                        this.apdat_.resCom_.seb[93].DrawFrame(g, (float)(costRight - 0x11), (float)(((cellY + 12) - 2) + ((this.loopCounter_ / 10) % 2)), this.apdat_.resCom_.img, 0, -1);
                     }
                     if (lot.GetRestTime() > 0L)
                     {
@@ -507,10 +507,10 @@ namespace form
                         GameView.AddTouch(g, 2, cellX, cellY, cellW, cellH, 0x20000 | m, TouchOption.Create().Margin(0, 0, 0, 0));
                     }
                 }
-                int[] friendCaption = this.apdat_.FillCaption2(g, 0f, titleRect[1] + titleRect[3], 115f, 17f, Graphics.GetColorOfRGB(0x42, TYPE_LOGIN_BONUS2, 0), Graphics.GetColorOfRGB(0xe2, 0xff, TYPE_TIME_CAPSUL2));
-                g.SetColor(0x42, TYPE_LOGIN_BONUS2, 0);
+                int[] friendCaption = this.apdat_.FillCaption2(g, 0f, titleRect[1] + titleRect[3], 115f, 17f, Graphics.GetColorOfRGB(0x42, 134, 0), Graphics.GetColorOfRGB(0xe2, 0xff, 138));
+                g.SetColor(0x42, 134, 0);
                 this.apdat_.resCom_.seb[0xc5].DrawFrame(g, (float)(friendCaption[0] + 4), (float)(friendCaption[1] + 3), this.apdat_.resCom_.img, 0, -1);
-                this.apdat_.resCom_.seb[TYPE_NEW_SOUBI].DrawFrame(g, (float)((friendCaption[0] + 4) + 13), (float)(friendCaption[1] + (friendCaption[3] / 2)), this.apdat_.resCom_.img, 2, -1);
+                this.apdat_.resCom_.seb[124].DrawFrame(g, (float)((friendCaption[0] + 4) + 13), (float)(friendCaption[1] + (friendCaption[3] / 2)), this.apdat_.resCom_.img, 2, -1);
                 this.apdat_.DrawNumImage(g, 1, string.Empty, (long)this.apdat_.GetFriendPoint(), string.Empty, (friendCaption[0] + friendCaption[2]) - 4, friendCaption[1] + (friendCaption[3] / 2), 0, 0x24);
             }
             else if (this.type_ == TYPE_GATYA)
@@ -519,7 +519,7 @@ namespace form
                 FukubikiData lot = this.apdat_.fukubikiData_[this.value5_];
                 if (this.page_ == 0)
                 {
-                    this.apdat_.DrawSebScale2(g, (float)(VIEW_W / 2), (float)VIEW_H, this.resEvents_[eventId].seb[0], 0, TYPE_HENSHIN_LIST, (Vector<Matrix>)null, (int[])null);
+                    this.apdat_.DrawSebScale2(g, (float)(VIEW_W / 2), (float)VIEW_H, this.resEvents_[eventId].seb[0], 0, 100, (Vector<Matrix>)null, (int[])null);
                 }
                 else
                 {
@@ -527,13 +527,13 @@ namespace form
                     g.FillRect(0f, 0f, (float)VIEW_W, (float)VIEW_H);
                 }
                 string title = lot.name_;
-                int[] titleRect = this.DrawFullTitle(g, title, TYPE_HENSHIN_LIST);
+                int[] titleRect = this.DrawFullTitle(g, title, 100);
                 if (lot.costType_ == 0)
                 {
-                    int[] friendCaption = this.apdat_.FillCaption2(g, 0f, titleRect[1] + titleRect[3], 115f, 17f, Graphics.GetColorOfRGB(0x42, TYPE_LOGIN_BONUS2, 0), Graphics.GetColorOfRGB(0xe2, 0xff, TYPE_TIME_CAPSUL2));
-                    g.SetColor(0x42, TYPE_LOGIN_BONUS2, 0);
+                    int[] friendCaption = this.apdat_.FillCaption2(g, 0f, titleRect[1] + titleRect[3], 115f, 17f, Graphics.GetColorOfRGB(0x42, 134, 0), Graphics.GetColorOfRGB(0xe2, 0xff, 138));
+                    g.SetColor(0x42, 134, 0);
                     this.apdat_.resCom_.seb[0xc5].DrawFrame(g, (float)(friendCaption[0] + 4), (float)(friendCaption[1] + 3), this.apdat_.resCom_.img, 0, -1);
-                    this.apdat_.resCom_.seb[TYPE_NEW_SOUBI].DrawFrame(g, (float)((friendCaption[0] + 4) + 13), (float)(friendCaption[1] + (friendCaption[3] / 2)), this.apdat_.resCom_.img, 2, -1);
+                    this.apdat_.resCom_.seb[124].DrawFrame(g, (float)((friendCaption[0] + 4) + 13), (float)(friendCaption[1] + (friendCaption[3] / 2)), this.apdat_.resCom_.img, 2, -1);
                     this.apdat_.DrawNumImage(g, 1, string.Empty, (long)this.apdat_.GetFriendPoint(), string.Empty, (friendCaption[0] + friendCaption[2]) - 4, friendCaption[1] + (friendCaption[3] / 2), 0, 0x24);
                 }
                 int machineY = 0x9b + (((VIEW_H + 0x16) - 240) / 2);
@@ -567,10 +567,10 @@ namespace form
                         {
                             fade = fadeFrames;
                         }
-                        this.apdat_.DrawSebScale2(g, (float)ball[2], (float)ball[3], this.resEvents_[eventId].seb[14], element, TYPE_HENSHIN_LIST, (Vector<Matrix>)null, (int[])null);
+                        this.apdat_.DrawSebScale2(g, (float)ball[2], (float)ball[3], this.resEvents_[eventId].seb[14], element, 100, (Vector<Matrix>)null, (int[])null);
                         int glow = ((0xc0 / fadeFrames) * fade) + 0x18;
                         g.SetRenderMode(1, glow, 0xff);
-                        this.apdat_.DrawSebScale2(g, (float)ball[2], (float)ball[3], this.resEvents_[eventId].seb[15], 0, TYPE_HENSHIN_LIST, (Vector<Matrix>)null, (int[])null);
+                        this.apdat_.DrawSebScale2(g, (float)ball[2], (float)ball[3], this.resEvents_[eventId].seb[15], 0, 100, (Vector<Matrix>)null, (int[])null);
                         g.SetRenderMode(0, 0xff, 0);
                     }
                     else
@@ -595,7 +595,7 @@ namespace form
                                     element = equip.element_;
                                     rank = equip.rank_;
                                 }
-                                this.apdat_.DrawSebScale2(g, (float)ballX, (float)ballY, this.resEvents_[eventId].seb[14], element, TYPE_HENSHIN_LIST, (Vector<Matrix>)null, (int[])null);
+                                this.apdat_.DrawSebScale2(g, (float)ballX, (float)ballY, this.resEvents_[eventId].seb[14], element, 100, (Vector<Matrix>)null, (int[])null);
                                 if (rank != -1)
                                 {
                                     this.apdat_.resCom_.seb[0x22].DrawFrame(g, (float)(((ballX - 2) - 10) + 2), (float)(((ballY - 2) - 20) + 4), this.apdat_.resCom_.img, rank, -1);
@@ -607,14 +607,14 @@ namespace form
                     if (this.value2_ == 0)
                     {
                         this.resEvents_[eventId].seb[12].Draw(g, (float)(VIEW_W / 2), 80f, this.resEvents_[eventId].img, -1);
-                        int costRight = this.apdat_.DrawNumImage(g, 4, string.Empty, (long)lot.cost_, string.Empty, (VIEW_W / 2) - 10, TYPE_PATROL1, 0, 1);
+                        int costRight = this.apdat_.DrawNumImage(g, 4, string.Empty, (long)lot.cost_, string.Empty, (VIEW_W / 2) - 10, 72, 0, 1);
                         if (lot.costType_ == 0)
                         {
                             this.apdat_.resCom_.seb[0xc5].DrawFrame(g, (float)(costRight - 0x11), 70f, this.apdat_.resCom_.img, 0, -1);
                         }
                         else
                         {
-                            this.apdat_.resCom_.seb[TYPE_BUILD_GROUP_LIST].DrawFrame(g, (float)(costRight - 0x11), 70f, this.apdat_.resCom_.img, 0, -1);
+                            this.apdat_.resCom_.seb[93].DrawFrame(g, (float)(costRight - 0x11), 70f, this.apdat_.resCom_.img, 0, -1);
                         }
                     }
                 }
@@ -627,7 +627,7 @@ namespace form
                         int[] ball = (int[])this.ary2_.FirstElement();
                         ChipModel model = (ChipModel)this.ary1_.ElementAt(ball[4]);
                         int backW = KIGYOU_SKILL_LIST_W;
-                        int backH = TYPE_NEW_SOUBI;
+                        int backH = 124;
                         int backY = (((VIEW_H / 2) + 50) - backH) + 24;
                         int backX = (VIEW_W - backW) / 2;
                         int[] back = this.apdat_.DrawBuildBack(g, backX, backY, backW, backH, false, true);
@@ -652,7 +652,7 @@ namespace form
                         }
                         g.SetRenderMode(0, fadeIn, 0xff - fadeIn);
                         g.ClipRect((float)(back[0] + 3), (float)(back[1] + 3), (float)(back[2] - 6), (float)(back[3] - 6), true);
-                        this.apdat_.DrawChipModel(g, model, chipX, chipY, chipFrame, TYPE_HENSHIN_LIST);
+                        this.apdat_.DrawChipModel(g, model, chipX, chipY, chipFrame, 100);
                         g.PopClip();
                         g.SetRenderMode(0, 0xff, 0);
                         this.apdat_.DrawTitleBar01(g, VIEW_W / 2, VIEW_H - 0x24, LT("施設GET!!"));
@@ -674,10 +674,10 @@ namespace form
                 }
                 if (this.page_ == 0)
                 {
-                    GameView.AddTouch(g, 2, (VIEW_W - TYPE_SOUBI_IPPAI) / 2, (VIEW_H - TYPE_HENSHIN_LIST) / 2, TYPE_SOUBI_IPPAI, TYPE_HENSHIN_LIST, 0x20000);
+                    GameView.AddTouch(g, 2, (VIEW_W - 120) / 2, (VIEW_H - 100) / 2, 120, 100, 0x20000);
                     if ((this.value2_ == 0) && (lot.costType_ != 0))
                     {
-                        int[] row = this.apdat_.DrawListRow(g, (VIEW_W - TYPE_GET_ITEM) / 2, machineY + 20, TYPE_GET_ITEM, false);
+                        int[] row = this.apdat_.DrawListRow(g, (VIEW_W - 96) / 2, machineY + 20, 96, false);
                         g.SetColor(AppData.COLOR_BLACK);
                         string countText = StringUtil.Replace(LT("<0>連続"), JString.ValueOf(this.value6_));
                         g.DrawString(countText, (float)(row[0] + 5), (float)((machineY + 20) + 7), 1);
@@ -688,7 +688,7 @@ namespace form
                         }
                         else
                         {
-                            this.apdat_.resCom_.seb[TYPE_BUILD_GROUP_LIST].DrawFrame(g, (float)(costRight - 0x11), (float)((((machineY + 20) + 7) + 1) - 3), this.apdat_.resCom_.img, 0, -1);
+                            this.apdat_.resCom_.seb[93].DrawFrame(g, (float)(costRight - 0x11), (float)((((machineY + 20) + 7) + 1) - 3), this.apdat_.resCom_.img, 0, -1);
                         }
                         GameView.AddTouch(g, 9, row[0], row[1], row[2], row[3], 0x20001);
                     }
@@ -731,10 +731,10 @@ namespace form
                 {
                     title = null;
                 }
-                int barId = TYPE_HENSHIN_LIST;
+                int barId = 100;
                 if (this.type_ == 0x40)
                 {
-                    barId = TYPE_ITEM_USE;
+                    barId = 103;
                 }
                 int[] window = this.DrawFullWindow(g, title, barId);
                 if (this.type_ == TYPE_SOUBI_LIST_SUTERU)
@@ -747,7 +747,7 @@ namespace form
                         total += group.Size();
                     }
                     total -= this.ary3_.Size();
-                    AppData.DrawStringBold(g, StringUtil.Replace(LT("/<0>\u3000個"), JString.ValueOf(this.apdat_.GetEquipLimitNum())), (float)(window[0] + (window[2] / 2)), (float)(window[1] + 0x10), Graphics.GetColorOfRGB(TYPE_KAIZOU_LIST, TYPE_PATROL_RESIDENT_LIST, TYPE_PATROL_RESIDENT_LIST), AppData.COLOR_BLACK, 1, false);
+                    AppData.DrawStringBold(g, StringUtil.Replace(LT("/<0>\u3000個"), JString.ValueOf(this.apdat_.GetEquipLimitNum())), (float)(window[0] + (window[2] / 2)), (float)(window[1] + 0x10), Graphics.GetColorOfRGB(77, 75, 75), AppData.COLOR_BLACK, 1, false);
                     string countText = JString.ValueOf(total);
                     int countColor = 0;
                     if (total > this.apdat_.GetEquipLimitNum())
@@ -758,7 +758,7 @@ namespace form
                     {
                         countColor = AppData.COLOR_BLUE;
                     }
-                    AppData.DrawStringBold(g, countText, (float)(window[0] + (window[2] / 2)), (float)(window[1] + 0x10), Graphics.GetColorOfRGB(TYPE_KAIZOU_LIST, TYPE_PATROL_RESIDENT_LIST, TYPE_PATROL_RESIDENT_LIST), countColor, 4, false);
+                    AppData.DrawStringBold(g, countText, (float)(window[0] + (window[2] / 2)), (float)(window[1] + 0x10), Graphics.GetColorOfRGB(77, 75, 75), countColor, 4, false);
                 }
                 int listTop = SOUBI_LIST3_TOP;
                 int listLeft = (VIEW_W - (SOUBI_LIST3_STEP_X * this.numMaxViewW_)) / 2;
@@ -792,12 +792,12 @@ namespace form
                     {
                         y += 4;
                     }
-                    int tabColor = Graphics.GetColorOfRGB(TYPE_HAZIMETE_FRIEND, 0xa1, 0xff);
+                    int tabColor = Graphics.GetColorOfRGB(127, 0xa1, 0xff);
                     int boxW = tabW;
                     int boxH = tabH + 10;
                     if (tab != this.page_)
                     {
-                        g.SetRenderMode(0, 0x80, TYPE_HAZIMETE_FRIEND);
+                        g.SetRenderMode(0, 0x80, 127);
                     }
                     this.apdat_.DrawArcBox(g, tabX, y, boxW, boxH, Graphics.GetColorOfRGB(0, 0, 0), Graphics.GetColorOfRGB(0xff, 0xff, 0xff), tabColor, tabColor);
                     if (tab != this.page_)
@@ -835,7 +835,7 @@ namespace form
                     {
                         if (this.ary1_.Size() == 0)
                         {
-                            g.SetRenderMode(0, 0x80, TYPE_HAZIMETE_FRIEND);
+                            g.SetRenderMode(0, 0x80, 127);
                         }
                         this.apdat_.DrawGradationBox(g, (float)(cellX + panelW), (float)cellY, (float)infoW, (float)infoH, Graphics.GetColorOfRGB(0xff, 0xff, 0xff), Graphics.GetColorOfRGB(0x5b, 0xe2, 0xff));
                         this.DrawEquipPanel(g, (Equip)null, cellX, cellY, panelW, panelH, false, false);
@@ -853,7 +853,7 @@ namespace form
                         Equip equip = (Equip)this.ary1_.ElementAt(index);
                         EquipData equipData = equip.equipData_;
                         int[] info = this.apdat_.DrawGradationBox(g, (float)(cellX + panelW), (float)cellY, (float)infoW, (float)infoH, Graphics.GetColorOfRGB(0xff, 0xff, 0xff), Graphics.GetColorOfRGB(0x5b, 0xe2, 0xff));
-                        g.SetColor(TYPE_ZIGYOU_BAISYUU_LOSE, 0xc9, 0xe8);
+                        g.SetColor(83, 0xc9, 0xe8);
                         if ((this.type_ != 0x22) || (this.value1_ == 1))
                         {
                             g.FillRect((float)(info[0] + 2), (float)(info[1] + 13), (float)(info[2] - 4), 23f);
@@ -874,13 +874,13 @@ namespace form
                         {
                             if (!AppData.IsWeakDrawDevice())
                             {
-                                int starLeft = this.apdat_.DrawNumImage(g, TYPE_SOUBI_KAIHATSU2, string.Empty, (long)equip.equipData_.star_, string.Empty, (info[0] + info[2]) - 3, info[1] + 3, 0, 4);
-                                this.apdat_.resCom_.seb[TYPE_CHARA_MAKE].DrawFrame(g, (float)(starLeft - 10), (float)(info[1] + 2), this.apdat_.resCom_.img, 0, -1);
+                                int starLeft = this.apdat_.DrawNumImage(g, 51, string.Empty, (long)equip.equipData_.star_, string.Empty, (info[0] + info[2]) - 3, info[1] + 3, 0, 4);
+                                this.apdat_.resCom_.seb[69].DrawFrame(g, (float)(starLeft - 10), (float)(info[1] + 2), this.apdat_.resCom_.img, 0, -1);
                             }
                             else
                             {
-                                this.apdat_.resCom_.seb[TYPE_CHARA_MAKE].DrawFrame(g, (float)(info[0] + 4), (float)(info[1] + 2), this.apdat_.resCom_.img, 0, -1);
-                                this.apdat_.DrawNumImage(g, TYPE_SOUBI_KAIHATSU2, string.Empty, (long)equip.equipData_.star_, string.Empty, info[0] + 4 + 10, info[1] + 3, 0, 1);
+                                this.apdat_.resCom_.seb[69].DrawFrame(g, (float)(info[0] + 4), (float)(info[1] + 2), this.apdat_.resCom_.img, 0, -1);
+                                this.apdat_.DrawNumImage(g, 51, string.Empty, (long)equip.equipData_.star_, string.Empty, info[0] + 4 + 10, info[1] + 3, 0, 1);
                             }
                         }
                         if (equipData.type_ == 0)
@@ -889,7 +889,7 @@ namespace form
                             {
                                 if (!AppData.IsWeakDrawDevice())
                                 {
-                                    int paramStep = TYPE_SOUBI_KAIHATSU3;
+                                    int paramStep = 52;
                                     for (int r = 0; r < 2; r++)
                                     {
                                         for (int c = 0; c < 2; c++)
@@ -898,7 +898,7 @@ namespace form
                                             int py = info[1] + 3 + (11 * (r + 1));
                                             int param = (r * 2) + c;
                                             this.apdat_.resCom_.seb[0xa4].DrawFrame(g, (float)px, (float)py, this.apdat_.resCom_.img, param, -1);
-                                            this.apdat_.DrawNumImage(g, TYPE_SOUBI_KAIHATSU3, string.Empty, (long)equip.GetParam(param), string.Empty, px + 12 + 16, py + 1, 0, 2);
+                                            this.apdat_.DrawNumImage(g, 52, string.Empty, (long)equip.GetParam(param), string.Empty, px + 12 + 16, py + 1, 0, 2);
                                         }
                                     }
                                     this.apdat_.resCom_.seb[0xa3].DrawFrame(g, (float)(info[0] + 4), (float)(info[1] + 0x24), this.apdat_.resCom_.img, 0, -1);
@@ -907,7 +907,7 @@ namespace form
                                     {
                                         skillName = equip.GetSkill().name_;
                                     }
-                                    AppData.DrawString(g, skillName, (float)(info[0] + 62), (float)(info[1] + TYPE_STAGE_FAILE), AppData.COLOR_BLACK, 2, 10);
+                                    AppData.DrawString(g, skillName, (float)(info[0] + 62), (float)(info[1] + 37), AppData.COLOR_BLACK, 2, 10);
                                 }
                                 else
                                 {
@@ -918,7 +918,7 @@ namespace form
                                         int py = info[1] + 3 + 11 + 6;
                                         int param = p;
                                         this.apdat_.resCom_.seb[0xa4].DrawFrame(g, (float)px, (float)py, this.apdat_.resCom_.img, param, -1);
-                                        this.apdat_.DrawNumImage(g, TYPE_SOUBI_KAIHATSU3, string.Empty, (long)equip.GetParam(param), string.Empty, px + 12 + 16, py + 1, 0, 2);
+                                        this.apdat_.DrawNumImage(g, 52, string.Empty, (long)equip.GetParam(param), string.Empty, px + 12 + 16, py + 1, 0, 2);
                                     }
                                     this.apdat_.resCom_.seb[0xa3].DrawFrame(g, (float)(info[0] + 4), (float)(info[1] + 0x24), this.apdat_.resCom_.img, 0, -1);
                                     string skillName = LT("なし");
@@ -926,7 +926,7 @@ namespace form
                                     {
                                         skillName = equip.GetSkill().name_;
                                     }
-                                    AppData.DrawString(g, skillName, (float)(info[0] + 62), (float)(info[1] + TYPE_STAGE_FAILE), AppData.COLOR_BLACK, 2, 10);
+                                    AppData.DrawString(g, skillName, (float)(info[0] + 62), (float)(info[1] + 37), AppData.COLOR_BLACK, 2, 10);
                                 }
                             }
                             else if (!equip.kakusei_)
@@ -941,11 +941,11 @@ namespace form
                                     {
                                         if (sozaiList.Length == 1)
                                         {
-                                            this.apdat_.resCom_.seb[TYPE_ADD_TEAM_BATTLE].DrawFrame(g, (float)(info[0] + 12), (float)(info[1] + 25), this.apdat_.resCom_.img, 0, -1);
+                                            this.apdat_.resCom_.seb[131].DrawFrame(g, (float)(info[0] + 12), (float)(info[1] + 25), this.apdat_.resCom_.img, 0, -1);
                                             this.apdat_.DrawNumImage(g, 20, string.Empty, (long)equip.level_, string.Empty, info[0] + 12 + 23, info[1] + 25, 0, 2);
                                             for (int s = 0; s < sozaiList.Length; s++)
                                             {
-                                                int sx = info[0] + 12 + TYPE_GATYA;
+                                                int sx = info[0] + 12 + 45;
                                                 int sy = (info[1] + 23) - 3;
                                                 SozaiData sozai = this.apdat_.sozaiData_[sozaiList[s][0]];
                                                 int need = sozaiList[s][1];
@@ -960,11 +960,11 @@ namespace form
                                         }
                                         else
                                         {
-                                            this.apdat_.resCom_.seb[TYPE_ADD_TEAM_BATTLE].DrawFrame(g, (float)(info[0] + 12), (float)(info[1] + 16), this.apdat_.resCom_.img, 0, -1);
+                                            this.apdat_.resCom_.seb[131].DrawFrame(g, (float)(info[0] + 12), (float)(info[1] + 16), this.apdat_.resCom_.img, 0, -1);
                                             this.apdat_.DrawNumImage(g, 20, string.Empty, (long)equip.level_, string.Empty, info[0] + 12 + 23, info[1] + 16, 0, 2);
                                             for (int s = 0; s < sozaiList.Length; s++)
                                             {
-                                                int sx = info[0] + 12 + ((s == 0) ? 0 : TYPE_GATYA);
+                                                int sx = info[0] + 12 + ((s == 0) ? 0 : 45);
                                                 int sy = info[1] + 11 + (((s + 1) % 2) * 0x13);
                                                 SozaiData sozai = this.apdat_.sozaiData_[sozaiList[s][0]];
                                                 int need = sozaiList[s][1];
@@ -980,11 +980,11 @@ namespace form
                                     }
                                     else
                                     {
-                                        this.apdat_.resCom_.seb[TYPE_ADD_TEAM_BATTLE].DrawFrame(g, (float)(info[0] + 12), (float)(info[1] + 25), this.apdat_.resCom_.img, 0, -1);
+                                        this.apdat_.resCom_.seb[131].DrawFrame(g, (float)(info[0] + 12), (float)(info[1] + 25), this.apdat_.resCom_.img, 0, -1);
                                         this.apdat_.DrawNumImage(g, 20, string.Empty, (long)equip.level_, string.Empty, info[0] + 12 + 23, info[1] + 25, 0, 2);
                                         for (int s = 0; s < sozaiList.Length; s++)
                                         {
-                                            int sx = info[0] + 12 + TYPE_GATYA + (s * TYPE_GATYA);
+                                            int sx = info[0] + 12 + 45 + (s * 45);
                                             int sy = (info[1] + 23) - 3;
                                             SozaiData sozai = this.apdat_.sozaiData_[sozaiList[s][0]];
                                             int need = sozaiList[s][1];
@@ -1000,8 +1000,8 @@ namespace form
                                 }
                                 else
                                 {
-                                    this.apdat_.resCom_.seb[TYPE_ADD_TEAM_BATTLE].DrawFrame(g, (float)(info[0] + 12), (float)(info[1] + 25), this.apdat_.resCom_.img, 0, -1);
-                                    this.apdat_.resCom_.seb[TYPE_SOUBI_LIST_SUTERU].DrawFrame(g, (float)(info[0] + 12 + 13), (float)(info[1] + 25 + 3), this.apdat_.resCom_.img, 0, -1);
+                                    this.apdat_.resCom_.seb[131].DrawFrame(g, (float)(info[0] + 12), (float)(info[1] + 25), this.apdat_.resCom_.img, 0, -1);
+                                    this.apdat_.resCom_.seb[121].DrawFrame(g, (float)(info[0] + 12 + 13), (float)(info[1] + 25 + 3), this.apdat_.resCom_.img, 0, -1);
                                 }
                             }
                             else
@@ -1030,7 +1030,7 @@ namespace form
                                     }
                                     if (!owned)
                                     {
-                                        g.SetRenderMode(0, 0x80, TYPE_HAZIMETE_FRIEND);
+                                        g.SetRenderMode(0, 0x80, 127);
                                     }
                                     material.DrawBattleBody(g, mx, my + material.offY_, 0x95, 0, false);
                                     if (!owned)
@@ -1060,12 +1060,12 @@ namespace form
                                 nameOffsetY = -2;
                                 valueOffsetY = 4;
                             }
-                            AppData.DrawString(g, equip.GetSkill().name_, (float)(info[0] + 4), (float)(info[1] + TYPE_STAGE_FAILE + nameOffsetY), AppData.COLOR_BLACK, 1, size);
-                            AppData.DrawString(g, equip.GetSkill().GetValueText(), (float)((info[0] + info[2]) - 4), (float)(info[1] + TYPE_STAGE_FAILE + valueOffsetY), AppData.COLOR_BLACK, 4, size);
+                            AppData.DrawString(g, equip.GetSkill().name_, (float)(info[0] + 4), (float)(info[1] + 37 + nameOffsetY), AppData.COLOR_BLACK, 1, size);
+                            AppData.DrawString(g, equip.GetSkill().GetValueText(), (float)((info[0] + info[2]) - 4), (float)(info[1] + 37 + valueOffsetY), AppData.COLOR_BLACK, 4, size);
                         }
                         else
                         {
-                            int paramStep = TYPE_SOUBI_KAIHATSU3;
+                            int paramStep = 52;
                             int shown = 0;
                             for (int p = 0; p < 4; p++)
                             {
@@ -1076,17 +1076,17 @@ namespace form
                                 int px = info[0] + 4 + (paramStep * shown++);
                                 int py = info[1] + 3 + 11;
                                 this.apdat_.resCom_.seb[0xa4].DrawFrame(g, (float)px, (float)py, this.apdat_.resCom_.img, p, -1);
-                                this.apdat_.DrawNumImage(g, TYPE_SOUBI_KAIHATSU3, string.Empty, (long)equip.GetParam(p), string.Empty, px + 12 + 16, py + 1, 0, 4);
+                                this.apdat_.DrawNumImage(g, 52, string.Empty, (long)equip.GetParam(p), string.Empty, px + 12 + 16, py + 1, 0, 4);
                             }
                             int fontSize = Language.English() ? 8 : 10;
                             AppData.DrawString(g, equip.GetSkill().name_, (float)(info[0] + 4), (float)(info[1] + 3 + 22), AppData.COLOR_BLACK, 1, fontSize);
                             if (!AppData.IsWeakDrawDevice())
                             {
-                                AppData.DrawString(g, equip.GetSkill().GetValueText(), (float)((info[0] + info[2]) - 4), (float)(info[1] + TYPE_STAGE_FAILE), AppData.COLOR_BLACK, 4, fontSize);
+                                AppData.DrawString(g, equip.GetSkill().GetValueText(), (float)((info[0] + info[2]) - 4), (float)(info[1] + 37), AppData.COLOR_BLACK, 4, fontSize);
                             }
                             else
                             {
-                                AppData.DrawString(g, equip.GetSkill().GetValueText(), (float)((info[0] + (info[2] / 2)) - 4), (float)(info[1] + TYPE_STAGE_FAILE), AppData.COLOR_BLACK, 4, fontSize);
+                                AppData.DrawString(g, equip.GetSkill().GetValueText(), (float)((info[0] + (info[2] / 2)) - 4), (float)(info[1] + 37), AppData.COLOR_BLACK, 4, fontSize);
                             }
                         }
                         int[] panel = this.DrawEquipPanel(g, equip, cellX, cellY, panelW, panelH, false, true);
@@ -1104,7 +1104,7 @@ namespace form
                         }
                         if ((this.type_ == TYPE_SOUBI_LIST_SUTERU) && this.ary3_.Contains(equip))
                         {
-                            g.SetRenderMode(1, 0x80, TYPE_HAZIMETE_FRIEND);
+                            g.SetRenderMode(1, 0x80, 127);
                             g.SetColor(AppData.COLOR_BLACK);
                             g.FillRect((float)panel[0], (float)panel[1], (float)panel[2], (float)panel[3]);
                             g.FillRect((float)info[0], (float)info[1], (float)info[2], (float)info[3]);
@@ -1116,7 +1116,7 @@ namespace form
                         }
                         else if ((this.human_ != null) && this.human_.IsEquip(equip))
                         {
-                            g.SetRenderMode(1, 0x80, TYPE_HAZIMETE_FRIEND);
+                            g.SetRenderMode(1, 0x80, 127);
                             g.SetColor(AppData.COLOR_BLACK);
                             g.FillRect((float)panel[0], (float)panel[1], (float)panel[2], (float)panel[3]);
                             g.FillRect((float)info[0], (float)info[1], (float)info[2], (float)info[3]);
@@ -1149,7 +1149,7 @@ namespace form
                             {
                                 if (this.type_ == 0x1b)
                                 {
-                                    g.SetRenderMode(1, 0x80, TYPE_HAZIMETE_FRIEND);
+                                    g.SetRenderMode(1, 0x80, 127);
                                     g.SetColor(AppData.COLOR_BLACK);
                                     g.FillRect((float)panel[0], (float)panel[1], (float)panel[2], (float)panel[3]);
                                     g.FillRect((float)info[0], (float)info[1], (float)info[2], (float)info[3]);
@@ -1173,7 +1173,7 @@ namespace form
                             {
                                 if (this.type_ == 0x1b)
                                 {
-                                    g.SetRenderMode(1, 0x80, TYPE_HAZIMETE_FRIEND);
+                                    g.SetRenderMode(1, 0x80, 127);
                                     g.SetColor(AppData.COLOR_BLACK);
                                     g.FillRect((float)panel[0], (float)panel[1], (float)panel[2], (float)panel[3]);
                                     g.FillRect((float)info[0], (float)info[1], (float)info[2], (float)info[3]);
@@ -1205,7 +1205,7 @@ namespace form
                             }
                             if (selected)
                             {
-                                g.SetRenderMode(1, 0x80, TYPE_HAZIMETE_FRIEND);
+                                g.SetRenderMode(1, 0x80, 127);
                                 g.SetColor(AppData.COLOR_BLACK);
                                 g.FillRect((float)panel[0], (float)panel[1], (float)panel[2], (float)panel[3]);
                                 g.FillRect((float)info[0], (float)info[1], (float)info[2], (float)info[3]);
@@ -1245,7 +1245,7 @@ namespace form
                         message = LT("巨大ロボがありません。\nバトルをこなすと見つかるかも");
                     }
                     int[] caption = this.apdat_.FillCaption2(g, (VIEW_W - 0xd0) / 2, (VIEW_H - 50) / 2, 208f, 50f, Graphics.GetColorOfRGB(0xe4, 0xf1, 0xff), Graphics.GetColorOfRGB(0x7b, KIGYOU_SKILL_LIST_STEP_X, 0xff));
-                    TextLayout.Draw(g, message, (float)(caption[0] + 12), (float)caption[1], (float)(caption[2] - 0x18), (float)caption[3], Graphics.GetColorOfRGB(0x36, TYPE_ZIGYOU_TOP, TYPE_ZIGYOU_TOP), 4, 0x22);
+                    TextLayout.Draw(g, message, (float)(caption[0] + 12), (float)caption[1], (float)(caption[2] - 0x18), (float)caption[3], Graphics.GetColorOfRGB(0x36, 55, 55), 4, 0x22);
                     this.apdat_.resCom_.seb[0x29].DrawFrame(g, (float)((caption[0] + caption[2]) - 10), (float)((caption[1] + caption[3]) - 3), this.apdat_.resCom_.img, 0, -1);
                 }
                 for (int tab = tabCount - 1; tab >= 0; tab--)
@@ -1256,7 +1256,7 @@ namespace form
                     {
                         y += 4;
                     }
-                    int tabColor = Graphics.GetColorOfRGB(TYPE_HAZIMETE_FRIEND, 0xa1, 0xff);
+                    int tabColor = Graphics.GetColorOfRGB(127, 0xa1, 0xff);
                     int[] region = new int[] { tabX, y, tabW, tabH };
                     if (tab == this.page_)
                     {
@@ -1358,7 +1358,7 @@ namespace form
                             }
                             else
                             {
-                                this.apdat_.resCom_.seb[TYPE_BUILD_GROUP_LIST].DrawFrame(g, (float)(costRight - 0x11), (float)(((gatyaY + 5) - 2) + ((this.loopCounter_ / 10) % 2)), this.apdat_.resCom_.img, 0, -1);
+                                this.apdat_.resCom_.seb[93].DrawFrame(g, (float)(costRight - 0x11), (float)(((gatyaY + 5) - 2) + ((this.loopCounter_ / 10) % 2)), this.apdat_.resCom_.img, 0, -1);
                             }
                             GameView.AddTouch(g, 0x23, gatyaX, gatyaY, 0x22, 0x22, 0x21388, TouchOption.Create().Margin(0, 0, 0, 0));
                         }

@@ -51,9 +51,9 @@ namespace form
 			}
 			else if(type_ == 50)
 			{
-				if(!apdat_.CheckAlreadyEvent(TYPE_PATROL_FINISH))
+				if(!apdat_.CheckAlreadyEvent(76))
 				{
-					apdat_.ExecEvent(TYPE_PATROL_FINISH);
+					apdat_.ExecEvent(76);
 					return true;
 				}
 				if(canvas_.CheckKeyPulse(1048576))
@@ -123,7 +123,7 @@ namespace form
 
 				if(canvas_.CheckKeyPulse(1048576))
 				{
-					if(select_ == TYPE_HENSHIN_LIST)
+					if(select_ == 100)
 					{
 						bool c3 = false;
 						int syoki = 0;
@@ -205,9 +205,9 @@ namespace form
 			}
 			else if(type_ == TYPE_SOUBI_KAIHATSU3)
 			{
-				if(!apdat_.CheckAlreadyEvent(TYPE_KAIZOU_LIST))
+				if(!apdat_.CheckAlreadyEvent(77))
 				{
-					apdat_.ExecEvent(TYPE_KAIZOU_LIST);
+					apdat_.ExecEvent(77);
 					return true;
 				}
 				EquipData e25 = apdat_.equipData_[value1_];
@@ -234,9 +234,9 @@ namespace form
 								return Push(dialog_);
 							}
 						}
-						if(!apdat_.CheckAlreadyEvent(TYPE_ZIGYOU_TOP))
+						if(!apdat_.CheckAlreadyEvent(55))
 						{
-							dialog_ = apdat_.ExecEvent(TYPE_ZIGYOU_TOP);
+							dialog_ = apdat_.ExecEvent(55);
 							return true;
 						}
 					}
@@ -337,7 +337,7 @@ namespace form
 								ary2_.AddElement(ary1_.ElementAt(i));
 						}
 
-						int hiki = TYPE_HENSHIN_LIST;
+						int hiki = 100;
 						int r = hiki/ary1_.Size();
 						EquipData.sKaihatsuFrame_++;
 						e25.exp_ = Graph.Easing(EquipData.sKaihatsuPreviousExp_,
@@ -479,7 +479,7 @@ namespace form
 								ary2_.AddElement(ary1_.ElementAt(i));
 						}
 
-						int hiki = TYPE_HENSHIN_LIST;
+						int hiki = 100;
 						int r = hiki/ary1_.Size();
 						EquipData.sKaihatsuFrame_++;
 						if(EquipData.sKaihatsuFrame_ <= hiki)
@@ -664,9 +664,9 @@ namespace form
 					{
 						if(value1_ != 0)
 						{
-							if(!apdat_.CheckAlreadyEvent(TYPE_KAIZOU_POINT_GET))
+							if(!apdat_.CheckAlreadyEvent(119))
 							{
-								dialog_ = apdat_.ExecEvent(TYPE_KAIZOU_POINT_GET);
+								dialog_ = apdat_.ExecEvent(119);
 								return true;
 							}
 						}
@@ -756,7 +756,7 @@ namespace form
 					return Push(dialog_);
 				}
 
-				if((baisyuuCtrl_.enemyKabusuu_*TYPE_HENSHIN_LIST/baisyuuCtrl_.target_.kabusuu_) >= 50
+				if((baisyuuCtrl_.enemyKabusuu_*100/baisyuuCtrl_.target_.kabusuu_) >= 50
 					&& baisyuuCtrl_.myKounyuu_.Size() == 0
 					&& baisyuuCtrl_.enemyKounyuu_.Size() == 0)
 				{
@@ -878,8 +878,8 @@ namespace form
 					if(c.skillKouka_[0] > 0)
 					{
 						int para0 = c.skillKouka_[0];
-						para0 = para0*value3_/TYPE_HENSHIN_LIST;
-						int pa1 = baisyuuCtrl_.targetKabuka_*para0/TYPE_HENSHIN_LIST;
+						para0 = para0*value3_/100;
+						int pa1 = baisyuuCtrl_.targetKabuka_*para0/100;
 						llist1_[0] = baisyuuCtrl_.targetKabuka_;
 						llist1_[1] = llist1_[0]+pa1;
 						llist1_[2] = 0;
@@ -889,8 +889,8 @@ namespace form
 					if(c.skillKouka_[1] > 0)
 					{
 						int para0 = c.skillKouka_[1];
-						para0 = para0*value3_/TYPE_HENSHIN_LIST;
-						int pa1 = -(baisyuuCtrl_.targetKabuka_*para0)/TYPE_HENSHIN_LIST;
+						para0 = para0*value3_/100;
+						int pa1 = -(baisyuuCtrl_.targetKabuka_*para0)/100;
 						llist1_[0] = baisyuuCtrl_.targetKabuka_;
 						llist1_[1] = llist1_[0]+pa1;
 						llist1_[2] = 0;
@@ -902,10 +902,10 @@ namespace form
 						if(value2_ == 0)
 						{
 							int para0 = c.skillKouka_[2];
-							para0 = para0*value3_/TYPE_HENSHIN_LIST;
+							para0 = para0*value3_/100;
 							int shikin = baisyuuCtrl_.own_.GetSpeed()+
 								baisyuuCtrl_.GetSkillKoukaValue(baisyuuCtrl_.mySkill_, 2, false);
-							int pa1 = baisyuuCtrl_.own_.GetSpeed()*para0/TYPE_HENSHIN_LIST;
+							int pa1 = baisyuuCtrl_.own_.GetSpeed()*para0/100;
 							llist1_[0] = shikin;
 							llist1_[1] = llist1_[0]+pa1;
 							llist1_[2] = 0;
@@ -914,10 +914,10 @@ namespace form
 						else
 						{
 							int para0 = c.skillKouka_[2];
-							para0 = para0*value3_/TYPE_HENSHIN_LIST;
+							para0 = para0*value3_/100;
 							int shikin = baisyuuCtrl_.target_.GetEnemySpeed()+
 								baisyuuCtrl_.GetSkillKoukaValue(baisyuuCtrl_.enemySkill_, 2, false);
-							int pa1 = baisyuuCtrl_.target_.GetEnemySpeed()*para0/TYPE_HENSHIN_LIST;
+							int pa1 = baisyuuCtrl_.target_.GetEnemySpeed()*para0/100;
 							llist1_[0] = shikin;
 							llist1_[1] = llist1_[0]+pa1;
 							llist1_[2] = 0;
@@ -930,8 +930,8 @@ namespace form
 						if(value2_ == 0)
 						{
 							int para0 = c.skillKouka_[3];
-							para0 = para0*value3_/TYPE_HENSHIN_LIST;
-							int pa1 = -(baisyuuCtrl_.enemyShisan_*para0)/TYPE_HENSHIN_LIST;
+							para0 = para0*value3_/100;
+							int pa1 = -(baisyuuCtrl_.enemyShisan_*para0)/100;
 							llist1_[0] = baisyuuCtrl_.enemyShisan_;
 							llist1_[1] = llist1_[0]+pa1;
 							llist1_[2] = 0;
@@ -940,8 +940,8 @@ namespace form
 						else
 						{
 							int para0 = c.skillKouka_[3];
-							para0 = para0*value3_/TYPE_HENSHIN_LIST;
-							int pa1 = -(baisyuuCtrl_.myShisan_*para0)/TYPE_HENSHIN_LIST;
+							para0 = para0*value3_/100;
+							int pa1 = -(baisyuuCtrl_.myShisan_*para0)/100;
 							llist1_[0] = baisyuuCtrl_.myShisan_;
 							llist1_[1] = llist1_[0]+pa1;
 							llist1_[2] = 0;
@@ -954,8 +954,8 @@ namespace form
 						if(value2_ == 0)
 						{
 							int para0 = c.skillKouka_[6];
-							para0 = para0*value3_/TYPE_HENSHIN_LIST;
-							int pa1 = -(baisyuuCtrl_.enemyShikin_*para0)/TYPE_HENSHIN_LIST;
+							para0 = para0*value3_/100;
+							int pa1 = -(baisyuuCtrl_.enemyShikin_*para0)/100;
 							llist1_[0] = baisyuuCtrl_.enemyShikin_;
 							llist1_[1] = llist1_[0]+pa1;
 							llist1_[2] = 0;
@@ -964,8 +964,8 @@ namespace form
 						else
 						{
 							int para0 = c.skillKouka_[6];
-							para0 = para0*value3_/TYPE_HENSHIN_LIST;
-							int pa1 = -(baisyuuCtrl_.myShikin_*para0)/TYPE_HENSHIN_LIST;
+							para0 = para0*value3_/100;
+							int pa1 = -(baisyuuCtrl_.myShikin_*para0)/100;
 							llist1_[0] = baisyuuCtrl_.myShikin_;
 							llist1_[1] = llist1_[0]+pa1;
 							llist1_[2] = 0;
@@ -988,8 +988,8 @@ namespace form
 						if(value2_ == 0)
 						{
 							int para0 = c.skillKouka_[5];
-							para0 = para0*value3_/TYPE_HENSHIN_LIST;
-							long pa1 = baisyuuCtrl_.myOldShisan_*para0/TYPE_HENSHIN_LIST;
+							para0 = para0*value3_/100;
+							long pa1 = baisyuuCtrl_.myOldShisan_*para0/100;
 							llist1_[0] = baisyuuCtrl_.myShisan_;
 							llist1_[1] = llist1_[0]+pa1;
 							llist1_[2] = 0;
@@ -998,8 +998,8 @@ namespace form
 						else
 						{
 							int para0 = c.skillKouka_[5];
-							para0 = para0*value3_/TYPE_HENSHIN_LIST;
-							long pa1 = (baisyuuCtrl_.target_.GetEnemyShisan())*para0/TYPE_HENSHIN_LIST;
+							para0 = para0*value3_/100;
+							long pa1 = (baisyuuCtrl_.target_.GetEnemyShisan())*para0/100;
 							llist1_[0] = baisyuuCtrl_.enemyShisan_;
 							llist1_[1] = llist1_[0]+pa1;
 							llist1_[2] = 0;
@@ -1018,9 +1018,9 @@ namespace form
 						if(c.skillKouka_[0] > 0)
 						{
 							int para0 = c.skillKouka_[0];
-							para0 = para0*value3_/TYPE_HENSHIN_LIST;
+							para0 = para0*value3_/100;
 							baisyuuCtrl_.kabukaPre_ = baisyuuCtrl_.targetKabuka_;
-							baisyuuCtrl_.targetKabuka_ += baisyuuCtrl_.targetKabuka_*para0/TYPE_HENSHIN_LIST;
+							baisyuuCtrl_.targetKabuka_ += baisyuuCtrl_.targetKabuka_*para0/100;
 							baisyuuCtrl_.kabukaAft_ = baisyuuCtrl_.targetKabuka_;
 							baisyuuCtrl_.kabukaFrame_ = 40;
 						}
@@ -1028,9 +1028,9 @@ namespace form
 						if(c.skillKouka_[1] > 0)
 						{
 							int para0 = c.skillKouka_[1];
-							para0 = para0*value3_/TYPE_HENSHIN_LIST;
+							para0 = para0*value3_/100;
 							baisyuuCtrl_.kabukaPre_ = baisyuuCtrl_.targetKabuka_;
-							baisyuuCtrl_.targetKabuka_ -= baisyuuCtrl_.targetKabuka_*para0/TYPE_HENSHIN_LIST;
+							baisyuuCtrl_.targetKabuka_ -= baisyuuCtrl_.targetKabuka_*para0/100;
 							baisyuuCtrl_.kabukaAft_ = baisyuuCtrl_.targetKabuka_;
 							baisyuuCtrl_.kabukaFrame_ = 40;
 						}
@@ -1040,13 +1040,13 @@ namespace form
 							if(value2_ == 0)
 							{
 								int para0 = c.skillKouka_[2];
-								para0 = para0*value3_/TYPE_HENSHIN_LIST;
+								para0 = para0*value3_/100;
 								baisyuuCtrl_.UseMySkill(c, para0);
 							}
 							else
 							{
 								int para0 = c.skillKouka_[2];
-								para0 = para0*value3_/TYPE_HENSHIN_LIST;
+								para0 = para0*value3_/100;
 								baisyuuCtrl_.UseEnemySkill(c, para0);
 							}
 						}
@@ -1056,18 +1056,18 @@ namespace form
 							if(value2_ == 0)
 							{
 								int para0 = c.skillKouka_[3];
-								para0 = para0*value3_/TYPE_HENSHIN_LIST;
+								para0 = para0*value3_/100;
 								baisyuuCtrl_.enemyShisanPre_ = baisyuuCtrl_.enemyShisan_;
-								baisyuuCtrl_.enemyShisan_ -= baisyuuCtrl_.enemyShisan_*para0/TYPE_HENSHIN_LIST;
+								baisyuuCtrl_.enemyShisan_ -= baisyuuCtrl_.enemyShisan_*para0/100;
 								baisyuuCtrl_.enemyShisanAft_ = baisyuuCtrl_.enemyShisan_;
 								baisyuuCtrl_.enemyShisanFrame_ = 40;
 							}
 							else
 							{
 								int para0 = c.skillKouka_[3];
-								para0 = para0*value3_/TYPE_HENSHIN_LIST;
+								para0 = para0*value3_/100;
 								baisyuuCtrl_.myShisanPre_ = baisyuuCtrl_.myShisan_;
-								baisyuuCtrl_.myShisan_ -= baisyuuCtrl_.myShisan_*para0/TYPE_HENSHIN_LIST;
+								baisyuuCtrl_.myShisan_ -= baisyuuCtrl_.myShisan_*para0/100;
 								baisyuuCtrl_.myShisanAft_ = baisyuuCtrl_.myShisan_;
 								baisyuuCtrl_.myShisanFrame_ = 40;
 							}
@@ -1078,18 +1078,18 @@ namespace form
 							if(value2_ == 0)
 							{
 								int para0 = c.skillKouka_[6];
-								para0 = para0*value3_/TYPE_HENSHIN_LIST;
+								para0 = para0*value3_/100;
 								baisyuuCtrl_.enemyShikinPre_ = baisyuuCtrl_.enemyShikin_;
-								baisyuuCtrl_.enemyShikin_ -= baisyuuCtrl_.enemyShikin_*para0/TYPE_HENSHIN_LIST;
+								baisyuuCtrl_.enemyShikin_ -= baisyuuCtrl_.enemyShikin_*para0/100;
 								baisyuuCtrl_.enemyShikinAft_ = baisyuuCtrl_.enemyShikin_;
 								baisyuuCtrl_.enemyShikinFrame_ = 40;
 							}
 							else
 							{
 								int para0 = c.skillKouka_[6];
-								para0 = para0*value3_/TYPE_HENSHIN_LIST;
+								para0 = para0*value3_/100;
 								baisyuuCtrl_.myShikinPre_ = baisyuuCtrl_.myShikin_;
-								baisyuuCtrl_.myShikin_ -= baisyuuCtrl_.myShikin_*para0/TYPE_HENSHIN_LIST;
+								baisyuuCtrl_.myShikin_ -= baisyuuCtrl_.myShikin_*para0/100;
 								baisyuuCtrl_.myShikinAft_ = baisyuuCtrl_.myShikin_;
 								baisyuuCtrl_.myShikinFrame_ = 40;
 							}
@@ -1106,18 +1106,18 @@ namespace form
 							if(value2_ == 0)
 							{
 								int para0 = c.skillKouka_[5];
-								para0 = para0*value3_/TYPE_HENSHIN_LIST;
+								para0 = para0*value3_/100;
 								baisyuuCtrl_.myShisanPre_ = baisyuuCtrl_.myShisan_;
-								baisyuuCtrl_.myShisan_ += baisyuuCtrl_.myOldShisan_*para0/TYPE_HENSHIN_LIST;
+								baisyuuCtrl_.myShisan_ += baisyuuCtrl_.myOldShisan_*para0/100;
 								baisyuuCtrl_.myShisanAft_ = baisyuuCtrl_.myShisan_;
 								baisyuuCtrl_.myShisanFrame_ = 40;
 							}
 							else
 							{
 								int para0 = c.skillKouka_[5];
-								para0 = para0*value3_/TYPE_HENSHIN_LIST;
+								para0 = para0*value3_/100;
 								baisyuuCtrl_.enemyShisanPre_ = baisyuuCtrl_.enemyShisan_;
-								baisyuuCtrl_.enemyShisan_ += baisyuuCtrl_.target_.GetEnemyShisan()*para0/TYPE_HENSHIN_LIST;
+								baisyuuCtrl_.enemyShisan_ += baisyuuCtrl_.target_.GetEnemyShisan()*para0/100;
 								baisyuuCtrl_.enemyShisanAft_ = baisyuuCtrl_.enemyShisan_;
 								baisyuuCtrl_.enemyShisanFrame_ = 40;
 							}

@@ -94,7 +94,7 @@ namespace form
 								{
 									this.apdat_.teamBattleData_[i].ChangeState(1);
 									this.apdat_.teamBattleData_[i].cource_ = 1;
-									this.apdat_.ExecEvent(TYPE_BUILD_INFO2, null, null);
+									this.apdat_.ExecEvent(136, null, null);
 									break;
 								}
 							}
@@ -114,7 +114,7 @@ namespace form
 								{
 									this.apdat_.teamBattleData_[j].ChangeState(1);
 									this.apdat_.teamBattleData_[j].cource_ = 2;
-									this.apdat_.ExecEvent(TYPE_BUILD_INFO2, null, null);
+									this.apdat_.ExecEvent(136, null, null);
 									break;
 								}
 							}
@@ -143,7 +143,7 @@ namespace form
 								{
 									this.apdat_.teamPatrolData_[k].ChangeState(1);
 									this.apdat_.teamPatrolData_[k].cource_ = 1;
-									this.apdat_.ExecEvent(TYPE_KAIZOU_POINT_GET2, null, null);
+									this.apdat_.ExecEvent(137, null, null);
 									break;
 								}
 							}
@@ -163,7 +163,7 @@ namespace form
 								{
 									this.apdat_.teamPatrolData_[l].ChangeState(1);
 									this.apdat_.teamPatrolData_[l].cource_ = 2;
-									this.apdat_.ExecEvent(TYPE_KAIZOU_POINT_GET2, null, null);
+									this.apdat_.ExecEvent(137, null, null);
 									break;
 								}
 							}
@@ -512,7 +512,7 @@ namespace form
 				}
 				if (this.canvas_.CheckKeyPulse(1048576))
 				{
-					if (this.select_ == TYPE_HENSHIN_LIST)
+					if (this.select_ == 100)
 					{
 						this.result_ = num6;
 						return base.Pop();
@@ -560,9 +560,9 @@ namespace form
 			}
 			else if (this.type_ == 66)
 			{
-				if (!this.apdat_.CheckAlreadyEvent(TYPE_ITEM_USE_RESIDENT_LIST))
+				if (!this.apdat_.CheckAlreadyEvent(102))
 				{
-					this.apdat_.ExecEvent(TYPE_ITEM_USE_RESIDENT_LIST, null, null);
+					this.apdat_.ExecEvent(102, null, null);
 					return true;
 				}
 				this.frame_ = (this.frame_ + 1) % int.MaxValue;
@@ -574,9 +574,9 @@ namespace form
 			}
 			else if (this.type_ == 67)
 			{
-				if (!this.apdat_.CheckAlreadyEvent(TYPE_ITEM_USE))
+				if (!this.apdat_.CheckAlreadyEvent(103))
 				{
-					this.apdat_.ExecEvent(TYPE_ITEM_USE, null, null);
+					this.apdat_.ExecEvent(103, null, null);
 					return true;
 				}
 				if (this.canvas_.CheckKeyPulse(1048576))
@@ -742,7 +742,7 @@ namespace form
 						{
 							if (global::data.ItemData.GetItemData(16777216).GetStock() <= 0)
 							{
-								this.apdat_.ExecEvent(TYPE_SOUBI_KAIHATSU_ENTYOU, null, null);
+								this.apdat_.ExecEvent(140, null, null);
 								return true;
 							}
 							this.dialog_ = new SubForm(TYPE_CHARA_MAKE);
@@ -753,7 +753,7 @@ namespace form
 						{
 							if (this.apdat_.GetVisitFriendCustomerList(-1).Size() <= 0)
 							{
-								this.apdat_.ExecEvent(TYPE_RESIDENT_OWAKARE_LIST, null, null);
+								this.apdat_.ExecEvent(141, null, null);
 								return true;
 							}
 							this.dialog_ = new SubForm(35);
@@ -854,7 +854,7 @@ namespace form
 					}
 					if (this.canvas_.CheckKeyPulse(1048576))
 					{
-						if (this.select_ == TYPE_HENSHIN_LIST)
+						if (this.select_ == 100)
 						{
 							this.canvas_.UpdateSoftLabel();
 							InputPanel inputPanel2 = new InputPanel(KairoText.LT("名前(全角6文字)"), this.text_, 12, 2, null);
@@ -1098,7 +1098,7 @@ namespace form
 					{
 						if (this.apdat_.GetMedal() < 5)
 						{
-							this.dialog_ = this.apdat_.ExecEvent(TYPE_GET_ITEM, null, null);
+							this.dialog_ = this.apdat_.ExecEvent(96, null, null);
 							this.dialog_.dialogId_ = DLGID_TICKET;
 							return base.Push(this.dialog_);
 						}

@@ -13,9 +13,9 @@ namespace form {
 				if (ary1_.Size() > 0) {
 					title_str_ = kairo.unity.util.StringUtil.Replace(LT("装備品の変更 <0>/<1>"), (page_+1) + "\t" + ary1_.Size());
 				}
-				int[] rect_ = DrawFullWindow(g, title_str_, TYPE_ITEM_USE_RESIDENT_LIST);
+				int[] rect_ = DrawFullWindow(g, title_str_, 102);
 				
-				int left_ = VIEW_W-10-64-TYPE_BUILD_CONFIRM-5-5;
+				int left_ = VIEW_W-10-64-94-5-5;
 				
 				
 				if (VIEW_W >= 348) {
@@ -47,7 +47,7 @@ namespace form {
 				}
 				
 				if (!selectable) {
-					g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(0, 128, 127);
 				}
 				
 				rect_ = DrawEquipInfo(g, left_, 40, equip);
@@ -75,9 +75,9 @@ namespace form {
 				
 				
 				if (!selectable) {
-					g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+					g.SetRenderMode(0, 128, 127);
 				}
-				rect_ = apdat_.DrawCommandButton01(g, LT("装備する"), (VIEW_W-TYPE_SOUBI_IPPAI)/2, VIEW_H-32, 120, 30);
+				rect_ = apdat_.DrawCommandButton01(g, LT("装備する"), (VIEW_W-120)/2, VIEW_H-32, 120, 30);
 				if (!selectable) {
 					g.SetRenderMode(0, 255, 0);
 				}else {
@@ -98,9 +98,9 @@ namespace form {
 				if (ary1_.Size() > 0) {
 					title_str_ = kairo.unity.util.StringUtil.Replace(LT("装備品の強化 <0>/<1>"), (page_+1) + "\t" + ary1_.Size());
 				}
-				int[] rect_ = DrawFullTitle(g, title_str_, TYPE_HENSHIN_LIST);
+				int[] rect_ = DrawFullTitle(g, title_str_, 100);
 				int wndW_ = 240;
-				int wndH_ = TYPE_ITEM_USE_RESIDENT_LIST;
+				int wndH_ = 102;
 				int wndY_ = 35+(VIEW_H+22-240)/2;
 				int wndX_ = (VIEW_W-wndW_)/2;
 				
@@ -108,7 +108,7 @@ namespace form {
 				int color3_ = kairo.unity.ui.Graphics.GetColorOfRGB(233, 255, 253);
 				
 				rect_ = apdat_.DrawWindow00(g, wndX_, wndY_, wndW_, wndH_,
-					kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_BUILD_GROUP_LIST, TYPE_TIME_CAPSUL2, 249), color2_, color3_);
+					kairo.unity.ui.Graphics.GetColorOfRGB(93, 138, 249), color2_, color3_);
 				
 				int equipW_ = 64;
 				int equipH_ = 64;
@@ -123,10 +123,10 @@ namespace form {
 				
 				if (equip.equipData_.type_ == 0) {
 					int x_ = apdat_.DrawNumImage(g, 21, "", equip.level_, "", rect_[0]+rect_[2]-16, rect_[1]+5, 0, 4);
-					apdat_.resCom_.seb[TYPE_ADD_TEAM_BATTLE].DrawFrame(g, x_-16-1, rect_[1]+5, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[131].DrawFrame(g, x_-16-1, rect_[1]+5, apdat_.resCom_.img, 0, -1);
 					
 					if (equip.level_ >= data_.levelLimit_ && loopCounter_/10%2==0) {
-						apdat_.resCom_.seb[TYPE_SOUBI_LIST_SUTERU].DrawFrame(g, rect_[0]+rect_[2]-13-20-2, rect_[1]+5+3, apdat_.resCom_.img, 0, -1);
+						apdat_.resCom_.seb[121].DrawFrame(g, rect_[0]+rect_[2]-13-20-2, rect_[1]+5+3, apdat_.resCom_.img, 0, -1);
 					}
 				}
 				
@@ -147,14 +147,14 @@ namespace form {
 				for(int i=0; i<4; i++) {
 					int textY_ = rect_[1]+20+17*i;
 					
-					apdat_.resCom_.seb[164].DrawFrame(g, rect_[0]+TYPE_ZIDOU_SETTEI-11, textY_, apdat_.resCom_.img, i, -1);
+					apdat_.resCom_.seb[164].DrawFrame(g, rect_[0]+84-11, textY_, apdat_.resCom_.img, i, -1);
 					
-					apdat_.resCom_.seb[TYPE_ADD_TEAM_PATROL].DrawFrame(g, rect_[0]+TYPE_ZIDOU_SETTEI, textY_, apdat_.resCom_.img, i, -1);
+					apdat_.resCom_.seb[132].DrawFrame(g, rect_[0]+84, textY_, apdat_.resCom_.img, i, -1);
 					int add = kairo.unity.util.Language.English() ? 20 : 0;
-					apdat_.DrawNumImage(g, 20, "", equip.GetParam(i), "", rect_[0]+TYPE_ZIDOU_SETTEI+54+add, textY_, 0, 2);
+					apdat_.DrawNumImage(g, 20, "", equip.GetParam(i), "", rect_[0]+84+54+add, textY_, 0, 2);
 					if (!equip.kakusei_ && equip.level_ < data_.levelLimit_) {
-						apdat_.resCom_.seb[9].DrawFrame(g, rect_[0]+TYPE_ZIDOU_SETTEI+80+add, textY_+4, apdat_.resCom_.img, 1, -1);
-						apdat_.DrawNumImage(g, 20, "", equip.GetParam(i, equip.level_+1), "", rect_[0]+TYPE_ZIDOU_SETTEI+TYPE_SOUBI_IPPAI +add, textY_, 0, 2);
+						apdat_.resCom_.seb[9].DrawFrame(g, rect_[0]+84+80+add, textY_+4, apdat_.resCom_.img, 1, -1);
+						apdat_.DrawNumImage(g, 20, "", equip.GetParam(i, equip.level_+1), "", rect_[0]+84+120 +add, textY_, 0, 2);
 					}
 				}
 				
@@ -170,7 +170,7 @@ namespace form {
 				if (data_.GetSkill() != null) {
 					data.SkillData skill_ = data_.GetSkill();
 					
-					apdat_.resCom_.seb[163].DrawFrame(g, rect_[0]+TYPE_ZIDOU_SETTEI-11, rect_[1]+rect_[3]-14-1, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[163].DrawFrame(g, rect_[0]+84-11, rect_[1]+rect_[3]-14-1, apdat_.resCom_.img, 0, -1);
 					main.AppData.DrawString(g, skill_.name_, rect_[0]+KICHI_SOUBI_LIST_W, rect_[1]+rect_[3]-14,
 						main.AppData.COLOR_BLACK, 1, 10);
 				}
@@ -185,7 +185,7 @@ namespace form {
 					int wndH2_ = 42;
 					
 					rect_ = apdat_.DrawWindow01(g, wndX_, wndY_+wndH_+1, wndW2_, wndH2_,
-						main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, kairo.unity.ui.Graphics.GetColorOfRGB(250,245,226), kairo.unity.ui.Graphics.GetColorOfRGB(255,249,TYPE_LOGIN_BONUS2));
+						main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, kairo.unity.ui.Graphics.GetColorOfRGB(250,245,226), kairo.unity.ui.Graphics.GetColorOfRGB(255,249,134));
 					
 					if (index_ != -1) {
 						
@@ -228,7 +228,7 @@ namespace form {
 					int buttonY_ = VIEW_H-wndH_-2;
 					
 					if (index_ == -1) {
-						g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(0, 128, 127);
 					}
 					rect_ = apdat_.DrawCommandButton01(g, LT("レベルアップ!!"), buttonX_, buttonY_, wndW_, wndH_);
 					
@@ -253,10 +253,10 @@ namespace form {
 					
 					for(int i=0; i<data2_.equip_.Length; i++) {
 						int x_ = (VIEW_W - spanW_*data2_.equip_.Length + (spanW_-comW_))/2 + i*spanW_;
-						int y_ = TYPE_SOUBI_KAIHATSU_ENTYOU+(VIEW_H+22-240);
+						int y_ = 140+(VIEW_H+22-240);
 						data.EquipData data3_ = apdat_.equipData_[data2_.equip_[i]];
 						game.Equip equip2_ = new game.Equip(data3_);
-						int boxColor1_ = kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_PATROL_RESIDENT_LIST,175,234);
+						int boxColor1_ = kairo.unity.ui.Graphics.GetColorOfRGB(75,175,234);
 						int boxColor2_ = kairo.unity.ui.Graphics.GetColorOfRGB(147,235,252);
 						
 						rect_ = apdat_.DrawBoxCaption4(g, x_, y_, comW_, comH_, boxColor1_, boxColor2_);
@@ -282,10 +282,10 @@ namespace form {
 					
 					if (loopCounter_/10%2==0) {
 						
-						g.SetRenderMode(1, 128, TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(1, 128, 127);
 						int w1_ = kairo.unity.util.Language.Japanese() ? 90 : 150;
 						
-						int[] rect1_ = apdat_.FillCaption(g, (VIEW_W-w1_)/2, TYPE_LOGIN_BONUS2+(VIEW_H+22-240), w1_, 12, main.AppData.COLOR_WHITE);
+						int[] rect1_ = apdat_.FillCaption(g, (VIEW_W-w1_)/2, 134+(VIEW_H+22-240), w1_, 12, main.AppData.COLOR_WHITE);
 						g.SetRenderMode(0, 255, 0);
 						int col1_ = kairo.unity.util.Language.Japanese() ? main.AppData.COLOR_BLACK : main.AppData.COLOR_RED;
 						int col2_ = kairo.unity.util.Language.Japanese() ? main.AppData.COLOR_WHITE : main.AppData.COLOR_BLACK;
@@ -308,11 +308,11 @@ namespace form {
 					
 					main.AppData.DrawString(g, LT("レベルの最大"), rect_[0]+5, rect_[1]+3,
 						main.AppData.COLOR_BLACK, 1, 10);
-					apdat_.resCom_.seb[TYPE_ADD_TEAM_BATTLE].DrawFrame(g, rect_[0]+rect_[2]/2+10-1, rect_[1]+3, apdat_.resCom_.img, 2, -1);
+					apdat_.resCom_.seb[131].DrawFrame(g, rect_[0]+rect_[2]/2+10-1, rect_[1]+3, apdat_.resCom_.img, 2, -1);
 					apdat_.DrawNumImage(g, 21, "", equip.level_, "", rect_[0]+rect_[2]/2+10+8, rect_[1]+3, 0, 2);
 					
 					apdat_.resCom_.seb[9].DrawFrame(g, rect_[0]+rect_[2]/2+30, rect_[1]+6, apdat_.resCom_.img, 1, -1);
-					apdat_.resCom_.seb[TYPE_ADD_TEAM_BATTLE].DrawFrame(g, rect_[0]+rect_[2]/2-1+60, rect_[1]+3, apdat_.resCom_.img, 2, -1);
+					apdat_.resCom_.seb[131].DrawFrame(g, rect_[0]+rect_[2]/2-1+60, rect_[1]+3, apdat_.resCom_.img, 2, -1);
 					apdat_.DrawNumImage(g, 21, "", equip.level_+equip.equipData_.levelSpan_, "", rect_[0]+rect_[2]/2+8+60, rect_[1]+3, 0, 2);
 					
 					main.AppData.DrawStringBold(g, LT("進化させる"), rect_[0]+rect_[2]/2, rect_[1]+rect_[3]-3, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 66, false);
@@ -321,11 +321,11 @@ namespace form {
 				
 				if (equip.equipData_.star_ > 0) {
 					rect_ = apdat_.DrawCommandButton01a(g, null, 4, VIEW_H-34, 67, 32, 
-						kairo.unity.ui.Graphics.GetColorOfRGB(0,TYPE_NEW_ITEM,0), kairo.unity.ui.Graphics.GetColorOfRGB(0,TYPE_RESIDENT_OWAKARE_LIST,0), kairo.unity.ui.Graphics.GetColorOfRGB(227,223,227), kairo.unity.ui.Graphics.GetColorOfRGB(221,244,221), kairo.unity.ui.Graphics.GetColorOfRGB(221,244,221));
+						kairo.unity.ui.Graphics.GetColorOfRGB(0,97,0), kairo.unity.ui.Graphics.GetColorOfRGB(0,141,0), kairo.unity.ui.Graphics.GetColorOfRGB(227,223,227), kairo.unity.ui.Graphics.GetColorOfRGB(221,244,221), kairo.unity.ui.Graphics.GetColorOfRGB(221,244,221));
 					
 					g.SetColor(main.AppData.COLOR_BLACK);
 					g.DrawString(LT("改造する"), rect_[0]+rect_[2]/2, rect_[1]+3, 2);
-					apdat_.resCom_.seb[TYPE_VERSIONUP].DrawFrame(g, rect_[0]+rect_[2]/2-16, rect_[1]+15, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[106].DrawFrame(g, rect_[0]+rect_[2]/2-16, rect_[1]+15, apdat_.resCom_.img, 0, -1);
 					apdat_.DrawNumImage(g, 20, "", data_.kaizouPoint_, "", rect_[0]+rect_[2]/2+1, rect_[1]+18, 0, 1);
 					
 					
@@ -347,7 +347,7 @@ namespace form {
 				
 				if (!equip.kakusei_) {
 					int titleW_ = WND_W;
-					int titleH_ = TYPE_PATROL_RESIDENT_LIST;
+					int titleH_ = 75;
 					if (frame2_ > 0) {
 						surface.GameView.AddTouch(2);
 					}
@@ -355,7 +355,7 @@ namespace form {
 				}else {
 					
 					int titleW_ = WND_W;
-					int titleH_ = TYPE_ITEM_MATOMEGAI;
+					int titleH_ = 130;
 					
 					if (frame2_ > 0) {
 						
@@ -379,7 +379,7 @@ namespace form {
 						
 						g.ClipRect(x_,y_,w_,titleH_, true);
 						int fontSize_ = kairo.unity.util.Language.Japanese() ? 36 : 24;
-						main.AppData.DrawStringBold(g, LT("進化！"), WND_W/2, equipY_+equipH_/2, main.AppData.COLOR_WHITE, kairo.unity.ui.Graphics.GetColorOfRGB(34,177,TYPE_PATROL_FINISH), 33, fontSize_, false);
+						main.AppData.DrawStringBold(g, LT("進化！"), WND_W/2, equipY_+equipH_/2, main.AppData.COLOR_WHITE, kairo.unity.ui.Graphics.GetColorOfRGB(34,177,76), 33, fontSize_, false);
 						
 						DrawEquipPanel(g, equip, equipX_, equipY_, equipW_, equipH_, false, true);
 						
@@ -410,13 +410,13 @@ namespace form {
 				resEvents_[evId2_].seb[0].DrawFrame(g, VIEW_W/2,  VIEW_H, resEvents_[evId2_].img, 0, -1);
 				
 				
-				int[] rect_ = DrawFullTitle(g, LT("全体情報"), TYPE_HENSHIN_LIST);
+				int[] rect_ = DrawFullTitle(g, LT("全体情報"), 100);
 				
 				int wndW_ = 232;
 				int wndH_ = 182;
 				
 				int[] rect2_ = apdat_.DrawCommandButton01(g, (string)null, (VIEW_W-wndW_)/2, rect_[1]+rect_[3]+(VIEW_H+22-240)/2+2, wndW_, wndH_, 
-					kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_KAIZOU_LIST,TYPE_KAIZOU_LIST,TYPE_KAIZOU_LIST), kairo.unity.ui.Graphics.GetColorOfRGB(70,KIGYOU_SKILL_LIST_W,237), main.AppData.COLOR_WHITE, kairo.unity.ui.Graphics.GetColorOfRGB(217,235,251),  kairo.unity.ui.Graphics.GetColorOfRGB(194,223,249));
+					kairo.unity.ui.Graphics.GetColorOfRGB(77,77,77), kairo.unity.ui.Graphics.GetColorOfRGB(70,KIGYOU_SKILL_LIST_W,237), main.AppData.COLOR_WHITE, kairo.unity.ui.Graphics.GetColorOfRGB(217,235,251),  kairo.unity.ui.Graphics.GetColorOfRGB(194,223,249));
 				
 				//リーダー表示
 				
@@ -437,12 +437,12 @@ namespace form {
 				if (page_ == 0) {
 					
 					//ランク、あと○○経験値
-					int kk_ = TYPE_ZIGYOU_TOP;
-					int qq_ = TYPE_ZIGYOU_TOP;
+					int kk_ = 55;
+					int qq_ = 55;
 					
 					if (kairo.unity.util.Language.English()) {
 						kk_ = 25;
-						qq_ = TYPE_GATYA;
+						qq_ = 45;
 					}
 					
 					
@@ -457,7 +457,7 @@ namespace form {
 					g.DrawString(str_, rect2_[0]+rect2_[2]-qq_,rect2_[1]+24, 4);
 					
 					//所持金
-					apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g, rect2_[0]+kk_, rect2_[1]+24+15, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[92].DrawFrame(g, rect2_[0]+kk_, rect2_[1]+24+15, apdat_.resCom_.img, 0, -1);
 					str_ = kairo.unity.util.StringUtil.Replace("<0>/<1>", main.AppData.CommaSeparate(apdat_.GetMoney())+"\t"+ main.AppData.CommaSeparate(apdat_.GetMoneyMax()));
 					g.DrawString(str_, rect2_[0]+rect2_[2]-qq_,rect2_[1]+24+15,4);
 					
@@ -502,7 +502,7 @@ namespace form {
 				}else {
 					
 					int wndW2_ = rect2_[2]-30;
-					int wndH2_ = TYPE_SOUBI_IPPAI;
+					int wndH2_ = 120;
 					int[] rect4_ = apdat_.DrawBoxCaption3(g, rect2_[0]+(rect2_[2]-wndW2_)/2, rect2_[1]+19, wndW2_, wndH2_, kairo.unity.ui.Graphics.GetColorOfRGB(199,221,238), kairo.unity.ui.Graphics.GetColorOfRGB(233,255,253));
 					
 					g.SetColor(main.AppData.COLOR_BLUE);
@@ -514,8 +514,8 @@ namespace form {
 					g.DrawString(LT("発見した商品の数"), rect4_[0]+6,y_+42);
 					g.DrawString(LT("収穫した回数"), rect4_[0]+6,y_+56);
 					g.DrawString(LT("ﾌﾚﾝﾄﾞを招待した回数"), rect4_[0]+6,y_+70);
-					g.DrawString(LT("ﾌﾚﾝﾄﾞのﾁｰﾑに入隊した回数"), rect4_[0]+6,y_+TYPE_ZIDOU_SETTEI);
-					g.DrawString(LT("ﾌﾚﾝﾄﾞに使われた回数"), rect4_[0]+6,y_+TYPE_NET_RANKING);
+					g.DrawString(LT("ﾌﾚﾝﾄﾞのﾁｰﾑに入隊した回数"), rect4_[0]+6,y_+84);
+					g.DrawString(LT("ﾌﾚﾝﾄﾞに使われた回数"), rect4_[0]+6,y_+98);
 					
 					
 					g.SetColor(main.AppData.COLOR_BLACK);
@@ -569,14 +569,14 @@ namespace form {
 					str_ = kairo.unity.util.StringUtil.Replace(LT("<0>回"), java.lang.JString.ValueOf(apdat_.save_.ints[38]));
 					g.DrawString(str_, rect4_[0]+rect4_[2]-6,y_+56, 4);
 					
-					str_ = kairo.unity.util.StringUtil.Replace(LT("<0>回"), java.lang.JString.ValueOf(apdat_.save_.ints[TYPE_STAGE_FAILE]));
+					str_ = kairo.unity.util.StringUtil.Replace(LT("<0>回"), java.lang.JString.ValueOf(apdat_.save_.ints[37]));
 					g.DrawString(str_, rect4_[0]+rect4_[2]-6,y_+70, 4);
 					
-					str_ = kairo.unity.util.StringUtil.Replace(LT("<0>回"), java.lang.JString.ValueOf(apdat_.save_.ints[TYPE_ITEM_SHOP]));
-					g.DrawString(str_, rect4_[0]+rect4_[2]-6,y_+TYPE_ZIDOU_SETTEI, 4);
+					str_ = kairo.unity.util.StringUtil.Replace(LT("<0>回"), java.lang.JString.ValueOf(apdat_.save_.ints[39]));
+					g.DrawString(str_, rect4_[0]+rect4_[2]-6,y_+84, 4);
 					
 					str_ = kairo.unity.util.StringUtil.Replace(LT("<0>回"), java.lang.JString.ValueOf(apdat_.save_.ints[40]));
-					g.DrawString(str_, rect4_[0]+rect4_[2]-6,y_+TYPE_NET_RANKING, 4);
+					g.DrawString(str_, rect4_[0]+rect4_[2]-6,y_+98, 4);
 				}
 				
 				
@@ -610,10 +610,10 @@ namespace form {
 				
 				
 				if (page_ == 0) {
-					surface.GameView.AddTouch(g, TYPE_ITEM_SHOP, VIEW_W-40+loopCounter_%20/5, VIEW_H/2, apdat_.resInterface_.seb[9], 1, 18,
+					surface.GameView.AddTouch(g, 39, VIEW_W-40+loopCounter_%20/5, VIEW_H/2, apdat_.resInterface_.seb[9], 1, 18,
 						kairo.unity.surface.TouchOption.Create(4).Margin(20,20,20,20));
 				}else {
-					surface.GameView.AddTouch(g, TYPE_ITEM_SHOP, 40+loopCounter_%20/5, VIEW_H/2, apdat_.resInterface_.seb[9], 0, 16,
+					surface.GameView.AddTouch(g, 39, 40+loopCounter_%20/5, VIEW_H/2, apdat_.resInterface_.seb[9], 0, 16,
 						kairo.unity.surface.TouchOption.Create(4).Margin(20,20,20,20));
 				}
 				
@@ -622,9 +622,9 @@ namespace form {
 				int evId_ = eventIds_[0];
 				
 				
-				int[] rect1_ = DrawFullWindow(g, LT("アイテムショップ"), TYPE_TIME_CAPSUL);
+				int[] rect1_ = DrawFullWindow(g, LT("アイテムショップ"), 104);
 				if (kairo.unity.util.BitUtil.Check(apdat_.save_.ints[6], 0x0800)) {
-					apdat_.resCom_.seb[TYPE_SOUBI_KAIHATSU2].DrawFrame(g, VIEW_W/2+TYPE_SOUBI_KAIHATSU3+6,26+1, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[51].DrawFrame(g, VIEW_W/2+52+6,26+1, apdat_.resCom_.img, 0, -1);
 				}
 				
 				java.util.Vector vec_ = (java.util.Vector)ary1_.ElementAt(page_);
@@ -671,7 +671,7 @@ namespace form {
 					int h2_ = n2_+10;
 					
 					if (i == 0 && !kairo.unity.util.BitUtil.Check(apdat_.save_.ints[6], 0x0800)) {
-						g.SetRenderMode(0, 128, TYPE_HAZIMETE_FRIEND);
+						g.SetRenderMode(0, 128, 127);
 					}
 					
 					int[] tabRect_ = apdat_.DrawArcBox(g, x3_, y3_, w2_, h2_, kairo.unity.ui.Graphics.GetColorOfRGB(0,0,0), kairo.unity.ui.Graphics.GetColorOfRGB(255,255,255), col3_, col4_);
@@ -720,7 +720,7 @@ namespace form {
 					
 					if (value2_ == 0 && !view_.CheckFirstTouch(17)) {
 						if (!(i == 0 && !kairo.unity.util.BitUtil.Check(apdat_.save_.ints[6], 0x0800))) {
-							surface.GameView.AddTouch(g, TYPE_STAGE_FAILE, rect3_[0], rect3_[1], rect3_[2], rect3_[3], 0x0e0000 | i,
+							surface.GameView.AddTouch(g, 37, rect3_[0], rect3_[1], rect3_[2], rect3_[3], 0x0e0000 | i,
 							kairo.unity.surface.TouchOption.Create().Margin(0,0,0,0));
 						}
 					}
@@ -728,21 +728,21 @@ namespace form {
 					if (i== 0) {
 						g.SetColor(main.AppData.COLOR_WHITE);
 						if (!kairo.unity.util.BitUtil.Check(apdat_.save_.ints[6], 0x0800)) {
-							main.AppData.DrawStringBold(g, "？？？？", rect3_[0]+rect3_[2]/2, rect3_[1]+rect3_[3]/2, kairo.unity.ui.Graphics.GetColorOfRGB(32,TYPE_GATYA_TOP,210), main.AppData.COLOR_WHITE, 34, false);
+							main.AppData.DrawStringBold(g, "？？？？", rect3_[0]+rect3_[2]/2, rect3_[1]+rect3_[3]/2, kairo.unity.ui.Graphics.GetColorOfRGB(32,99,210), main.AppData.COLOR_WHITE, 34, false);
 							
 						}else {
-							main.AppData.DrawStringBold(g, data.ItemData.KOUNYUUTYPE_SHOP_TEXT[i], rect3_[0]+rect3_[2]/2, rect3_[1]+rect3_[3]/2, kairo.unity.ui.Graphics.GetColorOfRGB(32,TYPE_GATYA_TOP,210), main.AppData.COLOR_WHITE, 34, false);
+							main.AppData.DrawStringBold(g, data.ItemData.KOUNYUUTYPE_SHOP_TEXT[i], rect3_[0]+rect3_[2]/2, rect3_[1]+rect3_[3]/2, kairo.unity.ui.Graphics.GetColorOfRGB(32,99,210), main.AppData.COLOR_WHITE, 34, false);
 							
 						}
 					}else {
 						main.AppData.DrawStringBold(g, data.ItemData.KOUNYUUTYPE_SHOP_TEXT[i], rect3_[0]+rect3_[2]/2, rect3_[1]+rect3_[3]/2,
-							kairo.unity.ui.Graphics.GetColorOfRGB(210,TYPE_EMPLOY_MENU,12), kairo.unity.ui.Graphics.GetColorOfRGB(246,255,0), 34, false);
+							kairo.unity.ui.Graphics.GetColorOfRGB(210,68,12), kairo.unity.ui.Graphics.GetColorOfRGB(246,255,0), 34, false);
 					}
 					
 					if (kairo.unity.util.BitUtil.Check(apdat_.save_.ints[6], 0x0800)) {
 						if (i == 0) {
 							g.ClipRect(0,0,VIEW_W,rect3_[1]+rect3_[3]-7, true);
-							apdat_.resCom_.seb[TYPE_SOUBI_KAIHATSU2].DrawFrame(g, rect3_[0]+rect3_[2]-18,rect3_[1]+rect3_[3], apdat_.resCom_.img, 0, -1);
+							apdat_.resCom_.seb[51].DrawFrame(g, rect3_[0]+rect3_[2]-18,rect3_[1]+rect3_[3], apdat_.resCom_.img, 0, -1);
 							g.PopClip();
 						}else {
 							g.ClipRect(0,0,VIEW_W,rect3_[1]+rect3_[3]-7, true);
@@ -789,10 +789,10 @@ namespace form {
 					
 					data.ItemData data_ = (data.ItemData)vec_.ElementAt(i);
 					
-					g.SetColor(179,TYPE_ADD_TEAM_PATROL,66);
+					g.SetColor(179,132,66);
 					g.FillRect(x_+1,y_+1, 71,57);
 					
-					int[] rect3_ = apdat_.FillCaption2(g, x_, y_, 71, 57, kairo.unity.ui.Graphics.GetColorOfRGB(255,255,66), kairo.unity.ui.Graphics.GetColorOfRGB(255,206,TYPE_SOUBI_LIST3));
+					int[] rect3_ = apdat_.FillCaption2(g, x_, y_, 71, 57, kairo.unity.ui.Graphics.GetColorOfRGB(255,255,66), kairo.unity.ui.Graphics.GetColorOfRGB(255,206,49));
 					
 					g.SetColor(231,156,65);
 					g.FillRect(rect3_[0]+2, rect3_[1]+2,rect3_[2]-4,39);
@@ -808,7 +808,7 @@ namespace form {
 					
 					
 					//アイテムの持ち数
-					int ss = TYPE_SOUBI_KAIHATSU2;
+					int ss = 51;
 					if (data_.chip_ == -1) {
 						apdat_.DrawNumImage(g, ss, main.AppData.NUM_MUL, data_.stock_, "", rect3_[0]+47, rect3_[1]+3, 0, 1);
 					}else {
@@ -839,10 +839,10 @@ namespace form {
 						
 						int priceX_ = apdat_.DrawNumImage(g, nn, "", data_.price_, "", rect3_[0]+8+rect3_[2]/2, rect3_[1]+44, 0, 2);
 						if (data_.kounyuuType_ == 0) {
-							apdat_.resCom_.seb[TYPE_LOGIN_BONUS].DrawFrame(g, priceX_-18, rect3_[1]+43, apdat_.resCom_.img, 0, -1);
+							apdat_.resCom_.seb[92].DrawFrame(g, priceX_-18, rect3_[1]+43, apdat_.resCom_.img, 0, -1);
 						}
 						if (data_.kounyuuType_ == 1) {
-							apdat_.resCom_.seb[TYPE_BUILD_GROUP_LIST].DrawFrame(g, priceX_-18, rect3_[1]+43-2, apdat_.resCom_.img, 0, -1);
+							apdat_.resCom_.seb[93].DrawFrame(g, priceX_-18, rect3_[1]+43-2, apdat_.resCom_.img, 0, -1);
 						}
 					}
 					
@@ -885,7 +885,7 @@ namespace form {
 						g.SetRenderMode(1, a_, 255-a_);
 					}
 					
-					rect1_ = apdat_.FillCaption2(g, (VIEW_W-270)/2, spanY_+rect1_[1]+rect1_[3]+(VIEW_H-(rect1_[1]+rect1_[3])-50)/2, 270, 50, kairo.unity.ui.Graphics.GetColorOfRGB(198,231,255), kairo.unity.ui.Graphics.GetColorOfRGB(33,90,TYPE_ADD_TEAM_PATROL));
+					rect1_ = apdat_.FillCaption2(g, (VIEW_W-270)/2, spanY_+rect1_[1]+rect1_[3]+(VIEW_H-(rect1_[1]+rect1_[3])-50)/2, 270, 50, kairo.unity.ui.Graphics.GetColorOfRGB(198,231,255), kairo.unity.ui.Graphics.GetColorOfRGB(33,90,132));
 					apdat_.resCom_.seb[161].DrawFrame(g, rect1_[0]+20, rect1_[1]+7, apdat_.resCom_.img, data_.icon_, -1);
 					g.SetColor(198, 231, 255);
 					g.DrawString(LT("アイテムを購入しました"), rect1_[0]+155, rect1_[1]+rect1_[3]/2, 34);
@@ -948,7 +948,7 @@ namespace form {
 				
 				int[] rect_ = apdat_.FillCaption3(g, windowX_,windowY_, wndW_, wndH_, main.AppData.COLOR_BLUE, main.AppData.COLOR_WHITE, kairo.unity.ui.Graphics.GetColorOfRGB(199,221,238));
 				
-				g.SetColor(TYPE_LOGIN_BONUS, 157, 197);
+				g.SetColor(92, 157, 197);
 				g.FillRect(rect_[0]+2,rect_[1]+14,rect_[2]-4,15);
 				
 				g.SetColor(172,204,206);
@@ -966,13 +966,13 @@ namespace form {
 				apdat_.DrawTitleBar01(g, rect_[0]+rect_[2]/2, rect_[1]-16, null);
 				
 				if (type_ == TYPE_SOUBI_LEVEL_UP) {
-					apdat_.resInterface_.seb[TYPE_SOUBI_KAIHATSU3].DrawFrame(g, rect_[0]+rect_[2]/2, rect_[1]-16-1-4, apdat_.resInterface_.img, 0, -1);
+					apdat_.resInterface_.seb[52].DrawFrame(g, rect_[0]+rect_[2]/2, rect_[1]-16-1-4, apdat_.resInterface_.img, 0, -1);
 				}else {
 					
-					apdat_.resCom_.seb[TYPE_AISYOU_DETAIL_LIST].DrawFrame(g, rect_[0]+rect_[2]/2, rect_[1]-16-1, apdat_.resCom_.img, 1, -1);
+					apdat_.resCom_.seb[88].DrawFrame(g, rect_[0]+rect_[2]/2, rect_[1]-16-1, apdat_.resCom_.img, 1, -1);
 					if (equip_.equipData_.new_) {
 						if (loopCounter_/10%2==0) {
-							apdat_.resCom_.seb[TYPE_BOSS].DrawFrame(g, rect_[0]-5,rect_[1]+11, apdat_.resCom_.img, 0, -1);
+							apdat_.resCom_.seb[89].DrawFrame(g, rect_[0]-5,rect_[1]+11, apdat_.resCom_.img, 0, -1);
 						}
 					}else if (value3_ > 1) {
 						int evId3_ = eventIds_[0];
@@ -988,10 +988,10 @@ namespace form {
 				}
 				
 				int x_ = apdat_.DrawNumImage(g, 21, "", equip_.level_, "", rect_[0]+rect_[2]-16, rect_[1]+16, 0, 4);
-				apdat_.resCom_.seb[TYPE_ADD_TEAM_BATTLE].DrawFrame(g, x_-16-1, rect_[1]+16, apdat_.resCom_.img, 0, -1);
+				apdat_.resCom_.seb[131].DrawFrame(g, x_-16-1, rect_[1]+16, apdat_.resCom_.img, 0, -1);
 				
 				if (equip_.level_ >= equip_.equipData_.levelLimit_ && loopCounter_/10%2==0) {
-					apdat_.resCom_.seb[TYPE_SOUBI_LIST_SUTERU].DrawFrame(g, rect_[0]+rect_[2]-13-20-2, rect_[1]+16+3, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[121].DrawFrame(g, rect_[0]+rect_[2]-13-20-2, rect_[1]+16+3, apdat_.resCom_.img, 0, -1);
 				}
 				
 				if (type_ == TYPE_SOUBI_LEVEL_UP && add1_frame_ > 0) {
@@ -1020,7 +1020,7 @@ namespace form {
 					apdat_.resCom_.seb[164].DrawFrame(g, x2_, y2_+1, apdat_.resCom_.img, i, -1);
 					
 					g.SetColor(main.AppData.COLOR_BLACK);
-					apdat_.resCom_.seb[TYPE_ADD_TEAM_PATROL].DrawFrame(g, x2_+12, y2_, apdat_.resCom_.img, i, -1);
+					apdat_.resCom_.seb[132].DrawFrame(g, x2_+12, y2_, apdat_.resCom_.img, i, -1);
 					int n1_ = equip_.GetParam(i);
 					
 					if ( (value2_ == 1) || type_ == TYPE_SOUBI_LEVEL_UP) {
@@ -1066,9 +1066,9 @@ namespace form {
 				}
 				
 				
-				apdat_.resCom_.seb[163].DrawFrame(g, rect1_[0]+rect1_[2]+10, rect_[1]+TYPE_HENSHIN_LIST, apdat_.resCom_.img, 0, -1);
+				apdat_.resCom_.seb[163].DrawFrame(g, rect1_[0]+rect1_[2]+10, rect_[1]+100, apdat_.resCom_.img, 0, -1);
 				data.SkillData skill_ = equip_.GetSkill();
-				main.AppData.DrawString(g, skill_.name_, rect_[0]+rect_[2]-16, rect_[1]+TYPE_ITEM_USE_RESIDENT_LIST, main.AppData.COLOR_BLACK, 4, 10);
+				main.AppData.DrawString(g, skill_.name_, rect_[0]+rect_[2]-16, rect_[1]+102, main.AppData.COLOR_BLACK, 4, 10);
 				
 				int rankFrame_ = 9;
 				if (equip_.equipData_.Check(0x10)) {
@@ -1076,7 +1076,7 @@ namespace form {
 				}else if (equip_.equipData_.Check(0x08)) {
 					rankFrame_ = 10;
 				}
-				apdat_.resCom_.seb[199].DrawFrame(g, rect1_[0]+rect1_[2]/2, rect_[1]+TYPE_HENSHIN_LIST, apdat_.resCom_.img, rankFrame_, -1);
+				apdat_.resCom_.seb[199].DrawFrame(g, rect1_[0]+rect1_[2]/2, rect_[1]+100, apdat_.resCom_.img, rankFrame_, -1);
 				
 				int evX_ = rect_[0]+17;
 				int evY_ = rect_[1]+116;
@@ -1139,22 +1139,22 @@ namespace form {
 							
 							int yAdd_ = kairo.unity.graph.Graph.Easing(VIEW_H, VIEW_H-25, 10, kai1_frame_, 80);
 							
-							int[] rect2_ = apdat_.FillCaption3(g, rect_[0],yAdd_, rect_[2],22, kairo.unity.ui.Graphics.GetColorOfRGB(5,155,245), kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_NEW_KICHI_EQUIP,205,252), kairo.unity.ui.Graphics.GetColorOfRGB(185,228,254));
+							int[] rect2_ = apdat_.FillCaption3(g, rect_[0],yAdd_, rect_[2],22, kairo.unity.ui.Graphics.GetColorOfRGB(5,155,245), kairo.unity.ui.Graphics.GetColorOfRGB(126,205,252), kairo.unity.ui.Graphics.GetColorOfRGB(185,228,254));
 							
 							g.SetColor(main.AppData.COLOR_BLACK);
 							g.DrawString(LF("10,,"), LT("改造ポイントGET!!"), rect2_[0]+20,rect2_[1]+rect2_[3]/2, 32);
-							apdat_.resCom_.seb[TYPE_VERSIONUP].DrawFrame(g, rect2_[0]+rect2_[2]-46,rect2_[1]+3, apdat_.resCom_.img, 0, -1);
+							apdat_.resCom_.seb[106].DrawFrame(g, rect2_[0]+rect2_[2]-46,rect2_[1]+3, apdat_.resCom_.img, 0, -1);
 							apdat_.DrawNumImage(g, 20, "", 100, "", rect2_[0]+rect2_[2]-30,rect2_[1]+rect2_[3]/2, 0, 33);
 						}
 						
 						
 						int dd_ = kairo.unity.graph.Graph.Easing(VIEW_H, VIEW_H-36, 10, kai1_frame_, 80);
 						int[] rect3_ = apdat_.DrawCommandButton01a(g, null, 4, dd_, 67, 32, 
-							kairo.unity.ui.Graphics.GetColorOfRGB(0,TYPE_NEW_ITEM,0), kairo.unity.ui.Graphics.GetColorOfRGB(0,TYPE_RESIDENT_OWAKARE_LIST,0), kairo.unity.ui.Graphics.GetColorOfRGB(227,223,227), kairo.unity.ui.Graphics.GetColorOfRGB(221,244,221), kairo.unity.ui.Graphics.GetColorOfRGB(221,244,221));
+							kairo.unity.ui.Graphics.GetColorOfRGB(0,97,0), kairo.unity.ui.Graphics.GetColorOfRGB(0,141,0), kairo.unity.ui.Graphics.GetColorOfRGB(227,223,227), kairo.unity.ui.Graphics.GetColorOfRGB(221,244,221), kairo.unity.ui.Graphics.GetColorOfRGB(221,244,221));
 						
 						g.SetColor(main.AppData.COLOR_BLACK);
 						g.DrawString(LT("改造する"), rect3_[0]+rect3_[2]/2, rect3_[1]+3, 2);
-						apdat_.resCom_.seb[TYPE_VERSIONUP].DrawFrame(g, rect3_[0]+rect3_[2]/2-16, rect3_[1]+15, apdat_.resCom_.img, 0, -1);
+						apdat_.resCom_.seb[106].DrawFrame(g, rect3_[0]+rect3_[2]/2-16, rect3_[1]+15, apdat_.resCom_.img, 0, -1);
 						apdat_.DrawNumImage(g, 20, "", equip_.equipData_.kaizouPoint_, "", rect3_[0]+rect3_[2]/2+1, rect3_[1]+18, 0, 1);
 						
 						if (kai2_frame_ > 0) {
