@@ -40,7 +40,7 @@ namespace form
 				for (int i = 0; i < labels.Length; i++) {
 					int x = buttonX;
 					int y = top + i * buttonStep;
-					int[] button = apdat_.DrawCommandButton03(g, labels[i], x, y, buttonW, buttonH, main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(146, 146, 146), main.AppData.COLOR_BLACK, Graphics.GetColorOfRGB(64, 188, 88), Graphics.GetColorOfRGB(110, DLGID_TICKET, 110), Graphics.GetColorOfRGB(232, 248, 184));
+					int[] button = apdat_.DrawCommandButton03(g, labels[i], x, y, buttonW, buttonH, main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(146, 146, 146), main.AppData.COLOR_BLACK, Graphics.GetColorOfRGB(64, 188, 88), Graphics.GetColorOfRGB(110, 200, 110), Graphics.GetColorOfRGB(232, 248, 184));
 					surface.GameView.AddTouch(g, 35, button[0], button[1], button[2], button[3], 131072 | i, TouchOption.Create().Margin(0, 0, 0, 0));
 					int badgeOffset = 0;
 					if (Language.English()) {
@@ -78,7 +78,7 @@ namespace form
 
 				// rival side
 				g.SetRenderMode(1, 222, 33);
-				int[] enemyCaption = apdat_.FillCaption2(g, panel[0] - 3, top + 2, captionW, captionH, Graphics.GetColorOfRGB(KIGYOU_SKILL_LIST_STEP_X, 207, 239), Graphics.GetColorOfRGB(77, 150, 207));
+				int[] enemyCaption = apdat_.FillCaption2(g, panel[0] - 3, top + 2, captionW, captionH, Graphics.GetColorOfRGB(162, 207, 239), Graphics.GetColorOfRGB(77, 150, 207));
 				g.SetRenderMode(0, 255, 0);
 				main.AppData.DrawStringBold(g, MyFormBase.LT("予算"), (float)(enemyCaption[0] + 18), (float)(enemyCaption[1] + 4), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, 10, true);
 				main.AppData.DrawStringBold(g, MyFormBase.LT("資金"), (float)(enemyCaption[0] + 18), (float)(enemyCaption[1] + 4 + 16), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, 10, true);
@@ -95,7 +95,7 @@ namespace form
 					apdat_.DrawNumDotImage(g, numType, sign, diff, string.Empty, enemyCaption[0] + enemyCaption[2], enemyCaption[1] + 11 + bounce, 0, 4);
 				}
 				g.SetRenderMode(1, 222, 33);
-				int[] enemyBox = apdat_.DrawGradationBox(g, (float)(enemyCaption[0] + 9), (float)(enemyCaption[1] + enemyCaption[3] + 1), (float)boxW, (float)boxH, Graphics.GetColorOfRGB(158, 183, 171), Graphics.GetColorOfRGB(243, 251, 247), Graphics.GetColorOfRGB(243, 251, 247), Graphics.GetColorOfRGB(151, 248, DLGID_TICKET), 0f);
+				int[] enemyBox = apdat_.DrawGradationBox(g, (float)(enemyCaption[0] + 9), (float)(enemyCaption[1] + enemyCaption[3] + 1), (float)boxW, (float)boxH, Graphics.GetColorOfRGB(158, 183, 171), Graphics.GetColorOfRGB(243, 251, 247), Graphics.GetColorOfRGB(243, 251, 247), Graphics.GetColorOfRGB(151, 248, 200), 0f);
 				g.SetRenderMode(0, 255, 0);
 				int labelSize = 10;
 				if (!main.AppData.IsJapaneseStyle()) {
@@ -158,7 +158,7 @@ namespace form
 
 				// player side
 				g.SetRenderMode(1, 222, 33);
-				int[] myCaption = apdat_.FillCaption2(g, panel[0] + panel[2] + 3 - captionW, top + 2, captionW, captionH, Graphics.GetColorOfRGB(KIGYOU_SKILL_LIST_STEP_X, 207, 239), Graphics.GetColorOfRGB(77, 150, 207));
+				int[] myCaption = apdat_.FillCaption2(g, panel[0] + panel[2] + 3 - captionW, top + 2, captionW, captionH, Graphics.GetColorOfRGB(162, 207, 239), Graphics.GetColorOfRGB(77, 150, 207));
 				g.SetRenderMode(0, 255, 0);
 				main.AppData.DrawStringBold(g, MyFormBase.LT("予算"), (float)(myCaption[0] + 18), (float)(myCaption[1] + 4), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, 10, true);
 				main.AppData.DrawStringBold(g, MyFormBase.LT("資金"), (float)(myCaption[0] + 18), (float)(myCaption[1] + 4 + 16), main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, 1, 10, true);
@@ -178,7 +178,7 @@ namespace form
 					apdat_.DrawNumDotImage(g, numType, sign, diff, string.Empty, myCaption[0] + myCaption[2], myCaption[1] + 11 + bounce, 0, 4);
 				}
 				g.SetRenderMode(1, 222, 33);
-				int[] myBox = apdat_.DrawGradationBox(g, (float)(myCaption[0] + 9), (float)(myCaption[1] + myCaption[3] + 1), (float)boxW, (float)boxH, Graphics.GetColorOfRGB(134, 132, 135), Graphics.GetColorOfRGB(189, 189, 189), Graphics.GetColorOfRGB(189, 189, 189), Graphics.GetColorOfRGB(KICHI_SOUBI_LIST_STEP_X, KICHI_SOUBI_LIST_STEP_X, KICHI_SOUBI_LIST_STEP_X), 0f);
+				int[] myBox = apdat_.DrawGradationBox(g, (float)(myCaption[0] + 9), (float)(myCaption[1] + myCaption[3] + 1), (float)boxW, (float)boxH, Graphics.GetColorOfRGB(134, 132, 135), Graphics.GetColorOfRGB(189, 189, 189), Graphics.GetColorOfRGB(189, 189, 189), Graphics.GetColorOfRGB(154, 154, 154), 0f);
 				g.SetRenderMode(0, 255, 0);
 				labelSize = 10;
 				if (!main.AppData.IsJapaneseStyle()) {
@@ -442,7 +442,7 @@ namespace form
 				if (Language.English()) {
 					fontSize = 32;
 				}
-				main.AppData.DrawStringBold(g, MyFormBase.LT("買収失敗…"), (float)(VIEW_W / 2), (float)textY, main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(255, 173, KIGYOU_SKILL_LIST_STEP_X), 66, fontSize, false);
+				main.AppData.DrawStringBold(g, MyFormBase.LT("買収失敗…"), (float)(VIEW_W / 2), (float)textY, main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(255, 173, 162), 66, fontSize, false);
 				surface.GameView.AddTouch(2);
 			} else if (type_ == 80) {
 				int valueFrame = GetAnimationFrame(frame_, 10, 2);
@@ -881,7 +881,7 @@ namespace form
 				java.util.Vector pageEquips = (java.util.Vector)categories.ElementAt(page_);
 				if (((java.util.Vector<object>)pageEquips).Size() <= 0) {
 					string emptyText = MyFormBase.LT("開発できる装備品がありません。\n企業買収をこなすと見つかるかも");
-					int[] message = apdat_.FillCaption2(g, (VIEW_W - 220) / 2, (VIEW_H - 50) / 2, 220f, 50f, Graphics.GetColorOfRGB(228, 241, 255), Graphics.GetColorOfRGB(123, KIGYOU_SKILL_LIST_STEP_X, 255));
+					int[] message = apdat_.FillCaption2(g, (VIEW_W - 220) / 2, (VIEW_H - 50) / 2, 220f, 50f, Graphics.GetColorOfRGB(228, 241, 255), Graphics.GetColorOfRGB(123, 162, 255));
 					TextLayout.Draw(g, emptyText, (float)(message[0] + 12), (float)message[1], (float)(message[2] - 24), (float)message[3], Graphics.GetColorOfRGB(54, 55, 55), 4, 34);
 					apdat_.resCom_.seb[41].DrawFrame(g, (float)(message[0] + message[2] - 10), (float)(message[1] + message[3] - 3), apdat_.resCom_.img, 0, -1);
 				}
@@ -1167,7 +1167,7 @@ namespace form
 				int panelH = 142;
 				int pictureW = 150;
 				int panelY = 40 + offsetY;
-				int[] rect = apdat_.DrawWindow05(g, 7 + offsetX, panelY, pictureW, panelH, main.AppData.COLOR_BLACK, Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(128, 128, 128), Graphics.GetColorOfRGB(212, 208, DLGID_TICKET), Graphics.GetColorOfRGB(255, 255, 255));
+				int[] rect = apdat_.DrawWindow05(g, 7 + offsetX, panelY, pictureW, panelH, main.AppData.COLOR_BLACK, Graphics.GetColorOfRGB(64, 64, 64), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(128, 128, 128), Graphics.GetColorOfRGB(212, 208, 200), Graphics.GetColorOfRGB(255, 255, 255));
 				resEvents_[eventId].seb[1].DrawFrame(g, (float)(rect[0] + 2), (float)(rect[1] + 2), resEvents_[eventId].img, 0, -1);
 				int[] header = apdat_.DrawWindow01(g, KIGYOU_SKILL_LIST_W + offsetX, panelY, infoW, 22f, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(255, 235, 215), Graphics.GetColorOfRGB(255, 190, 100));
 				rect = apdat_.DrawWindow01(g, KIGYOU_SKILL_LIST_W + offsetX, panelY + 18, infoW, panelH - 18, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(255, 235, 215), Graphics.GetColorOfRGB(255, 190, 100));
@@ -1416,7 +1416,7 @@ namespace form
 				int slideY = Graph.Easing(-10, 0, 10, frame_, 80);
 				int alpha = Graph.Easing(128, 255, 10, frame_, 80);
 				g.SetRenderMode(1, alpha, 255 - alpha);
-				int[] band = apdat_.FillCaption(g, 0, (VIEW_H - 112) / 2 + slideY, VIEW_W, 112, Graphics.GetColorOfRGB(GUIDE_BOOK_LIST_H, 115, 42));
+				int[] band = apdat_.FillCaption(g, 0, (VIEW_H - 112) / 2 + slideY, VIEW_W, 112, Graphics.GetColorOfRGB(166, 115, 42));
 				if (!main.AppData.IsWeakDrawDevice()) {
 					main.AppData.DrawGradation(g, (float)band[0], (float)(band[1] + 2), (float)band[2], (float)(band[3] - 4), Graphics.GetColorOfRGB(255, 231, 206), Graphics.GetColorOfRGB(255, 195, 107));
 				} else {
@@ -1594,7 +1594,7 @@ namespace form
 				panelY += Graph.Easing(10, 0, 10, fadeFrame, 80);
 				int alpha = Graph.Easing(0, 255, 10, fadeFrame, 80);
 				g.SetRenderMode(1, alpha, 255 - alpha);
-				int[] rect = apdat_.FillCaption2(g, (VIEW_W - panelW) / 2, panelY, panelW, panelH, Graphics.GetColorOfRGB(SOUBI_KYOUKA_LIST_W, 133, 31), Graphics.GetColorOfRGB(255, 170, 87));
+				int[] rect = apdat_.FillCaption2(g, (VIEW_W - panelW) / 2, panelY, panelW, panelH, Graphics.GetColorOfRGB(236, 133, 31), Graphics.GetColorOfRGB(255, 170, 87));
 				main.AppData.DrawGradation(g, (float)(rect[0] + 2), (float)(rect[1] + 2), (float)(rect[2] - 4), (float)((rect[3] - 4) / 2), Graphics.GetColorOfRGB(255, 205, 156), Graphics.GetColorOfRGB(255, 255, 255));
 				main.AppData.DrawGradation(g, (float)(rect[0] + 2), (float)(rect[1] + 2 + (rect[3] - 4) / 2), (float)(rect[2] - 4), (float)((rect[3] - 4) / 2), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(255, 205, 156));
 				data.KichiEquipData kichiEquip = apdat_.kichiEquipData_[value1_];

@@ -958,7 +958,7 @@ namespace form{
 					SyumiData tempD = (SyumiData)ary1_.ElementAt(i);
 
 					int[] r2 = apdat_.FillCaption3(g, tempX, tempY2, 174, 61, Graphics.GetColorOfRGB(13, 56, 15), Graphics.GetColorOfRGB(53, 197, 123), AppData.COLOR_WHITE);
-					AppData.DrawGradation(g, r2[0] + 2, r2[1] + 2, r2[2] - 4, 16, Graphics.GetColorOfRGB(181, 246, DLGID_TICKET), Graphics.GetColorOfRGB(115, 255, 140));
+					AppData.DrawGradation(g, r2[0] + 2, r2[1] + 2, r2[2] - 4, 16, Graphics.GetColorOfRGB(181, 246, 200), Graphics.GetColorOfRGB(115, 255, 140));
 					g.SetColor(53, 197, 123);
 					g.FillRect(r2[0] + 2, r2[1] + 2 + 16, r2[2] - 4, 1);
 					g.SetColor(AppData.COLOR_BLACK);

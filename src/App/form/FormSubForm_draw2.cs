@@ -419,7 +419,7 @@ public partial class SubForm : MyFormBase
 				int caposY = tabY - tabH - 1;
 
 				int col10 = Graphics.GetColorOfRGB( 0, 39, 250 );
-				int col11 = Graphics.GetColorOfRGB( 0, 129, SOUBI_KYOUKA_LIST_W );
+				int col11 = Graphics.GetColorOfRGB( 0, 129, 236 );
 
 				if ( i != page_ )
 				{
@@ -561,7 +561,7 @@ public partial class SubForm : MyFormBase
 							Graphics.GetColorOfRGB( 102, 102, 222 ),
 							Graphics.GetColorOfRGB( 255, 255, 255 ),
 							Graphics.GetColorOfRGB( 0, 39, 250 ),
-							Graphics.GetColorOfRGB( 0, 219, SOUBI_KYOUKA_LIST_W ) );
+							Graphics.GetColorOfRGB( 0, 219, 236 ) );
 					}
 					else
 					{
@@ -804,7 +804,7 @@ public partial class SubForm : MyFormBase
 
 					int col0 = Graphics.GetColorOfRGB( 128, 128, 128 );
 					int col1 = Graphics.GetColorOfRGB( 128, 128, 128 );
-					int col2 = Graphics.GetColorOfRGB( 212, 208, DLGID_TICKET );
+					int col2 = Graphics.GetColorOfRGB( 212, 208, 200 );
 
 					StageData item = null;
 					string num = string.Empty;

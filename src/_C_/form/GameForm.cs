@@ -239,9 +239,9 @@ namespace form
 					if(price != -1){
 						string mes1 = YEN(price);
 						if(price > apdat_.GetMoney()){
-							g.SetColor(Graphics.GetColorOfRGB(SCALE_MAX_DEFFALT, 0, 0));
+							g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
 						}else{
-							g.SetColor(Graphics.GetColorOfRGB(0, SCALE_MAX_DEFFALT, SCALE_MAX_DEFFALT));
+							g.SetColor(Graphics.GetColorOfRGB(0, 200, 200));
 						}
 						g.DrawString(LF("10,,"), mes1, x2+w1-8, _VIEW_H-18, 4);
 					}

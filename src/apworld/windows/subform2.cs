@@ -65,7 +65,7 @@ namespace form
 				else
 				{
 					string message = LT("ランキング登録がありません。");
-					int[] captionRect = apdat_.FillCaption2(g, (VIEW_W - 208) / 2, (VIEW_H - 50) / 2, 208f, 50f, kairo.unity.ui.Graphics.GetColorOfRGB(228, 241, 255), kairo.unity.ui.Graphics.GetColorOfRGB(123, KIGYOU_SKILL_LIST_STEP_X, 255));
+					int[] captionRect = apdat_.FillCaption2(g, (VIEW_W - 208) / 2, (VIEW_H - 50) / 2, 208f, 50f, kairo.unity.ui.Graphics.GetColorOfRGB(228, 241, 255), kairo.unity.ui.Graphics.GetColorOfRGB(123, 162, 255));
 					kairo.unity.ui.TextLayout.Draw(g, message, captionRect[0], captionRect[1], captionRect[2], captionRect[3], kairo.unity.ui.Graphics.GetColorOfRGB(54, 55, 55), 4, 34);
 					apdat_.resCom_.seb[41].DrawFrame(g, captionRect[0] + captionRect[2] - 10, captionRect[1] + captionRect[3] - 3, apdat_.resCom_.img, 0, -1);
 				}
@@ -233,7 +233,7 @@ namespace form
 				if (ary1_.Size() <= 0)
 				{
 					string message = kairo.unity.util.StringUtil.Replace(LT("バトルをこなしたり\n福引で見つかるかも"), data.EquipData.TYPE_NAME[page_]);
-					int[] captionRect = apdat_.FillCaption2(g, (VIEW_W - 208) / 2, (VIEW_H - 50) / 2, 208f, 50f, kairo.unity.ui.Graphics.GetColorOfRGB(228, 241, 255), kairo.unity.ui.Graphics.GetColorOfRGB(123, KIGYOU_SKILL_LIST_STEP_X, 255));
+					int[] captionRect = apdat_.FillCaption2(g, (VIEW_W - 208) / 2, (VIEW_H - 50) / 2, 208f, 50f, kairo.unity.ui.Graphics.GetColorOfRGB(228, 241, 255), kairo.unity.ui.Graphics.GetColorOfRGB(123, 162, 255));
 					kairo.unity.ui.TextLayout.Draw(g, message, captionRect[0], captionRect[1], captionRect[2], captionRect[3], kairo.unity.ui.Graphics.GetColorOfRGB(54, 55, 55), 4, 34);
 					apdat_.resCom_.seb[41].DrawFrame(g, captionRect[0] + captionRect[2] - 10, captionRect[1] + captionRect[3] - 3, apdat_.resCom_.img, 0, -1);
 				}
@@ -952,7 +952,7 @@ namespace form
 				int frameW = 286;
 				int frameH = listViewH_ + 14;
 				int[] frameRect = apdat_.FillCaption(g, (VIEW_W - frameW) / 2, 39, frameW, frameH, kairo.unity.ui.Graphics.GetColorOfRGB(79, 73, 143));
-				AppData.DrawGradation(g, frameRect[0] + 1, frameRect[1] + 1, frameRect[2] - 2, frameRect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(221, 217, 255), kairo.unity.ui.Graphics.GetColorOfRGB(172, GUIDE_BOOK_LIST_H, 228));
+				AppData.DrawGradation(g, frameRect[0] + 1, frameRect[1] + 1, frameRect[2] - 2, frameRect[3] - 2, kairo.unity.ui.Graphics.GetColorOfRGB(221, 217, 255), kairo.unity.ui.Graphics.GetColorOfRGB(172, 166, 228));
 				int listTop = 46;
 				int listLeft = frameRect[0] + 18;
 				int viewRows = numMaxViewH_;

@@ -1470,8 +1470,8 @@ namespace form
 							EquipData ed = human.human_.GetBodyEquipData();
 
 							if( ed != null ) {
-								if ( ed.Check( 8 ) && !apdat_.CheckAlreadyEvent( FEED_IN_OUT_FRAME ) ) {
-									apdat_.ExecEvent( FEED_IN_OUT_FRAME , null , null );
+								if ( ed.Check( 8 ) && !apdat_.CheckAlreadyEvent( 30 ) ) {
+									apdat_.ExecEvent( 30 , null , null );
 								}
 								
 								if( ed.Check( 16 ) && !apdat_.CheckAlreadyEvent( 31 ) )

@@ -855,7 +855,7 @@ namespace main
 						}
 						else if (c[4] == 2)
 						{
-							cl = Graphics.GetColorOfRGB(98, RESCOM_SEB_STR_KYODAIKA, 255);
+							cl = Graphics.GetColorOfRGB(98, 229, 255);
 						}
 						else if (c[4] == 4)
 						{
@@ -875,8 +875,8 @@ namespace main
 						}
 						int areaValue = c[1];
 						int offset = c[3];
-						DrawFillGaugeBar(g, c[5] - 61, c[6], 122, 12, areaValue, offset, Graphics.GetColorOfRGB(255, 255, 210), cl, Graphics.GetColorOfRGB(RESBODY_BANZAI_U, 
-							RESBODY_BANZAI_U, RESBODY_BANZAI_U));
+						DrawFillGaugeBar(g, c[5] - 61, c[6], 122, 12, areaValue, offset, Graphics.GetColorOfRGB(255, 255, 210), cl, Graphics.GetColorOfRGB(168, 
+							168, 168));
 						break;
 					}
 					

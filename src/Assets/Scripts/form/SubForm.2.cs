@@ -109,7 +109,7 @@ namespace form
 
 				frame_ = (frame_ + 1) % int.MaxValue;
 				if (frame_ == 1) {
-					apdat_.ExecEvent (KICHI_SOUBI_LIST_W);
+					apdat_.ExecEvent (153);
 					return true;
 				}
 

@@ -35,7 +35,7 @@ namespace form {
 					int x_=(VIEW_W-cap_w_)/2;
 					int y_=38+(cap_h_+1)*i+(VIEW_H+22-240)/2;
 					if(od_.state_!=1){
-						g.SetRenderMode(1,DLGID_TICKET,55);
+						g.SetRenderMode(1,200,55);
 					}
 					int[] data_ =apdat_.FillCaption3(g,x_,y_,cap_w_,cap_h_,
 						Graphics.GetColorOfRGB(80,105,83),Graphics.GetColorOfRGB(148,208,227),Graphics.GetColorOfRGB(66,188,227));
@@ -119,7 +119,7 @@ namespace form {
 							131072|(i*100)+2,TouchOption.Create(4).Margin(10,10, 10, 10));
 
 						data_ =apdat_.FillCaption3(g,data_[0]-52+2,data_[1]+(data_[3]-28)/2,52,28,
-							AppData.COLOR_RED,AppData.COLOR_WHITE,Graphics.GetColorOfRGB(DLGID_TICKET,53,(84)));
+							AppData.COLOR_RED,AppData.COLOR_WHITE,Graphics.GetColorOfRGB(200,53,(84)));
 						TextLayout.Draw(g,LT("中断"),data_[0],data_[1],data_[2],data_[3],AppData.COLOR_WHITE,0,34);
 						GameView.AddTouch(g,35,data_[0],data_[1],(84),17,
 							131072|(i*100)+4,TouchOption.Create(4).Margin(10,10,10,10));
@@ -662,7 +662,7 @@ namespace form {
 
 				int w_=anm_*(80-2)/100;
 				g.ClipRect(data2_[0]+1,data2_[1]+1,w_,(data2_[3]-2),true);
-				AppData.DrawGradation(g,data2_[0]+1,data2_[1]+1,data2_[2]-2,data2_[3]-2,Graphics.GetColorOfRGB(30,SOUBI_KYOUKA_LIST_W,KICHI_SOUBI_LIST_W),Graphics.GetColorOfRGB(32,195,239),0f);
+				AppData.DrawGradation(g,data2_[0]+1,data2_[1]+1,data2_[2]-2,data2_[3]-2,Graphics.GetColorOfRGB(30,236,153),Graphics.GetColorOfRGB(32,195,239),0f);
 				g.PopClip();
 
 
@@ -710,7 +710,7 @@ namespace form {
 				int captionH_ =24;
 				int[] data2_ =apdat_.DrawWindow05(g,(VIEW_W-223)/2,60-captionH_,223,
 						captionH_,
-						AppData.COLOR_BLACK,Graphics.GetColorOfRGB(64,64,64),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(128,128,128),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(129,SOUBI_KYOUKA_LIST_W,150));
+						AppData.COLOR_BLACK,Graphics.GetColorOfRGB(64,64,64),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(128,128,128),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(129,236,150));
 
 				g.SetColor(AppData.COLOR_BLACK);
 				g.DrawString(LT("スポット名"),data2_[0]+6,data2_[1]+data2_[3]/2,32);
@@ -810,7 +810,7 @@ namespace form {
 
 					int[] data2_ =apdat_.DrawWindow05(g,px_,py_,240,
 						24,
-						AppData.COLOR_BLACK,Graphics.GetColorOfRGB(64,64,64),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(128,128,128),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(129,SOUBI_KYOUKA_LIST_W,150));
+						AppData.COLOR_BLACK,Graphics.GetColorOfRGB(64,64,64),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(128,128,128),Graphics.GetColorOfRGB(255,255,255),Graphics.GetColorOfRGB(129,236,150));
 
 					g.SetColor(AppData.COLOR_BLUE);
 					g.DrawString(LF("10,,"),cd_.name_,
@@ -1395,7 +1395,7 @@ namespace form {
 				int alpha_=Graph.Easing(64,255,10,v_,80);
 				g.SetRenderMode(1,alpha_,255-alpha_);
 				int[] data_=apdat_.DrawGradationBox(g,x_,y_,w_,h_,
-					Graphics.GetColorOfRGB(0,GUIDE_BOOK_LIST_H,66),
+					Graphics.GetColorOfRGB(0,166,66),
 					AppData.COLOR_WHITE,
 					Graphics.GetColorOfRGB(172,255,206),
 					Graphics.GetColorOfRGB(55,255,135),0f);

@@ -436,7 +436,7 @@ namespace form {
                     baseY -= baseY + windowH - (VIEW_H - 22);
                 }
 
-                int[] rect2 = apdat_.FillCaption2(g, baseX, baseY, windowW, windowH, Graphics.GetColorOfRGB(79, 128, 78), Graphics.GetColorOfRGB(114, DLGID_TICKET, 112));
+                int[] rect2 = apdat_.FillCaption2(g, baseX, baseY, windowW, windowH, Graphics.GetColorOfRGB(79, 128, 78), Graphics.GetColorOfRGB(114, 200, 112));
                 g.SetColor(135, 255, KICHI_SOUBI_LIST_W);
                 g.FillRect(rect2[0] + 3, rect2[1] + 2, rect2[2] - 6, 18);
                 g.SetColor(104, 126, 101);

@@ -562,9 +562,9 @@ public void DrawStageTime(Graphics g,int left) {
 		DrawFillGaugeBarGradation(g,r[0]+20,r[1]+18,62,10,
 							  rest_num,
 							  kill_num,
-							  Graphics.GetColorOfRGB(0x50,0x50,RESBODY_USE_KIGYOU_SKILL_D),
-							  Graphics.GetColorOfRGB(0xf8,RESBODY_GUARD_R,0x4d),
-							  Graphics.GetColorOfRGB(RESCOM_SEB_BAISYUU_ICON_SKILL,0x7b,0x49),
+							  Graphics.GetColorOfRGB(0x50,0x50,178),
+							  Graphics.GetColorOfRGB(0xf8,173,0x4d),
+							  Graphics.GetColorOfRGB(183,0x7b,0x49),
 							  Graphics.GetColorOfRGB(0x0d,0x13,0x29));
     }
 
@@ -593,11 +593,11 @@ public int[] DrawTitleBox(Graphics g,string title,int x,int y,int w,int h,
 	int sx = x-w/2;
 
 	g.SetColor(edge_color);
-	g.SetRenderMode(1,70,RESCOM_SEB_BAISYUU_FUKIDASHI);
+	g.SetRenderMode(1,70,185);
 	FillArcRect(g,sx+3,y+3,w,h,h/2);
-	g.SetRenderMode(1,70,RESCOM_SEB_BAISYUU_FUKIDASHI);
+	g.SetRenderMode(1,70,185);
 	FillArcRect(g,sx+2,y+2,w,h,h/2);
-	g.SetRenderMode(1,70,RESCOM_SEB_BAISYUU_FUKIDASHI);
+	g.SetRenderMode(1,70,185);
 	FillArcRect(g,sx+1,y+1,w,h,h/2);
 	g.SetRenderMode(0,255,0);
 	FillArcRect(g,sx,y,w,h,h/2);
@@ -708,7 +708,7 @@ public int[] DrawBuildBack(Graphics g,int x,int y,int w,int h,bool focus) {
 
 public int[] DrawBuildBack(Graphics g,int x,int y,int w,int h,bool focus,
 					 bool edge1) {
-	return DrawBuildBack( g,x,y,w,h,focus,edge1,Graphics.GetColorOfRGB( RESCOM_SEB_STR_OKUJYOU,0xf2,RESCOM_SEB_STR_SYUMI ),COLOR_WHITE );
+	return DrawBuildBack( g,x,y,w,h,focus,edge1,Graphics.GetColorOfRGB( 198,0xf2,213 ),COLOR_WHITE );
 }
 
 
@@ -720,17 +720,17 @@ public int[] DrawBuildBack(Graphics g,int x,int y,int w,int h,bool focus,
 				DrawBox(g,x,y,w,h,edge_color);
 			}
 			DrawBox(g,x+1,y+1,w-2,h-2,edge_color2);
-			g.SetColor(Graphics.GetColorOfRGB(0xff,0xff,RESCOM_SEB_STR_FRIEND));
+			g.SetColor(Graphics.GetColorOfRGB(0xff,0xff,162));
 			g.FillRect(x+3,y+3,w-6,h-6);
 		} else if( edge1 ) {
 			FillRect3(g,x,y,w,h,
 					  edge_color,
 					  edge_color2,
-					  Graphics.GetColorOfRGB(0xff,0xff,RESCOM_SEB_STR_FRIEND));
+					  Graphics.GetColorOfRGB(0xff,0xff,162));
 		} else {
 			FillRect2(g,x+1,y+1,w-2,h-2,
 					  edge_color2,
-					  Graphics.GetColorOfRGB(0xff,0xff,RESCOM_SEB_STR_FRIEND));
+					  Graphics.GetColorOfRGB(0xff,0xff,162));
 		}
 	} else {
 		if( !AppData.IsWeakDrawDevice() ) {
@@ -766,13 +766,13 @@ public int[] DrawBuildBackDisable(Graphics g,int x,int y,int w,int h,
 					   bool edge1) {
 	if( !AppData.IsWeakDrawDevice() ) {
 		if( edge1 ) {
-			DrawBox(g,x,y,w,h,Graphics.GetColorOfRGB(RESCOM_SEB_STR_OKUJYOU,0xf2,RESCOM_SEB_STR_SYUMI));
+			DrawBox(g,x,y,w,h,Graphics.GetColorOfRGB(198,0xf2,213));
 		}
 		DrawBox(g,x+1,y+1,w-2,h-2,COLOR_WHITE);
         return FillCaption(g, x + 3, y + 3, w - 6, h - 6, Graphics.GetColorOfRGB(0x4e, 0x4e, 0x4e));
 	} else if( edge1 ) {
       return FillCaption3(g,x,y,w,h,
-					  Graphics.GetColorOfRGB(RESCOM_SEB_STR_OKUJYOU,0xf2,RESCOM_SEB_STR_SYUMI),
+					  Graphics.GetColorOfRGB(198,0xf2,213),
 					  COLOR_WHITE,
 					  Graphics.GetColorOfRGB(0x4e,0x4e,0x4e) );
 	} else {

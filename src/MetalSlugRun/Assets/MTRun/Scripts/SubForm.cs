@@ -479,7 +479,7 @@ namespace form
 				int noiseFrame = GetAnimationFrame(frame_, 10, 1);
 				int talkFrame = GetAnimationFrame(frame_, 10, 3);
 				int eventId = eventIds_[0];
-				AppData.DrawGradation(g, 0f, 20f, VIEW_W, VIEW_H - 36, Graphics.GetColorOfRGB(84, 172, SOUBI_KYOUKA_LIST_W), Graphics.GetColorOfRGB(255, 255, 255));
+				AppData.DrawGradation(g, 0f, 20f, VIEW_W, VIEW_H - 36, Graphics.GetColorOfRGB(84, 172, 236), Graphics.GetColorOfRGB(255, 255, 255));
 				apdat_.DrawSebRepeat(g, 0, 0, resEvents_[eventId].seb[9], 0, (VIEW_W - 260) / 2, VIEW_H);
 				apdat_.DrawSebRepeat(g, VIEW_W - (VIEW_W - 260) / 2, 0, resEvents_[eventId].seb[9], 0, (VIEW_W - 260) / 2, VIEW_H);
 				DrawTVWaku(g, 0, 0, VIEW_W, VIEW_H, resEvents_[eventId].seb[1]);
@@ -520,7 +520,7 @@ namespace form
 					memberX -= 16;
 				}
 				g.PopClip();
-				int[] caption = apdat_.FillCaption3(g, baseX + sprites[1][6], baseY + sprites[1][7], sprites[1][4], sprites[1][5], Graphics.GetColorOfRGB(255, 228, 82), Graphics.GetColorOfRGB(241, KIGYOU_SKILL_LIST_STEP_X, 138), Graphics.GetColorOfRGB(255, 250, 211));
+				int[] caption = apdat_.FillCaption3(g, baseX + sprites[1][6], baseY + sprites[1][7], sprites[1][4], sprites[1][5], Graphics.GetColorOfRGB(255, 228, 82), Graphics.GetColorOfRGB(241, 162, 138), Graphics.GetColorOfRGB(255, 250, 211));
 				string title = StringUtil.Replace(LT("<0>　第<1>話"), stageData.GetStageGroupData().GetName() + "\t" + JString.ValueOf(stageData.GetStageIndex() + 1));
 				TextLayout.Draw(g, title, (float)(caption[0] + 4), (float)caption[1], (float)(caption[2] - 8), (float)caption[3], AppData.COLOR_BLACK, 0, 34);
 				AppData.DrawStringBold(g, LT("スタート！！"), (float)(caption[0] + caption[2] / 2), (float)(caption[1] + caption[3] + 10), AppData.COLOR_BLUE, AppData.COLOR_WHITE, 2, 18, false);
@@ -572,7 +572,7 @@ namespace form
 				int fadeFrame = GetAnimationFrame(frame_, 10, 4);
 				int touchFrame = GetAnimationFrame(frame_, 10, 6);
 				int eventId = eventIds_[0];
-				AppData.DrawGradation(g, 0f, 20f, VIEW_W, VIEW_H - 36, Graphics.GetColorOfRGB(84, 172, SOUBI_KYOUKA_LIST_W), Graphics.GetColorOfRGB(255, 255, 255));
+				AppData.DrawGradation(g, 0f, 20f, VIEW_W, VIEW_H - 36, Graphics.GetColorOfRGB(84, 172, 236), Graphics.GetColorOfRGB(255, 255, 255));
 				apdat_.DrawSebRepeat(g, 0, 0, resEvents_[eventId].seb[9], 0, (VIEW_W - 260) / 2, VIEW_H);
 				apdat_.DrawSebRepeat(g, VIEW_W - (VIEW_W - 260) / 2, 0, resEvents_[eventId].seb[9], 0, (VIEW_W - 260) / 2, VIEW_H);
 				DrawTVWaku(g, 0, 0, VIEW_W, VIEW_H, resEvents_[eventId].seb[1]);
@@ -662,7 +662,7 @@ namespace form
 				{
 					g.SetRenderMode(0, 255, 0);
 				}
-				int[] caption = apdat_.FillCaption3(g, baseX + sprites[1][6], baseY + sprites[1][7], sprites[1][4], sprites[1][5], Graphics.GetColorOfRGB(255, 228, 82), Graphics.GetColorOfRGB(241, KIGYOU_SKILL_LIST_STEP_X, 138), Graphics.GetColorOfRGB(255, 250, 211));
+				int[] caption = apdat_.FillCaption3(g, baseX + sprites[1][6], baseY + sprites[1][7], sprites[1][4], sprites[1][5], Graphics.GetColorOfRGB(255, 228, 82), Graphics.GetColorOfRGB(241, 162, 138), Graphics.GetColorOfRGB(255, 250, 211));
 				string title = StringUtil.Replace(LT("<0>　第<1>話"), stageData.GetStageGroupData().GetName() + "\t" + JString.ValueOf(stageData.GetStageIndex() + 1));
 				TextLayout.Draw(g, title, (float)(caption[0] + 4), (float)caption[1], (float)(caption[2] - 8), (float)caption[3], AppData.COLOR_BLACK, 0, 34);
 				sprites = resEvents_[eventId].seb[4].GetSprites(0);
@@ -724,7 +724,7 @@ namespace form
 				g.SetColor(AppData.COLOR_BLACK);
 				g.FillRect(0f, VIEW_H - 2, (float)VIEW_W, 4f);
 				int eventId = eventIds_[0];
-				AppData.DrawGradation(g, 0f, 20f, VIEW_W, VIEW_H - 36, Graphics.GetColorOfRGB(84, 172, SOUBI_KYOUKA_LIST_W), Graphics.GetColorOfRGB(255, 255, 255));
+				AppData.DrawGradation(g, 0f, 20f, VIEW_W, VIEW_H - 36, Graphics.GetColorOfRGB(84, 172, 236), Graphics.GetColorOfRGB(255, 255, 255));
 				apdat_.DrawSebRepeat(g, 0, 0, resEvents_[eventId].seb[9], 0, (VIEW_W - 260) / 2, VIEW_H);
 				apdat_.DrawSebRepeat(g, VIEW_W - (VIEW_W - 260) / 2, 0, resEvents_[eventId].seb[9], 0, (VIEW_W - 260) / 2, VIEW_H);
 				DrawTVWaku(g, 0, 0, VIEW_W, VIEW_H, resEvents_[eventId].seb[1]);
@@ -830,7 +830,7 @@ namespace form
 					}
 					apdat_.DrawNumImagePlusMinus(g, 21, apdat_.GetScoreBonusPercent() * apdat_.currentStage_.score_ / 100L, string.Empty, barX + 4 + barW / 2 + numW / 2, numY, 0, 32);
 				}
-				int[] caption = apdat_.FillCaption3(g, baseX + sprites[1][6], baseY + sprites[1][7], sprites[1][4], sprites[1][5], Graphics.GetColorOfRGB(255, 228, 82), Graphics.GetColorOfRGB(241, KIGYOU_SKILL_LIST_STEP_X, 138), Graphics.GetColorOfRGB(255, 250, 211));
+				int[] caption = apdat_.FillCaption3(g, baseX + sprites[1][6], baseY + sprites[1][7], sprites[1][4], sprites[1][5], Graphics.GetColorOfRGB(255, 228, 82), Graphics.GetColorOfRGB(241, 162, 138), Graphics.GetColorOfRGB(255, 250, 211));
 				string title = StringUtil.Replace(LT("<0>　第<1>話"), currentStage.GetStageGroupData().GetName() + "\t" + JString.ValueOf(currentStage.GetStageIndex() + 1));
 				TextLayout.Draw(g, title, (float)(caption[0] + 4), (float)caption[1], (float)(caption[2] - 8), (float)caption[3], AppData.COLOR_BLACK, 0, 34);
 				resEvents_[eventId].seb[5].DrawFrame(g, VIEW_W / 2 - 14, VIEW_H - 19, resEvents_[eventId].img, 0, -1);
@@ -1164,7 +1164,7 @@ namespace form
 					{
 						noneText = LT("合体技がありません。\nバトルをこなすと見つかるかも");
 					}
-					int[] box = apdat_.FillCaption2(g, (VIEW_W - 208) / 2, (VIEW_H - 50) / 2, 208f, 50f, Graphics.GetColorOfRGB(228, 241, 255), Graphics.GetColorOfRGB(123, KIGYOU_SKILL_LIST_STEP_X, 255));
+					int[] box = apdat_.FillCaption2(g, (VIEW_W - 208) / 2, (VIEW_H - 50) / 2, 208f, 50f, Graphics.GetColorOfRGB(228, 241, 255), Graphics.GetColorOfRGB(123, 162, 255));
 					TextLayout.Draw(g, noneText, (float)box[0], (float)box[1], (float)box[2], (float)box[3], Graphics.GetColorOfRGB(54, 55, 55), 4, 34);
 					apdat_.resCom_.seb[41].DrawFrame(g, box[0] + box[2] - 10, box[1] + box[3] - 3, apdat_.resCom_.img, 0, -1);
 				}

@@ -188,7 +188,7 @@ namespace form
 					{
 						g.SetRenderMode(0, 128, 127);
 					}
-					int[] caption = apdat_.FillCaption3(g, buttonX, buttonY, buttonWidth, buttonHeight, Graphics.GetColorOfRGB(21, 108, 106), Graphics.GetColorOfRGB(208, 251, SOUBI_KYOUKA_LIST_W), Graphics.GetColorOfRGB(90, 233, 255));
+					int[] caption = apdat_.FillCaption3(g, buttonX, buttonY, buttonWidth, buttonHeight, Graphics.GetColorOfRGB(21, 108, 106), Graphics.GetColorOfRGB(208, 251, 236), Graphics.GetColorOfRGB(90, 233, 255));
 					if (enabled == false)
 					{
 						g.SetRenderMode(0, 255, 0);
@@ -264,7 +264,7 @@ namespace form
 					int[] caption = apdat_.FillCaption2(g, (VIEW_W-209)/2, offerY + 3, 209, 31, Graphics.GetColorOfRGB(34, 37, 33), Graphics.GetColorOfRGB(45, 45, 45));
 					apdat_.itemData_[value2_].Draw(g, offerX, offerY);
 					g.SetColor(AppData.COLOR_WHITE);
-					AppData.DrawStringBold(g, LT("オススメ！"), caption[0] + 40, caption[1] + 2, Graphics.GetColorOfRGB(KIGYOU_SKILL_LIST_STEP_X, 118, 22), AppData.COLOR_WHITE, 1, false);
+					AppData.DrawStringBold(g, LT("オススメ！"), caption[0] + 40, caption[1] + 2, Graphics.GetColorOfRGB(162, 118, 22), AppData.COLOR_WHITE, 1, false);
 					TextLayout.Draw(g, apdat_.itemData_[value2_].explainOsusume_, caption[0] + 40, caption[1] + 17, caption[2] - 40 - 4, 12, Graphics.GetColorOfRGB(188, 125, 16), 0, 1);
 					surface.GameView.AddTouch(g, 35, caption[0], caption[1], caption[2], caption[3], 0x200C8);
 				}// チケット
@@ -613,7 +613,7 @@ namespace form
 				int sx = 120 - boxWidth / 2;
 				int borderColor = Graphics.GetColorOfRGB(34, 34, 34);
 				int fillColor = Graphics.GetColorOfRGB(179, 179, 179);
-				int shadowColor = Graphics.GetColorOfRGB(0, KIGYOU_SKILL_LIST_STEP_X, 24);
+				int shadowColor = Graphics.GetColorOfRGB(0, 162, 24);
 				AppData.FillRect3(g, sx, sy, boxWidth, boxHeight, borderColor, fillColor, shadowColor);
 				AppData.DrawGradation(g, sx + 3, sy + 3, boxWidth - 6, boxHeight - 5, 0, 89 
 						, 15, 0, 151, 13);

@@ -1244,7 +1244,7 @@ namespace form
                     {
                         message = LT("巨大ロボがありません。\nバトルをこなすと見つかるかも");
                     }
-                    int[] caption = this.apdat_.FillCaption2(g, (VIEW_W - 0xd0) / 2, (VIEW_H - 50) / 2, 208f, 50f, Graphics.GetColorOfRGB(0xe4, 0xf1, 0xff), Graphics.GetColorOfRGB(0x7b, KIGYOU_SKILL_LIST_STEP_X, 0xff));
+                    int[] caption = this.apdat_.FillCaption2(g, (VIEW_W - 0xd0) / 2, (VIEW_H - 50) / 2, 208f, 50f, Graphics.GetColorOfRGB(0xe4, 0xf1, 0xff), Graphics.GetColorOfRGB(0x7b, 162, 0xff));
                     TextLayout.Draw(g, message, (float)(caption[0] + 12), (float)caption[1], (float)(caption[2] - 0x18), (float)caption[3], Graphics.GetColorOfRGB(0x36, 55, 55), 4, 0x22);
                     this.apdat_.resCom_.seb[0x29].DrawFrame(g, (float)((caption[0] + caption[2]) - 10), (float)((caption[1] + caption[3]) - 3), this.apdat_.resCom_.img, 0, -1);
                 }

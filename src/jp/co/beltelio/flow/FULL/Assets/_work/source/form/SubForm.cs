@@ -416,7 +416,7 @@ namespace form {
 				int wndH_ = 182;
 				
 				int[] rect2_ = apdat_.DrawCommandButton01(g, (string)null, (VIEW_W-wndW_)/2, rect_[1]+rect_[3]+(VIEW_H+22-240)/2+2, wndW_, wndH_, 
-					kairo.unity.ui.Graphics.GetColorOfRGB(77,77,77), kairo.unity.ui.Graphics.GetColorOfRGB(70,KIGYOU_SKILL_LIST_W,237), main.AppData.COLOR_WHITE, kairo.unity.ui.Graphics.GetColorOfRGB(217,235,251),  kairo.unity.ui.Graphics.GetColorOfRGB(194,223,249));
+					kairo.unity.ui.Graphics.GetColorOfRGB(77,77,77), kairo.unity.ui.Graphics.GetColorOfRGB(70,160,237), main.AppData.COLOR_WHITE, kairo.unity.ui.Graphics.GetColorOfRGB(217,235,251),  kairo.unity.ui.Graphics.GetColorOfRGB(194,223,249));
 				
 				//リーダー表示
 				
