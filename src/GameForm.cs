@@ -591,7 +591,7 @@ namespace form
 									ChipModel chipModel = this.apdat_.chipModels_[attachParentBuilding.GetModelId()];
 									int[] sprite = this.apdat_.resChip_.seb[attachParentBuilding.GetModel().seb_].GetSprite(attachParentBuilding.GetFrame(), childrenPosInfo[2]);
 									catchX += sprite[6] + GameForm.SCALE_MAX_ZENTAI;
-									catchY += sprite[7] + GameForm.STATE_ENLARGE;
+									catchY += sprite[7] + 10;
 									this.StartCatch(attachParentBuilding.GetMapChip(), catchX, catchY, 8);
 								}
 							}
@@ -615,7 +615,7 @@ namespace form
 									ChipModel chipModel = this.apdat_.chipModels_[attachParentBuilding.GetModelId()];
 									int[] sprite = this.apdat_.resChip_.seb[attachParentBuilding.GetModel().seb_].GetSprite(attachParentBuilding.GetFrame(), childrenPosInfo[2]);
 									catchX += sprite[6] + GameForm.SCALE_MAX_ZENTAI;
-									catchY += sprite[7] + GameForm.STATE_ENLARGE;
+									catchY += sprite[7] + 10;
 									this.StartCatch(attachParentBuilding.GetMapChip(), catchX, catchY, 2);
 									break;
 								}
@@ -793,7 +793,7 @@ namespace form
 													this.apdat_.save_.ints[4] = this.camX_ + this.GetGameWidth() / 2;
 													this.apdat_.save_.ints[5] = this.camY_ + this.GetGameHeight() / 2;
 													int enemyX = (int)this.focus_.x_;
-													int enemyY = (int)this.focus_.y_ - GameForm.STATE_ENLARGE - (int)this.focus_.z_;
+													int enemyY = (int)this.focus_.y_ - 10 - (int)this.focus_.z_;
 													if (enemyX - 5 <= this.apdat_.save_.ints[4] && this.apdat_.save_.ints[4] <= enemyX + 5 && enemyY - 5 <= this.apdat_.save_.ints[5] && this.apdat_.save_.ints[5] <= enemyY + 5)
 													{
 														this.canvas_.KeyClick(1048576);
@@ -812,7 +812,7 @@ namespace form
 													{
 														this.infoChip_ = null;
 													}
-                                                    else if (this.camX_ < targetCamX - GameForm.STATE_ENLARGE || targetCamX + GameForm.STATE_ENLARGE < this.camX_ || this.camY_ < targetCamY - GameForm.STATE_ENLARGE || targetCamY + GameForm.STATE_ENLARGE < this.camY_)
+                                                    else if (this.camX_ < targetCamX - 10 || targetCamX + 10 < this.camX_ || this.camY_ < targetCamY - 10 || targetCamY + 10 < this.camY_)
                                                     {
 														this.StartCatch3(touchedChip, infoX - (targetCamX - this.camX_), infoY - (targetCamY - this.camY_));
 													}

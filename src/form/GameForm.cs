@@ -30,7 +30,7 @@ namespace form
 				Human boss = apdat_.scene_.GetCenterMap().ExistBoss();
 				if (boss == null)
 				{
-					apdat_.save_.ints[9] = STATE_ENLARGE; //ﾊﾞﾄﾙ
+					apdat_.save_.ints[9] = 10; //ﾊﾞﾄﾙ
 				}
 				else
 				{
@@ -52,7 +52,7 @@ namespace form
 			}
 			apdat_.PlayBgm(apdat_.save_.ints[9]);
 			
-			errLine_ = STATE_ENLARGE;
+			errLine_ = 10;
 			
 			if (dialog_ != null)
 			{
@@ -164,7 +164,7 @@ namespace form
 			
 			errLine_ = 50;
 			
-			if (ItemData.GetItemData(134217728).GetStock() >= STATE_ENLARGE)
+			if (ItemData.GetItemData(134217728).GetStock() >= 10)
 			{
 				SubForm dialog = new SubForm(134);
 				return base.Push(dialog);
@@ -266,7 +266,7 @@ namespace form
 				if (catchHuman_ != null)
 				{
 					endX = (int)catchHuman_.x_;
-					endY = (int)catchHuman_.y_ - STATE_ENLARGE - (int)catchHuman_.z_;
+					endY = (int)catchHuman_.y_ - 10 - (int)catchHuman_.z_;
 				}
 				else if (state_ == 4)
 				{
@@ -769,7 +769,7 @@ namespace form
 						errLine_ = 310;
 						
 						apdat_.save_.ints[26]--;
-						apdat_.save_.ints[27] = STATE_ITEM_USE;
+						apdat_.save_.ints[27] = 12;
 						
 						// ﾊﾟｰﾄﾅｰｼｯﾌﾟのｲﾍﾞﾝﾄ
 						if (!apdat_.CheckAlreadyEvent(8))
@@ -1192,14 +1192,14 @@ namespace form
 								
 								// CheckPulseで最初の1回だけ反応する
 								// 指定した数値は邪魔になるので0に戻す
-								int rno = select_ % STATE_ENLARGE;
+								int rno = select_ % 10;
 								
 								select_ = 0;
 								
 								if (rno < apdat_.editResidents_[selectTeam_].Size())
 								{
 									Human h = apdat_.editResidents_[selectTeam_].ElementAt(rno);
-									SubForm dialog = new SubForm(STATE_ITEM_USE);
+									SubForm dialog = new SubForm(12);
 									dialog.human_ = h;
 									dialog.ary1_ = new Vector();
 									dialog.ary1_.AddElement(h);
@@ -1553,7 +1553,7 @@ namespace form
 											}
 											else
 											{
-												SubForm dialog = new SubForm(STATE_ITEM_USE);
+												SubForm dialog = new SubForm(12);
 												dialog.human_ = focus_;
 												dialog.ary1_ = new Vector();
 												dialog.ary1_.AddElement(focus_);
@@ -1737,11 +1737,11 @@ namespace form
 			{
 				errLine_ = 680;
 				
-				if (frame_ < STATE_ENLARGE)
+				if (frame_ < 10)
 				{
 					// 拡張前の待ち
 				}
-				else if (frame_ == STATE_ENLARGE)
+				else if (frame_ == 10)
 				{
 					Map m = apdat_.scene_.GetTownMap();
 					
@@ -2886,7 +2886,7 @@ namespace form
 				}
 				else if (menu == 32)
 				{
-					return base.Push(new SubForm(STATE_ENLARGE));
+					return base.Push(new SubForm(10));
 				}
 				else if (menu == 35)
 				{

@@ -166,8 +166,8 @@ namespace form
 							{
 								if (data.ItemData.GetItemData(1024).GetStock() <= 0)
 								{
-									apdat_.resInterface_.seb[80].DrawFrame(g, x2 + bw - 5, y2 - STATE_ITEM_USE, apdat_.resInterface_.img, 0, -1);
-									GameView.AddTouch(g, 40, x2 + bw - 5, y2 - STATE_ITEM_USE, 50, SCALE_MAX_ZENTAI, 135072,
+									apdat_.resInterface_.seb[80].DrawFrame(g, x2 + bw - 5, y2 - 12, apdat_.resInterface_.img, 0, -1);
+									GameView.AddTouch(g, 40, x2 + bw - 5, y2 - 12, 50, SCALE_MAX_ZENTAI, 135072,
 										TouchOption.Create(4).Margin(SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI));
 								}
 							}

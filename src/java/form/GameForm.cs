@@ -16,7 +16,7 @@ namespace form
         {
             long start = java.lang.JSystem.CurrentTimeMillis();
 
-            bool enlarge = apdat_.save_.ints[STATE_ENLARGE] != 0;
+            bool enlarge = apdat_.save_.ints[10] != 0;
             Map center_map = apdat_.scene_.GetCenterMap();
             int[] cur_cell_location = GetCurCellLocation();
             bool load0 = true;
@@ -344,8 +344,8 @@ namespace form
 
                             if (building != null && building.be_destruct_)
                             {
-                                brect = apdat_.GetBRectSeb(apdat_.resChip_.seb[STATE_ITEM_USE], bx, by, build_frame);
-                                apdat_.InsertGameObject(0, 21, model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth + 1, STATE_ITEM_USE, update_ % STATE_ITEM_USE, bx, by, 0);
+                                brect = apdat_.GetBRectSeb(apdat_.resChip_.seb[12], bx, by, build_frame);
+                                apdat_.InsertGameObject(0, 21, model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth + 1, 12, update_ % 12, bx, by, 0);
                             }
                             //建設中の時間表示
                             if (mapchip.GetParentXi() == -1 && building != null && building.IsConstructing() && !building.be_destruct_)
@@ -353,7 +353,7 @@ namespace form
                                 int add = 0;
                                 if (building.GetModel().sizeHeight_ == 1)
                                 {
-                                    add = STATE_ITEM_USE;
+                                    add = 12;
                                 }
 
                                 depth = isoy + add + DLGID_TESTLIMIT;
@@ -475,8 +475,8 @@ namespace form
 
                                             if (chip_model.type_ == 9 && apdat_.GetRank() >= mapchip.GetFrame())//蝶
                                             {
-                                                int ex = isox + 30 - STATE_ITEM_USE;
-                                                int ey = (isoy - 16) + ((apdat_.drawCounter_ / STATE_ENLARGE) % 2) - 30;
+                                                int ex = isox + 30 - 12;
+                                                int ey = (isoy - 16) + ((apdat_.drawCounter_ / 10) % 2) - 30;
                                                 apdat_.InsertGameObject(0, 4, 0, depth, 143, 0, ex, ey, zinfo[0], zinfo[1] + 2, zinfo[2], zinfo[3] + 2, z_sort, -1, alpha);
 
                                             }
@@ -500,10 +500,10 @@ namespace form
                                                 if (!kairo.unity.util.BitUtil.Check(apdat_.save_.ints[6], 2))
                                                 {
                                                     seb_index = 304;
-                                                    brect = apdat_.GetBRectSeb(apdat_.resChip_.seb[STATE_ITEM_USE], bx, by, frame);
-                                                    apdat_.InsertGameObject(0, 21, model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth + 1, STATE_ITEM_USE, update_ % STATE_ITEM_USE, bx, by - 60, 0);
-                                                    apdat_.InsertGameObject(0, 21, model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth + 1, STATE_ITEM_USE, update_ % STATE_ITEM_USE, bx + 60, by - 90, 0);
-                                                    apdat_.InsertGameObject(0, 21, model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth + 1, STATE_ITEM_USE, update_ % STATE_ITEM_USE, bx - 60, by - 90, 0);
+                                                    brect = apdat_.GetBRectSeb(apdat_.resChip_.seb[12], bx, by, frame);
+                                                    apdat_.InsertGameObject(0, 21, model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth + 1, 12, update_ % 12, bx, by - 60, 0);
+                                                    apdat_.InsertGameObject(0, 21, model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth + 1, 12, update_ % 12, bx + 60, by - 90, 0);
+                                                    apdat_.InsertGameObject(0, 21, model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth + 1, 12, update_ % 12, bx - 60, by - 90, 0);
                                                 }
                                             }
                                             //コンデンサ
@@ -521,7 +521,7 @@ namespace form
                                                 if (building.damageFrame_ > 0)
                                                 {
                                                     int lo = 0;
-                                                    int damageframe_sa = STATE_ITEM_USE - building.damageFrame_;
+                                                    int damageframe_sa = 12 - building.damageFrame_;
 
                                                     if (damageframe_sa < 6)
                                                     {
@@ -638,7 +638,7 @@ namespace form
                                             }
                                             else
                                             {
-                                                if (chip_model.type_ == 3 && ((draw_ / STATE_ENLARGE) % 2 == 1))
+                                                if (chip_model.type_ == 3 && ((draw_ / 10) % 2 == 1))
                                                 {
                                                     seb_index++;
                                                 }
@@ -717,12 +717,12 @@ namespace form
                                         }
                                         int bar_x = isox + 30 + x_plus;
                                         int bar_y = isoy - 36 + y_plus;
-                                        apdat_.InsertGameObject(0, STATE_ENLARGE, building.GetHpMax() * 10000 + building.hp_, bar_y + 116, 194, 0, bar_x, bar_y);
+                                        apdat_.InsertGameObject(0, 10, building.GetHpMax() * 10000 + building.hp_, bar_y + 116, 194, 0, bar_x, bar_y);
                                     }
                                     if (building != null && model.Check(1 << 24))//ballet
                                     {
                                         int icon_x = isox + 30;
-                                        int icon_y = isoy - 30 + (update_ / STATE_ENLARGE) % 2;
+                                        int icon_y = isoy - 30 + (update_ / 10) % 2;
                                         int depth = isoy;
 
                                         apdat_.InsertGameObject(2, 4, 0, depth, 82, 0, icon_x, icon_y, z_sort, 0, alpha);
@@ -753,7 +753,7 @@ namespace form
                                             exist = building.ExistDropObjectSozai();
                                         }
                                         int icon_x = bx + 30;
-                                        int icon_y = by - (apdat_.drawCounter_ / STATE_ENLARGE) % 2 - 18 * model.sizeHeight_;
+                                        int icon_y = by - (apdat_.drawCounter_ / 10) % 2 - 18 * model.sizeHeight_;
                                         if (model.GetWidthNum() == 2 && model.GetHeightNum() == 1)
                                         {
                                             icon_x = bx;
@@ -833,7 +833,7 @@ namespace form
 
                                         int param = building.GetParam(7);
                                         int sa = param - (int)building.taihouWait_;
-                                        apdat_.InsertGameObject(0, STATE_ENLARGE, param * 10000 + sa, depth + 116, 47, 2, icon_x, icon_y);
+                                        apdat_.InsertGameObject(0, 10, param * 10000 + sa, depth + 116, 47, 2, icon_x, icon_y);
                                     }
                                     if (state_ == 0)
                                     {
@@ -867,7 +867,7 @@ namespace form
                                                     }
                                                     else if (syouhin.state_ == 1)
                                                     {
-                                                        apdat_.InsertGameObject(2, 4, 0, depth, 202, 0, icon_x, icon_y + (update_ / STATE_ENLARGE) % 2, z_sort, 0, alpha);
+                                                        apdat_.InsertGameObject(2, 4, 0, depth, 202, 0, icon_x, icon_y + (update_ / 10) % 2, z_sort, 0, alpha);
                                                     }
                                                     else
                                                     {
@@ -898,7 +898,7 @@ namespace form
                                             }
                                             else if (syouhin.state_ == 1)
                                             {
-                                                apdat_.InsertGameObject(2, 4, 0, depth, 202, 0, icon_x, icon_y + (update_ / STATE_ENLARGE) % 2, z_sort, 0, alpha);
+                                                apdat_.InsertGameObject(2, 4, 0, depth, 202, 0, icon_x, icon_y + (update_ / 10) % 2, z_sort, 0, alpha);
                                             }
                                             else
                                             {
@@ -915,12 +915,12 @@ namespace form
                                         if (model != null && building != null && model.type_ == 16 && building.resident_ == null && !center_map.data_.Check(4))
                                         {
                                             int depth = isoy;
-                                            brect = apdat_.GetBRectSeb(apdat_.resChip_.seb[model.seb_], bx + 30, by + (apdat_.drawCounter_ / STATE_ENLARGE) % 2, mapchip.GetFrame());
+                                            brect = apdat_.GetBRectSeb(apdat_.resChip_.seb[model.seb_], bx + 30, by + (apdat_.drawCounter_ / 10) % 2, mapchip.GetFrame());
                                             if (BririlinMath.CheckHitRect(0, 0, VIEW_W, VIEW_H, brect[0], brect[1], brect[2], brect[3]))
                                             {
                                                 int icon_x = bx + 30;
-                                                int icon_y = by - (apdat_.drawCounter_ / STATE_ENLARGE) % 2 - 18 * model.sizeHeight_;
-                                                apdat_.InsertGameObject(2, 4, 0, depth + 102, STATE_ENLARGE, 0, icon_x, icon_y - 35, z_sort, 0, alpha);
+                                                int icon_y = by - (apdat_.drawCounter_ / 10) % 2 - 18 * model.sizeHeight_;
+                                                apdat_.InsertGameObject(2, 4, 0, depth + 102, 10, 0, icon_x, icon_y - 35, z_sort, 0, alpha);
                                                 apdat_.InsertGameObject(2, 4, 0, depth + 102, 82, 0, icon_x, icon_y, z_sort, 0, alpha);
                                             }
                                         }
@@ -1063,9 +1063,9 @@ namespace form
                             {
                                 int depth2 = y;
                                 int y_plus = 0;
-                                if (drop.frame_ < STATE_ENLARGE)
+                                if (drop.frame_ < 10)
                                 {
-                                    depth2 = Graph.Easing(y - SCALE_MAX_ZENTAI, y, STATE_ENLARGE, drop.frame_, 80);
+                                    depth2 = Graph.Easing(y - SCALE_MAX_ZENTAI, y, 10, drop.frame_, 80);
                                 }
                                 else
                                 {
@@ -1136,7 +1136,7 @@ namespace form
                         }
                         else if (drop.state_ == 0 && state_ == 0)
                         {
-                            apdat_.InsertGameObject(2, 4, 0, depth + 1, 82, 0, x, y - SCALE_MAX_ZENTAI - (apdat_.drawCounter_ / STATE_ENLARGE) % 2, 0);
+                            apdat_.InsertGameObject(2, 4, 0, depth + 1, 82, 0, x, y - SCALE_MAX_ZENTAI - (apdat_.drawCounter_ / 10) % 2, 0);
                         }
 
                     }
@@ -1174,7 +1174,7 @@ namespace form
                         y += -(wid - 1) * 15 / 2 - (hei) * 15 / 2;
                         if (state_ == 0 && building.fukidashiNo_ != AppData.FUKI.MAX)
                         {
-                            int[] brect = new int[] { x + 30, y + 29 + sky, 40 * 1, STATE_ENLARGE };
+                            int[] brect = new int[] { x + 30, y + 29 + sky, 40 * 1, 10 };
                             if (BririlinMath.CheckHitRect(0, 0, VIEW_W, VIEW_H, brect[0], brect[1], brect[2], brect[3]))
                             {
                                 apdat_.InsertGameObject(0, 0, building.fukidashiTime_, y + 60, 79, (int)(building.fukidashiNo_), x + 30, y + 29 + sky, 0);
@@ -1182,7 +1182,7 @@ namespace form
                         }
                         else if (building.michiganai_)
                         {
-                            int[] brect = new int[] { x + 30, y + 29 + sky, 39 * 1, STATE_ENLARGE };
+                            int[] brect = new int[] { x + 30, y + 29 + sky, 39 * 1, 10 };
                             if (BririlinMath.CheckHitRect(0, 0, VIEW_W, VIEW_H, brect[0], brect[1], brect[2], brect[3]))
                             {
                                 apdat_.InsertGameObject(0, 0, building.fukidashiTime_, y + 60 + 500, 79, 32, x + 30, y + 29 + sky);
@@ -1239,7 +1239,7 @@ namespace form
                                 if (human.dir_ == 0)
                                 {
                                     dir_spr = 3;
-                                    if (veh_data.Check(STATE_ITEM_USE))
+                                    if (veh_data.Check(12))
                                     {
                                         dir_spr = 0;
                                     }
@@ -1247,7 +1247,7 @@ namespace form
                                 else if (human.dir_ == 1)
                                 {
                                     dir_spr = 0;
-                                    if (veh_data.Check(STATE_ITEM_USE))
+                                    if (veh_data.Check(12))
                                     {
                                         dir_spr = 1;
                                     }
@@ -1255,7 +1255,7 @@ namespace form
                                 else if (human.dir_ == 2)
                                 {
                                     dir_spr = 1;
-                                    if (veh_data.Check(STATE_ITEM_USE))
+                                    if (veh_data.Check(12))
                                     {
                                         dir_spr = 2;
                                     }
@@ -1263,7 +1263,7 @@ namespace form
                                 else if (human.dir_ == 3)
                                 {
                                     dir_spr = 2;
-                                    if (veh_data.Check(STATE_ITEM_USE))
+                                    if (veh_data.Check(12))
                                     {
                                         dir_spr = 3;
                                     }
@@ -1277,7 +1277,7 @@ namespace form
                                 if (human.dir_ == 0)
                                 {
                                     dir_spr = 1;
-                                    if (veh_data.Check(STATE_ITEM_USE))
+                                    if (veh_data.Check(12))
                                     {
                                         dir_spr = 0;
                                     }
@@ -1285,7 +1285,7 @@ namespace form
                                 else if (human.dir_ == 1)
                                 {
                                     dir_spr = 2;
-                                    if (veh_data.Check(STATE_ITEM_USE))
+                                    if (veh_data.Check(12))
                                     {
                                         dir_spr = 1;
                                     }
@@ -1293,7 +1293,7 @@ namespace form
                                 else if (human.dir_ == 2)
                                 {
                                     dir_spr = 3;
-                                    if (veh_data.Check(STATE_ITEM_USE))
+                                    if (veh_data.Check(12))
                                     {
                                         dir_spr = 2;
                                     }
@@ -1301,7 +1301,7 @@ namespace form
                                 else if (human.dir_ == 3)
                                 {
                                     dir_spr = 0;
-                                    if (veh_data.Check(STATE_ITEM_USE))
+                                    if (veh_data.Check(12))
                                     {
                                         dir_spr = 3;
                                     }
@@ -1346,7 +1346,7 @@ namespace form
                                         int sh_y = (int)human.y_ + camera_sod_y;
                                         apdat_.InsertGameObject(0, 24, veh_paint[1], sh_y, 0, 0, sh_x, sh_y, 0, -1, 255);
                                     }
-                                    apdat_.InsertGameObject(0, STATE_ITEM_USE, upcast, veh_paint[2] + kk, vp, offset, v_x, v_y, v_z[0], v_z[1], v_z[2], v_z[3], 0);
+                                    apdat_.InsertGameObject(0, 12, upcast, veh_paint[2] + kk, vp, offset, v_x, v_y, v_z[0], v_z[1], v_z[2], v_z[3], 0);
                                 }
                             }
                         }

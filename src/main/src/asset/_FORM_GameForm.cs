@@ -116,7 +116,7 @@ public partial class GameForm : MyFormBase {
 		errFunc_ = 2;
 		errLine_ = 0;
 		
-		bool enlarge = !(apdat_.save_.ints[STATE_ENLARGE] == 0);
+		bool enlarge = !(apdat_.save_.ints[10] == 0);
 		
 		
 		game.Map currentMap = apdat_.scene_.GetCenterMap();
@@ -250,7 +250,7 @@ public partial class GameForm : MyFormBase {
 					} else if (trackingFocus_) {
 						if (focus_.fukidashiNo_ == main.AppData.FUKI.MAX) {
 							fly = fly + focus_.headOffY_ * scale_ / 100f - 30;
-							apdat_.resInterface_.seb[STATE_ENLARGE].DrawFrame(g,
+							apdat_.resInterface_.seb[10].DrawFrame(g,
 								flx - 15, fly, apdat_.resInterface_.img, 7, -1);
 							surface.GameView.AddTouch(g, 27,
 								(int)(flx) - 15, (int)(fly), 30, 30, 20,
@@ -308,10 +308,10 @@ public partial class GameForm : MyFormBase {
 							if (BitUtil.Check(apdat_.save_.ints[6], 2048)
 								&& data.ItemData.GetItemData(1024).GetStock() <= 0) {
 								apdat_.resInterface_.seb[80].DrawFrame(g,
-									drawX2 + w - 5, drawY2 - STATE_ITEM_USE,
+									drawX2 + w - 5, drawY2 - 12,
 									apdat_.resInterface_.img, 0, -1);
 								surface.GameView.AddTouch(g, 40,
-									drawX2 + w - 5, drawY2 - STATE_ITEM_USE,
+									drawX2 + w - 5, drawY2 - 12,
 									50, 20, 135072,
 									kairo.unity.surface.TouchOption.Create(4)
 									.Margin(20, 20, 20, 20));
@@ -406,7 +406,7 @@ public partial class GameForm : MyFormBase {
 						// 回転もできるから左にずらす
 						sumix -= 17;
 					}
-					apdat_.resInterface_.seb[STATE_ENLARGE].DrawFrame(g,
+					apdat_.resInterface_.seb[10].DrawFrame(g,
 						sumix, sumiy, apdat_.resInterface_.img, 0, -1);
 					surface.GameView.AddTouch(g, 27,
 						(int)sumix - 0, (int)sumiy - 0, 30, 30,
@@ -416,7 +416,7 @@ public partial class GameForm : MyFormBase {
 					
 					// ＯＫボタン
 					sumix += 35;
-					apdat_.resInterface_.seb[STATE_ENLARGE].DrawFrame(g,
+					apdat_.resInterface_.seb[10].DrawFrame(g,
 						sumix, sumiy, apdat_.resInterface_.img, 1, -1);
 					surface.GameView.AddTouch(g, 35,
 						(int)(sumix), (int)(sumiy), 30, 30, 20,
@@ -426,7 +426,7 @@ public partial class GameForm : MyFormBase {
 					if (reserveModel != null && reserveModel.IsRotateModel()) {
 						// 回転ボタン						
 						sumix += 35;
-						apdat_.resInterface_.seb[STATE_ENLARGE].DrawFrame(g,
+						apdat_.resInterface_.seb[10].DrawFrame(g,
 							sumix, sumiy, apdat_.resInterface_.img, 4, -1);
 						surface.GameView.AddTouch(g, 27,
 							(int)sumix - 0, (int)sumiy - 0, 30, 30,
@@ -440,7 +440,7 @@ public partial class GameForm : MyFormBase {
 				float fooY = (apdat_.save_.ints[5] + mm) * scale_ / 100f + 30;
 				// アイコンは重ねずに下にずらす
 				fooX -= 35;
-				apdat_.resInterface_.seb[STATE_ENLARGE].DrawFrame(g,
+				apdat_.resInterface_.seb[10].DrawFrame(g,
 					fooX, fooY, apdat_.resInterface_.img, 0, -1);
 				surface.GameView.AddTouch(g, 27,
 					(int)fooX - 0, (int)fooY - 0, 30, 30,
@@ -450,7 +450,7 @@ public partial class GameForm : MyFormBase {
 				
 				// ＯＫボタン
 				fooX += 35;
-				apdat_.resInterface_.seb[STATE_ENLARGE].DrawFrame(g,
+				apdat_.resInterface_.seb[10].DrawFrame(g,
 					fooX, fooY, apdat_.resInterface_.img, 1, -1);
 				surface.GameView.AddTouch(g, 35,
 					(int)(fooX), (int)(fooY), 30, 30, 20,
@@ -462,7 +462,7 @@ public partial class GameForm : MyFormBase {
 				float fooY = (apdat_.save_.ints[5] + mm) * scale_ / 100f + 30;
 				// アイコンは重ねずに下にずらす
 				fooX -= 35;
-				apdat_.resInterface_.seb[STATE_ENLARGE].DrawFrame(g,	
+				apdat_.resInterface_.seb[10].DrawFrame(g,	
 					fooX, fooY, apdat_.resInterface_.img, 0, -1);
 				surface.GameView.AddTouch(g, 27,
 					(int)fooX - 0, (int)fooY - 0, 30, 30,
@@ -472,7 +472,7 @@ public partial class GameForm : MyFormBase {
 				
 				// ＯＫボタン
 				fooX += 35;
-				apdat_.resInterface_.seb[STATE_ENLARGE].DrawFrame(g,
+				apdat_.resInterface_.seb[10].DrawFrame(g,
 					fooX, fooY, apdat_.resInterface_.img, 1, -1);
 				surface.GameView.AddTouch(g, 35,
 					(int)fooX, (int)fooY, 30, 30, 20,
@@ -504,7 +504,7 @@ public partial class GameForm : MyFormBase {
 				int effW = 216;
 				int effX = (VIEW_W - effW) / 2;
 				int effY = VIEW_H - 54 +
-					kairo.unity.graph.Graph.Easing(STATE_ENLARGE, 0, 8, effFrame, 80);
+					kairo.unity.graph.Graph.Easing(10, 0, 8, effFrame, 80);
 				int alpha = kairo.unity.graph.Graph.Easing(0, 255, 8, effFrame, 80);
 				g.SetRenderMode(1, alpha,
 					255 - alpha);
@@ -561,7 +561,7 @@ public partial class GameForm : MyFormBase {
 							continue;
 						}
 						int dx = bx + (effInfo[2]) * ofsX + eachW / 2;
-						int dy = drawX - kairo.unity.graph.Graph.Easing(0, STATE_ENLARGE, STATE_ITEM_USE, effInfo[1], 80);
+						int dy = drawX - kairo.unity.graph.Graph.Easing(0, 10, 12, effInfo[1], 80);
 						
 						int newNum = 20;
 						if (effInfo[3] < 0) {

@@ -113,7 +113,7 @@ namespace form {
                 }
             }
             if (human == null) {
-                human = new Human(3, STATE_COMBO);
+                human = new Human(3, 11);
                 apdat_.humans_.AddElement(human);
                 human.ChangeState(0x1);
                 human.map_ = apdat_.scene_.GetTownMap();

@@ -147,7 +147,7 @@ namespace form
 									if(human.IsAttackTyokusetsu()) {
 										kindNum = 1;
 									}
-									apdat_.InsertGameObject(3, 4, 0, paintInfo[2] + 302, 199, kindNum, humanDrawX - 22, humanDrawY + humanBottomOffsetY - STATE_BOSS_DEATH);
+									apdat_.InsertGameObject(3, 4, 0, paintInfo[2] + 302, 199, kindNum, humanDrawX - 22, humanDrawY + humanBottomOffsetY - 12);
 									if(apdat_.currentStage_.type_ == 0) {
 										EquipData bodyEquipData = human.human_.GetBodyEquipData();
 										if(bodyEquipData != null && bodyEquipData.rare_ == 1) {
@@ -193,11 +193,11 @@ namespace form
 								var besideResidents = apdat_.stageMap_.GetAliveResidentList();
 								if(human == besideResidents.FirstElement()) {
 									int effectMaxFrame = besideResidents.Size() * 3;
-									apdat_.InsertGameObject(3, 20, 0, paintInfo[2] - 3, 23, 0, paintInfo[5] + 16, paintInfo[6] - STATE_BOSS_DEATH, 0, 0);
+									apdat_.InsertGameObject(3, 20, 0, paintInfo[2] - 3, 23, 0, paintInfo[5] + 16, paintInfo[6] - 12, 0, 0);
 									if(human.frame_ >= 20 && human.frame_ < 20 + effectMaxFrame * 4) {
 										int effectFrame = human.frame_ % 4;
-										apdat_.InsertGameObject(3, 20, 0, paintInfo[2] - 2, 23, effectFrame, paintInfo[5] + 16, paintInfo[6] - STATE_BOSS_DEATH, 0, 1);
-										apdat_.InsertGameObject(3, 20, 0, paintInfo[2] - 1, 23, effectFrame, paintInfo[5] + 16, paintInfo[6] - STATE_BOSS_DEATH, 0, 2);
+										apdat_.InsertGameObject(3, 20, 0, paintInfo[2] - 2, 23, effectFrame, paintInfo[5] + 16, paintInfo[6] - 12, 0, 1);
+										apdat_.InsertGameObject(3, 20, 0, paintInfo[2] - 1, 23, effectFrame, paintInfo[5] + 16, paintInfo[6] - 12, 0, 2);
 									}
 								}
 							}
@@ -469,11 +469,11 @@ namespace form
 				//下部ツールバー
 				int barx_ = (view_.GetGameWidth() - STAGE_W) / 2;
 				int bary_ = VIEW_H - 36 - 2;
-				apdat_.resCom_.seb[37].DrawFrame(g, barx_ + STATE_BOSS_DEATH, bary_, apdat_.resCom_.img, 0);
+				apdat_.resCom_.seb[37].DrawFrame(g, barx_ + 12, bary_, apdat_.resCom_.img, 0);
 				//宝数
 				apdat_.DrawNumImage(g, 21, "", apdat_.stageMap_.GetTreasureNum(0), "", barx_ + 20, bary_ - 10, 0, 1);
 				//coin数
-				apdat_.resCom_.seb[92].DrawFrame(g, barx_ + 50 - STATE_COMBO, bary_ - STATE_HAZIMETE_HENSHIN, apdat_.resCom_.img, 0);
+				apdat_.resCom_.seb[92].DrawFrame(g, barx_ + 50 - 11, bary_ - 13, apdat_.resCom_.img, 0);
 				apdat_.DrawNumImage(g, 21, "", apdat_.stageMap_.GetCoinValueAnim(), "", barx_ + 54, bary_ - 10, 0, 1);
 				g.SetOrigin(originCorrectX, originCorrectY);
 				int barleft = GetSideBarLeft();
@@ -562,7 +562,7 @@ namespace form
 						}
 					}
 				} else if(state_ == 2) {
-					int alpha = AppData.Clamp(STATE_BOSS_DEATH * frame_, 0, 255);
+					int alpha = AppData.Clamp(12 * frame_, 0, 255);
 					g.SetRenderMode(1, alpha, 255 - alpha);
 					g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
 					g.FillRect(0, 0, VIEW_W, VIEW_H);

@@ -178,7 +178,7 @@ public partial class StageForm
 		int updateNum = 1;
 
 		// コンボ発動時中はスキップ率アップ ON/OFF
-		if( apdat_.save_.ints[STATE_COMBO] == 1 )
+		if( apdat_.save_.ints[11] == 1 )
 			updateNum = 2;
 		if( updateNum == 1 )
 		{
