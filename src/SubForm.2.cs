@@ -60,7 +60,7 @@ namespace form
 						frame2_--;
 						if (frame2_ == 0)
 						{
-							return Push(new form.SubForm(21));
+							return Push(new form.SubForm(TYPE_HONBU_LEVEL_UP));
 						}
 						return true;
 					}
@@ -149,7 +149,7 @@ namespace form
 						frame4_ = treasureList.Size() * 10 + 1000;
 						if (apdat_.rank_.Get() != rankBefore)
 						{
-							return Push(new form.SubForm(21));
+							return Push(new form.SubForm(TYPE_HONBU_LEVEL_UP));
 						}
 					}
 				}
@@ -230,7 +230,7 @@ namespace form
 									eq.equipData_.levelHigh_ = eq.level_;
 								}
 								apdat_.equips_.AddElement(eq);
-								SubForm frm = new form.SubForm(46);
+								SubForm frm = new form.SubForm(TYPE_GET_SOUBI);
 								frm.equip_ = eq;
 								Push(frm);
 								equipData0.yuujyouPoint_ = 0;
@@ -481,7 +481,7 @@ namespace form
 						system.KairoService.GetInstance().AccessCounter(0, "stamina", 1, true);
 						apdat_.AddStamina(apdat_.GetStaminaMax());
 						apdat_.staminaSecond_ = new kairo.unity.util.SecureInt(0);
-						Push(new form.SubForm(25));
+						Push(new form.SubForm(TYPE_STAMINA_KAIHUKU));
 					}
 					result_ = select_;
 					return Pop();
@@ -583,7 +583,7 @@ namespace form
 						return Push(dialog_);
 					}
 					int index = data.EquipData.TYPE_LIST_INDEX[page_];
-					dialog_ = new form.SubForm(28);
+					dialog_ = new form.SubForm(TYPE_SOUBI_HENKOU);
 					dialog_.value1_ = index;
 					dialog_.page_ = select_;
 					dialog_.human_ = human_;
@@ -614,7 +614,7 @@ namespace form
 						form.SubForm cf = new form.SubForm(TYPE_GATYA_TOP);
 						return Push(cf);
 					}
-					dialog_ = new form.SubForm(29);
+					dialog_ = new form.SubForm(TYPE_SOUBI_KYOUKA);
 					dialog_.page_ = select_;
 					dialog_.ary1_ = ary1_;
 					game.Equip ce = (game.Equip) ((java.util.Vector<object>) ary1_).ElementAt(select_);
@@ -707,7 +707,7 @@ namespace form
 					}
 					else
 					{
-						SubForm sf = new form.SubForm(29);
+						SubForm sf = new form.SubForm(TYPE_SOUBI_KYOUKA);
 						sf.page_ = page_;
 						sf.value1_ = value1_;
 						sf.ary1_ = ary1_;
@@ -906,7 +906,7 @@ namespace form
 					if (apdat_.currentStage_ == null)
 					{
 						Pop();
-						SubForm sf = new form.SubForm(31);
+						SubForm sf = new form.SubForm(TYPE_STAGE_GROUP_LIST);
 						return Push(sf);
 					}
 					return Pop();

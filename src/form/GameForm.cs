@@ -72,7 +72,7 @@ namespace form
 					if (type == BOTTOM_INFO_BAR && result == -1)
 					{
 						dialog_ = null;
-						SubForm lose = new SubForm(37);
+						SubForm lose = new SubForm(SubForm.TYPE_STAGE_FAILE);
 						lose.value1_ = apdat_.currentStage_.id_;
 						return base.Push(lose);
 					}
@@ -107,7 +107,7 @@ namespace form
 				long diff = AppData.GetTimeMillis() - apdat_.save_.lngs[6];
 				if( diff >= 8 * 60 * 60 * 1000 )	// 8時間
 				{
-					base.Push(new SubForm(92));
+					base.Push(new SubForm(SubForm.TYPE_LOGIN_BONUS));
 				}
 				
 				if (apdat_.CheckAlreadyEvent(401))
@@ -119,7 +119,7 @@ namespace form
 						if ( BitUtil.Check( f.flag_.Get(), 12 ) )
 						{
 							// アイテム使用待ちにあるﾌﾚﾝﾄﾞがある
-							return base.Push( new SubForm(105) );
+							return base.Push( new SubForm(SubForm.TYPE_FRIEND_BONUS) );
 						}
 					}
 				}
@@ -143,7 +143,7 @@ namespace form
 				// 起動直後に一回もらえる
 				if (apdat_.save_.ints[61] == 1)
 				{
-					return base.Push(new SubForm(133));
+					return base.Push(new SubForm(SubForm.TYPE_GETSUGAKU_LOGIN_BONUS));
 				}
 				
 				int day = AppData.GetDate();
@@ -166,7 +166,7 @@ namespace form
 			
 			if (ItemData.GetItemData(134217728).GetStock() >= 10)
 			{
-				SubForm dialog = new SubForm(134);
+				SubForm dialog = new SubForm(SubForm.TYPE_LOGIN_BONUS2);
 				return base.Push(dialog);
 			}
 			
@@ -371,7 +371,7 @@ namespace form
 				// 制圧完了
 				if (apdat_.currentStage_.clearFinish_)
 				{
-					SubForm clear = new SubForm(38);
+					SubForm clear = new SubForm(SubForm.TYPE_STAGE_CLEAR);
 					clear.value1_ = apdat_.currentStage_.id_;
 					return base.Push(clear);
 				}
@@ -379,7 +379,7 @@ namespace form
 				// 敗北
 				if (apdat_.confirmLose_)
 				{
-					SubForm lose = new SubForm(37);
+					SubForm lose = new SubForm(SubForm.TYPE_STAGE_FAILE);
 					lose.value1_ = apdat_.currentStage_.id_;
 					return base.Push(lose);
 				}
@@ -450,7 +450,7 @@ namespace form
 					errLine_ = 150;
 					if( apdat_.GetEquipNum() > apdat_.GetEquipLimitNum() )
 					{
-						SubForm dialog = new SubForm(120);
+						SubForm dialog = new SubForm(SubForm.TYPE_SOUBI_IPPAI);
 						return base.Push(dialog);
 					}
 					
@@ -920,7 +920,7 @@ namespace form
 									if (apdat_.syumiData_[guest.syumi_ ].num_ >= apdat_.syumiData_[guest.syumi_ ].GetNextExp())
 									{
 										// 好感度
-										SubForm d = new SubForm(71);
+										SubForm d = new SubForm(SubForm.TYPE_SYUMI_LEVEL_UP);
 										d.value1_ = guest.syumi_;
 										return base.Push(d);
 									}
@@ -1025,7 +1025,7 @@ namespace form
 							if ( h.Visible() && h.type_ == 2 && BitUtil.Check(h.flag_, 4096))
 							{
 								apdat_.save_.ints[51] = 1;
-								SubForm dialog = new SubForm(89);
+								SubForm dialog = new SubForm(SubForm.TYPE_BOSS);
 								dialog.human_ = h;
 								return base.Push(dialog);
 							}
@@ -1199,7 +1199,7 @@ namespace form
 								if (rno < apdat_.editResidents_[selectTeam_].Size())
 								{
 									Human h = apdat_.editResidents_[selectTeam_].ElementAt(rno);
-									SubForm dialog = new SubForm(12);
+									SubForm dialog = new SubForm(SubForm.TYPE_RESIDENT_INFO);
 									dialog.human_ = h;
 									dialog.ary1_ = new Vector();
 									dialog.ary1_.AddElement(h);
@@ -1215,7 +1215,7 @@ namespace form
 									
 									// CheckPulseで最初の1回だけ反応する
 									select_ = 0;
-									SubForm dlog = new SubForm(39);
+									SubForm dlog = new SubForm(SubForm.TYPE_ITEM_SHOP);
 									dlog.page_ = 1;
 									return base.Push(dlog);
 								}
@@ -1267,7 +1267,7 @@ namespace form
 										errLine_ = 540;
 										// CheckPulseで最初の1回だけ反応する
 										select_ = 0;
-										SubForm dlog = new SubForm(95);
+										SubForm dlog = new SubForm(SubForm.TYPE_BUILD_LEVEL_UP_CONFIRM);
 										dlog.chipModel_ = cm;
 										dlog.ary1_ = new Vector();
 										dlog.ary1_.AddElement(cm);
@@ -1291,7 +1291,7 @@ namespace form
 										
 										// CheckPulseで最初の1回だけ反応する
 										select_ = 0;
-										SubForm dialog = new SubForm(13);
+										SubForm dialog = new SubForm(SubForm.TYPE_BUILD_INFO);
 										dialog.mapchip_ = infoChip_;
 										dialog.chipModel_ = infoChip_.GetModel();
 										return base.Push(dialog);
@@ -1534,7 +1534,7 @@ namespace form
 											{
 												if (focus_.friend_ != null)
 												{
-													SubForm dialog = new SubForm(16);
+													SubForm dialog = new SubForm(SubForm.TYPE_CUSTOMER_INFO);
 													dialog.chara_ = focus_.GetCharacter();
 													dialog.human_ = focus_;
 													dialog.ary1_ = new Vector();
@@ -1553,7 +1553,7 @@ namespace form
 											}
 											else
 											{
-												SubForm dialog = new SubForm(12);
+												SubForm dialog = new SubForm(SubForm.TYPE_RESIDENT_INFO);
 												dialog.human_ = focus_;
 												dialog.ary1_ = new Vector();
 												dialog.ary1_.AddElement(focus_);
@@ -1634,7 +1634,7 @@ namespace form
 														// 住人のいない家なら情報を表示
 														if (b != null && b.GetModel().type_ == 16 && b.resident_ == null)
 														{
-															SubForm dialog = new SubForm(13);
+															SubForm dialog = new SubForm(SubForm.TYPE_BUILD_INFO);
 															dialog.mapchip_ = mc;
 															dialog.chipModel_ = mc.GetModel();
 															return base.Push(dialog);
@@ -1670,7 +1670,7 @@ namespace form
 															}
 															else
 															{
-																SubForm dialog = new SubForm(13);
+																SubForm dialog = new SubForm(SubForm.TYPE_BUILD_INFO);
 																dialog.mapchip_ = mc;
 																dialog.chipModel_ = mc.GetModel();
 																return base.Push(dialog);
@@ -1755,7 +1755,7 @@ namespace form
 				else if (frame_ >= 40)
 				{
 					ChangeState(0);
-					return base.Push(new SubForm(6));
+					return base.Push(new SubForm(SubForm.TYPE_SAVE));
 				}
 			}
 			else if (state_ == 1)//建設ﾓｰﾄﾞ
@@ -1949,14 +1949,14 @@ namespace form
 													return true;
 												}
 												
-												SubForm dialog = new SubForm(13);
+												SubForm dialog = new SubForm(SubForm.TYPE_BUILD_INFO);
 												dialog.mapchip_ = build;
 												dialog.chipModel_ = build.GetModel();
 												return base.Push(dialog);
 											}
 											else
 											{
-												SubForm dialog = new SubForm(13);
+												SubForm dialog = new SubForm(SubForm.TYPE_BUILD_INFO);
 												dialog.mapchip_ = build;
 												dialog.chipModel_ = build.GetModel();
 												return base.Push(dialog);
@@ -2863,7 +2863,7 @@ namespace form
 				//新規開拓
 				else if (apdat_.IsPushSoftLabel(7))
 				{
-					return base.Push(new SubForm(6));
+					return base.Push(new SubForm(SubForm.TYPE_SAVE));
 				}
 			}
 			
@@ -2886,43 +2886,43 @@ namespace form
 				}
 				else if (menu == 32)
 				{
-					return base.Push(new SubForm(10));
+					return base.Push(new SubForm(SubForm.TYPE_BUILD));
 				}
 				else if (menu == 35)
 				{
-					return base.Push(new SubForm(18));
+					return base.Push(new SubForm(SubForm.TYPE_SHOP_MENU));
 				}
 				else if (menu == 37)
 				{
-					return base.Push(new SubForm(15));
+					return base.Push(new SubForm(SubForm.TYPE_RESIDENT_LIST));
 				}
 				else if (menu == 34)
 				{
-					return base.Push(new SubForm(2));
+					return base.Push(new SubForm(SubForm.TYPE_MAIN_MENU));
 				}
 				else if (menu == 7)
 				{
 					// 新規開拓
-					return base.Push(new SubForm(6));
+					return base.Push(new SubForm(SubForm.TYPE_SAVE));
 				}
 				else if (menu == 36)
 				{
 					// フィールドで全体ﾏｯﾌﾟなら移動先を示す
 					if (apdat_.currentStage_ != null)
 					{
-						SubForm sub2 = new SubForm(32);
+						SubForm sub2 = new SubForm(SubForm.TYPE_STAGE_DETAIL);
 						sub2.page_ = 0;
 						sub2.value1_ = apdat_.currentStage_.group_;
 						return base.Push(sub2);
 					}
 
 					// トップで全体ﾏｯﾌﾟなら ﾌｨｰﾙﾄﾞ一覧
-					return base.Push(new SubForm(31));
+					return base.Push(new SubForm(SubForm.TYPE_STAGE_GROUP_LIST));
 				}
 				else if (menu == 25)
 				{
 					//キャラクター図鑑
-					return base.Push(new SubForm(43));
+					return base.Push(new SubForm(SubForm.TYPE_ITEM_LIST));
 				}
 				else if (menu == 41)
 				{
@@ -2957,7 +2957,7 @@ namespace form
 				}
 				else if (menu == 42)
 				{
-					return base.Push(new SubForm(40));
+					return base.Push(new SubForm(SubForm.TYPE_KICHI));
 				}
 				else if (menu == 3)
 				{

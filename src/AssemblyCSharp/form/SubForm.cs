@@ -77,7 +77,7 @@ namespace form
                 {
                     if (menu == 0)
                     {
-                        dialog_ = new SubForm(73);
+                        dialog_ = new SubForm(TYPE_PATROL_STAGE_LIST);
                         return Push(dialog_);
                     }
                     if (menu == 1)
@@ -139,7 +139,7 @@ namespace form
                 {
                     if (select_ == 0)
                     {
-                        dialog_ = new SubForm(73);
+                        dialog_ = new SubForm(TYPE_PATROL_STAGE_LIST);
                         return Push(dialog_);
                     }
                     if (select_ == 1)
@@ -590,7 +590,7 @@ namespace form
                                 apdat_.equips_.AddElement(equip);
                                 isNew = true;
                             }
-                            dialog_ = new SubForm(46);
+                            dialog_ = new SubForm(TYPE_GET_SOUBI);
                             dialog_.equip_ = equip;
                             dialog_.value1_ = 1;
                             if (equipData.star_ >= 1 && !isNew)
@@ -834,7 +834,7 @@ namespace form
                         Equip equip = new Equip(equipData);
                         equip.level_ = equipData.levelHigh_;
                         apdat_.equips_.AddElement(equip);
-                        SubForm subForm = new SubForm(46);
+                        SubForm subForm = new SubForm(TYPE_GET_SOUBI);
                         subForm.equip_ = equip;
                         subForm.value2_ = 9;
                         return Push(subForm);
@@ -895,12 +895,12 @@ namespace form
                     }
                     if (item_.Check(128))
                     {
-                        dialog_ = new SubForm(66);
+                        dialog_ = new SubForm(TYPE_KOSEI_LIST);
                         return Push(dialog_);
                     }
                     if (item_.Check(256))
                     {
-                        dialog_ = new SubForm(67);
+                        dialog_ = new SubForm(TYPE_SYUMI_LIST);
                         return Push(dialog_);
                     }
                     dialog_ = new SubForm(TYPE_ITEM_USE);
@@ -1201,7 +1201,7 @@ namespace form
                             SubForm subForm = new SubForm(TYPE_RESIDENT_OWAKARE_LIST);
                             return Push(subForm);
                         }
-                        dialog_ = new SubForm(143);
+                        dialog_ = new SubForm(TYPE_BUILD_LIST_FRIEND_JOIN);
                         return Push(dialog_);
                     }
                     else if (human.home_ != null)
@@ -1673,7 +1673,7 @@ namespace form
                     }
                     if (dialog_.type_ == 48 && dialog_.result_ != -1)
                     {
-                        SubForm subForm = new SubForm(47);
+                        SubForm subForm = new SubForm(TYPE_KICHI_SOUBI_KYOUKA);
                         subForm.value1_ = dialog_.result_;
                         dialog_ = null;
                         return Push(subForm);
@@ -1712,7 +1712,7 @@ namespace form
                         }
                         if (select_ == 2)
                         {
-                            dialog_ = new SubForm(48);
+                            dialog_ = new SubForm(TYPE_KICHI_SOUBI_KYOUKA_LIST);
                             return Push(dialog_);
                         }
                     }
@@ -1950,7 +1950,7 @@ namespace form
                     }
                     else if (select_ == 100)
                     {
-                        return Push(new SubForm(43));
+                        return Push(new SubForm(TYPE_ITEM_LIST));
                     }
                     return Pop();
                 }

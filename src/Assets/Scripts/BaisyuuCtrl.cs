@@ -237,7 +237,7 @@ namespace game
 							// skill使用判定(資産が企業の指定以下になったら)
 							if (enemyShisan_ < target_.GetEnemyShisan() * 5 / 100)
 							{
-								ret = new SubForm(80);
+								ret = new SubForm(SubForm.TYPE_ZIGYOU_SKILL_USE);
 								ret.value1_ = 5; // id
 								ret.value2_ = 1;
 								ret.baisyuuCtrl_ = this;
@@ -250,7 +250,7 @@ namespace game
 									Vector<CompanySkillData> Skilllist = GetEnemySkillList();
 									CompanySkillData useSkill = Skilllist.ElementAt(AppData.Random(Skilllist.Size()));
 
-									ret = new SubForm(80);
+									ret = new SubForm(SubForm.TYPE_ZIGYOU_SKILL_USE);
 									ret.value1_ = useSkill.id_;
 									ret.value2_ = 1;
 									ret.baisyuuCtrl_ = this;

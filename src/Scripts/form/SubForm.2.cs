@@ -65,7 +65,7 @@ namespace form
                         {
                             return this.Push(MakeDialog(MyFormBase.LT("ﾊﾞﾄﾙ中は建築できません。")));
                         }
-                        this.Push(new SubForm(10));
+                        this.Push(new SubForm(TYPE_BUILD));
                     }
                     else
                     {
@@ -76,11 +76,11 @@ namespace form
                         }
                         if (this.select_ == 2)
                         {
-                            this.Push(new SubForm(39));
+                            this.Push(new SubForm(TYPE_ITEM_SHOP));
                         }
                         else if (this.select_ == 3)
                         {
-                            this.Push(new SubForm(99));
+                            this.Push(new SubForm(TYPE_GATYA_TOP));
                         }
                         else
                         {
@@ -109,7 +109,7 @@ namespace form
                                     TapjoyForm.ShowOfferwall();
                                     return true;
                                 }
-                                SubForm subForm2 = new SubForm(39);
+                                SubForm subForm2 = new SubForm(TYPE_ITEM_SHOP);
                                 subForm2.page_ = 1;
                                 return this.Push(subForm2);
                             }
@@ -155,15 +155,15 @@ namespace form
                     int n = array[0];
                     if (n == 1)
                     {
-                        this.Push(new SubForm(6));
+                        this.Push(new SubForm(TYPE_SAVE));
                     }
                     else if (n == 2)
                     {
-                        this.Push(new SubForm(4));
+                        this.Push(new SubForm(TYPE_CONFIG));
                     }
                     else if (n == 3)
                     {
-                        this.Push(new SubForm(5));
+                        this.Push(new SubForm(TYPE_MANUAL));
                     }
                     else
                     {
@@ -180,45 +180,45 @@ namespace form
                         }
                         if (n == 25)
                         {
-                            this.Push(new SubForm(40));
+                            this.Push(new SubForm(TYPE_KICHI));
                         }
                         else if (n == 23)
                         {
-                            SubForm subForm3 = new SubForm(67);
+                            SubForm subForm3 = new SubForm(TYPE_SYUMI_LIST);
                             subForm3.value3_ = 1;
                             this.Push(subForm3);
                         }
                         else if (n == 22)
                         {
-                            this.Push(new SubForm(66));
+                            this.Push(new SubForm(TYPE_KOSEI_LIST));
                         }
                         else if (n == 28)
                         {
-                            this.Push(new SubForm(87));
+                            this.Push(new SubForm(TYPE_AISYOU_LIST));
                         }
                         else if (n == 29)
                         {
-                            this.Push(new SubForm(92));
+                            this.Push(new SubForm(TYPE_LOGIN_BONUS));
                         }
                         else if (n == 12)
                         {
-                            this.Push(new SubForm(93));
+                            this.Push(new SubForm(TYPE_BUILD_GROUP_LIST));
                         }
                         else if (n == 30)
                         {
-                            this.Push(new SubForm(100));
+                            this.Push(new SubForm(TYPE_HENSHIN_LIST));
                         }
                         else if (n == 31)
                         {
-                            this.Push(new SubForm(113));
+                            this.Push(new SubForm(TYPE_ZISSEKI));
                         }
                         else if (n == 32)
                         {
-                            this.Push(new SubForm(122));
+                            this.Push(new SubForm(TYPE_FRIND_LIST));
                         }
                         else if (n == 33)
                         {
-                            this.Push(new SubForm(129));
+                            this.Push(new SubForm(TYPE_CUSTOMER_LIST));
                         }
                     }
                     return this.apdat_.RemoveAllMenuForms();
@@ -470,7 +470,7 @@ namespace form
                             return true;
                         }
                         ChipModel chipModel_ = this.apdat_.chipModels_[array3[1]];
-                        SubForm subForm4 = new SubForm(94);
+                        SubForm subForm4 = new SubForm(TYPE_BUILD_CONFIRM);
                         subForm4.chipModel_ = chipModel_;
                         subForm4.buildCategory_ = this.buildCategory_;
                         java.util.Vector ary2_ = new java.util.Vector();
@@ -489,13 +489,13 @@ namespace form
                         return this.Push(subForm4);
                     }
                     FukubikiData mapChipGatya = FukubikiData.GetMapChipGatya();
-                    this.dialog_ = new SubForm(45);
+                    this.dialog_ = new SubForm(TYPE_GATYA);
                     this.dialog_.value5_ = mapChipGatya.id_;
                     return this.Push(this.dialog_);
                 }
                 else if (this.apdat_.IsPushSoftLabel(12))
                 {
-                    SubForm subForm5 = new SubForm(13);
+                    SubForm subForm5 = new SubForm(TYPE_BUILD_INFO);
                     subForm5.chipModel_ = this.apdat_.chipModels_[this.buildList_[this.buildCategory_][this.select_][1]];
                     return this.Push(subForm5);
                 }
@@ -508,7 +508,7 @@ namespace form
             {
                 if (this.canvas_.CheckKeyPulse(1048576))
                 {
-                    SubForm subForm6 = new SubForm(136);
+                    SubForm subForm6 = new SubForm(TYPE_BUILD_INFO2);
                     subForm6.chipModel_ = this.apdat_.chipModels_[this.buildList_[this.buildCategory_][this.select_][1]];
                     return this.Push(subForm6);
                 }
@@ -593,7 +593,7 @@ namespace form
                             {
                                 return this.Push(MakeDialog(MyFormBase.LT("ﾊﾞﾄﾙ中はﾚﾍﾞﾙｱｯﾌﾟ\nできません。")));
                             }
-                            SubForm subForm7 = new SubForm(95);
+                            SubForm subForm7 = new SubForm(TYPE_BUILD_LEVEL_UP_CONFIRM);
                             subForm7.chipModel_ = this.chipModel_;
                             subForm7.ary1_ = new java.util.Vector();
                             ((global::java.util.Vector)subForm7.ary1_).AddElement(this.chipModel_);
@@ -613,7 +613,7 @@ namespace form
                         if (this.select2_ == 0)
                         {
                             this.select2_ = -1;
-                            SubForm subForm8 = new SubForm(41);
+                            SubForm subForm8 = new SubForm(TYPE_KICHI_SOUBI);
                             return this.Push(subForm8);
                         }
                         if (this.select2_ == 1)
@@ -634,7 +634,7 @@ namespace form
                             {
                                 return this.Push(MakeDialog(MyFormBase.LT("ﾊﾞﾄﾙ中はﾚﾍﾞﾙｱｯﾌﾟ\nできません。")));
                             }
-                            SubForm subForm9 = new SubForm(95);
+                            SubForm subForm9 = new SubForm(TYPE_BUILD_LEVEL_UP_CONFIRM);
                             subForm9.chipModel_ = this.chipModel_;
                             subForm9.ary1_ = new java.util.Vector();
                             ((global::java.util.Vector)subForm9.ary1_).AddElement(this.chipModel_);
@@ -654,7 +654,7 @@ namespace form
                         if (this.select2_ != -1)
                         {
                             this.select2_ = -1;
-                            this.dialog_ = new SubForm(68);
+                            this.dialog_ = new SubForm(TYPE_EMPLOY_MENU);
                             this.dialog_.mapchip_ = this.mapchip_;
                             return this.Push(this.dialog_);
                         }
@@ -674,7 +674,7 @@ namespace form
                             if (building2.resident_ != null)
                             {
                                 this.Pop();
-                                SubForm subForm10 = new SubForm(12);
+                                SubForm subForm10 = new SubForm(TYPE_RESIDENT_INFO);
                                 subForm10.human_ = building2.resident_;
                                 subForm10.ary1_ = new java.util.Vector();
                                 ((global::java.util.Vector)subForm10.ary1_).AddElement(subForm10.human_);
@@ -691,7 +691,7 @@ namespace form
                                     this.apdat_.ExecEvent(108, null, null);
                                     return true;
                                 }
-                                return this.Push(new SubForm(84));
+                                return this.Push(new SubForm(TYPE_ZIDOU_SETTEI));
                             }
                             if (this.select2_ == 100)
                             {
@@ -700,7 +700,7 @@ namespace form
                                 {
                                     return this.Push(MakeDialog(MyFormBase.LT("ﾊﾞﾄﾙ中はﾚﾍﾞﾙｱｯﾌﾟ\nできません。")));
                                 }
-                                SubForm subForm11 = new SubForm(95);
+                                SubForm subForm11 = new SubForm(TYPE_BUILD_LEVEL_UP_CONFIRM);
                                 subForm11.chipModel_ = this.chipModel_;
                                 subForm11.ary1_ = new java.util.Vector();
                                 ((global::java.util.Vector)subForm11.ary1_).AddElement(this.chipModel_);
@@ -719,7 +719,7 @@ namespace form
                             }
                             if (this.select2_ == 4000)
                             {
-                                SubForm subForm12 = new SubForm(39);
+                                SubForm subForm12 = new SubForm(TYPE_ITEM_SHOP);
                                 subForm12.page_ = 1;
                                 return this.Push(subForm12);
                             }
@@ -754,11 +754,11 @@ namespace form
                                         this.apdat_.ExecEvent(108, null, null);
                                         return true;
                                     }
-                                    return this.Push(new SubForm(84));
+                                    return this.Push(new SubForm(TYPE_ZIDOU_SETTEI));
                                 }
                                 if (this.select2_ == 4000)
                                 {
-                                    SubForm subForm13 = new SubForm(39);
+                                    SubForm subForm13 = new SubForm(TYPE_ITEM_SHOP);
                                     subForm13.page_ = 1;
                                     return this.Push(subForm13);
                                 }
@@ -775,7 +775,7 @@ namespace form
                     if (this.select2_ == 100)
                     {
                         this.select2_ = -1;
-                        SubForm subForm14 = new SubForm(95);
+                        SubForm subForm14 = new SubForm(TYPE_BUILD_LEVEL_UP_CONFIRM);
                         subForm14.chipModel_ = this.chipModel_;
                         subForm14.ary1_ = new java.util.Vector();
                         ((global::java.util.Vector)subForm14.ary1_).AddElement(this.chipModel_);
@@ -870,7 +870,7 @@ namespace form
                         
                         return true;
                     }
-                    SubForm subForm15 = new SubForm(95);
+                    SubForm subForm15 = new SubForm(TYPE_BUILD_LEVEL_UP_CONFIRM);
                     subForm15.chipModel_ = this.chipModel_;
                     return this.Push(subForm15);
                 }

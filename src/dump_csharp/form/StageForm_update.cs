@@ -97,7 +97,7 @@ namespace form
 				{
 					if( dialog_.result_ == 0 )
 					{
-						dialog_ = new SubForm( 19 );
+						dialog_ = new SubForm( SubForm.TYPE_STAGE_CANCEL );
 						return Push( dialog_ );
 					}
 					else if( dialog_.result_ == 2 )
@@ -220,7 +220,7 @@ namespace form
 							{
 								// ゲームオーバー
 								finishStageWait_ = 10;
-								dialog_ = new SubForm( 22 );
+								dialog_ = new SubForm( SubForm.TYPE_CONFIRM_CONTINUE );
 								return Push( dialog_ );
 							}
 							else
@@ -410,7 +410,7 @@ namespace form
 								apdat_.stageMap_.UpdateStageEnemyRewardCharaList();
 								if( apdat_.stageMap_.IsBoss() || apdat_.currentStage_.type_ == 1 )
 								{
-									dialog_ = new SubForm( 20 );
+									dialog_ = new SubForm( SubForm.TYPE_STAGE_RESULT );
 									return Push( dialog_ );
 								}
 								ChangeState( 2 );
@@ -501,7 +501,7 @@ namespace form
 						{
 							if( this.select_ == 1000 )
 							{
-								dialog_ = new SubForm( 107 );
+								dialog_ = new SubForm( SubForm.TYPE_STAGE_SUSPEND );
 								return Push( dialog_ );
 							}
 							else if( this.select_ == 2000 )

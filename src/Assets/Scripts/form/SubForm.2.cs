@@ -90,7 +90,7 @@ namespace form
 					dialog_ = null;
 				}
 				if (canvas_.CheckKeyPulse (1048576)) {
-					dialog_ = new SubForm (12);
+					dialog_ = new SubForm (TYPE_RESIDENT_INFO);
 					dialog_.human_ = (Human)ary1_.ElementAt (select_);
 					dialog_.ary1_ = ary1_;
 					dialog_.page_ = select_;
@@ -114,7 +114,7 @@ namespace form
 				}
 
 				if (canvas_.CheckKeyPulse (1048576)) {
-					dialog_ = new SubForm (142);
+					dialog_ = new SubForm (TYPE_RESIDENT_OWAKARE_INFO);
 					dialog_.human_ = (Human)ary1_.ElementAt (select_);
 					dialog_.ary1_ = ary1_;
 					return Push (dialog_);
@@ -172,7 +172,7 @@ namespace form
 					if (human.syouhin_ != null) {
 						return Push (MakeDialog (LT ("お買い物が終わるまで\n雇用できません。")));
 					} else {
-						dialog_ = new SubForm (14);
+						dialog_ = new SubForm (TYPE_EMPLOY);
 						dialog_.ary1_ = ary1_;
 						dialog_.page_ = select_;
 						dialog_.human_ = (Human)ary1_.ElementAt (select_);
@@ -191,7 +191,7 @@ namespace form
 				if (canvas_.CheckKeyPulse (1048576)) {
 					Human human = (Human)ary1_.ElementAt (select_);
 		
-					SubForm dialog = new SubForm (16);
+					SubForm dialog = new SubForm (TYPE_CUSTOMER_INFO);
 					dialog.chara_ = human.GetCharacter ();
 					dialog.human_ = human;
 					dialog.ary1_ = ary1_;
@@ -365,7 +365,7 @@ namespace form
 						for (int i = 0; i < apdat_.battleBonusLog_.Length; i++) {
 							apdat_.battleBonusLog_ [i] = new Vector ();
 						}
-						SubForm dialog = new SubForm (36);
+						SubForm dialog = new SubForm (TYPE_STAGE_START);
 						dialog.value1_ = dialog_.result_;
 						
 						dialog_ = null;
@@ -390,7 +390,7 @@ namespace form
 				} else if (canvas_.CheckKeyPulse (1048576)) {
 					if (select2_ == 1000) {
 						select2_ = 0;
-						SubForm dialog = new SubForm (61);
+						SubForm dialog = new SubForm (TYPE_EDIT_TEAM1);
 						return Push (dialog);
 					}
 					
@@ -400,7 +400,7 @@ namespace form
 					}
 					StageGroupData group = (StageGroupData)qlist1.ElementAt (select_);
 
-					dialog_ = new SubForm (32);
+					dialog_ = new SubForm (TYPE_STAGE_DETAIL);
 					dialog_.value1_ = group.id_;
 					return Push (dialog_);
 				}
@@ -440,7 +440,7 @@ namespace form
 						}
 					} else {
 						dialog_ = null;
-						SubForm item = new SubForm (61);
+						SubForm item = new SubForm (TYPE_EDIT_TEAM1);
 						return Push (item);
 					}
 					dialog_ = null;
@@ -472,7 +472,7 @@ namespace form
 				if (canvas_.CheckKeyPulse (1048576)) {
 					if (select2_ == 1000) {
 						select2_ = 0;
-						SubForm dialog = new SubForm (61);
+						SubForm dialog = new SubForm (TYPE_EDIT_TEAM1);
 						return Push (dialog);
 					} else if (select2_ == 2000) {
 						select2_ = 0;
@@ -495,14 +495,14 @@ namespace form
 						return Pop ();
 					} else if (select2_ == 201) {
 						select2_ = 0;
-						dialog_ = new SubForm (19);
+						dialog_ = new SubForm (TYPE_STAGE_CANCEL);
 						return Push (dialog_);
 					} else if (select2_ == 100) {
 						select2_ = 0;
 						button = true;
 					} else if (select2_ == 101) {
 						select2_ = 0;
-						dialog_ = new SubForm (65);
+						dialog_ = new SubForm (TYPE_STAGE_SHOP);
 						dialog_.qlist1_ = qlist1_;
 						dialog_.value1_ = value1_;
 						dialog_.value2_ = value2_;
@@ -516,7 +516,7 @@ namespace form
 				if (button) {
 					StageData tmp = (StageData)ary1_.ElementAt (select_);
 					if (apdat_.GetStamina () < tmp.stamina_) {
-						dialog_ = new SubForm (24);
+						dialog_ = new SubForm (TYPE_CONFIRM_STAMINA_KAIHUKU);
 						return Push (dialog_);
 					}
 					StageGroupData stageGroup = apdat_.stageGroupData_ [value1_];
@@ -530,7 +530,7 @@ namespace form
 						result_ = tmp.id_;
 						return Pop ();
 					} else {
-						dialog_ = new SubForm (108);
+						dialog_ = new SubForm (TYPE_EDIT_TEAM_FRIEND);
 						dialog_.value1_ = 3;
 						return Push (dialog_);
 					}
@@ -565,13 +565,13 @@ namespace form
 						if (apdat_.currentStage_ != null && apdat_.currentStage_ != null) {
 							return Push (MakeDialog (LT ("ﾊﾞﾄﾙ中は装備変更\nできません。")));
 						}
-						SubForm dialog = new SubForm (27);
+						SubForm dialog = new SubForm (TYPE_SOUBI_LIST);
 						dialog.human_ = human_;
 						dialog.page_ = select_;
 						return Push (dialog);
 					}
 					if (select_ == 100) {
-						SubForm dialog = new SubForm (70);
+						SubForm dialog = new SubForm (TYPE_CLOTH_LIST);
 						dialog.human_ = human_;
 						return Push (dialog);
 					}
@@ -705,16 +705,16 @@ namespace form
 						kairo.unity.ui.Canvas.OpenBrowser ("https://web.lobi.co/group/GROUP_ID");
 					} else if (select_ == 1) {
 						Pop ();
-						return Push (new SubForm (44));
+						return Push (new SubForm (TYPE_HAKASE_MENU));
 					} else if (select_ == 2) {
 						Pop ();
-						return Push (new SubForm (41));
+						return Push (new SubForm (TYPE_KICHI_SOUBI));
 					} else if (select_ == 3) {
 						apdat_.save_.ints [6] = BitUtil.On (apdat_.save_.ints [6], 1 << 20);
 						Pop ();
 						return Push (new SubForm (TYPE_PATROL1));
 					} else {
-						return Push (new SubForm (30));
+						return Push (new SubForm (TYPE_ZENTAI));
 					}
 				} else if (apdat_.IsPushSoftLabel (3)) {
 					return Pop ();
@@ -737,17 +737,17 @@ namespace form
 				}
 				if (canvas_.CheckKeyPulse (1048576)) {
 					if (select_ == 3) {
-						dialog_ = new SubForm (42);
+						dialog_ = new SubForm (TYPE_KICHI_SOUBI_LIST);
 						dialog_.value1_ = 1;
 						return Push (dialog_);
 					} else if (select_ == 4) {
 						if (apdat_.currentStage_ != null) {
 							return Push (MakeDialog (LT ("ﾊﾞﾄﾙ中は変更できません。")));
 						}
-						dialog_ = new SubForm (64);
+						dialog_ = new SubForm (TYPE_ROBOT_LIST);
 						return Push (dialog_);
 					}
-					dialog_ = new SubForm (42);
+					dialog_ = new SubForm (TYPE_KICHI_SOUBI_LIST);
 					dialog_.value1_ = 0;
 					return Push (dialog_);
 				} else if (apdat_.IsPushSoftLabel (3)) {
@@ -973,7 +973,7 @@ namespace form
 				
 				if (dialog_ != null) {
 					if (dialog_.type_ == 48 && dialog_.result_ != -1) {
-						SubForm p = new SubForm (47);
+						SubForm p = new SubForm (TYPE_KICHI_SOUBI_KYOUKA);
 						p.value1_ = dialog_.result_;
 						dialog_ = null;
 						
@@ -985,15 +985,15 @@ namespace form
 				if (canvas_.CheckKeyPulse (1048576)) {
 					if (select_ == 0) {
 						apdat_.save_.ints [6] = BitUtil.On (apdat_.save_.ints [6], 1 << 15);
-						return Push (new SubForm (34));
+						return Push (new SubForm (TYPE_SOUBI_KYOUKA_LIST));
 					} else if (select_ == 1) {
-						return Push (new SubForm (60));
+						return Push (new SubForm (TYPE_ZIGYOU_BAISYUU_LIST));
 					} else if (select_ == 2) {
 						apdat_.save_.ints [6] = BitUtil.On (apdat_.save_.ints [6], 1 << 18);
-						return Push (new SubForm (50));
+						return Push (new SubForm (TYPE_SOUBI_KAIHATSU));
 					} else if (select_ == 3) {
 						apdat_.save_.ints [6] = BitUtil.On (apdat_.save_.ints [6], 1 << 19);
-						dialog_ = new SubForm (48);
+						dialog_ = new SubForm (TYPE_KICHI_SOUBI_KYOUKA_LIST);
 						return Push (dialog_);
 					} else {
 						return Pop ();
@@ -1140,7 +1140,7 @@ namespace form
 						apdat_.PlaySe (24);
 					} else {
 						if (select_ == DLGID_TICKET) {
-							dialog_ = new SubForm (48);
+							dialog_ = new SubForm (TYPE_KICHI_SOUBI_KYOUKA_LIST);
 							return Push (dialog_);
 						}
 						dialog_ = new SubForm (TYPE_SOUBI_LIST3);
@@ -1585,7 +1585,7 @@ namespace form
 					if (fukubikiData.type_ == 2) {
 						int[] list = (int[])ary2_.ElementAt(value1_++);
 						ChipModel newChipModel = (ChipModel)ary1_.ElementAt (list [4]);
-						dialog_ = new SubForm (11);
+						dialog_ = new SubForm (TYPE_NEW_BUILDING);
 						dialog_.chipModel_ = newChipModel;
 						apdat_.haveChipModels_ [newChipModel.id_]++;
 						if (newChipModel.rotateRefId_ != -1) {
@@ -1614,7 +1614,7 @@ namespace form
 						apdat_.equips_.AddElement (equip);
 						added_ = true;
 					} 
-					dialog_ = new SubForm (46);
+					dialog_ = new SubForm (TYPE_GET_SOUBI);
 					dialog_.equip_ = equip;
 					dialog_.value1_ = 1;
 					if (equipData.star_ >= 1 && !added_) { // 新規でない場合

@@ -140,7 +140,7 @@ namespace game
                         
                         if (lv != apdat_.GetRank()) {
                             // ランクアップ
-                            apdat_.Push(new form.SubForm(21));
+                            apdat_.Push(new form.SubForm(form.SubForm.TYPE_HONBU_LEVEL_UP));
                         }
                         ChangeState(STATE_DISPOSE);
 

@@ -1826,7 +1826,7 @@ namespace form
 			string versionUpMessage = MyFormBase.LT("アプリケーションのバージョンアップが必要です");
 			if (msg.IndexOf(versionUpMessage) != -1)
 			{
-				SubForm subForm = new SubForm(106);
+				SubForm subForm = new SubForm(TYPE_VERSIONUP);
 				subForm.InitDialog(KairoText.LT("ｱﾌﾟﾘのﾊﾞｰｼﾞｮﾝｱｯﾌﾟを行います"), string.Empty);
 				return subForm;
 			}

@@ -616,7 +616,7 @@ namespace form
 							e25.GetKaihatsuParam(2)+EquipData.sKaihtasuKodawariBonusValue_[2],
 							e25.GetKaihatsuParam(3)+EquipData.sKaihtasuKodawariBonusValue_[3]);
 						apdat_.equips_.AddElement(e2);
-						dialog_ = new SubForm(91);
+						dialog_ = new SubForm(TYPE_SOUBI_KAIHATSU5);
 						dialog_.equip_ = e2;
 						return Push(dialog_);
 					}
@@ -626,7 +626,7 @@ namespace form
 							EquipData.sKaihtasuKodawariBonusValue_[1],
 							EquipData.sKaihtasuKodawariBonusValue_[2],
 							EquipData.sKaihtasuKodawariBonusValue_[3]);
-						dialog_ = new SubForm(90);
+						dialog_ = new SubForm(TYPE_SOUBI_KAIHATSU4);
 						dialog_.value1_ = value1_;
 						return Push(dialog_);
 					}
@@ -681,12 +681,12 @@ namespace form
 					if(select_ == 0)
 					{
 						Pop();
-						return Push(new SubForm(60));
+						return Push(new SubForm(TYPE_ZIGYOU_BAISYUU_LIST));
 					}
 					else if(select_ == 1)
-						return Push(new SubForm(57));
+						return Push(new SubForm(TYPE_ZIGYOU_HONSYA));
 					else if(select_ == 2)
-						return Push(new SubForm(58));
+						return Push(new SubForm(TYPE_ZIGYOU_KIGYOU_LIST));
 					else if(select_ == 3)
 						return Push(new SubForm(TYPE_ZIGYOU_SKILL_LIST));
 					else
@@ -708,7 +708,7 @@ namespace form
 						if(dialog_.result_ != -1)
 						{
 							int comp = dialog_.result_;
-							dialog_ = new SubForm(80);
+							dialog_ = new SubForm(TYPE_ZIGYOU_SKILL_USE);
 							dialog_.value1_ = comp;
 							dialog_.baisyuuCtrl_ = baisyuuCtrl_;
 							return Push(dialog_);
@@ -1161,7 +1161,7 @@ namespace form
 					}
 					CompanyData c = (CompanyData)ary1_.ElementAt(select_);
 					apdat_.RemoveAllSubForms();
-					SubForm s = new SubForm(56);
+					SubForm s = new SubForm(TYPE_ZIGYOU_BAISYUU);
 					s.value1_ = c.id_;
 					return Push(s);
 				}

@@ -573,7 +573,7 @@ namespace form
                 }
                 if (this.apdat_.sysSave_.ints[12] == 0)
                 {
-                    this.dialog_ = new SubForm(111);
+                    this.dialog_ = new SubForm(SubForm.TYPE_KIYAKU);
                     base.Push(this.dialog_);
                     this._first_boot = true;
                 }

@@ -607,7 +607,7 @@ namespace form
 			//バージョンアップ促し
 			string strVerUp = LT ("アプリケーションのバージョンアップが必要です");
 			if (msg.IndexOf (strVerUp) != -1) {
-				SubForm dialog = new SubForm (106); //VERSION_UP
+				SubForm dialog = new SubForm (SubForm.TYPE_VERSIONUP); //VERSION_UP
 				dialog.InitDialog (KairoText.LT ("ｱﾌﾟﾘのﾊﾞｰｼﾞｮﾝｱｯﾌﾟを行います"), string.Empty);
 				return dialog;
 			}

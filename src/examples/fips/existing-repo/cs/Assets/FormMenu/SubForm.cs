@@ -33,7 +33,7 @@ namespace form
 					TeamBattleData teamBattleData = (TeamBattleData)this.ary1_.ElementAt(this.select_);
 					if (teamBattleData.state_ == 1)
 					{
-						return base.Push(new SubForm(62)
+						return base.Push(new SubForm(TYPE_EDIT_TEAM2)
 						{
 							value1_ = teamBattleData.id_
 						});
@@ -350,7 +350,7 @@ namespace form
 							{
 								return base.Push(MakeDialog(MyFormBase.LT("最初の隊員は\n変更できません。")));
 							}
-							this.dialog_ = new SubForm(63);
+							this.dialog_ = new SubForm(TYPE_EDIT_TEAM_LIST);
 						}
 						else
 						{
@@ -423,7 +423,7 @@ namespace form
 					{
 						if (this.type_ == 62)
 						{
-							this.dialog_ = new SubForm(63);
+							this.dialog_ = new SubForm(TYPE_EDIT_TEAM_LIST);
 						}
 						else
 						{
@@ -519,7 +519,7 @@ namespace form
 					}
 					if (this.select_ == DLGID_TICKET)
 					{
-						SubForm subForm = new SubForm(61);
+						SubForm subForm = new SubForm(TYPE_EDIT_TEAM1);
 						return base.Push(subForm);
 					}
 					if (this.qlist1_[1][this.select_] == 0)
@@ -608,7 +608,7 @@ namespace form
 					Human human7 = friend.GetHuman();
 					Vector vector = new Vector();
 					vector.AddElement(human7);
-					this.dialog_ = new SubForm(14);
+					this.dialog_ = new SubForm(TYPE_EMPLOY);
 					this.dialog_.ary1_ = vector;
 					this.dialog_.page_ = 0;
 					this.dialog_.human_ = human7;
@@ -652,7 +652,7 @@ namespace form
 						{
 							if (this.select_ == 2)
 							{
-								this.dialog_ = new SubForm(116);
+								this.dialog_ = new SubForm(TYPE_HIKKOSHI_RESIDENT_LIST);
 								this.dialog_.mapchip_ = this.mapchip_;
 								return base.Push(this.dialog_);
 							}
@@ -756,7 +756,7 @@ namespace form
 								this.apdat_.ExecEvent(141, null, null);
 								return true;
 							}
-							this.dialog_ = new SubForm(35);
+							this.dialog_ = new SubForm(TYPE_EMPLOY_FRIND_LIST);
 							this.dialog_.mapchip_ = this.mapchip_;
 							return base.Push(this.dialog_);
 						}
@@ -914,12 +914,12 @@ namespace form
 						{
 							if (this.select_ == DLGID_TICKET_PATROL)
 							{
-								this.dialog_ = new SubForm(66);
+								this.dialog_ = new SubForm(TYPE_KOSEI_LIST);
 								return base.Push(this.dialog_);
 							}
 							if (this.select_ == 400)
 							{
-								this.dialog_ = new SubForm(67);
+								this.dialog_ = new SubForm(TYPE_SYUMI_LIST);
 								if (this.type_ == 86)
 								{
 									this.dialog_.value1_ = 1;
@@ -940,7 +940,7 @@ namespace form
 							}
 							else if (this.select_ == 600)
 							{
-								this.dialog_ = new SubForm(70);
+								this.dialog_ = new SubForm(TYPE_CLOTH_LIST);
 								this.dialog_.human_ = ((this.select2_ == 0) ? this.human_ : this.human2_);
 								if (this.type_ == 86)
 								{
@@ -1035,7 +1035,7 @@ namespace form
 							}
 							global::data.EquipData equipData = this.apdat_.equipData_[global::data.EquipData.INIT_HENSHIN[this.value3_]];
 							Equip equip = new Equip(equipData);
-							this.dialog_ = new SubForm(46);
+							this.dialog_ = new SubForm(TYPE_GET_SOUBI);
 							this.dialog_.equip_ = equip;
 							this.dialog_.value1_ = 2;
 							return base.Push(this.dialog_);

@@ -984,7 +984,7 @@ namespace main
 					teamPatrolData_[i].second_ = ClampMin( teamPatrolData_[i].second_ - second , 0 );
 					if( run && teamPatrolData_[i].second_ == 0 )
 					{
-						SubForm finish = new SubForm( 76 );
+						SubForm finish = new SubForm( SubForm.TYPE_PATROL_FINISH );
 						finish.value1_ = i;
 						delayForms_.AddElement( finish );
 					}
