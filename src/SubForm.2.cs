@@ -7,7 +7,7 @@ namespace form
 	{
 		private bool Update3()
 		{
-			if (type_ == 16)
+			if (type_ == TYPE_CUSTOMER_INFO)
 			{
 				if (canvas_.CheckKeyRepeat(65536))
 				{
@@ -24,7 +24,7 @@ namespace form
 					return Pop();
 				}
 			}
-			else if (type_ == 19)
+			else if (type_ == TYPE_STAGE_CANCEL)
 			{
 				frame_ = (frame_ + 1) % int.MaxValue;
 				if (canvas_.CheckKeyPulse(262144))
@@ -45,7 +45,7 @@ namespace form
 					return Pop();
 				}
 			}
-			else if (type_ == 20)
+			else if (type_ == TYPE_STAGE_RESULT)
 			{
 				frame4_ = (frame4_ + 1) % int.MaxValue;
 				if (frame4_ < 80)
@@ -257,7 +257,7 @@ namespace form
 					}
 				}
 			}
-			else if (type_ == 21)
+			else if (type_ == TYPE_HONBU_LEVEL_UP)
 			{
 				frame_ = (frame_ + 1) % int.MaxValue;
 				if (canvas_.CheckKeyPulse(1048576) || kairo.common.cfg.Config.DEBUG_CMD && canvas_.CheckKeyState(64))
@@ -275,7 +275,7 @@ namespace form
 					}
 				}
 			}
-			else if (type_ == 22)
+			else if (type_ == TYPE_CONFIRM_CONTINUE)
 			{
 				if (dialog_ != null)
 				{
@@ -446,7 +446,7 @@ namespace form
 					return Pop();
 				}
 			}
-			else if (type_ == 24)
+			else if (type_ == TYPE_CONFIRM_STAMINA_KAIHUKU)
 			{
 				if (dialog_ != null)
 				{
@@ -491,7 +491,7 @@ namespace form
 					return Pop();
 				}
 			}
-			else if (type_ == 25)
+			else if (type_ == TYPE_STAMINA_KAIHUKU)
 			{
 				frame_ = (frame_ + 1) % int.MaxValue;
 				if (frame_ >= 80)
@@ -548,7 +548,7 @@ namespace form
 					return Pop();
 				}
 			}
-			else if (type_ == 27)
+			else if (type_ == TYPE_SOUBI_LIST)
 			{
 				if (dialog_ != null)
 				{
@@ -599,7 +599,7 @@ namespace form
 					human_.equip_[page_] = null;
 				}
 			}
-			else if (type_ == 34)
+			else if (type_ == TYPE_SOUBI_KYOUKA_LIST)
 			{
 				if (dialog_ != null)
 				{
@@ -631,7 +631,7 @@ namespace form
 					value1_ = (value1_ + 1) % 2;
 				}
 			}
-			else if (type_ == 28)
+			else if (type_ == TYPE_SOUBI_HENKOU)
 			{
 				if (canvas_.CheckKeyRepeat(65536))
 				{
@@ -723,7 +723,7 @@ namespace form
 					human_.equip_[value1_] = null;
 				}
 			}
-			else if (type_ == 29)
+			else if (type_ == TYPE_SOUBI_KYOUKA)
 			{
 				if (!apdat_.CheckAlreadyEvent(15))
 				{
@@ -890,7 +890,7 @@ namespace form
 					return Pop();
 				}
 			}
-			else if (type_ == 30)
+			else if (type_ == TYPE_ZENTAI)
 			{
 				int optNum = 2;
 				if (canvas_.CheckKeyPulse(65536))
@@ -916,7 +916,7 @@ namespace form
 					return Pop();
 				}
 			}
-			else if (type_ == 36)
+			else if (type_ == TYPE_STAGE_START)
 			{
 				frame_ = (frame_ + 1) % int.MaxValue;
 				if (frame_ >= 30)
@@ -1085,7 +1085,7 @@ namespace form
 					return Pop();
 				}
 			}
-			else if (type_ == 38)
+			else if (type_ == TYPE_STAGE_CLEAR)
 			{
 				if (dialog_ != null)
 				{

@@ -8,9 +8,9 @@ public partial class SubForm: MyFormBase {
 			InitSoubiList();			
 		}
 		else if (type_ == TYPE_SOUBI_LIST3
-			  || type_ == 64
+			  || type_ == TYPE_ROBOT_LIST
 			  || type_ == TYPE_SOUBI_LIST_SUTERU
-			  || type_ == 34)
+			  || type_ == TYPE_SOUBI_KYOUKA_LIST)
 		{
 			InitSoubiList();
 		}
@@ -216,14 +216,14 @@ public partial class SubForm: MyFormBase {
 			baisyuuStart.value1_ = value1_;
 			base.Push(baisyuuStart);
 		}
-		else if (type_ == 58
-			  || type_ == 60)
+		else if (type_ == TYPE_ZIGYOU_KIGYOU_LIST
+			  || type_ == TYPE_ZIGYOU_BAISYUU_LIST)
 		{
 			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};
 			SetEvent(0);
 
-			if (type_ == 60)
+			if (type_ == TYPE_ZIGYOU_BAISYUU_LIST)
 			{
 				var list = GetBaisyuusakiList();
 				ary1_ = new java.util.Vector();
@@ -253,7 +253,7 @@ public partial class SubForm: MyFormBase {
 			}
 
 			listViewH_ = VIEW_H - 60;
-			if (type_ == 60)
+			if (type_ == TYPE_ZIGYOU_BAISYUU_LIST)
 			{
 				listViewH_ = VIEW_H - 60 - 30;
 			}
@@ -263,7 +263,7 @@ public partial class SubForm: MyFormBase {
 			numMaxViewH_ = (listViewH_ / 25);
 			listBoxHeight_ = 26;
 			space_ = -1;
-			if (type_ == 60)
+			if (type_ == TYPE_ZIGYOU_BAISYUU_LIST)
 			{
 				page_ = 1;
 			}
@@ -292,7 +292,7 @@ public partial class SubForm: MyFormBase {
 			listBoxHeight_ = 48;
 			space_ = 2;
 		}
-		else if (type_ == 80)
+		else if (type_ == TYPE_ZIGYOU_SKILL_USE)
 		{
 			llist1_ = new long[4];
 			var skill = apdat_.companySkillData_[value1_];
@@ -342,7 +342,7 @@ public partial class SubForm: MyFormBase {
 		{
 			jingle_ = SND_JINGLE4_FAILED;
 		}
-		else if (type_ == 61)
+		else if (type_ == TYPE_EDIT_TEAM1)
 		{
 			resEvents_ = new kairo.unity.ui.ResourceManager[MyManager.MFB_MAX_RESEVENT];
 			eventIds_ = new int[]{16};

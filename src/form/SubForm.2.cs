@@ -57,7 +57,7 @@ namespace form
 						apdat_.DrawNumImage(g, 21, string.Empty, (long)companies.Size(), string.Empty, button[0] + button[2] - 20 + badgeOffset, button[1] + button[3] / 2, 0, 34);
 					}
 				}
-			} else if (type_ == 56) {
+			} else if (type_ == TYPE_ZIGYOU_BAISYUU) {
 				int eventId = eventIds_[0];
 				resEvents_[eventId].seb[0].DrawFrame(g, (float)(VIEW_W / 2), (float)VIEW_H, resEvents_[eventId].img, 0, -1);
 				int[] buyCounts = baisyuuCtrl_.GetKounyuuSuu();
@@ -444,7 +444,7 @@ namespace form
 				}
 				main.AppData.DrawStringBold(g, MyFormBase.LT("買収失敗…"), (float)(VIEW_W / 2), (float)textY, main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(255, 173, 162), 66, fontSize, false);
 				surface.GameView.AddTouch(2);
-			} else if (type_ == 80) {
+			} else if (type_ == TYPE_ZIGYOU_SKILL_USE) {
 				int valueFrame = GetAnimationFrame(frame_, 10, 2);
 				int hintFrame = GetAnimationFrame(frame_, 10, 4);
 				if (dimBackground) {
@@ -600,7 +600,7 @@ namespace form
 					apdat_.resCom_.seb[41].DrawFrame(g, (float)(slideX + VIEW_W / 2 + 125), (float)(VIEW_H + 3 + hintOffset), apdat_.resCom_.img, 0, -1);
 				}
 				surface.GameView.AddTouch(2);
-			} else if (type_ == 57) {
+			} else if (type_ == TYPE_ZIGYOU_HONSYA) {
 				int eventId = eventIds_[0];
 				resEvents_[eventId].seb[0].DrawFrame(g, (float)(VIEW_W / 2), (float)VIEW_H, resEvents_[eventId].img, 0, -1);
 				data.CompanyData hq = apdat_.companyData_[0];
@@ -674,12 +674,12 @@ namespace form
 					main.AppData.DrawString(g, MyFormBase.LT("予算 x 1.5%"), (float)(rect[0] + rect[2] - 8), (float)(rect[1] + 5 + 96 + 8), main.AppData.COLOR_BLACK, 4, 11);
 					g.DrawString(MyFormBase.LF("9,,"), StringUtil.Replace(MyFormBase.LT("<0>万G/秒"), (hq.GetSpeed() / 10f).ToString("0.0")), (float)(rect[0] + rect[2] - 8), (float)(rect[1] + 5 + 112 + 8), 4);
 				}
-			} else if (type_ == 58 || type_ == 60) {
+			} else if (type_ == TYPE_ZIGYOU_KIGYOU_LIST || type_ == TYPE_ZIGYOU_BAISYUU_LIST) {
 				int eventId = eventIds_[0];
 				resEvents_[eventId].seb[0].DrawFrame(g, (float)(VIEW_W / 2), (float)VIEW_H, resEvents_[eventId].img, 0, -1);
 				java.util.Vector<object> companies = (java.util.Vector<object>)ary1_;
 				string title = StringUtil.Replace(MyFormBase.LT("企業一覧 全<0>社"), java.lang.JString.ValueOf(companies.Size()));
-				if (type_ == 60) {
+				if (type_ == TYPE_ZIGYOU_BAISYUU_LIST) {
 					title = MyFormBase.LT("買収する企業を選択");
 				}
 				DrawFullWindow(g, title, 100);
@@ -759,19 +759,19 @@ namespace form
 						if (company.new_ && loopCounter_ / 10 % 2 == 0) {
 							apdat_.resCom_.seb[45].DrawFrame(g, (float)(rect[0] + 1), (float)(rect[1] + 1), apdat_.resCom_.img, 0, -1);
 						}
-						if (type_ == 60) {
+						if (type_ == TYPE_ZIGYOU_BAISYUU_LIST) {
 							AddScrollListTouch(g, x, y, 240, 26, listTop, viewH, n);
 						}
 					}
 				}
 				g.PopClip();
-				if (type_ == 60 && companies.Size() > 0) {
+				if (type_ == TYPE_ZIGYOU_BAISYUU_LIST && companies.Size() > 0) {
 					int leftX = (VIEW_W - WND_W) / 2 + 50;
 					int rightX = (VIEW_W - WND_W) / 2 + WND_W - 50;
 					surface.GameView.AddTouch(g, 34, leftX - loopCounter_ % 20 / 5, VIEW_H / 2, apdat_.resInterface_.seb[7], 0, 16, TouchOption.Create(4).Margin(20, 20, 20, 20));
 					surface.GameView.AddTouch(g, 34, rightX + loopCounter_ % 20 / 5, VIEW_H / 2, apdat_.resInterface_.seb[7], 1, 18, TouchOption.Create(4).Margin(20, 20, 20, 20));
 				}
-				if (type_ == 60) {
+				if (type_ == TYPE_ZIGYOU_BAISYUU_LIST) {
 					int buttonW = 170;
 					int buttonH = 26;
 					int[] button = apdat_.FillCaption3(g, (VIEW_W - buttonW) / 2, VIEW_H - buttonH - 2, buttonW, buttonH, Graphics.GetColorOfRGB(85, 67, 42), Graphics.GetColorOfRGB(255, 222, 174), Graphics.GetColorOfRGB(255, 173, 57));
@@ -834,7 +834,7 @@ namespace form
 				g.PopClip();
 				apdat_.DrawFukidashiBottom(g, MyFormBase.LT("ﾃｸﾉﾛｼﾞｰを上げると効果が上がります"), (VIEW_W - 260) / 2, VIEW_H - 26, 260, Graphics.GetColorOfRGB(16, 95, 255));
 				apdat_.resCom_.seb[41].DrawFrame(g, (float)(VIEW_W / 2 + 125), (float)(VIEW_H + 3), apdat_.resCom_.img, 0, -1);
-			} else if (type_ == 50) {
+			} else if (type_ == TYPE_SOUBI_KAIHATSU) {
 				int eventId = eventIds_[0];
 				resEvents_[eventId].seb[0].DrawFrame(g, (float)(VIEW_W / 2), (float)VIEW_H, resEvents_[eventId].img, 0, -1);
 				DrawFullWindow(g, MyFormBase.LT("装備品の開発"), 100);
@@ -1406,7 +1406,7 @@ namespace form
 					apdat_.resCom_.seb[219].DrawFrame(g, (float)(rect[0] + rect[2] - 46), (float)(VIEW_H - 24), apdat_.resCom_.img, 1, -1);
 				}
 				surface.GameView.AddTouch(g, 54, rect[0] + rect[2] - 46, VIEW_H - 24, 46, 13, 917504, TouchOption.Create().Margin(20, 20, 20, 20));
-			} else if (type_ == 90) {
+			} else if (type_ == TYPE_SOUBI_KAIHATSU4) {
 				if (dimBackground) {
 					g.SetRenderMode(1, 128, 127);
 					g.SetColor(main.AppData.COLOR_WHITE);
@@ -1454,7 +1454,7 @@ namespace form
 				if (frame_ >= 20) {
 					surface.GameView.AddTouch(2);
 				}
-			} else if (type_ == 91) {
+			} else if (type_ == TYPE_SOUBI_KAIHATSU5) {
 				if (dimBackground) {
 					g.SetRenderMode(1, 128, 127);
 					g.SetColor(main.AppData.COLOR_BLACK);

@@ -73,7 +73,7 @@ namespace form
                 eventIds_=new int[]{16};
                 SetEvent(0);
 			} else
-			if(type_==73){
+			if(type_==TYPE_PATROL_STAGE_LIST){
                 resEvents_=new ResourceManager[20];
                 eventIds_=new int[]{16};
                 SetEvent(0);
@@ -172,7 +172,7 @@ namespace form
                 eventIds_=new int[]{6};
                 SetEvent(0);
 			} else
-			if(type_==87){
+			if(type_==TYPE_AISYOU_LIST){
                 resEvents_=new ResourceManager[20];
                 eventIds_=new int[]{16};
                 SetEvent(0);
@@ -646,7 +646,7 @@ namespace form
 			if(type_==TYPE_TIME_CAPSUL2){
 		        jingle_=36;
 			} else
-			if(type_==105){
+			if(type_==TYPE_FRIEND_BONUS){
                 resEvents_=new ResourceManager[20];
                 eventIds_=new int[]{12};
                 SetEvent(0);

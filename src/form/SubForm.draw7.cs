@@ -15,7 +15,7 @@ namespace form{
 	public partial class SubForm : MyFormBase{
 		private void _draw7(Graphics g){
 			bool sindou = apdat_.save_ != null && apdat_.save_.ints[10] != 0;
-			if(type_ == 61){	//戦闘チーム一覧
+			if(type_ == TYPE_EDIT_TEAM1){	//戦闘チーム一覧
 				g.SetColor(AppData.COLOR_BLACK);
 				g.FillRect(0, 0, VIEW_W, VIEW_H);
 				int evId = eventIds_[0];
@@ -291,14 +291,14 @@ namespace form{
 					g.SetRenderMode(0, 255, 0);
 				}
 			}
-			else if(type_ == 62 || type_ == 108){		//チームの編成
+			else if(type_ == TYPE_EDIT_TEAM2 || type_ == TYPE_EDIT_TEAM_FRIEND){		//チームの編成
 				g.SetColor(AppData.COLOR_BLACK);
 				g.FillRect(0, 0, VIEW_W, VIEW_H);
 				int evId = eventIds_[0];
 				resEvents_[evId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[evId].img, 0, -1);
 
 				string title = StringUtil.Replace(LT("チーム<0>の編成"), JString.ValueOf(value1_ + 1));
-				if(type_ == 108){
+				if(type_ == TYPE_EDIT_TEAM_FRIEND){
 					title = LT("ﾌﾚﾝﾄﾞを4人選択してください");
 				}
 				int[] r = DrawFullTitle(g, title, 100);
@@ -407,16 +407,16 @@ namespace form{
 					GameView.AddTouch(g, 35, r4[0], r4[1], r4[2], r4[3], 0x000C0000, TouchOption.Create().Margin(0, 0, 0, 0));
 				}
 			}
-			else if(type_ == 15 || type_ == 35 || type_ == 63 ||		//住民一覧、フレンド一覧
+			else if(type_ == TYPE_RESIDENT_LIST || type_ == TYPE_EMPLOY_FRIND_LIST || type_ == TYPE_EDIT_TEAM_LIST ||		//住民一覧、フレンド一覧
 				type_ == TYPE_EDIT_TEAM_LIST_FRIEND || type_ == TYPE_PATROL_RESIDENT_LIST ||
-				type_ == TYPE_ITEM_USE_RESIDENT_LIST || type_ == 116 || type_ == TYPE_FRIND_LIST || type_ == TYPE_RESIDENT_OWAKARE_LIST){
+				type_ == TYPE_ITEM_USE_RESIDENT_LIST || type_ == TYPE_HIKKOSHI_RESIDENT_LIST || type_ == TYPE_FRIND_LIST || type_ == TYPE_RESIDENT_OWAKARE_LIST){
 				int evId = eventIds_[0];
 				resEvents_[evId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[evId].img, 0, -1);
 
 				if(!apdat_.IsTopForm(this)){ return; }
 
 				string noneMes = string.Empty;
-				if(type_ == 35){
+				if(type_ == TYPE_EMPLOY_FRIND_LIST){
 					string title = LT("入居させたいﾌﾚﾝﾄﾞを\n選択して下さい");
 					int[] r = DrawFullWindow(g, title, 101);
 					noneMes = LT("ﾌﾚﾝﾄﾞがいません。");
@@ -425,7 +425,7 @@ namespace form{
 					int[] r = DrawFullWindow(g, LT("滞在中のフレンド"), 101);
 					noneMes = LT("ﾌﾚﾝﾄﾞがいません。");
 				}
-				else if(type_ == 15){
+				else if(type_ == TYPE_RESIDENT_LIST){
 					int[] r = DrawFullWindow(g, LT("住民一覧"), 101);
 					noneMes = LT("住民がいません。");
 				}
@@ -442,7 +442,7 @@ namespace form{
 					apdat_.resCom_.seb[59].DrawFrame(g, cost - 52, r[1] + 19, apdat_.resCom_.img, 0, -1);
 					noneMes = LT("住民がいません。");
 				}
-				else if(type_ == 63){
+				else if(type_ == TYPE_EDIT_TEAM_LIST){
 					DrawFullTitle(g, LT("隊員を選択して下さい"), 100);
 					noneMes = LT("住民がいません。");
 				}
@@ -454,7 +454,7 @@ namespace form{
 					DrawFullWindow(g, LT("アイテムを誰に使いますか？"), 100);
 					noneMes = LT("住民がいません。");
 				}
-				else if(type_ == 116){
+				else if(type_ == TYPE_HIKKOSHI_RESIDENT_LIST){
 					DrawFullWindow(g, LT("だれを引っ越しさせますか？？"), 100);
 				}
 				else if(type_ == TYPE_RESIDENT_OWAKARE_LIST){
@@ -500,7 +500,7 @@ namespace form{
 					Human tempHuman = (Human)ary1_.ElementAt(i);
 					int teamNum = -1;
 					int patrolNum = -1;
-					if(type_ == 63){
+					if(type_ == TYPE_EDIT_TEAM_LIST){
 						for(int j = 0;j < apdat_.editResidents_.Length;j++){
 							TeamBattleData td = apdat_.teamBattleData_[j];
 							if(td == null){ continue; }
@@ -533,7 +533,7 @@ namespace form{
 							teamNum = -1;
 						}
 					}
-					if(type_ == TYPE_PATROL_RESIDENT_LIST || type_ == TYPE_RESIDENT_OWAKARE_LIST || type_ == 15){
+					if(type_ == TYPE_PATROL_RESIDENT_LIST || type_ == TYPE_RESIDENT_OWAKARE_LIST || type_ == TYPE_RESIDENT_LIST){
 						for(int j = 0;j < apdat_.editResidents_.Length;j++){
 							TeamBattleData td = apdat_.teamBattleData_[j];
 							if(td == null){ continue; }
@@ -553,17 +553,17 @@ namespace form{
 						g.SetRenderMode(0, 128, 127);
 					}
 
-					if(type_ == 35 && apdat_.GetResidentList().Contains(tempHuman)){
+					if(type_ == TYPE_EMPLOY_FRIND_LIST && apdat_.GetResidentList().Contains(tempHuman)){
 						g.SetRenderMode(0, 128, 127);
 					}
-					if(type_ != TYPE_RESIDENT_OWAKARE_LIST && type_ != 15){
+					if(type_ != TYPE_RESIDENT_OWAKARE_LIST && type_ != TYPE_RESIDENT_LIST){
 						if(teamNum != -1 || patrolNum != -1){
 							g.SetRenderMode(0, 128, 127);
 						}
 					}
 					int[] r = apdat_.FillCaption3(g, tempX + tempW, tempY2, margin, mgw, Graphics.GetColorOfRGB(108, 151, 248), Graphics.GetColorOfRGB(255, 255, 255), Graphics.GetColorOfRGB(199, 195, 199));
 					if(page_ == 0){
-						if(type_ != 63 && type_ != TYPE_PATROL_RESIDENT_LIST && type_ != TYPE_EDIT_TEAM_LIST_FRIEND){
+						if(type_ != TYPE_EDIT_TEAM_LIST && type_ != TYPE_PATROL_RESIDENT_LIST && type_ != TYPE_EDIT_TEAM_LIST_FRIEND){
 							AppData.DrawString(g, tempHuman.GetName(), r[0] + 4, r[1] + 3, AppData.COLOR_BLACK, 1, 10);
 							if(tempHuman.friend_ != null){
 								int width = apdat_.DrawNumImage(g, 6, string.Empty, tempHuman.GetRank(), string.Empty, r[0] + r[2] - 2, r[1] + 2, 0, 4);
@@ -676,17 +676,17 @@ namespace form{
 					apdat_.DrawNumImage(g, 2, string.Empty, speedH, string.Empty, r2[0] + 35 + 9, r2[1] + 28 + 7, 0, 1);
 					apdat_.resCom_.seb[167].DrawFrame(g, r2[0] + 35, r2[1] + 28 + 14, apdat_.resCom_.img, 2, -1);
 					apdat_.DrawNumImage(g, 2, string.Empty, speedS, string.Empty, r2[0] + 35 + 9, r2[1] + 28 + 14, 0, 1);
-					if(type_ == 15 && tempHuman.new_ && loopCounter_ / 10 % 2 == 0){
+					if(type_ == TYPE_RESIDENT_LIST && tempHuman.new_ && loopCounter_ / 10 % 2 == 0){
 						apdat_.resCom_.seb[45].DrawFrame(g, r2[0], r2[1], apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
 					}
-					if(type_ == 63 || type_ == TYPE_PATROL_RESIDENT_LIST || type_ == TYPE_EDIT_TEAM_LIST_FRIEND){
+					if(type_ == TYPE_EDIT_TEAM_LIST || type_ == TYPE_PATROL_RESIDENT_LIST || type_ == TYPE_EDIT_TEAM_LIST_FRIEND){
 
 					}
 					else if(tempHuman.friend_ != null){
 						apdat_.resCom_.seb[KIGYOU_SKILL_LIST_STEP_X].DrawFrame(g, r2[0] + r2[2] - 10 - 16, r2[1] + 1, apdat_.resCom_.img, 0, -1);	//フレンド
 					}
 
-					if(type_ == 15 || type_ == TYPE_RESIDENT_OWAKARE_LIST){
+					if(type_ == TYPE_RESIDENT_LIST || type_ == TYPE_RESIDENT_OWAKARE_LIST){
 						if(teamNum != -1 && loopCounter_ / 10 % 2 == 1){
 							apdat_.resCom_.seb[222].DrawFrame(g, r2[0], r2[1], apdat_.resCom_.img, 10 + teamNum, -1);	//チーム番号
 						}
@@ -694,7 +694,7 @@ namespace form{
 							apdat_.resCom_.seb[222].DrawFrame(g, r2[0], r2[1], apdat_.resCom_.img, 13, -1);	//パトロール番号
 						}
 					}
-					else if(type_ == 63){
+					else if(type_ == TYPE_EDIT_TEAM_LIST){
 						if(human_ == tempHuman){
 							AppData.DrawStringBold(g, LT("選択中"), r2[0] + r2[2] / 2, r2[1] + 0, AppData.COLOR_BLUE, AppData.COLOR_WHITE, 2, 10);
 						}
@@ -746,7 +746,7 @@ namespace form{
 							}
 						}
 					}
-					else if(type_ == 35 || type_ == TYPE_FRIND_LIST){
+					else if(type_ == TYPE_EMPLOY_FRIND_LIST || type_ == TYPE_FRIND_LIST){
 						if(tempHuman.syouhin_ != null){
 							if(Language.Japanese()){
 								AppData.DrawStringBold(g, LT("お買い物中"), r2[0] + r2[2] / 2, r2[1] + 0, AppData.COLOR_BLUE, AppData.COLOR_WHITE, 2, 10);
@@ -761,7 +761,7 @@ namespace form{
 					}
 					AddScrollListTouch(g, tempX, tempY2, SOUBI_LIST3_W, SOUBI_LIST3_H, staY, tempH, i, 5);
 
-					if(type_ != TYPE_RESIDENT_OWAKARE_LIST && type_ != 15){
+					if(type_ != TYPE_RESIDENT_OWAKARE_LIST && type_ != TYPE_RESIDENT_LIST){
 						if(teamNum != -1 || patrolNum != -1){
 							g.SetRenderMode(0, 255, 0);
 						}
@@ -769,13 +769,13 @@ namespace form{
 					if(type_ == TYPE_ITEM_USE_RESIDENT_LIST && tempHuman.friend_ != null){
 						g.SetRenderMode(0, 255, 0);
 					}
-					if(type_ == 35 && apdat_.GetResidentList().Contains(tempHuman)){
+					if(type_ == TYPE_EMPLOY_FRIND_LIST && apdat_.GetResidentList().Contains(tempHuman)){
 						g.SetRenderMode(0, 255, 0);
 					}
 				}
 				g.PopClip();
 			}
-			else if(type_ == 65){	//ステージショップ画面
+			else if(type_ == TYPE_STAGE_SHOP){	//ステージショップ画面
 				g.SetColor(AppData.COLOR_BLACK);
 				g.FillRect(0, 0, VIEW_W, VIEW_H);
 				int evId = eventIds_[0];
@@ -887,7 +887,7 @@ namespace form{
 					}
 				}
 			}
-			else if(type_ == 66){
+			else if(type_ == TYPE_KOSEI_LIST){
 				g.SetColor(AppData.COLOR_BLACK);
 				g.FillRect(0, 0, VIEW_W, VIEW_H);
 				int evId = eventIds_[0];
@@ -923,7 +923,7 @@ namespace form{
 				}
 				TextLayout.Draw(g, LT("戦闘中にチームリーダーだけ個性が発揮されます"), VIEW_W / 2 - 140, VIEW_H - 16, 280, 16, AppData.COLOR_WHITE, 0, 34);
 			}
-			else if(type_ == 67){
+			else if(type_ == TYPE_SYUMI_LIST){
 				g.SetColor(AppData.COLOR_BLACK);
 				g.FillRect(0, 0, VIEW_W, VIEW_H);
 				int evId = eventIds_[0];
@@ -1040,7 +1040,7 @@ namespace form{
 					}
 				}
 			}
-			else if(type_ == TYPE_CHARA_MAKE || type_ == 86){	//キャラメイクメニュー
+			else if(type_ == TYPE_CHARA_MAKE || type_ == TYPE_NEW_GAME){	//キャラメイクメニュー
 				g.SetColor(AppData.COLOR_BLACK);
 				g.FillRect(0, 0, VIEW_W, VIEW_H);
 				int evId = eventIds_[0];
@@ -1049,7 +1049,7 @@ namespace form{
 				if(type_ == TYPE_CHARA_MAKE){
 					DrawFullTitle(g, LT("新しい住民の作成"), 100);
 				}
-				else if(type_ == 86){
+				else if(type_ == TYPE_NEW_GAME){
 					DrawFullTitleShort(g, LT("最初の隊員の作成"), 100);
 				}
 
@@ -1057,7 +1057,7 @@ namespace form{
 				int h = 145;
 				int rh = 23;
 				int rh2 = rh * 2;
-				if(type_ == 86){
+				if(type_ == TYPE_NEW_GAME){
 					h += rh + 1;
 				}
 				int th = 20;
@@ -1065,7 +1065,7 @@ namespace form{
 				int mgw = w - th2 - 2;
 				int x = (VIEW_W - w) / 2;
 				int y = 39;
-				if(type_ == 86){
+				if(type_ == TYPE_NEW_GAME){
 					y = 19;
 				}
 				int[] r = apdat_.FillCaption2(g, x, y, w, h, Graphics.GetColorOfRGB(71, 71, 71), Graphics.GetColorOfRGB(213, 255, 235));
@@ -1128,7 +1128,7 @@ namespace form{
 				g.FillRect(x + 1, y + (rh + 1) * (i + 1), w - 2, 1);
 				GameView.AddTouch(g, 35, r3[0], r3[1], r3[2], r3[3], 0x00020190, TouchOption.Create().Margin(0, 0, 0, 0));	//趣味編集用
 
-				if(type_ == 86){
+				if(type_ == TYPE_NEW_GAME){
 					i++;
 					r2 = apdat_.FillCaption(g, x + 1, (y + 1) + (rh + 1) * i, th2, rh, Graphics.GetColorOfRGB(50, 165, 255));
 					TextLayout.Draw(g, LT("カラー"), r2[0], r2[1], r2[2], r2[3], AppData.COLOR_WHITE, 0, 34);
@@ -1167,7 +1167,7 @@ namespace form{
 
 					GameView.AddTouch(g, 35, r[0], r[1], r[2], r[3], 0x000202BC, TouchOption.Create().Margin(0, 0, 0, 0));	//キャラ作成
 				}
-				else if(type_ == 86){
+				else if(type_ == TYPE_NEW_GAME){
 					int bw = DLGID_TICKET;
 					int bh = 30;
 					if(VIEW_H - bh < y + h){
@@ -1180,7 +1180,7 @@ namespace form{
 					GameView.AddTouch(g, 35, r[0], r[1], r[2], r[3], 0x000202BC, TouchOption.Create().Margin(0, 0, 0, 0));	//キャラ作成
 				}
 			}
-			else if(type_ == 70){
+			else if(type_ == TYPE_CLOTH_LIST){
 				int evId = eventIds_[0];
 				resEvents_[evId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[evId].img, 0, -1);
 				string[] sous = new string[]{ LT("髪"), LT("上半身"), LT("下半身") };
@@ -1305,7 +1305,7 @@ namespace form{
 				GameView.AddTouch(g, 39, r2[0] - loopCounter_ % 20 / 5, r2[1] + r2[3] / 2, apdat_.resInterface_.seb[9], 0, 0x00000010, TouchOption.Create(4).Margin(20, 10, 20, 20));	//←
 				GameView.AddTouch(g, 39, r2[0] + r2[2] + loopCounter_ % 20 / 5, r2[1] + r2[3] / 2, apdat_.resInterface_.seb[9], 1, 0x00000012, TouchOption.Create(4).Margin(10, 20, 20, 20));	//→
 			}
-			else if(type_ == 71){
+			else if(type_ == TYPE_SYUMI_LEVEL_UP){
 				int t = GetAnimationFrame(frame_, 20, 0);
 				int s = GetAnimationFrame(frame_, 20, 1);
 				int h = GetAnimationFrame(frame_, 20, 2);

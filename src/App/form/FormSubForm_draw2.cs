@@ -20,7 +20,7 @@ public partial class SubForm : MyFormBase
 	{
 		bool flash = ( apdat_.save_ != null && apdat_.save_.ints[10] != 0 );
 
-		if ( type_ == 11 )
+		if ( type_ == TYPE_NEW_BUILDING )
 		{
 			int currX = g.GetOriginX();
 			int currY = g.GetOriginY();
@@ -310,7 +310,7 @@ public partial class SubForm : MyFormBase
 
 			surface.GameView.AddTouch( 2, TouchOption.Create( 2 ) );
 		}
-		else if ( type_ == 123 )
+		else if ( type_ == TYPE_NEW_CUSTOMER )
 		{
 			int currX = g.GetOriginX();
 			int currY = g.GetOriginY();
@@ -394,7 +394,7 @@ public partial class SubForm : MyFormBase
 			surface.GameView.AddTouch( 2, TouchOption.Create( 2 ) );
 		}
 
-		else if ( type_ == 31 )
+		else if ( type_ == TYPE_STAGE_GROUP_LIST )
 		{
 			g.SetColor( AppData.COLOR_BLACK );
 			g.FillRect( 0, 0, VIEW_W, VIEW_H );
@@ -716,7 +716,7 @@ public partial class SubForm : MyFormBase
 			}
 			g.PopClip();
 		}
-		else if ( type_ == 32 )
+		else if ( type_ == TYPE_STAGE_DETAIL )
 		{
 			g.SetColor( AppData.COLOR_BLACK );
 			g.FillRect( 0, 0, VIEW_W, VIEW_H );

@@ -55,7 +55,7 @@ namespace form
                             return Push(subForm);
                         }
                     }
-                    else if (dialog_.type_ == 73)
+                    else if (dialog_.type_ == TYPE_PATROL_STAGE_LIST)
                     {
                         if (dialog_.result_ != -1)
                         {
@@ -110,7 +110,7 @@ namespace form
                     }
                 }
             }
-            else if (type_ == 73)
+            else if (type_ == TYPE_PATROL_STAGE_LIST)
             {
                 if (!apdat_.CheckAlreadyEvent(44))
                 {
@@ -128,7 +128,7 @@ namespace form
             {
                 if (dialog_ != null)
                 {
-                    if (dialog_.type_ == 73 && dialog_.result_ != -1)
+                    if (dialog_.type_ == TYPE_PATROL_STAGE_LIST && dialog_.result_ != -1)
                     {
                         StageGroupData stageGroupData = apdat_.stageGroupData_[dialog_.result_];
                         value2_ = stageGroupData.id_;
@@ -364,7 +364,7 @@ namespace form
                     }
                 }
             }
-            else if (type_ == 87)
+            else if (type_ == TYPE_AISYOU_LIST)
             {
                 if (canvas_.CheckKeyPulse(1048576))
                 {
@@ -845,7 +845,7 @@ namespace form
             {
                 if (dialog_ != null)
                 {
-                    if (dialog_.type_ == 66)
+                    if (dialog_.type_ == TYPE_KOSEI_LIST)
                     {
                         if (dialog_.result_ != -1)
                         {
@@ -862,7 +862,7 @@ namespace form
                             }
                         }
                     }
-                    else if (dialog_.type_ == 67)
+                    else if (dialog_.type_ == TYPE_SYUMI_LIST)
                     {
                         if (dialog_.result_ != -1)
                         {
@@ -1085,7 +1085,7 @@ namespace form
                     }
                 }
             }
-            else if (type_ == 105)
+            else if (type_ == TYPE_FRIEND_BONUS)
             {
                 bool closeRequested = false;
                 if (dialog_ != null)
@@ -1094,7 +1094,7 @@ namespace form
                     {
                         return Pop();
                     }
-                    if (dialog_.type_ == 143 && dialog_.mapchip_ != null)
+                    if (dialog_.type_ == TYPE_BUILD_LIST_FRIEND_JOIN && dialog_.mapchip_ != null)
                     {
                         MapChip mapchip = dialog_.mapchip_;
                         Human human = (Human)ary1_.ElementAt(select_);
@@ -1671,7 +1671,7 @@ namespace form
                         dialog_ = null;
                         return Push(new BillingForm(2));
                     }
-                    if (dialog_.type_ == 48 && dialog_.result_ != -1)
+                    if (dialog_.type_ == TYPE_KICHI_SOUBI_KYOUKA_LIST && dialog_.result_ != -1)
                     {
                         SubForm subForm = new SubForm(TYPE_KICHI_SOUBI_KYOUKA);
                         subForm.value1_ = dialog_.result_;

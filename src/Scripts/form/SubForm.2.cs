@@ -16,7 +16,7 @@ namespace form
         public bool Update1()
         {
             FormManager instance = FormManager.GetInstance();
-            if (this.type_ == 1 || this.type_ == 9)
+            if (this.type_ == TYPE_DIALOG || this.type_ == TYPE_NO_MYMENU)
             {
                 if (this.dialog_ != null)
                 {
@@ -34,7 +34,7 @@ namespace form
                 {
                     this.result_ = this.select_;
                     instance.Pop();
-                    if (this.type_ == 9 && this.result_ == 0)
+                    if (this.type_ == TYPE_NO_MYMENU && this.result_ == 0)
                     {
                         Canvas.OpenBrowser(Config.URL_SITE);
                     }
@@ -44,7 +44,7 @@ namespace form
                     instance.Pop();
                 }
             }
-            else if (this.type_ == 18)
+            else if (this.type_ == TYPE_SHOP_MENU)
             {
                 if (!this.apdat_.CheckAlreadyEvent(78))
                 {
@@ -118,7 +118,7 @@ namespace form
                     return this.apdat_.RemoveAllMenuForms();
                 }
             }
-            else if (this.type_ == 2)
+            else if (this.type_ == TYPE_MAIN_MENU)
             {
                 if (this.dialog_ != null)
                 {
@@ -224,7 +224,7 @@ namespace form
                     return this.apdat_.RemoveAllMenuForms();
                 }
             }
-            else if (this.type_ == 0)
+            else if (this.type_ == TYPE_TALK)
             {
                 this.textLay_.Frame();
                 this.apdat_.resCom_.seb[8].Frame();
@@ -272,7 +272,7 @@ namespace form
                     }
                 }
             }
-            else if (this.type_ == 3)
+            else if (this.type_ == TYPE_EVENT)
             {
                 this.frame_ = (this.frame_ + 1) % int.MaxValue;
                 if (Config.DEBUG_CMD && this.canvas_.CheckKeyState(64))
@@ -307,7 +307,7 @@ namespace form
                     }
                 }
             }
-            else if (this.type_ == 4)
+            else if (this.type_ == TYPE_CONFIG)
             {
                 this.frame_ = (this.frame_ + 1) % 20;
                 if (this.canvas_.CheckKeyRepeat(131072))
@@ -356,7 +356,7 @@ namespace form
                     return this.Pop();
                 }
             }
-            else if (this.type_ == 5)
+            else if (this.type_ == TYPE_MANUAL)
             {
                 this.frame_ = (this.frame_ + 1) % 20;
                 this.frame2_ = (this.frame2_ + 1) % int.MaxValue;
@@ -379,7 +379,7 @@ namespace form
                     return this.Pop();
                 }
             }
-            else if (this.type_ == 6)
+            else if (this.type_ == TYPE_SAVE)
             {
                 if (this.saveState_ == 0)
                 {
@@ -407,7 +407,7 @@ namespace form
                     return this.Pop();
                 }
             }
-            else if (this.type_ == 7)
+            else if (this.type_ == TYPE_NEWS)
             {
                 this.frame_ = (this.frame_ + 1) % 20;
                 if (this.canvas_.CheckKeyRepeat(65536))
@@ -427,7 +427,7 @@ namespace form
                     }
                 }
             }
-            else if (this.type_ == 8)
+            else if (this.type_ == TYPE_WAIT)
             {
                 this.value1_--;
                 if (this.value1_ <= 0)
@@ -435,7 +435,7 @@ namespace form
                     return this.Pop();
                 }
             }
-            else if (this.type_ == 10)
+            else if (this.type_ == TYPE_BUILD)
             {
                 if (!this.apdat_.CheckAlreadyEvent(79))
                 {
@@ -504,7 +504,7 @@ namespace form
                     return this.Pop();
                 }
             }
-            else if (this.type_ == 93)
+            else if (this.type_ == TYPE_BUILD_GROUP_LIST)
             {
                 if (this.canvas_.CheckKeyPulse(1048576))
                 {
@@ -513,7 +513,7 @@ namespace form
                     return this.Push(subForm6);
                 }
             }
-            else if (this.type_ == 143)
+            else if (this.type_ == TYPE_BUILD_LIST_FRIEND_JOIN)
             {
                 this.frame_ = (this.frame_ + 1) % int.MaxValue;
                 if (this.frame_ == 1)
@@ -528,7 +528,7 @@ namespace form
                     return this.Pop();
                 }
             }
-            else if (this.type_ == 13)
+            else if (this.type_ == TYPE_BUILD_INFO)
             {
                 Building building2 = null;
                 if (this.mapchip_ != null)
@@ -811,9 +811,9 @@ namespace form
                     return this.Pop();
                 }
             }
-            else if (this.type_ == 94 || this.type_ == 136)
+            else if (this.type_ == TYPE_BUILD_CONFIRM || this.type_ == TYPE_BUILD_INFO2)
             {
-                if (this.type_ == 94)
+                if (this.type_ == TYPE_BUILD_CONFIRM)
                 {
                     if (this.canvas_.CheckKeyRepeat(65536))
                     {
@@ -875,7 +875,7 @@ namespace form
                     return this.Push(subForm15);
                 }
             }
-            else if (this.type_ == 84)
+            else if (this.type_ == TYPE_ZIDOU_SETTEI)
             {
                 this.frame_ = (this.frame_ + 1) % int.MaxValue;
                 if (!this.apdat_.CheckAlreadyEvent(155))

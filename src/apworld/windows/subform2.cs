@@ -741,7 +741,7 @@ namespace form
 				g.SetRenderMode(0, 255, 0);
 				surface.GameView.AddTouch(2);
 			}
-			else if (type_ == 105)
+			else if (type_ == TYPE_FRIEND_BONUS)
 			{
 				g.SetColor(AppData.COLOR_BLACK);
 				g.FillRect(0f, 0f, VIEW_W, VIEW_H);

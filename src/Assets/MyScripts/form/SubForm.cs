@@ -51,7 +51,7 @@ namespace form
 		   		apdat_.PlayBgm(12);
 			}else{
 		   	if(jbgm==false){
-		   		if(type_==56 || type_==79 || type_==80 || type_==81 || type_==82 || type_==83){
+		   		if(type_==TYPE_ZIGYOU_BAISYUU || type_==TYPE_ZIGYOU_SKILL_LIST2 || type_==TYPE_ZIGYOU_SKILL_USE || type_==TYPE_ZIGYOU_BAISYUU_START || type_==TYPE_ZIGYOU_BAISYUU_WIN || type_==TYPE_ZIGYOU_BAISYUU_LOSE){
 		   			int now = apdat_.save_.ints[9];
 		   			if(now==1){	// bgm0316ビル作戦からの切り替え
 		   			}else if(now==0){
@@ -63,11 +63,11 @@ namespace form
 		   				apdat_.resSound_.sound[0].SetLoop(0);
 			   			apdat_.save_.ints[9] = 0;	// そのまま１度だけ再生
 		   			}
-		   		}else if(type_==40){
+		   		}else if(type_==TYPE_KICHI){
 					apdat_.save_.ints[9] = 12;	// ゲームオーバー画面
-		   		}else if(type_==44){
+		   		}else if(type_==TYPE_HAKASE_MENU){
 					apdat_.save_.ints[9] = 8;	// 開発ＢＧＭ
-		   		}else if(type_==99){
+		   		}else if(type_==TYPE_GATYA_TOP){
 					apdat_.save_.ints[9] = 5;	// メダル交換
 		   		}else{		   		
 		   			int now = apdat_.save_.ints[9];
@@ -76,22 +76,22 @@ namespace form
 						if(flag){		// 終了している場合
 							apdat_.save_.ints[9] = 1;	// ビル作戦
 						}
-		   			}else if(type_==0){		// SoundPlayerForm
-			   		}else if(type_==34 || type_==29 || type_==114){	// メッセージ0、レア、装備レベルアップ
-			   		}else if(type_==50 || type_==51 || type_==90 || type_==91 || type_==46){	// 開発入り口、詳しく、装備できない
+		   			}else if(type_==TYPE_TALK){		// SoundPlayerForm
+			   		}else if(type_==TYPE_SOUBI_KYOUKA_LIST || type_==TYPE_SOUBI_KYOUKA || type_==TYPE_SOUBI_LEVEL_UP){	// メッセージ0、レア、装備レベルアップ
+			   		}else if(type_==TYPE_SOUBI_KAIHATSU || type_==TYPE_SOUBI_KAIHATSU2 || type_==TYPE_SOUBI_KAIHATSU4 || type_==TYPE_SOUBI_KAIHATSU5 || type_==TYPE_GET_SOUBI){	// 開発入り口、詳しく、装備できない
 						apdat_.save_.ints[9] = 8;	// 開発画面
-			   		}else if(type_==52){	// 開発入り口　手順
+			   		}else if(type_==TYPE_SOUBI_KAIHATSU3){	// 開発入り口　手順
 						apdat_.save_.ints[9] = 16;	// サラリーマン
-			   		}else if(type_==41 || type_==42 || type_==47 || type_==48){
-			   		}else if(type_==72 || type_==73 || type_==74 || type_==75 || type_==76){	// パトロール
-			   		}else if(type_==77){	// 改造リスト
+			   		}else if(type_==TYPE_KICHI_SOUBI || type_==TYPE_KICHI_SOUBI_LIST || type_==TYPE_KICHI_SOUBI_KYOUKA || type_==TYPE_KICHI_SOUBI_KYOUKA_LIST){
+			   		}else if(type_==TYPE_PATROL1 || type_==TYPE_PATROL_STAGE_LIST || type_==TYPE_PATROL_CONFIRM || type_==TYPE_PATROL_RESIDENT_LIST || type_==TYPE_PATROL_FINISH){	// パトロール
+			   		}else if(type_==TYPE_KAIZOU_LIST){	// 改造リスト
 						apdat_.save_.ints[9] = 8;	// 開発BGM
-			   		}else if(type_==78){	// 改造本体
+			   		}else if(type_==TYPE_KAIZOU_MAIN){	// 改造本体
 						apdat_.save_.ints[9] = 16;	// サラリーマンBGM
-			   		}else if(type_==27 || type_==49 || type_==64 || type_==121){	// 装備捨てる
-			   		}else if(type_==125){	// ボス後ボーナス
+			   		}else if(type_==TYPE_SOUBI_LIST || type_==TYPE_SOUBI_LIST3 || type_==TYPE_ROBOT_LIST || type_==TYPE_SOUBI_LIST_SUTERU){	// 装備捨てる
+			   		}else if(type_==TYPE_STAGE_CLEAR_BONUS){	// ボス後ボーナス
 						apdat_.save_.ints[9] = 12;	// ゲームオーバー
-			   		}else if(type_==98){	// ナビ君
+			   		}else if(type_==TYPE_NET_RANKING){	// ナビ君
 			   		}else if(apdat_.currentStage_!=null){		// 戦闘中
 						Human enemyBoss = apdat_.scene_.GetCenterMap().ExistBoss();
 						if(enemyBoss==null){	// （タイムアタック）ボスなしの場合

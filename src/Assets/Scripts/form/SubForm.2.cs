@@ -21,7 +21,7 @@ namespace form
 	{
 		private bool Update2()
 		{
-			if (type_ == 11) {
+			if (type_ == TYPE_NEW_BUILDING) {
 				if (dialog_ != null) {
 					return Pop ();
 				}
@@ -58,7 +58,7 @@ namespace form
 				} else if (canvas_.CheckKeyPulse (1048576)) {
 					frame_ = 80;
 				}
-			} else if (type_ == 123) {
+			} else if (type_ == TYPE_NEW_CUSTOMER) {
 				frame_ = (frame_ + 1) % int.MaxValue;
 				if (frame_ >= 80) {
 					apdat_.resCom_.seb [8].Frame ();
@@ -68,7 +68,7 @@ namespace form
 				} else if (canvas_.CheckKeyPulse (1048576)) {
 					frame_ = 80;
 				}
-			} else if (type_ == 15) {
+			} else if (type_ == TYPE_RESIDENT_LIST) {
 				if (dialog_ != null) {
 					if (dialog_.result_ != -1) {
 						listViewH_ = VIEW_H - EDIT_TEAM_LIST_TOP;
@@ -124,7 +124,7 @@ namespace form
 				} else if (apdat_.IsPushSoftLabel (3)) {
 					return Pop ();
 				}
-			} else if (type_ == 116) {
+			} else if (type_ == TYPE_HIKKOSHI_RESIDENT_LIST) {
 				if (dialog_ != null && dialog_.result_ != -1) {
 					result_ = dialog_.result_;
 					return Pop ();
@@ -141,7 +141,7 @@ namespace form
 				} else if (apdat_.IsPushSoftLabel (3)) {
 					return Pop ();
 				}
-			} else if (type_ == 35) {
+			} else if (type_ == TYPE_EMPLOY_FRIND_LIST) {
 				if (dialog_ != null) {
 					if (dialog_.result_ != -1) {
 						result_ = dialog_.result_;
@@ -202,7 +202,7 @@ namespace form
 					// 表示切替
 					page_ = (page_ + 1) % 3;
 				}
-			} else if (type_ == 14) {
+			} else if (type_ == TYPE_EMPLOY) {
 				frame_ = (frame_ + 1) % int.MaxValue;
 				if (canvas_.CheckKeyRepeat (65536)) {
 					page_ = (page_ - 1 + ary1_.Size ()) % ary1_.Size ();
@@ -302,7 +302,7 @@ namespace form
 					result_ = 1;
 					return Pop ();
 				}
-			} else if (type_ == 31) {
+			} else if (type_ == TYPE_STAGE_GROUP_LIST) {
 				if (!apdat_.CheckAlreadyEvent (0) && MyFriend.GetInstance ().friSave_.strs [1].Length () == 0) {
 					apdat_.ExecEvent (0);
 					return true;
@@ -351,7 +351,7 @@ namespace form
 					return true;
 				}				
 				if (dialog_ != null) {
-					if (dialog_.type_ == 32 && dialog_.result_ != -1) {
+					if (dialog_.type_ == TYPE_STAGE_DETAIL && dialog_.result_ != -1) {
 						Pop ();
 
 						apdat_.confirmLose_ = false;
@@ -404,13 +404,13 @@ namespace form
 					dialog_.value1_ = group.id_;
 					return Push (dialog_);
 				}
-			} else if (type_ == 32) {
+			} else if (type_ == TYPE_STAGE_DETAIL) {
 				bool button = false;
 				if (dialog_ != null) {
-					if (dialog_.type_ == 65) {
+					if (dialog_.type_ == TYPE_STAGE_SHOP) {
 						value2_ = dialog_.result_;
 						qlist1_ = dialog_.qlist1_;
-					} else if (dialog_.type_ == 108) {
+					} else if (dialog_.type_ == TYPE_EDIT_TEAM_FRIEND) {
 						if (dialog_.result_ != -1) {
 							apdat_.CommitFriendPoint ();
 							StageData stageData = (StageData)ary1_.ElementAt (select_);
@@ -418,8 +418,8 @@ namespace form
 
 							return Pop ();
 						}
-					} else if (dialog_.type_ == 24) {
-					} else if (dialog_.type_ == 19) {
+					} else if (dialog_.type_ == TYPE_CONFIRM_STAMINA_KAIHUKU) {
+					} else if (dialog_.type_ == TYPE_STAGE_CANCEL) {
 						if (dialog_.result_ == 0) {
 							Pop ();
 							SubForm failed = new SubForm (TYPE_STAGE_FAILE);
@@ -535,9 +535,9 @@ namespace form
 						return Push (dialog_);
 					}
 				}
-			} else if (type_ == 12 || type_ == 128) {
+			} else if (type_ == TYPE_RESIDENT_INFO || type_ == TYPE_OWN_INFO) {
 				if (dialog_ != null) {
-					if (dialog_.type_ == 0) {
+					if (dialog_.type_ == TYPE_TALK) {
 						String format_ = LT ("<0>さんと\nお別れしますか？");
 						String filled_ = StringUtil.Replace (format_, human_.GetName ());
 						dialog_ = MakeDialog (filled_, BUTTONSTR_HAI_IIE, 1);
@@ -651,9 +651,9 @@ namespace form
 					apdat_.RemoveAllSubForms ();
 					return true;
 				}
-			} else if (type_ == 142) {
+			} else if (type_ == TYPE_RESIDENT_OWAKARE_INFO) {
 				if (dialog_ != null) {
-					if (dialog_.type_ == 0) {
+					if (dialog_.type_ == TYPE_TALK) {
 						String format_ = LT ("<0>さんと\nお別れしますか？");
 						String filled_ = StringUtil.Replace (format_, human_.GetName ());
 						dialog_ = MakeDialog (filled_, BUTTONSTR_HAI_IIE, 1);
@@ -687,7 +687,7 @@ namespace form
 						dialog_ = apdat_.ExecEvent (133, null, new int[]{ human_.id_ });	
 					}
 				}
-			} else if (type_ == 40) {
+			} else if (type_ == TYPE_KICHI) {
 				if (BitUtil.Check (apdat_.save_.ints [6], 1 << 5)) {
 					if (!apdat_.CheckAlreadyEvent (80)) {
 						apdat_.ExecEvent (80);
@@ -719,17 +719,17 @@ namespace form
 				} else if (apdat_.IsPushSoftLabel (3)) {
 					return Pop ();
 				}
-			} else if (type_ == 41) {
+			} else if (type_ == TYPE_KICHI_SOUBI) {
 				if (apdat_.CheckAlreadyEvent (117) && !apdat_.CheckAlreadyEvent (47)) {
 					apdat_.ExecEvent (47);
 					return true;
 				}
 				if (dialog_ != null) {
-					if (dialog_.type_ == 42) {
+					if (dialog_.type_ == TYPE_KICHI_SOUBI_LIST) {
 						if (dialog_.result_ != -1) {
 							apdat_.kichiEquips_ [select_] = apdat_.kichiEquipData_ [dialog_.result_];
 						}
-					} else if (dialog_.type_ == 64 && dialog_.result_ != -1) {
+					} else if (dialog_.type_ == TYPE_ROBOT_LIST && dialog_.result_ != -1) {
 						apdat_.robotEquip_ = apdat_.equips_.ElementAt (dialog_.result_);
 						apdat_.save_.ints [42] = dialog_.result_;
 					}
@@ -764,7 +764,7 @@ namespace form
 					}
 					return Pop ();
 				}
-			} else if (type_ == 42) {
+			} else if (type_ == TYPE_KICHI_SOUBI_LIST) {
 				bool doBreak = false;
 				if (canvas_.CheckKeyPulse (1048576)) {
 					KichiEquipData selected = (KichiEquipData)ary1_.ElementAt (select_);
@@ -780,7 +780,7 @@ namespace form
 					}
 					return Pop ();
 				}
-			} else if (type_ == 48) {
+			} else if (type_ == TYPE_KICHI_SOUBI_KYOUKA_LIST) {
 				if (canvas_.CheckKeyPulse (1048576)) {
 					KichiEquipData equipData = (KichiEquipData)ary1_.ElementAt (select_);
 					if (equipData.level_ >= equipData.levelLimit_) {
@@ -789,7 +789,7 @@ namespace form
 					result_ = equipData.id_;
 					return Pop ();
 				}
-			} else if (type_ == 64) {
+			} else if (type_ == TYPE_ROBOT_LIST) {
 				if (dialog_ != null) {
 					if (dialog_.type_ == TYPE_GATYA) {
 						InitSoubiList ();
@@ -807,7 +807,7 @@ namespace form
 					result_ = apdat_.equips_.IndexOf (equip);
 					return Pop ();
 				}
-			} else if (type_ == 43) {
+			} else if (type_ == TYPE_ITEM_LIST) {
 				if (dialog_ != null) {
 					if (dialog_.type_ == TYPE_ITEM_USE) {
 						dialog_.item_.SubStock (1);
@@ -959,7 +959,7 @@ namespace form
 					}
 					return Pop ();
 				}
-			} else if (type_ == 44) {
+			} else if (type_ == TYPE_HAKASE_MENU) {
 				if (apdat_.CheckAlreadyEvent (80) && !apdat_.CheckAlreadyEvent (81)) {
 					apdat_.ExecEvent (81);
 					
@@ -972,7 +972,7 @@ namespace form
 				}
 				
 				if (dialog_ != null) {
-					if (dialog_.type_ == 48 && dialog_.result_ != -1) {
+					if (dialog_.type_ == TYPE_KICHI_SOUBI_KYOUKA_LIST && dialog_.result_ != -1) {
 						SubForm p = new SubForm (TYPE_KICHI_SOUBI_KYOUKA);
 						p.value1_ = dialog_.result_;
 						dialog_ = null;
@@ -999,7 +999,7 @@ namespace form
 						return Pop ();
 					}
 				} 
-			} else if (type_ == 47) {
+			} else if (type_ == TYPE_KICHI_SOUBI_KYOUKA) {
 				if (dialog_ != null) {
 					if (dialog_.type_ == TYPE_SOUBI_LIST3) {
 						list1_ = new int[5];
@@ -1248,12 +1248,12 @@ namespace form
 							dialog_ = apdat_.ExecEvent (14);
 							return true;
 						}
-						if (dialog_.type_ == 46) {
+						if (dialog_.type_ == TYPE_GET_SOUBI) {
 							dialog_ = null;
 
 							return Pop ();
 						}
-						if (dialog_.type_ == 11) {
+						if (dialog_.type_ == TYPE_NEW_BUILDING) {
 							dialog_ = null;
 
 							return Pop ();
@@ -1625,7 +1625,7 @@ namespace form
 				}
 
 			}
-			else if (type_ == 46) {
+			else if (type_ == TYPE_GET_SOUBI) {
 				frame_ = (frame_ + 1) % int.MaxValue;
 				apdat_.resCom_.seb [8].Frame ();
 				if (value2_ == 1 && frame_ == 20) {

@@ -130,7 +130,7 @@ namespace form {
 				if(Language.Japanese()) {
 					apdat_.resCom_.seb[41].DrawFrame(g,VIEW_W/2+85,VIEW_H+3,apdat_.resCom_.img,0,-1);
 				}
-			}else if(type_==73){
+			}else if(type_==TYPE_PATROL_STAGE_LIST){
 				g.SetColor(AppData.COLOR_BLACK);
 				g.FillRect(0,0,VIEW_W,VIEW_H);
 				int ei_=eventIds_[0];
@@ -700,7 +700,7 @@ namespace form {
 				apdat_.DrawSebScale2(g,data2_[0]+data2_[2]+5,VIEW_H,apdat_.resCom_.seb[105],frame3_,DLGID_TICKET,null,null);//はいボタン
 
 				surface.GameView.AddTouch(2);
-			}else if(type_==87){
+			}else if(type_==TYPE_AISYOU_LIST){
 				int ei_=eventIds_[0];
 				resEvents_[ei_].seb[0].DrawFrame(g,VIEW_W/2,VIEW_H,resEvents_[ei_].img,0,-1);
 

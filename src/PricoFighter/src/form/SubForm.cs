@@ -16,18 +16,18 @@ ary2_ = new java.util.Vector();
 resEvents_ = new ResourceManager[20];
 eventIds_ = new int[] {16};
 SetEvent(0);
-if (type_ == 34)
+if (type_ == TYPE_SOUBI_KYOUKA_LIST)
 {
 apdat_.save_.ints[6] = BitUtil.On(apdat_.save_.ints[6], 32768);
 }
 ary2_ = new java.util.Vector();
 ary3_ = new java.util.Vector();
 int[] listTypes = data.EquipData.TYPE_LIST_INDEX;
-if (type_ == 64)
+if (type_ == TYPE_ROBOT_LIST)
 {
 listTypes = data.EquipData.TYPE_LIST_HENSHIN;
 }
-if (type_ == 34)
+if (type_ == TYPE_SOUBI_KYOUKA_LIST)
 {
 listTypes = data.EquipData.TYPE_LIST_KYOUKA;
 }
@@ -41,7 +41,7 @@ java.util.Vector ary = new java.util.Vector();
 for (int j = 0; j < apdat_.equips_.Size(); j++)
 {
 Equip equip = (Equip) apdat_.equips_.ElementAt(j);
-if (type_ == 34)
+if (type_ == TYPE_SOUBI_KYOUKA_LIST)
 {
 if (equip.equipData_.type_ != 0)
 {
@@ -64,11 +64,11 @@ else if (equip.equipData_.type_ != i)
 {
 continue;
 }
-if (type_ == 64 && !equip.equipData_.Check(4))
+if (type_ == TYPE_ROBOT_LIST && !equip.equipData_.Check(4))
 {
 continue;
 }
-if (type_ == 27 && equip.equipData_.Check(4))
+if (type_ == TYPE_SOUBI_LIST && equip.equipData_.Check(4))
 {
 continue;
 }
@@ -231,7 +231,7 @@ continue;
 ary.InsertElementAt(e, count++);
 }
 }
-if (type_ == 27 || type_ == TYPE_SOUBI_LIST3 || type_ == TYPE_SOUBI_LIST_SUTERU)
+if (type_ == TYPE_SOUBI_LIST || type_ == TYPE_SOUBI_LIST3 || type_ == TYPE_SOUBI_LIST_SUTERU)
 {
 if (human_ != null && human_.equip_[i] != null)
 {
@@ -299,7 +299,7 @@ if (!visible)
 {
 return;
 }
-if (type_ == 2 || submenuParent_ != null)
+if (type_ == TYPE_MAIN_MENU || submenuParent_ != null)
 {
 UpdateMenuLayout();
 }
@@ -319,7 +319,7 @@ if (topId == 1 && view_.GetGameHeight() > 240)
 {
 drawY += 40;
 }
-else if (type_ == 4)
+else if (type_ == TYPE_CONFIG)
 {
 int height = 210;
 drawX += (view_.GetGameWidth() - 240) / 2;
@@ -363,7 +363,7 @@ GameView.GetInstance().ClearTouchComponent();
 if (configData_[type_][4] != 0)
 {
 bool showTopInfo = true;
-if (type_ == 0)
+if (type_ == TYPE_TALK)
 {
 FormBase below = formMan_.GetForm(formMan_.GetFormIndex(this) - 1);
 if (below.GetId() == 7)
@@ -388,7 +388,7 @@ system.form.ConnectForm.DrawConnect(g);
 if (apdat_.IsTopForm(this))
 {
 apdat_.DrawSoftMenu(g, canvas_.GetSoftLabelL(), canvas_.GetSoftLabelR());
-if (type_ == 14)
+if (type_ == TYPE_EMPLOY)
 {
 int width = GameView.GetInstance().GetGameWidth();
 int height = GameView.GetInstance().GetGameHeight();

@@ -423,7 +423,7 @@ namespace form
                     numMaxViewH_ = listViewH_ / 15;
                     listBoxHeight_ = 15;
                     space_ = 0;
-                    if (type_ == 13 && mapchip_ != null && mapchip_.GetModel().type_ == 16 && mapchip_.GetBuilding().resident_ == null && !apdat_.CheckAlreadyEvent(11))
+                    if (type_ == TYPE_BUILD_INFO && mapchip_ != null && mapchip_.GetModel().type_ == 16 && mapchip_.GetBuilding().resident_ == null && !apdat_.CheckAlreadyEvent(11))
                     {
                         apdat_.ExecEvent(11, null, null);
                     }

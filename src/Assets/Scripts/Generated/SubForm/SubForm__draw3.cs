@@ -9,16 +9,16 @@ namespace form {
 
     public partial class SubForm : MyFormBase {
         private void _draw3(kairo.unity.ui.Graphics g) {
-            if (type_ == 12 || type_ == 14 || type_ == 16 || type_ == TYPE_HIKKOSHI_RESIDENT || type_ == 128 || type_ == 142) {
+            if (type_ == TYPE_RESIDENT_INFO || type_ == TYPE_EMPLOY || type_ == TYPE_CUSTOMER_INFO || type_ == TYPE_HIKKOSHI_RESIDENT || type_ == TYPE_OWN_INFO || type_ == TYPE_RESIDENT_OWAKARE_INFO) {
                 string title = null;
-                if (type_ == 12) {
+                if (type_ == TYPE_RESIDENT_INFO) {
                     if (ary1_.Size() > 1) {
                         title = StringUtil.Replace(MyFormBase.LT("住民情報 <0>/<1>"), (page_ + 1) + "\t" + ary1_.Size());
                     } else {
                         title = MyFormBase.LT("住民情報");
                     }
                 }
-                if (type_ == 16) {
+                if (type_ == TYPE_CUSTOMER_INFO) {
                     if (ary1_.Size() > 1) {
                         title = StringUtil.Replace(MyFormBase.LT("フレンド情報 <0>/<1>"), (page_ + 1) + "\t" + ary1_.Size());
                     } else {
@@ -32,14 +32,14 @@ namespace form {
                         title = MyFormBase.LT("引っ越しますか？");
                     }
                 }
-                if (type_ == 128) {
+                if (type_ == TYPE_OWN_INFO) {
                     title = MyFormBase.LT("フレンド登録情報");
                 }
-                if (type_ == 142) {
+                if (type_ == TYPE_RESIDENT_OWAKARE_INFO) {
                     title = StringUtil.Replace(MyFormBase.LT("だれと別れますか？？ <0>/<1>"), (page_ + 1) + "\t" + ary1_.Size());
                 }
 
-                if (type_ == 14) {
+                if (type_ == TYPE_EMPLOY) {
                     if (ary1_.Size() > 1) {
                         title = StringUtil.Replace(MyFormBase.LT("だれを雇用しますか？ <0>/<1>"), (page_ + 1) + "\t" + ary1_.Size());
                     } else {
@@ -116,7 +116,7 @@ namespace form {
                 int clo = textX;
                 int acc = clo + w6 + 4;
                 int hookY = baseY + w2;
-                bool canEditEquip = !(type_ == 12 && human_.friend_ != null || type_ == 14 || type_ == 16 || human_.characterIndex_ == 19 || type_ == 142);
+                bool canEditEquip = !(type_ == TYPE_RESIDENT_INFO && human_.friend_ != null || type_ == TYPE_EMPLOY || type_ == TYPE_CUSTOMER_INFO || human_.characterIndex_ == 19 || type_ == TYPE_RESIDENT_OWAKARE_INFO);
                 if (!canEditEquip) {
                     g.SetRenderMode(0, 192, 63);
                 }
@@ -151,7 +151,7 @@ namespace form {
                 if (canEditEquip) {
                     GameView.AddTouch(g, 35, rect[0], rect[1], rect[2], rect[3], 131072, TouchOption.Create().Margin(0, 0, 0, 0));
                 } else {
-                    if (type_ == 12) {
+                    if (type_ == TYPE_RESIDENT_INFO) {
                         GameView.AddTouch(g, 53, rect[0], rect[1], rect[2], rect[3], 0, TouchOption.Create().Margin(0, 0, 0, 0));
                     }
                 }
@@ -198,7 +198,7 @@ namespace form {
                 if (canEditEquip) {
                     GameView.AddTouch(g, 35, rect[0], rect[1], rect[2], rect[3], 131073, TouchOption.Create().Margin(0, 0, 0, 0));
                 } else {
-                    if (type_ == 12) {
+                    if (type_ == TYPE_RESIDENT_INFO) {
                         GameView.AddTouch(g, 53, rect[0], rect[1], rect[2], rect[3], 0, TouchOption.Create().Margin(0, 0, 0, 0));
                     }
                 }
@@ -241,7 +241,7 @@ namespace form {
                 if (canEditEquip) {
                     GameView.AddTouch(g, 35, rect[0], rect[1], rect[2], rect[3], 131074, TouchOption.Create().Margin(0, 0, 0, 0));
                 } else {
-                    if (type_ == 12) {
+                    if (type_ == TYPE_RESIDENT_INFO) {
                         GameView.AddTouch(g, 53, rect[0], rect[1], rect[2], rect[3], 0, TouchOption.Create().Margin(0, 0, 0, 0));
                     }
                 }
@@ -273,7 +273,7 @@ namespace form {
                 if (canEditEquip) {
                     GameView.AddTouch(g, 35, rect[0], rect[1], rect[2], rect[3], 131075, TouchOption.Create().Margin(0, 0, 0, 0));
                 } else {
-                    if (type_ == 12) {
+                    if (type_ == TYPE_RESIDENT_INFO) {
                         GameView.AddTouch(g, 53, rect[0], rect[1], rect[2], rect[3], 0, TouchOption.Create().Margin(0, 0, 0, 0));
                     }
                 }
@@ -341,7 +341,7 @@ namespace form {
                 }
 
                 // メインメニュー
-                if (type_ == 12 && human_.characterIndex_ != 19) {
+                if (type_ == TYPE_RESIDENT_INFO && human_.characterIndex_ != 19) {
                     int i_w = 36;
                     int i_h = 36;
                     int[] menu = {-1, -1, -1, -1, 3};
@@ -352,7 +352,7 @@ namespace form {
                     }
                 }
 
-                if (type_ == 12 && human_.characterIndex_ == 19) {
+                if (type_ == TYPE_RESIDENT_INFO && human_.characterIndex_ == 19) {
                     int i_w = 36;
                     int i_h = 36;
                     int[] menu = {-1, -1, -1, -1, 3};
@@ -360,24 +360,24 @@ namespace form {
                 }
 
                 string hint = null;
-                if (type_ == 16 && human_.friend_ == null) {
+                if (type_ == TYPE_CUSTOMER_INFO && human_.friend_ == null) {
                     hint = MyFormBase.LT("買い物客が訪れました");
-                } else if (type_ == 16 && human_.friend_ != null) {
+                } else if (type_ == TYPE_CUSTOMER_INFO && human_.friend_ != null) {
                     hint = MyFormBase.LT("ﾌﾚﾝﾄﾞが街に訪れてくれました");
-                } else if (type_ == 12 && human_.friend_ == null) {
+                } else if (type_ == TYPE_RESIDENT_INFO && human_.friend_ == null) {
                     hint = MyFormBase.LT("装備の変更、服装、名前の変更ができます");
-                } else if (type_ == 12 && human_.friend_ != null) {
+                } else if (type_ == TYPE_RESIDENT_INFO && human_.friend_ != null) {
                     hint = MyFormBase.LT("ﾌﾚﾝﾄﾞの装備は変更できません");
                 } else if (type_ == TYPE_HIKKOSHI_RESIDENT) {
                     hint = MyFormBase.LT("決定ボタンで引っ越しします");
-                } else if (type_ == 128) {
+                } else if (type_ == TYPE_OWN_INFO) {
                     hint = MyFormBase.LT("ﾌﾚﾝﾄﾞから見える情報です");
-                } else if (type_ == 142) {
+                } else if (type_ == TYPE_RESIDENT_OWAKARE_INFO) {
                     hint = MyFormBase.LT("決定ボタンで隊員とお別れします");
                 }
 
                 // 趣味タブ
-                if (type_ == 14) {
+                if (type_ == TYPE_EMPLOY) {
                     int by1 = 312;
                     int by2 = 14;
                     int tabW = 40;
@@ -407,7 +407,7 @@ namespace form {
                     }
                 }
 
-                if (type_ == 12 && human_.friend_ != null) {
+                if (type_ == TYPE_RESIDENT_INFO && human_.friend_ != null) {
                     if (hint != null) {
                         if (draw_ / 10 % 2 == 0) {
                             kairo.unity.ui.TextLayout.Draw(g, hint, (float) (WND_W / 2 - 140), VIEW_H - 22, 280, 18, main.AppData.COLOR_RED, 0, 34);
@@ -416,7 +416,7 @@ namespace form {
                 } else if (hint != null) {
                     kairo.unity.ui.TextLayout.Draw(g, hint, (float) (WND_W / 2 - 140), VIEW_H - 22, 280, 18, main.AppData.COLOR_BLACK, 0, 34);
                 }
-            } else if (type_ == 40) {
+            } else if (type_ == TYPE_KICHI) {
                 // 黒
                 g.SetColor(main.AppData.COLOR_BLACK);
                 g.FillRect(0, 0, VIEW_W, VIEW_H);
@@ -622,7 +622,7 @@ namespace form {
                     TextLayout.Draw(g, MyFormBase.LT("チャットでフレンド募集"), pm[0], pm[1], pm[2], pm[3], main.AppData.COLOR_BLACK, 0, 34);
                     GameView.AddTouch(g, 2, pm[0], pm[1], pm[2], pm[3], 132072, TouchOption.Create(256).Margin(10, 10, 10, 10));
                 }
-            } else if (type_ == 13 || type_ == TYPE_BUILD_CONFIRM || type_ == TYPE_BUILD_INFO2) {
+            } else if (type_ == TYPE_BUILD_INFO || type_ == TYPE_BUILD_CONFIRM || type_ == TYPE_BUILD_INFO2) {
                 if (type_ == TYPE_BUILD_CONFIRM) {
                     int mType = eventIds_[0];
                     this.resEvents_[mType].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, this.resEvents_[mType].img, 0, -1);
@@ -1123,7 +1123,7 @@ namespace form {
                             }
                         }
                     }
-                } else if (type_ == 13 && b3 != null && b3.GetModel().type_ == 8) {
+                } else if (type_ == TYPE_BUILD_INFO && b3 != null && b3.GetModel().type_ == 8) {
 
                     string[] z = new string[2];
                     z[0] = MyFormBase.LT("巨大ﾛﾎﾞ変更");
@@ -1156,7 +1156,7 @@ namespace form {
                     GameView.AddTouch(g, 29, rect[0] + rect[2] + 7, rect[1] + rect[3] - 10 + loopCounter_ % 20 / 5, apdat_.resCom_.seb[83], 3, 19, TouchOption.Create(2).Margin(20, 20, 20, 20));
                 }
 
-                if (type_ == 13 && chipModel_.level_ < chipModel_.levelMax_) {
+                if (type_ == TYPE_BUILD_INFO && chipModel_.level_ < chipModel_.levelMax_) {
                     int[] rect1 = apdat_.DrawCommandButton01a(g, null, 4, VIEW_H - 41, 67, 32, Graphics.GetColorOfRGB(0, 97, 0), Graphics.GetColorOfRGB(0, 141, 0), Graphics.GetColorOfRGB(227, 223, 227), Graphics.GetColorOfRGB(221, 244, 221), Graphics.GetColorOfRGB(221, 244, 221));
                     apdat_.resCom_.seb[110].DrawFrame(g, rect1[0] + (rect1[2] - 43) / 2, rect1[1] + 5, apdat_.resCom_.img, 0, -1);
                     int cc2 = 4;

@@ -17,7 +17,7 @@ namespace form
 		private void _draw5(Graphics g)
 		{
 			bool enableAlpha = apdat_.save_ != null && apdat_.save_.ints[10] != 0;
-			if (type_ == 20)
+			if (type_ == TYPE_STAGE_RESULT)
 			{
 				if (enableAlpha)
 				{
@@ -295,7 +295,7 @@ namespace form
 					}
 				}
 			}
-			else if (type_ == 21)
+			else if (type_ == TYPE_HONBU_LEVEL_UP)
 			{
 				int eventId = eventIds_[0];
 				int centerX = VIEW_W / 2;
@@ -380,7 +380,7 @@ namespace form
 				apdat_.DrawSebScale2(g, (float)(centerX + 100), (float)VIEW_H, apdat_.resCom_.seb[42], frame, DLGID_TICKET, (Vector<Matrix>)null, (int[])null);
 				surface.GameView.AddTouch(2);
 			}
-			else if (type_ == 22)
+			else if (type_ == TYPE_CONFIRM_CONTINUE)
 			{
 				int noiseFrame = GetAnimationFrame(frame_, 10, 1);
 				int touchFrame = GetAnimationFrame(frame_, 10, 3);
@@ -441,7 +441,7 @@ namespace form
 					g.SetRenderMode(0, 255, 0);
 				}
 			}
-			else if (type_ == 19)
+			else if (type_ == TYPE_STAGE_CANCEL)
 			{
 				int windowFlag = MyFormBase.WNDFLAG_BOX;
 				int[] wnd = DrawWindow(g, 250, 179, LT("確認"), 8, 28, 42, 0, windowFlag);
@@ -455,7 +455,7 @@ namespace form
 					AddCommandButtonSmallCenter(g, x, buttonY, selectButtons_[m], 131072 | m);
 				}
 			}
-			else if (type_ == 24)
+			else if (type_ == TYPE_CONFIRM_STAMINA_KAIHUKU)
 			{
 				int windowFlag = MyFormBase.WNDFLAG_BOX;
 				int[] wnd = DrawWindow(g, 250, 149, LT("確認"), 8, 28, 42, 0, windowFlag);
@@ -474,7 +474,7 @@ namespace form
 					AddCommandButtonSmallCenter(g, x, buttonY, labels[n], 131072 | n);
 				}
 			}
-			else if (type_ == 36)
+			else if (type_ == TYPE_STAGE_START)
 			{
 				int noiseFrame = GetAnimationFrame(frame_, 10, 1);
 				int talkFrame = GetAnimationFrame(frame_, 10, 3);
@@ -710,7 +710,7 @@ namespace form
 					surface.GameView.AddTouch(2);
 				}
 			}
-			else if (type_ == 38)
+			else if (type_ == TYPE_STAGE_CLEAR)
 			{
 				int noiseFrame = GetAnimationFrame(frame_, 10, 1);
 				int explodeFrame = GetAnimationFrame(frame_, 10, 2);
@@ -961,7 +961,7 @@ namespace form
 				}
 				surface.GameView.AddTouch(2);
 			}
-			else if (type_ == 41)
+			else if (type_ == TYPE_KICHI_SOUBI)
 			{
 				int eventId = eventIds_[0];
 				resEvents_[eventId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[eventId].img, 0, -1);
@@ -1094,17 +1094,17 @@ namespace form
 					}
 				}
 			}
-			else if (type_ == 42 || type_ == 48)
+			else if (type_ == TYPE_KICHI_SOUBI_LIST || type_ == TYPE_KICHI_SOUBI_KYOUKA_LIST)
 			{
 				int eventId = eventIds_[0];
 				resEvents_[eventId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[eventId].img, 0, -1);
 				string title = string.Empty;
 				int titleH = 103;
-				if (type_ == 48)
+				if (type_ == TYPE_KICHI_SOUBI_KYOUKA_LIST)
 				{
 					titleH = 100;
 				}
-				if (type_ == 42)
+				if (type_ == TYPE_KICHI_SOUBI_LIST)
 				{
 					if (value1_ == 0)
 					{
@@ -1115,7 +1115,7 @@ namespace form
 						title = LT("装備する合体技を\n選択してください");
 					}
 				}
-				else if (type_ == 48)
+				else if (type_ == TYPE_KICHI_SOUBI_KYOUKA_LIST)
 				{
 					title = LT("強化するお助けコマンド\nを選択してください");
 				}
@@ -1169,7 +1169,7 @@ namespace form
 					apdat_.resCom_.seb[41].DrawFrame(g, box[0] + box[2] - 10, box[1] + box[3] - 3, apdat_.resCom_.img, 0, -1);
 				}
 			}
-			else if (type_ == 43)
+			else if (type_ == TYPE_ITEM_LIST)
 			{
 				int eventId = eventIds_[0];
 				resEvents_[eventId].seb[0].DrawFrame(g, VIEW_W / 2, VIEW_H, resEvents_[eventId].img, 0, -1);

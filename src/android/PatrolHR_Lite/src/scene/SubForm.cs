@@ -26,20 +26,20 @@ namespace form
 			{
 				return ;
 			}
-			if (IsMenu() && type_ != 2 && !Active())
+			if (IsMenu() && type_ != TYPE_MAIN_MENU && !Active())
 			{
 				return ;
 			}
 			
 			Font fontOrig = g.GetFont();
 			
-			if (type_ == 1 || type_ == 6 || type_ == 9 || type_ == TYPE_VERSIONUP)
+			if (type_ == TYPE_DIALOG || type_ == TYPE_SAVE || type_ == TYPE_NO_MYMENU || type_ == TYPE_VERSIONUP)
 			{
 				// 選択肢選択
 				int[] wnd = DrawWindow(g, 210, 110, LT("メッセージ"), 8, 28, 28, WNDFLAG_BOX);
 				TextLayout.Draw(g, this.text_, wnd[WNDRET_BOX_LEFT] + 5, wnd[WNDRET_BOX_TOP] + 5, wnd[WNDRET_BOX_WIDTH] - 10, wnd[WNDRET_BOX_HEIGHT] - 10, Graphics.GetColorOfRGB(37, 35, 54), 6, 34);
 				
-				if (type_ != 6 || saveState_ == 2)
+				if (type_ != TYPE_SAVE || saveState_ == 2)
 				{
 					int maxWidth = 0;
 					for (int i = 0; i < this.selectButtons_.Length; i++)
@@ -73,7 +73,7 @@ namespace form
 					}
 				}
 			}
-			else if (type_ == 2)
+			else if (type_ == TYPE_MAIN_MENU)
 			{
 				// フレンド
 				DrawMenu(g, 1);
@@ -89,7 +89,7 @@ namespace form
 					apdat_.GetOwn().Draw(g, button[0] + 16, button[1] + button[3] - 4, 21, 0);
 				}
 			}
-			else if (type_ == 18)
+			else if (type_ == TYPE_SHOP_MENU)
 			{
 				apdat_.DrawSebRepeat(g, 0, 0, apdat_.resInterface_.seb[33], 0, VIEW_W, VIEW_H);
 				int[] title = DrawFullTitle(g, null, 100);
@@ -269,7 +269,7 @@ namespace form
 					surface.GameView.AddTouch(g, 35, caption[0], caption[1], caption[2], caption[3], 0x200C8);
 				}// チケット
 			}
-			else if (type_ == 0)
+			else if (type_ == TYPE_TALK)
 			{
 				// 施設員お話し中
 				data.Character chara = apdat_.characters_[humanCharaIndex_];
@@ -330,7 +330,7 @@ namespace form
 
 				surface.GameView.AddTouch(2);
 			}
-			else if (type_ == 3)
+			else if (type_ == TYPE_EVENT)
 			{
 				// イベント
 				if (!apdat_.IsTopForm(this))
@@ -459,7 +459,7 @@ namespace form
 				g.ClearClip();
 				surface.GameView.AddTouch(2);
 			}
-			else if (type_ == 4)
+			else if (type_ == TYPE_CONFIG)
 			{
 				// 設定
 				int[] wnd = DrawWindow(g, 210, 174, LT("設定"), 8, 31, 39, WNDFLAG_BOX);
@@ -575,7 +575,7 @@ namespace form
 					g.DrawString(LT("設定します"), wnd[WNDRET_BOX_LEFT] + 15, y + 18, 17);
 				}
 			}
-			else if (type_ == 5)
+			else if (type_ == TYPE_MANUAL)
 			{
 				// チュートリアル
 				int elementWidth = 0;
@@ -604,7 +604,7 @@ namespace form
 				}
 				surface.GameView.AddTouch(2, TouchOption.Create(2));
 			}
-			else if (type_ == 7)
+			else if (type_ == TYPE_NEWS)
 			{
 				// メダル購入履歴
 				int boxWidth = 196;
@@ -648,11 +648,11 @@ namespace form
 				g.DrawString(System.Convert.ToString(page_ + 1) + "/" + pagesNum_, 120, bodyBottom - 20, 2);
 				surface.GameView.AddTouch(2, TouchOption.Create(2));
 			}
-			else if (type_ == 8)
+			else if (type_ == TYPE_WAIT)
 			{
 				return ;
 			}
-			else if (type_ == 10 || type_ == TYPE_BUILD_GROUP_LIST)
+			else if (type_ == TYPE_BUILD || type_ == TYPE_BUILD_GROUP_LIST)
 			{
 				// 建築メニュー、施設選択
 				int eventId = eventIds_[0];
@@ -797,7 +797,7 @@ namespace form
 
 							int[] back;
 							bool enabled = true;
-							if (type_ == 10)
+							if (type_ == TYPE_BUILD)
 							{
 								if (chip.Check(64))
 								{
@@ -831,7 +831,7 @@ namespace form
 							if (chip.levelMax_ > 0)
 							{
 								bool showLevel = true;
-								if (type_ == 10)
+								if (type_ == TYPE_BUILD)
 								{
 									if (chip.Check(64) && !chip.Check(2050))
 									{
@@ -854,7 +854,7 @@ namespace form
 									}
 								}
 							}
-							if (type_ == 10)
+							if (type_ == TYPE_BUILD)
 							{
 								// 必要経費
 								int numColor = 4;
@@ -963,7 +963,7 @@ namespace form
 						apdat_.resCom_.seb[99].DrawFrame(g, tabRect[0] + 17, tabRect[1] + 3, apdat_.resCom_.img, 0, - 1);
 					}
 					bool hasNew = false;
-					if (type_ == 10)
+					if (type_ == TYPE_BUILD)
 					{
 						for (int m = 0; m < apdat_.chipModels_.Length; m++)
 						{
@@ -1009,7 +1009,7 @@ namespace form
 					}
 					apdat_.DrawNumImage(g, 8, string.Empty, buildList_[cat].Length, string.Empty, tabRect[0] + tabWidth, tabRect[1] + 1, 0, 4);
 				}
-				if (type_ == 10 && BitUtil.Check(apdat_.save_.ints[6], 4096))
+				if (type_ == TYPE_BUILD && BitUtil.Check(apdat_.save_.ints[6], 4096))
 				{
 					int pickX = x0 - tabWidth;
 					int pickY = VIEW_H - 52 - 1;

@@ -1846,7 +1846,7 @@ namespace form
 				{
 					continue;
 				}
-				if (this.type_ != 58 && i == 0)
+				if (this.type_ != TYPE_ZIGYOU_KIGYOU_LIST && i == 0)
 				{
 					continue;
 				}

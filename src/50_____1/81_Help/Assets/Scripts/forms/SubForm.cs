@@ -49,7 +49,7 @@ namespace form
 						return Pop();
 				}
 			}
-			else if(type_ == 50)
+			else if(type_ == TYPE_SOUBI_KAIHATSU)
 			{
 				if(!apdat_.CheckAlreadyEvent(76))
 				{
@@ -213,7 +213,7 @@ namespace form
 				EquipData e25 = apdat_.equipData_[value1_];
 				if(dialog_ != null)
 				{
-					if(dialog_.type_ == 91)
+					if(dialog_.type_ == TYPE_SOUBI_KAIHATSU5)
 					{
 						e25.InitKaihatsu();
 						if(!apdat_.CheckAlreadyEvent(56))
@@ -222,7 +222,7 @@ namespace form
 							return true;
 						}
 					}
-					else if(dialog_.type_ == 90)
+					else if(dialog_.type_ == TYPE_SOUBI_KAIHATSU4)
 					{
 						if(value5_ == 0)
 						{
@@ -632,13 +632,13 @@ namespace form
 					}
 				}
 			}
-			else if(type_ == 90)
+			else if(type_ == TYPE_SOUBI_KAIHATSU4)
 			{
 				frame_ = (frame_ + 1)%System.Int32.MaxValue;
 				if(canvas_.CheckKeyPulse(1048576))
 					return Pop();
 			}
-			else if(type_ == 91)
+			else if(type_ == TYPE_SOUBI_KAIHATSU5)
 			{
 				frame_ = (frame_ + 1)%System.Int32.MaxValue;
 				if(canvas_.CheckKeyPulse(1048576))
@@ -693,7 +693,7 @@ namespace form
 						return Pop();
 				}
 			}
-			else if(type_ == 56)
+			else if(type_ == TYPE_ZIGYOU_BAISYUU)
 			{
 				if(!apdat_.CheckAlreadyEvent(16))
 				{
@@ -714,7 +714,7 @@ namespace form
 							return Push(dialog_);
 						}
 					}
-					else if(dialog_.type_ != 80)
+					else if(dialog_.type_ != TYPE_ZIGYOU_SKILL_USE)
 					{
 						if(dialog_.type_ == TYPE_ZIGYOU_BAISYUU_WIN)
 						{
@@ -731,7 +731,7 @@ namespace form
 							}
 							return Pop();
 						}
-						else if(dialog_.type_ == 0)
+						else if(dialog_.type_ == TYPE_TALK)
 						{
 							return Pop();
 						}
@@ -867,7 +867,7 @@ namespace form
 						return Pop();
 				}
 			}
-			else if(type_ == 80)
+			else if(type_ == TYPE_ZIGYOU_SKILL_USE)
 			{
 				frame_ = (frame_ + 1)%System.Int32.MaxValue;
 				CompanySkillData c = apdat_.companySkillData_[value1_];
@@ -1129,15 +1129,15 @@ namespace form
 					}
 				}
 			}
-			else if(type_ == 57)
+			else if(type_ == TYPE_ZIGYOU_HONSYA)
 			{
 				if(canvas_.CheckKeyPulse(1048576))
 					return Pop();
 			}
-			else if(type_ == 58 || type_ == 60)
+			else if(type_ == TYPE_ZIGYOU_KIGYOU_LIST || type_ == TYPE_ZIGYOU_BAISYUU_LIST)
 			{
 				int isuu = 2;
-				if(type_ == 60)
+				if(type_ == TYPE_ZIGYOU_BAISYUU_LIST)
 					isuu = 3;
 				if(canvas_.CheckKeyRepeat(65536))
 				{

@@ -477,7 +477,7 @@ public partial class SubForm : MyFormBase {
 			}
 		}
 
-		if( type_ == 10 ) {
+		if( type_ == TYPE_BUILD ) {
 			int num = apdat_.chipModels_.Length;
 			for(int i=0;i<num;i++) {
 				if( apdat_.chipModels_[i] == null ) {
@@ -489,7 +489,7 @@ public partial class SubForm : MyFormBase {
 				apdat_.chipModels_[i].new_ = false;
 			}
 		}
-		else if( type_ == 15 ) {
+		else if( type_ == TYPE_RESIDENT_LIST ) {
 			for(int i=0;i<ary1_.Size(); i++) {
 				Human human = (Human)ary1_.ElementAt(i);
 				human.new_ = false;
@@ -519,7 +519,7 @@ public partial class SubForm : MyFormBase {
 		if(apdat_!=null && apdat_.save_!=null &&
 			managerForm!=null &&
 			subformCount==0 && !resultMenu &&
-			type_!=6 && type_!=1 && type_!=86 &&
+			type_!=TYPE_SAVE && type_!=TYPE_DIALOG && type_!=TYPE_NEW_GAME &&
 			type_!=TYPE_KIYAKU && type_!=TYPE_VERSIONUP &&
 			type_!=TYPE_GETSUGAKU_LOGIN_BONUS) {
 			try {

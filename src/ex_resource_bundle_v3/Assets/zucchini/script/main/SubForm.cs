@@ -26,7 +26,7 @@ public partial class SubForm : MyFormBase
 	{
 		bool isMoviePlaying_ = apdat_.save_ != null && apdat_.save_.ints[10] != 0;
 
-		if(type_ == 25)
+		if(type_ == TYPE_STAMINA_KAIHUKU)
 		{
 			//スタミナ全快バルーン
 			int originX = g.GetOriginX();
@@ -197,7 +197,7 @@ public partial class SubForm : MyFormBase
 				int[] pos_ = AddCommandButtonSmallCenter(g, bx, by, selectButtons_[i], 131072 | i);
 			}
 		}
-		else if(type_ == 143)
+		else if(type_ == TYPE_BUILD_LIST_FRIEND_JOIN)
 		{
 			int originX = g.GetOriginX();
 			int originY = g.GetOriginY();

@@ -21,7 +21,7 @@ namespace form
 	{
 		private bool Update5()
 		{
-			if (this.type_ == 61)
+			if (this.type_ == TYPE_EDIT_TEAM1)
 			{
 				if (this.canvas_.CheckKeyPulse(1048576))
 				{
@@ -177,7 +177,7 @@ namespace form
 					return base.Pop();
 				}
 			}
-			else if (this.type_ == 62 || this.type_ == 108)
+			else if (this.type_ == TYPE_EDIT_TEAM2 || this.type_ == TYPE_EDIT_TEAM_FRIEND)
 			{
 				TeamBattleData teamBattleData2 = this.apdat_.teamBattleData_[this.value1_];
 				if (this.dialog_ != null)
@@ -203,7 +203,7 @@ namespace form
 								human = this.apdat_.editResidents_[this.value1_].ElementAt(this.select_);
 							}
 							Human human2 = this.apdat_.GetHuman(this.dialog_.result_);
-							if (this.type_ == 62)
+							if (this.type_ == TYPE_EDIT_TEAM2)
 							{
 								this.dialog_ = null;
 								if (human2.friend_ != null && (this.select_ == 0 || this.apdat_.editResidents_[this.value1_].Size() == 0))
@@ -344,7 +344,7 @@ namespace form
 					if (this.select2_ == 0)
 					{
 						this.select2_ = -1;
-						if (this.type_ == 62)
+						if (this.type_ == TYPE_EDIT_TEAM2)
 						{
 							if (this.select_ == 0 && teamBattleData2.id_ == 0)
 							{
@@ -421,7 +421,7 @@ namespace form
 					}
 					else if (this.select_ >= this.apdat_.editResidents_[this.value1_].Size())
 					{
-						if (this.type_ == 62)
+						if (this.type_ == TYPE_EDIT_TEAM2)
 						{
 							this.dialog_ = new SubForm(TYPE_EDIT_TEAM_LIST);
 						}
@@ -450,7 +450,7 @@ namespace form
 					}
 					else
 					{
-						if (this.type_ == 108)
+						if (this.type_ == TYPE_EDIT_TEAM_FRIEND)
 						{
 							this.result_ = -1;
 							return base.Pop();
@@ -468,13 +468,13 @@ namespace form
 					}
 					else
 					{
-						if (this.type_ == 108 && teamBattleData2.GetFriendCost() > this.apdat_.GetCostMax(true))
+						if (this.type_ == TYPE_EDIT_TEAM_FRIEND && teamBattleData2.GetFriendCost() > this.apdat_.GetCostMax(true))
 						{
 							this.dialog_ = new SubForm(TYPE_FRIEND_COST_OVER);
 							this.dialog_.value1_ = this.apdat_.GetFriendCostOver(true) * 15;
 							return base.Push(this.dialog_);
 						}
-						if (this.type_ == 108 && this.apdat_.editResidents_[this.value1_].Size() != 5)
+						if (this.type_ == TYPE_EDIT_TEAM_FRIEND && this.apdat_.editResidents_[this.value1_].Size() != 5)
 						{
 							return base.Push(MakeDialog(MyFormBase.LT("フレンドを４人\n選択してください。")));
 						}
@@ -483,7 +483,7 @@ namespace form
 					}
 				}
 			}
-			else if (this.type_ == 63 || this.type_ == TYPE_EDIT_TEAM_LIST_FRIEND)
+			else if (this.type_ == TYPE_EDIT_TEAM_LIST || this.type_ == TYPE_EDIT_TEAM_LIST_FRIEND)
 			{
 				if (this.canvas_.CheckKeyPulse(1048576))
 				{
@@ -496,7 +496,7 @@ namespace form
 					this.page_ = (this.page_ + 1) % 3;
 				}
 			}
-			else if (this.type_ == 65)
+			else if (this.type_ == TYPE_STAGE_SHOP)
 			{
 				int num6 = 0;
 				for (int num7 = 0; num7 < this.ary1_.Size(); num7++)
@@ -558,7 +558,7 @@ namespace form
 					return base.Pop();
 				}
 			}
-			else if (this.type_ == 66)
+			else if (this.type_ == TYPE_KOSEI_LIST)
 			{
 				if (!this.apdat_.CheckAlreadyEvent(102))
 				{
@@ -572,7 +572,7 @@ namespace form
 					return base.Pop();
 				}
 			}
-			else if (this.type_ == 67)
+			else if (this.type_ == TYPE_SYUMI_LIST)
 			{
 				if (!this.apdat_.CheckAlreadyEvent(103))
 				{
@@ -781,7 +781,7 @@ namespace form
 					}
 				}
 			}
-			else if (this.type_ == TYPE_CHARA_MAKE || this.type_ == 86)
+			else if (this.type_ == TYPE_CHARA_MAKE || this.type_ == TYPE_NEW_GAME)
 			{
 				if (this.threadState_ == 1)
 				{
@@ -920,7 +920,7 @@ namespace form
 							if (this.select_ == 400)
 							{
 								this.dialog_ = new SubForm(TYPE_SYUMI_LIST);
-								if (this.type_ == 86)
+								if (this.type_ == TYPE_NEW_GAME)
 								{
 									this.dialog_.value1_ = 1;
 								}
@@ -942,7 +942,7 @@ namespace form
 							{
 								this.dialog_ = new SubForm(TYPE_CLOTH_LIST);
 								this.dialog_.human_ = ((this.select2_ == 0) ? this.human_ : this.human2_);
-								if (this.type_ == 86)
+								if (this.type_ == TYPE_NEW_GAME)
 								{
 									this.dialog_.value1_ = 1;
 								}
@@ -1010,7 +1010,7 @@ namespace form
 								return true;
 							}
 						}
-						else if (this.type_ == 86)
+						else if (this.type_ == TYPE_NEW_GAME)
 						{
 							try
 							{
@@ -1043,7 +1043,7 @@ namespace form
 					}
 				}
 			}
-			else if (this.type_ == 70)
+			else if (this.type_ == TYPE_CLOTH_LIST)
 			{
 				if (this.dialog_ != null)
 				{
@@ -1122,7 +1122,7 @@ namespace form
 					}
 				}
 			}
-			else if (this.type_ == 71)
+			else if (this.type_ == TYPE_SYUMI_LEVEL_UP)
 			{
 				this.frame_ = (this.frame_ + 1) % int.MaxValue;
 				this.apdat_.resCom_.seb[8].Frame();

@@ -4,7 +4,7 @@ namespace form {
 		private void _draw4(kairo.unity.ui.Graphics g) {
 			bool is_picture_mode = apdat_.save_ != null && apdat_.save_.ints[10] != 0;
 			
-			if (type_ == 28) {
+			if (type_ == TYPE_SOUBI_HENKOU) {
 				
 				game.Equip equip = (game.Equip)ary1_.ElementAt(page_);
 				data.EquipData data_ = equip.equipData_;
@@ -86,7 +86,7 @@ namespace form {
 				}
 				
 				
-			}else if (type_ == 29) {
+			}else if (type_ == TYPE_SOUBI_KYOUKA) {
 				
 				int evId2_ = eventIds_[0];
 				resEvents_[evId2_].seb[0].DrawFrame(g, VIEW_W/2,  VIEW_H, resEvents_[evId2_].img, 0, -1);
@@ -399,7 +399,7 @@ namespace form {
 					}
 				}
 				
-			}else if (type_ == 30) {
+			}else if (type_ == TYPE_ZENTAI) {
 				
 				
 				g.SetColor(main.AppData.COLOR_BLACK);
@@ -900,7 +900,7 @@ namespace form {
 					}
 				}
 						
-			}else if (type_ == 46 || type_ == TYPE_SOUBI_LEVEL_UP) {
+			}else if (type_ == TYPE_GET_SOUBI || type_ == TYPE_SOUBI_LEVEL_UP) {
 				
 				int fm_frame_ = GetAnimationFrame(frame_, 10, 0);
 				int value1a_frame_ = GetAnimationFrame(frame_, 10, 1);
