@@ -513,7 +513,7 @@ namespace form
 				{
 					break;
 				}
-				this.errLine_ = GameForm.SCALE_MAX_ZENTAI;
+				this.errLine_ = 20;
 				if (this.buildLock_ && JMath.Abs(this.buildDownX_ - e.x) < 4 && JMath.Abs(this.buildDownY_ - e.y) < 4)
 				{
 					break;
@@ -590,7 +590,7 @@ namespace form
 									int catchY = this.apdat_.scene_.GetCenterMap().GetIsometricY(parentXi, parentYi) - attachParentBuilding.GetMapChip().GetHeight();
 									ChipModel chipModel = this.apdat_.chipModels_[attachParentBuilding.GetModelId()];
 									int[] sprite = this.apdat_.resChip_.seb[attachParentBuilding.GetModel().seb_].GetSprite(attachParentBuilding.GetFrame(), childrenPosInfo[2]);
-									catchX += sprite[6] + GameForm.SCALE_MAX_ZENTAI;
+									catchX += sprite[6] + 20;
 									catchY += sprite[7] + 10;
 									this.StartCatch(attachParentBuilding.GetMapChip(), catchX, catchY, 8);
 								}
@@ -614,7 +614,7 @@ namespace form
 									int catchY = this.apdat_.scene_.GetCenterMap().GetIsometricY(parentXi, parentYi) - attachParentBuilding.GetMapChip().GetHeight();
 									ChipModel chipModel = this.apdat_.chipModels_[attachParentBuilding.GetModelId()];
 									int[] sprite = this.apdat_.resChip_.seb[attachParentBuilding.GetModel().seb_].GetSprite(attachParentBuilding.GetFrame(), childrenPosInfo[2]);
-									catchX += sprite[6] + GameForm.SCALE_MAX_ZENTAI;
+									catchX += sprite[6] + 20;
 									catchY += sprite[7] + 10;
 									this.StartCatch(attachParentBuilding.GetMapChip(), catchX, catchY, 2);
 									break;
@@ -669,7 +669,7 @@ namespace form
                             {
 								int dropX = dropObject.x_;
 								int dropY = dropObject.y_;
-								if (BririlinMath.CheckHitRect(this.camX_, this.camY_, this.GetGameWidth(), this.GetGameHeight(), dropX - GameForm.SCALE_MAX_ZENTAI, dropY - GameForm.SCALE_MAX_ZENTAI, 40, 40) && dropObject.state_ == 0)
+								if (BririlinMath.CheckHitRect(this.camX_, this.camY_, this.GetGameWidth(), this.GetGameHeight(), dropX - 20, dropY - 20, 40, 40) && dropObject.state_ == 0)
 								{
 									if (dropObject.sozaiId_ != -1 && this.apdat_.sozaiData_[dropObject.sozaiId_].type_ == 3 && this.apdat_.GetResearchPoint() >= this.apdat_.GetResearchPointMax())
 									{
@@ -864,7 +864,7 @@ namespace form
 											Human human = this.apdat_.humans_.ElementAt(i);
 											if (human.type_ == 2)
 											{
-												if (human.Visible() && human.state_ != 14 && human.state_ != GameForm.SCALE_MAX_ZENTAI)
+												if (human.Visible() && human.state_ != 14 && human.state_ != 20)
 												{
 													if (human.GetMapChip() == touchedChip)
 													{

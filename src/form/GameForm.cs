@@ -83,7 +83,7 @@ namespace form
 				}
 			}
 			
-			errLine_ = SCALE_MAX_ZENTAI;
+			errLine_ = 20;
 			
 			if (apdat_.delayForms_.Size() > 0)
 			{
@@ -346,7 +346,7 @@ namespace form
 			
 			if (isBuildTrack_) return true;
 			
-			errLine_ = DLGID_TESTLIMIT;
+			errLine_ = 100;
 			
 			int y = int.MaxValue;
 			
@@ -455,7 +455,7 @@ namespace form
 					}
 					
 					// ｲﾍﾞﾝﾄ検証
-					for (int i = DLGID_TESTLIMIT; i < apdat_.eventData_.Length; i++)
+					for (int i = 100; i < apdat_.eventData_.Length; i++)
 					{
 						if (apdat_.eventData_[i] == null) continue;
 						
@@ -553,7 +553,7 @@ namespace form
 						}
 					}
 					//ｷｬﾗｸﾀの出現条件
-					errLine_ = SCALE_MAX_DEFFALT;
+					errLine_ = 200;
 					for (int i = 0; i < apdat_.characters_.Length; i++)
 					{
 						if (apdat_.characters_[i] == null) continue;
@@ -723,7 +723,7 @@ namespace form
 					Map centerMap = apdat_.scene_.GetCenterMap();
 					
 					// 左下と右上から交互に流す
-					int[][] zurashi = new int[][] { new int[] { -50, -50, 0 }, new int[] { SCALE_MAX_DEFFALT, -30, 3 }, new int[] { -100, 0, 0 }, new int[] { DLGID_TESTLIMIT, -90, 3 }};
+					int[][] zurashi = new int[][] { new int[] { -50, -50, 0 }, new int[] { 200, -30, 3 }, new int[] { -100, 0, 0 }, new int[] { 100, -90, 3 }};
 					float[] rate = new float[] { 1, 0.5f };
 					
 					MapChip mapChip = null;
@@ -738,7 +738,7 @@ namespace form
 					int rateIndex = AppData.Random(rate.Length);
 					
 					CloudObj c = new CloudObj(sr[0] + zurashi[type][ 0 ] + AppData.Random(80) * (zurashi[type][2] == 0 ? -1 : 1),
-					                          sr[1] + zurashi[type][ 1 ] + AppData.Random2(SCALE_MAX_ZENTAI),
+					                          sr[1] + zurashi[type][ 1 ] + AppData.Random2(20),
 					                          zurashi[type][ 2 ],
 					                          rate[rateIndex],
 					                          (int)((centerMap.GetWidthNum() - 1) * 30 / rate[rateIndex]));
@@ -911,7 +911,7 @@ namespace form
 							
 							if (guest.friend_ != null)
 							{
-								apdat_.AddEffectSyumi(apdat_.effect_, (int)guest.x_, (int)guest.y_ - SCALE_MAX_ZENTAI, guest.syumi_, 2);
+								apdat_.AddEffectSyumi(apdat_.effect_, (int)guest.x_, (int)guest.y_ - 20, guest.syumi_, 2);
 								
 								if (apdat_.syumiData_[guest.syumi_].level_ < 6)
 								{
@@ -957,7 +957,7 @@ namespace form
 					Human h = apdat_.humans_.ElementAt(i);
 					h.Update();
 
-					if (apdat_.currentStage_ != null && update_ % DLGID_TESTLIMIT == 0)
+					if (apdat_.currentStage_ != null && update_ % 100 == 0)
 					{
 						if (h.hp_ < h.GetBattleHp(true) && !apdat_.CheckAlreadyEvent(150))
 						{
@@ -980,7 +980,7 @@ namespace form
 						{
 							if (h.type_ == 0)
 							{
-								if (h.hp_ < h.GetBattleHp(true, true) * 50 / DLGID_TESTLIMIT)
+								if (h.hp_ < h.GetBattleHp(true, true) * 50 / 100)
 								{
 									apdat_.ExecEvent(28);
 								}
@@ -996,7 +996,7 @@ namespace form
 					errLine_ = 400;
 					
 					// 敵がシンボル数より少なければ出現させる
-					if (apdat_.currentStage_.map_ == -1 && frame_ % DLGID_TESTLIMIT == 0)
+					if (apdat_.currentStage_.map_ == -1 && frame_ % 100 == 0)
 					{
 						int leaderEnemyNum = 0;
 						for (int i = 0; i < apdat_.humans_.Size(); i++)
@@ -1068,7 +1068,7 @@ namespace form
 						
 						if (mh.yuudouId_ != -1)
 						{
-							if (mh.frame_ >= DLGID_TESTLIMIT)
+							if (mh.frame_ >= 100)
 							{
 								mh.frame_ = 99;
 							}
@@ -1231,7 +1231,7 @@ namespace form
 										if (apdat_.editResidents_[kir].Size() > 0 && apdat_.teamBattleData_[kir].state_ == 1)
 										{
 											selectTeam_ = kir;
-											teamKirikaeEffectFrame_ = SCALE_MAX_ZENTAI;
+											teamKirikaeEffectFrame_ = 20;
 											break;
 										}
 									}
@@ -1248,7 +1248,7 @@ namespace form
 										if (apdat_.editResidents_[kir].Size() > 0 && apdat_.teamBattleData_[kir].state_ == 1)
 										{
 											selectTeam_ = kir;
-											teamKirikaeEffectFrame_ = SCALE_MAX_ZENTAI;
+											teamKirikaeEffectFrame_ = 20;
 											break;
 										}
 									}
@@ -1725,7 +1725,7 @@ namespace form
 						scaleMax_ = SCALE_MAX_DEFFALT;
 						scaleMin_ = 50;
 						
-						SetScale(DLGID_TESTLIMIT);
+						SetScale(100);
 						
 						apdat_.scene_.UpdateViewRange();
 						ResetOffscreen();

@@ -106,7 +106,7 @@ namespace form
 					}
 				}
 				int useSeb = stackTop.model_.seb_;
-				int offX1 = (riverFrame_ / SCALE_MAX_ZENTAI) % 2 * 4;
+				int offX1 = (riverFrame_ / 20) % 2 * 4;
 				int setFrame = 0;
 				int alpha = 255;
 				int setDrawX = chip.drawX_ + offX;
@@ -495,7 +495,7 @@ namespace form
 							}else{
 								apdat_.DrawGauge01(g, x34+12, y35-9, 0, 10, 0);
 								apdat_.resCom_.seb[111].DrawFrame(
-									g, x34+12-10, y35-9-SCALE_MAX_ZENTAI,
+									g, x34+12-10, y35-9-20,
 									apdat_.resCom_.img, 0, -1
 								);
 							}
@@ -508,7 +508,7 @@ namespace form
 						} else {
 							apdat_.resCom_.seb[222].DrawFrame(
 								g, (VIEW_W-y3*5)/2+12, VIEW_H-22,
-								apdat_.resCom_.img, SCALE_MAX_ZENTAI+selectTeam_, -1
+								apdat_.resCom_.img, 20+selectTeam_, -1
 							);
 						}
 						int num18 = 0;
@@ -524,8 +524,8 @@ namespace form
 						}
 						if (num18 > 1)
 						{
-							surface.GameView.AddTouch(g, 39, VIEW_W/2 - 100 - (this.draw_ % SCALE_MAX_ZENTAI / 5) - SCALE_MAX_ZENTAI - 8, y2 - 14, apdat_.resInterface_.seb[9], 0, 134072, TouchOption.Create(4).Margin(40, 0, 0, SCALE_MAX_ZENTAI));
-							surface.GameView.AddTouch(g, 39, VIEW_W/2 + 100 + (this.draw_ % SCALE_MAX_ZENTAI / 5) + SCALE_MAX_ZENTAI + 2, y2 - 14, apdat_.resInterface_.seb[9], 1, 134073, TouchOption.Create(4).Margin(0, 40, 0, SCALE_MAX_ZENTAI));
+							surface.GameView.AddTouch(g, 39, VIEW_W/2 - 100 - (this.draw_ % 20 / 5) - 20 - 8, y2 - 14, apdat_.resInterface_.seb[9], 0, 134072, TouchOption.Create(4).Margin(40, 0, 0, 20));
+							surface.GameView.AddTouch(g, 39, VIEW_W/2 + 100 + (this.draw_ % 20 / 5) + 20 + 2, y2 - 14, apdat_.resInterface_.seb[9], 1, 134073, TouchOption.Create(4).Margin(0, 40, 0, 20));
 						}
 					}else if(focus_ != null){
 						if(focus_.type_ == 2){
@@ -549,7 +549,7 @@ namespace form
 								if(building.GetSaikutsuSecond() >= 0){
 									//削掘品入手まで表示
 									int[] rc = apdat_.FillCaption3(
-										g, view_.GetGameWidth() - 35 - 50, y2-21, SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI,
+										g, view_.GetGameWidth() - 35 - 50, y2-21, 20, 20,
 										Graphics.GetColorOfRGB(255, 255, 255),
 										Graphics.GetColorOfRGB(0, 0, 0),
 										Graphics.GetColorOfRGB(255, 255, 255)

@@ -72,7 +72,7 @@ namespace form
 										g.SetRenderMode(0, 128, 127);	//暗く赤っぽく
 									}
 									apdat_.DrawBackBox(g, x, y, w1, h1, frameColor, conerColor, sideColor, fillColor);
-									apdat_.DrawSebScale2(g, x + w1 / 2+1, y + h1 - 3, apdat_.resCom_.seb[170], sozai.icon_, 1, DLGID_TESTLIMIT, null);
+									apdat_.DrawSebScale2(g, x + w1 / 2+1, y + h1 - 3, apdat_.resCom_.seb[170], sozai.icon_, 1, 100, null);
 									apdat_.DrawNumImage(g, 21, AppData.NUM_MUL, apdat_.itemData_[sozai.item_].GetStock(), "", x + w1, y + h1, 0, 68);
 
 									apdat_.resCom_.seb[34].DrawFrame(g, x + 1, y + 1, apdat_.resCom_.img, sozai.rank_, -1);
@@ -115,10 +115,10 @@ namespace form
 
 							if (vec.Size() > count)
 							{
-								GameView.AddTouch(g, 39, rect[0]-draw_%20/5-SCALE_MAX_ZENTAI, rect[1]+36+h1/2, apdat_.resInterface_.seb[9], 0, 133172,
-									TouchOption.Create(4).Margin(SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI));
-								GameView.AddTouch(g, 39, rect[0]+rect[2]+draw_%20/5+SCALE_MAX_ZENTAI, rect[1]+36+h1/2, apdat_.resInterface_.seb[9], 1, 133173,
-									TouchOption.Create(4).Margin(SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI));
+								GameView.AddTouch(g, 39, rect[0]-draw_%20/5-20, rect[1]+36+h1/2, apdat_.resInterface_.seb[9], 0, 133172,
+									TouchOption.Create(4).Margin(20, 20, 20, 20));
+								GameView.AddTouch(g, 39, rect[0]+rect[2]+draw_%20/5+20, rect[1]+36+h1/2, apdat_.resInterface_.seb[9], 1, 133173,
+									TouchOption.Create(4).Margin(20, 20, 20, 20));
 							}
 						}
 						else
@@ -130,7 +130,7 @@ namespace form
 							int y = rect[1]+6;
 
 							int[] rect2 = apdat_.DrawBackBox(g, x, y, w1, h1, Graphics.GetColorOfRGB(0,255,0), Graphics.GetColorOfRGB(255,255,255), Graphics.GetColorOfRGB(248,248,248), Graphics.GetColorOfRGB(111,238,113));
-							apdat_.DrawSebScale2(g, x + w1 / 2+1, y + h1 - 3, apdat_.resCom_.seb[170], sozai.icon_, 1, DLGID_TESTLIMIT, null);
+							apdat_.DrawSebScale2(g, x + w1 / 2+1, y + h1 - 3, apdat_.resCom_.seb[170], sozai.icon_, 1, 100, null);
 							apdat_.DrawTimeImage(g, building.GetSaikutsuSecond(), rect[0]+rect[2]-5, rect[1]+3, 4, true);
 
 							long gzival = building.sozai_.GetSecond() - building.GetSaikutsuSecond(); 
@@ -167,8 +167,8 @@ namespace form
 								if (data.ItemData.GetItemData(1024).GetStock() <= 0)
 								{
 									apdat_.resInterface_.seb[80].DrawFrame(g, x2 + bw - 5, y2 - 12, apdat_.resInterface_.img, 0, -1);
-									GameView.AddTouch(g, 40, x2 + bw - 5, y2 - 12, 50, SCALE_MAX_ZENTAI, 135072,
-										TouchOption.Create(4).Margin(SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI));
+									GameView.AddTouch(g, 40, x2 + bw - 5, y2 - 12, 50, 20, 135072,
+										TouchOption.Create(4).Margin(20, 20, 20, 20));
 								}
 							}
 						}
@@ -226,7 +226,7 @@ namespace form
 										g.SetRenderMode(0, 128, 127);	//暗く赤っぽく
 									}
 									int[] recti = apdat_.DrawBackBox(g, x, y, w1, h1, frameColor, conerColor, sideColor, fillColor);
-									apdat_.DrawSebScale2(g, x + w1 / 2, y + h1 - 1, apdat_.resCom_.seb[171], syouhin.icon_, 1, DLGID_TESTLIMIT, null);
+									apdat_.DrawSebScale2(g, x + w1 / 2, y + h1 - 1, apdat_.resCom_.seb[171], syouhin.icon_, 1, 100, null);
 									apdat_.resCom_.seb[34].DrawFrame(g, x + 1, y + 1, apdat_.resCom_.img, syouhin.rank_, -1);
 
 									int w2 = 16;
@@ -261,10 +261,10 @@ namespace form
 
 							if (vec.Size() > count)
 							{
-								GameView.AddTouch(g, 39, rect[0]-draw_%20/5-SCALE_MAX_ZENTAI, rect[1]+36+h1/2, apdat_.resInterface_.seb[9], 0, 133172,
-									TouchOption.Create(4).Margin(SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI));
-								GameView.AddTouch(g, 39, rect[0]+rect[2]+draw_%20/5+SCALE_MAX_ZENTAI, rect[1]+36+h1/2, apdat_.resInterface_.seb[9], 1, 133173,
-									TouchOption.Create(4).Margin(SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI));
+								GameView.AddTouch(g, 39, rect[0]-draw_%20/5-20, rect[1]+36+h1/2, apdat_.resInterface_.seb[9], 0, 133172,
+									TouchOption.Create(4).Margin(20, 20, 20, 20));
+								GameView.AddTouch(g, 39, rect[0]+rect[2]+draw_%20/5+20, rect[1]+36+h1/2, apdat_.resInterface_.seb[9], 1, 133173,
+									TouchOption.Create(4).Margin(20, 20, 20, 20));
 							}
 						}
 
@@ -317,11 +317,11 @@ namespace form
 								{
 									SyouhinObject syouhin2 = building.syouhin_.ElementAt(i2);
 
-									apdat_.DrawSebScale2(g, x2+1, yy9+1, apdat_.resCom_.seb[224], syouhin2.GetSyouhinData().icon_, 0, DLGID_TESTLIMIT, null);
+									apdat_.DrawSebScale2(g, x2+1, yy9+1, apdat_.resCom_.seb[224], syouhin2.GetSyouhinData().icon_, 0, 100, null);
 
 									if (syouhin2.effectFrame_ > 0)
 									{
-										int n = SCALE_MAX_ZENTAI - syouhin2.effectFrame_;
+										int n = 20 - syouhin2.effectFrame_;
 										if (n < apdat_.resGame_.seb[48].GetMaxFrame())
 										{
 											apdat_.resGame_.seb[48].DrawFrame(g, x2+w2/2, yy9+h2, apdat_.resGame_.img, n, -1);
@@ -360,7 +360,7 @@ namespace form
 								if (i2 < building.syouhin_.Size())
 								{
 									SyouhinObject syouhin2 = building.syouhin_.ElementAt(i2);
-									apdat_.DrawSebScale2(g, x2+1, yy9+1+ad, apdat_.resCom_.seb[224], syouhin2.GetSyouhinData().icon_, 0, DLGID_TESTLIMIT, null);
+									apdat_.DrawSebScale2(g, x2+1, yy9+1+ad, apdat_.resCom_.seb[224], syouhin2.GetSyouhinData().icon_, 0, 100, null);
 									if (syouhin2.second_ >= 0)
 									{
 										//取りもち商品が座っている場合
@@ -368,7 +368,7 @@ namespace form
 									}
 									if (syouhin2.effectFrame_ > 0)
 									{
-										int n = SCALE_MAX_ZENTAI - syouhin2.effectFrame_;
+										int n = 20 - syouhin2.effectFrame_;
 										if (n < apdat_.resGame_.seb[48].GetMaxFrame())
 										{
 											apdat_.resGame_.seb[48].DrawFrame(g, x2+w2/2, yy9+h2+ad, apdat_.resGame_.img, n, -1);
@@ -456,15 +456,15 @@ namespace form
 						if (BitUtil.Check(apdat_.save_.ints[6], 2048) && data.ItemData.GetItemData(1024).GetStock() <= 0)
 						{
 							apdat_.resInterface_.seb[80].DrawFrame(g, x3 + w3 - 5, y3 - 12, apdat_.resInterface_.img, 0, -1);
-							GameView.AddTouch(g, 40, x3 + w3 - 5, y3 - 12, 50, SCALE_MAX_ZENTAI, 135072,
-								TouchOption.Create(4).Margin(SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI));
+							GameView.AddTouch(g, 40, x3 + w3 - 5, y3 - 12, 50, 20, 135072,
+								TouchOption.Create(4).Margin(20, 20, 20, 20));
 						}
 
 						if (building.GetModel().level_ < building.GetModel().levelMax_)
 						{
 							apdat_.resGame_.seb[60].DrawFrame(g, ((VIEW_W-153)/2), (VIEW_H-43), apdat_.resGame_.img, 0, -1);
 							GameView.AddTouch(g, 40, ((VIEW_W-153)/2), (VIEW_H-43), 153, 19, 135073,
-								TouchOption.Create(4).Margin(SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI, SCALE_MAX_ZENTAI));
+								TouchOption.Create(4).Margin(20, 20, 20, 20));
 							int numType = 4;
 							if (apdat_.GetMoney() < building.GetModel().GetLevelUpPrice())
 							{

@@ -46,10 +46,10 @@ namespace form
                         continue;
                     }
 
-                    int x = (int)human.x_ + camera_sod_x - 40 * ch_data.scale_ / DLGID_TESTLIMIT;
-                    int y = (int)human.y_ + camera_sod_y - (int)human.z_ - 85 * ch_data.scale_ / DLGID_TESTLIMIT;
-                    int w = 80 * ch_data.scale_ / DLGID_TESTLIMIT;
-                    int h = 85 * ch_data.scale_ / DLGID_TESTLIMIT;
+                    int x = (int)human.x_ + camera_sod_x - 40 * ch_data.scale_ / 100;
+                    int y = (int)human.y_ + camera_sod_y - (int)human.z_ - 85 * ch_data.scale_ / 100;
+                    int w = 80 * ch_data.scale_ / 100;
+                    int h = 85 * ch_data.scale_ / 100;
 
                     if ((x + w) < 0 || (y + h) < 0 || VIEW_W < x || VIEW_H < y)
                     {
@@ -105,7 +105,7 @@ namespace form
 
                                 if (center_map.CheckDataRange(j, i))
                                 {
-                                    apdat_.InsertGameObject(0, 9, i * DLGID_TESTLIMIT + j, isoy + 1024, 18, 0, isox, isoy, z_sort, -1, alpha);
+                                    apdat_.InsertGameObject(0, 9, i * 100 + j, isoy + 1024, 18, 0, isox, isoy, z_sort, -1, alpha);
                                 }
 
                                 //拡大可能なのを表示
@@ -162,7 +162,7 @@ namespace form
                                 hit = BririlinMath.CheckHitRect(0, 0, VIEW_W, VIEW_H, brect[0], brect[1], brect[2], brect[3]);
                                 if (hit)
                                 {
-                                    apdat_.InsertGameObject(0, 9, i * DLGID_TESTLIMIT + j, isoy + 1024 + 1, 56, frame, isox, isoy, z_sort, -1, alpha);
+                                    apdat_.InsertGameObject(0, 9, i * 100 + j, isoy + 1024 + 1, 56, frame, isox, isoy, z_sort, -1, alpha);
                                 }
                             }
                         }
@@ -321,7 +321,7 @@ namespace form
                             }
                         }
                         errLine_ = 115;
-                        if (state_ == 5 && changeChip_ == mapchip && draw_ % SCALE_MAX_ZENTAI == 0)
+                        if (state_ == 5 && changeChip_ == mapchip && draw_ % 20 == 0)
                         {
                             surface.TouchEffect touch = view_.AddEffect(3, 0, 0, -1, null);
                             touch.arg_ = new int[] { mapchip.xi_, mapchip.yi_, mapchip.GetModelId(), mapchip.GetFrame(), apdat_.scene_.maps_.IndexOf(mapchip.map_) };
@@ -339,13 +339,13 @@ namespace form
                             int[] brect = apdat_.GetBRectSeb(apdat_.resChip_.seb[model.seb_], bx, by, build_frame);
                             if (BririlinMath.CheckHitRect(0, 0, VIEW_W, VIEW_H, brect[0], brect[1], brect[2], brect[3]))
                             {
-                                apdat_.InsertGameObject(0, 8, model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth, model.seb_, build_frame, isox, isoy, isox, isoy + 15, isox + 60, isoy + 15 + 2, z_sort, -1, alpha);
+                                apdat_.InsertGameObject(0, 8, model.id_ * 10000 + y * 100 + x, depth, model.seb_, build_frame, isox, isoy, isox, isoy + 15, isox + 60, isoy + 15 + 2, z_sort, -1, alpha);
                             }
 
                             if (building != null && building.be_destruct_)
                             {
                                 brect = apdat_.GetBRectSeb(apdat_.resChip_.seb[12], bx, by, build_frame);
-                                apdat_.InsertGameObject(0, 21, model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth + 1, 12, update_ % 12, bx, by, 0);
+                                apdat_.InsertGameObject(0, 21, model.id_ * 10000 + y * 100 + x, depth + 1, 12, update_ % 12, bx, by, 0);
                             }
                             //建設中の時間表示
                             if (mapchip.GetParentXi() == -1 && building != null && building.IsConstructing() && !building.be_destruct_)
@@ -356,7 +356,7 @@ namespace form
                                     add = 12;
                                 }
 
-                                depth = isoy + add + DLGID_TESTLIMIT;
+                                depth = isoy + add + 100;
                                 int sec = (int)building.buildWait_;
                                 if (building.buildWait_ < 0)
                                 {
@@ -364,7 +364,7 @@ namespace form
                                 }
 
                                 int[] damage_offset = building.GetTimeDamageOffset();
-                                apdat_.InsertGameObject(2, 23, model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth, 0, sec, isox + 30 + damage_offset[0], isoy + add - 29 - 19 + damage_offset[1], 0);
+                                apdat_.InsertGameObject(2, 23, model.id_ * 10000 + y * 100 + x, depth, 0, sec, isox + 30 + damage_offset[0], isoy + add - 29 - 19 + damage_offset[1], 0);
                             }
 
                         }
@@ -373,7 +373,7 @@ namespace form
                             if (!mapchip.visible_)
                             {
                                 int mark_depth = isoy - 29;
-                                apdat_.InsertGameObject(0, 9, 10000 + y * DLGID_TESTLIMIT + x, mark_depth, 23, 0, bx, by, 0);
+                                apdat_.InsertGameObject(0, 9, 10000 + y * 100 + x, mark_depth, 23, 0, bx, by, 0);
                                 continue;
                             }
                             if (model != null)
@@ -434,7 +434,7 @@ namespace form
                                             int seb_index = chip_model.seb_;
                                             if (zinfo[0] != int.MaxValue)
                                             {
-                                                apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth, seb_index, frame, isox, isoy, zinfo[0], zinfo[1], zinfo[2], zinfo[3], 0, -1, 255);
+                                                apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * 100 + x, depth, seb_index, frame, isox, isoy, zinfo[0], zinfo[1], zinfo[2], zinfo[3], 0, -1, 255);
                                             }
                                             if (chip_model.id_ == 65)//車
                                             {
@@ -469,7 +469,7 @@ namespace form
                                                     }
 
 
-                                                    apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * DLGID_TESTLIMIT + x, loop_isoy, 247, 0, loop_isox, loop_isoy, sod_xmin, sod_ymin, sod_xmax, sod_ymax, z_sort, stop, alpha);
+                                                    apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * 100 + x, loop_isoy, 247, 0, loop_isox, loop_isoy, sod_xmin, sod_ymin, sod_xmax, sod_ymax, z_sort, stop, alpha);
                                                 }
                                             }
 
@@ -501,17 +501,17 @@ namespace form
                                                 {
                                                     seb_index = 304;
                                                     brect = apdat_.GetBRectSeb(apdat_.resChip_.seb[12], bx, by, frame);
-                                                    apdat_.InsertGameObject(0, 21, model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth + 1, 12, update_ % 12, bx, by - 60, 0);
-                                                    apdat_.InsertGameObject(0, 21, model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth + 1, 12, update_ % 12, bx + 60, by - 90, 0);
-                                                    apdat_.InsertGameObject(0, 21, model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth + 1, 12, update_ % 12, bx - 60, by - 90, 0);
+                                                    apdat_.InsertGameObject(0, 21, model.id_ * 10000 + y * 100 + x, depth + 1, 12, update_ % 12, bx, by - 60, 0);
+                                                    apdat_.InsertGameObject(0, 21, model.id_ * 10000 + y * 100 + x, depth + 1, 12, update_ % 12, bx + 60, by - 90, 0);
+                                                    apdat_.InsertGameObject(0, 21, model.id_ * 10000 + y * 100 + x, depth + 1, 12, update_ % 12, bx - 60, by - 90, 0);
                                                 }
                                             }
                                             //コンデンサ
                                             if (chip_model.id_ == 55 || chip_model.id_ == 56 || chip_model.id_ == 184)
                                             {
                                                 int[] zinfo = mapchip.GetZsortInfo(frame, 5, isox, isoy);
-                                                apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth, seb_index, frame, isox, isoy, zinfo[0], zinfo[1], zinfo[2], zinfo[3], z_sort, 1, alpha);
-                                                apdat_.InsertGameObject(0, 9, chip_model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth + 1, seb_index, frame, isox, isoy, zinfo[0], zinfo[1] + 1, zinfo[2], zinfo[3] + 1, z_sort, 2, alpha);
+                                                apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * 100 + x, depth, seb_index, frame, isox, isoy, zinfo[0], zinfo[1], zinfo[2], zinfo[3], z_sort, 1, alpha);
+                                                apdat_.InsertGameObject(0, 9, chip_model.id_ * 10000 + y * 100 + x, depth + 1, seb_index, frame, isox, isoy, zinfo[0], zinfo[1] + 1, zinfo[2], zinfo[3] + 1, z_sort, 2, alpha);
                                             }
                                             //発電機
                                             else if (chip_model.Check(1 << 23) && building != null)
@@ -542,7 +542,7 @@ namespace form
                                                             {
                                                                 continue;
                                                             }
-                                                            apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth - 1, seb_index, frame, isox, isoy, z_sort_info[0], z_sort_info[1], z_sort_info[2], z_sort_info[3], 0, 2 + damage, alpha);
+                                                            apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * 100 + x, depth - 1, seb_index, frame, isox, isoy, z_sort_info[0], z_sort_info[1], z_sort_info[2], z_sort_info[3], 0, 2 + damage, alpha);
                                                         }
                                                     }
                                                 }
@@ -550,7 +550,7 @@ namespace form
                                                 {
                                                     int lo = 0;
 
-                                                    int buildframe_sa = SCALE_MAX_ZENTAI - building.buildFrame_;
+                                                    int buildframe_sa = 20 - building.buildFrame_;
                                                     int alpha_gen = 255;
 
 
@@ -566,22 +566,22 @@ namespace form
                                                     int[] z_sort_info = mapchip.GetZsortInfo(frame, 14, isox, isoy);
                                                     if (z_sort_info[0] != int.MaxValue)
                                                     {
-                                                        apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth - 1, seb_index, frame, isox, isoy + lo, z_sort_info[0], z_sort_info[1], z_sort_info[2], z_sort_info[3], 0, 2, alpha_gen);
+                                                        apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * 100 + x, depth - 1, seb_index, frame, isox, isoy + lo, z_sort_info[0], z_sort_info[1], z_sort_info[2], z_sort_info[3], 0, 2, alpha_gen);
                                                     }
                                                     z_sort_info = mapchip.GetZsortInfo(frame, 15, isox, isoy);
                                                     if (z_sort_info[0] != int.MaxValue)
                                                     {
-                                                        apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth - 1, seb_index, frame, isox, isoy + lo, z_sort_info[0], z_sort_info[1], z_sort_info[2], z_sort_info[3], 0, 3, alpha_gen);
+                                                        apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * 100 + x, depth - 1, seb_index, frame, isox, isoy + lo, z_sort_info[0], z_sort_info[1], z_sort_info[2], z_sort_info[3], 0, 3, alpha_gen);
                                                     }
                                                     z_sort_info = mapchip.GetZsortInfo(frame, 17, isox, isoy);
                                                     if (z_sort_info[0] != int.MaxValue)
                                                     {
-                                                        apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth + 2, seb_index, frame, isox, isoy + lo, z_sort_info[0], z_sort_info[1], z_sort_info[2], z_sort_info[3], 0, 5, alpha_gen);
+                                                        apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * 100 + x, depth + 2, seb_index, frame, isox, isoy + lo, z_sort_info[0], z_sort_info[1], z_sort_info[2], z_sort_info[3], 0, 5, alpha_gen);
                                                     }
                                                     z_sort_info = mapchip.GetZsortInfo(frame, 18, isox, isoy);
                                                     if (z_sort_info[0] != int.MaxValue)
                                                     {
-                                                        apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth + 2, seb_index, frame, isox, isoy + lo, z_sort_info[0], z_sort_info[1], z_sort_info[2], z_sort_info[3], 0, 6, alpha_gen);
+                                                        apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * 100 + x, depth + 2, seb_index, frame, isox, isoy + lo, z_sort_info[0], z_sort_info[1], z_sort_info[2], z_sort_info[3], 0, 6, alpha_gen);
                                                     }
 
                                                     int buildDelay = buildframe_sa - 4;
@@ -602,7 +602,7 @@ namespace form
                                                     z_sort_info = mapchip.GetZsortInfo(frame, 16, isox, isoy);
                                                     if (z_sort_info[0] != int.MaxValue)
                                                     {
-                                                        apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth, seb_index, frame, isox, isoy + lo, z_sort_info[0], z_sort_info[1], z_sort_info[2], z_sort_info[3], 0, 4, alpha_gen);
+                                                        apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * 100 + x, depth, seb_index, frame, isox, isoy + lo, z_sort_info[0], z_sort_info[1], z_sort_info[2], z_sort_info[3], 0, 4, alpha_gen);
                                                     }
 
 
@@ -620,16 +620,16 @@ namespace form
                                                                 continue;
                                                             }
 
-                                                            apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth - 1, seb_index, frame, isox, isoy, z_sort_info[0], z_sort_info[1], z_sort_info[2], z_sort_info[3], 0, 2 + damage, alpha);
+                                                            apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * 100 + x, depth - 1, seb_index, frame, isox, isoy, z_sort_info[0], z_sort_info[1], z_sort_info[2], z_sort_info[3], 0, 2 + damage, alpha);
                                                         }
                                                     }
                                                 }
                                                 if (building.resident_ != null && building.resident_.friend_ != null)
                                                 {
-                                                    brect = apdat_.GetBRectSeb(apdat_.resGame_.seb[SCALE_MAX_ZENTAI], isox, isoy, 0, 0);
+                                                    brect = apdat_.GetBRectSeb(apdat_.resGame_.seb[20], isox, isoy, 0, 0);
                                                     if (BririlinMath.CheckHitRect(0, 0, VIEW_W, VIEW_H, brect[0], brect[1], brect[2], brect[3]))
                                                     {
-                                                        apdat_.InsertGameObject(0, 3, 0, isoy + 15 - 1, SCALE_MAX_ZENTAI, 0, isox + 30, isoy + 15 - 1 - draw_ / SCALE_MAX_ZENTAI % 2, 0, -1, 255);
+                                                        apdat_.InsertGameObject(0, 3, 0, isoy + 15 - 1, 20, 0, isox + 30, isoy + 15 - 1 - draw_ / 20 % 2, 0, -1, 255);
 
                                                     }
                                                 }
@@ -642,12 +642,12 @@ namespace form
                                                 {
                                                     seb_index++;
                                                 }
-                                                apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth, seb_index, frame, isox, isoy, z_sort, -1, alpha);
+                                                apdat_.InsertGameObject(0, scene, chip_model.id_ * 10000 + y * 100 + x, depth, seb_index, frame, isox, isoy, z_sort, -1, alpha);
                                             }
                                             //アンテナ
                                             if (enlarge && kairo.unity.util.BitUtil.Check(chip_model.flag_, 8192))
                                             {
-                                                apdat_.InsertGameObject(0, 5, chip_model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth + 16, seb_index, mapchip.GetFrame(), isox, isoy, z_sort, -1, alpha);
+                                                apdat_.InsertGameObject(0, 5, chip_model.id_ * 10000 + y * 100 + x, depth + 16, seb_index, mapchip.GetFrame(), isox, isoy, z_sort, -1, alpha);
                                             }
                                         }
                                         errLine_ = 175;
@@ -657,7 +657,7 @@ namespace form
 
                                 if (building != null && building.IsSaikutsu())
                                 {
-                                    int depth = isoy + DLGID_TESTLIMIT;
+                                    int depth = isoy + 100;
                                     int sec = (int)building.GetSaikutsuSecond();
                                     bool draw_offset = true;
 
@@ -678,7 +678,7 @@ namespace form
                                     if (draw_offset)
                                     {
                                         int[] damage_offset = building.GetTimeDamageOffset();
-                                        apdat_.InsertGameObject(2, 23, model.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth, 0, sec, isox + 30 + damage_offset[0], isoy - 29 - 19 + damage_offset[1], 0);
+                                        apdat_.InsertGameObject(2, 23, model.id_ * 10000 + y * 100 + x, depth, 0, sec, isox + 30 + damage_offset[0], isoy - 29 - 19 + damage_offset[1], 0);
                                     }
                                 }
                                 if (building != null)
@@ -852,7 +852,7 @@ namespace form
 
                                                     if (visit_anime.sebBack_ != -1)
                                                     {
-                                                        apdat_.InsertGameObject(2, 14, 10000 + y * DLGID_TESTLIMIT + x, depth, 0, 0, icon_x, icon_y, icon_x, depth, icon_x, depth, 0, -1, 255);
+                                                        apdat_.InsertGameObject(2, 14, 10000 + y * 100 + x, depth, 0, 0, icon_x, icon_y, icon_x, depth, icon_x, depth, 0, -1, 255);
                                                     }
                                                 }
                                                 else if (building.syouhin_.Size() > 0)
@@ -861,8 +861,8 @@ namespace form
                                                     if (syouhin.state_ == 0)
                                                     {
                                                         apdat_.InsertGameObject(2, 4, 0, depth, 201, 0, icon_x, icon_y, z_sort, 0, alpha);
-                                                        apdat_.InsertGameObject(2, 4, 0, depth + 1, 224, syouhin.GetSyouhinData().icon_, icon_x - 28, icon_y - 19, z_sort, 0, alpha, DLGID_TESTLIMIT);
-                                                        apdat_.InsertGameObject(2, 13, 0, depth + 2, 14, (int)syouhin.second_, icon_x + 8, icon_y - 5, z_sort, 0, alpha, DLGID_TESTLIMIT);
+                                                        apdat_.InsertGameObject(2, 4, 0, depth + 1, 224, syouhin.GetSyouhinData().icon_, icon_x - 28, icon_y - 19, z_sort, 0, alpha, 100);
+                                                        apdat_.InsertGameObject(2, 13, 0, depth + 2, 14, (int)syouhin.second_, icon_x + 8, icon_y - 5, z_sort, 0, alpha, 100);
 
                                                     }
                                                     else if (syouhin.state_ == 1)
@@ -876,7 +876,7 @@ namespace form
                                                         if (visit_anime.sebBack_ != -1)
                                                         {
                                                             apdat_.InsertGameObject(2, 4, 0, depth + 3, 204, 0, icon_x, icon_y - 41 + 3, z_sort, 0, alpha);
-                                                            apdat_.InsertGameObject(2, 14, 10000 + y * DLGID_TESTLIMIT + x, depth, 0, 0, icon_x, icon_y, icon_x, depth, icon_x, depth, 0, -1, 255);
+                                                            apdat_.InsertGameObject(2, 14, 10000 + y * 100 + x, depth, 0, 0, icon_x, icon_y, icon_x, depth, icon_x, depth, 0, -1, 255);
                                                         }
 
                                                     }
@@ -892,8 +892,8 @@ namespace form
                                             if (syouhin.state_ == 0)
                                             {
                                                 apdat_.InsertGameObject(2, 4, 0, depth, 201, 0, icon_x, icon_y, z_sort, 0, alpha);
-                                                apdat_.InsertGameObject(2, 4, 0, depth + 1, 224, syouhin.GetSyouhinData().icon_, icon_x - 28, icon_y - 19, z_sort, 0, alpha, DLGID_TESTLIMIT);
-                                                apdat_.InsertGameObject(2, 13, 0, depth + 2, 14, (int)syouhin.second_, icon_x + 8, icon_y - 5, z_sort, 0, alpha, DLGID_TESTLIMIT);
+                                                apdat_.InsertGameObject(2, 4, 0, depth + 1, 224, syouhin.GetSyouhinData().icon_, icon_x - 28, icon_y - 19, z_sort, 0, alpha, 100);
+                                                apdat_.InsertGameObject(2, 13, 0, depth + 2, 14, (int)syouhin.second_, icon_x + 8, icon_y - 5, z_sort, 0, alpha, 100);
 
                                             }
                                             else if (syouhin.state_ == 1)
@@ -907,7 +907,7 @@ namespace form
                                                 if (visit_anime.sebBack_ != -1)
                                                 {
                                                     apdat_.InsertGameObject(2, 4, 0, depth + 3, 204, 0, icon_x, icon_y - 41 + 3, z_sort, 0, alpha);
-                                                    apdat_.InsertGameObject(2, 14, 10000 + y * DLGID_TESTLIMIT + x, depth, 0, 0, icon_x, icon_y, icon_x, depth, icon_x, depth, 0, -1, 255);
+                                                    apdat_.InsertGameObject(2, 14, 10000 + y * 100 + x, depth, 0, 0, icon_x, icon_y, icon_x, depth, icon_x, depth, 0, -1, 255);
                                                 }
 
                                             }
@@ -945,8 +945,8 @@ namespace form
                                 int[] td_pos = building.GetTimeDamagePos(i);
                                 td_pos[0] += camera_sod_x;
                                 td_pos[1] += camera_sod_y + 8;
-                                apdat_.InsertGameObject(2, SCALE_MAX_ZENTAI, i, td_pos[1] + 309, 47, 0, td_pos[0], td_pos[1], 0, -1, 255);
-                                apdat_.InsertGameObject(2, 19, 34, td_pos[1] + 310, SCALE_MAX_ZENTAI, time_damage[3] * -1, td_pos[0], td_pos[1], 0);
+                                apdat_.InsertGameObject(2, 20, i, td_pos[1] + 309, 47, 0, td_pos[0], td_pos[1], 0, -1, 255);
+                                apdat_.InsertGameObject(2, 19, 34, td_pos[1] + 310, 20, time_damage[3] * -1, td_pos[0], td_pos[1], 0);
                             }
                         }
                     }
@@ -998,19 +998,19 @@ namespace form
                             int frame = drop.frame_;
                             if (sa <= 30)
                             {
-                                frame = frame % SCALE_MAX_ZENTAI;
+                                frame = frame % 20;
                             }
                             else if (sa <= 60)
                             {
-                                frame = (frame % SCALE_MAX_ZENTAI) + SCALE_MAX_ZENTAI;
+                                frame = (frame % 20) + 20;
                             }
                             else if (sa <= 90)
                             {
-                                frame = (frame % SCALE_MAX_ZENTAI) + 40;
+                                frame = (frame % 20) + 40;
                             }
                             else
                             {
-                                frame = (frame % SCALE_MAX_ZENTAI) + 60;
+                                frame = (frame % 20) + 60;
                             }
 
                             if (drop.state_ != 2 && building != null)
@@ -1051,7 +1051,7 @@ namespace form
 
                                         if (hit)
                                         {
-                                            apdat_.InsertGameObject(0, 9, 0, hy, hatake_model.hatakeSeb_, frame, hisox, hisoy, hisox, hy, hisox, hy, 0, part, 255, DLGID_TESTLIMIT);
+                                            apdat_.InsertGameObject(0, 9, 0, hy, hatake_model.hatakeSeb_, frame, hisox, hisoy, hisox, hy, hisox, hy, 0, part, 255, 100);
                                         }
                                     }
 
@@ -1065,36 +1065,36 @@ namespace form
                                 int y_plus = 0;
                                 if (drop.frame_ < 10)
                                 {
-                                    depth2 = Graph.Easing(y - SCALE_MAX_ZENTAI, y, 10, drop.frame_, 80);
+                                    depth2 = Graph.Easing(y - 20, y, 10, drop.frame_, 80);
                                 }
                                 else
                                 {
-                                    y_plus = (apdat_.drawCounter_ / SCALE_MAX_ZENTAI) % 2;
+                                    y_plus = (apdat_.drawCounter_ / 20) % 2;
                                 }
 
                                 int[] brect = (apdat_.GetBRectSeb(apdat_.resCom_.seb[170], x, depth2, sozai.icon_, 1));
                                 bool hit = BririlinMath.CheckHitRect(0, 0, VIEW_W, VIEW_H, brect[0], brect[1], brect[2], brect[3]);
                                 if (hit)
                                 {
-                                    apdat_.InsertGameObject(0, 17, 0, depth + 2, 170, sozai.icon_, x, depth2 + y_plus, x - 2, depth2 + 58, x + 4, depth2 + 58 + 1, 0, 1, 255, DLGID_TESTLIMIT);
+                                    apdat_.InsertGameObject(0, 17, 0, depth + 2, 170, sozai.icon_, x, depth2 + y_plus, x - 2, depth2 + 58, x + 4, depth2 + 58 + 1, 0, 1, 255, 100);
                                 }
                             }
                             else if (drop.state_ == 2)
                             {
-                                int depth2 = y - SCALE_MAX_ZENTAI;
+                                int depth2 = y - 20;
                                 depth = drop.y_ + camera_sod_y;
                                 int[] brect = (apdat_.GetBRectSeb(apdat_.resCom_.seb[170], x, depth2, sozai.icon_, 1));
                                 bool hit = BririlinMath.CheckHitRect(0, 0, VIEW_W, VIEW_H, brect[0], brect[1], brect[2], brect[3]);
                                 if (hit)
                                 {
-                                    apdat_.InsertGameObject(2, 17, 0, depth + 2, 170, sozai.icon_, x, depth2, x - 2, depth2 + 58, x + 4, depth2 + 58 + 1, 0, 1, 255, DLGID_TESTLIMIT);
+                                    apdat_.InsertGameObject(2, 17, 0, depth + 2, 170, sozai.icon_, x, depth2, x - 2, depth2 + 58, x + 4, depth2 + 58 + 1, 0, 1, 255, 100);
                                 }
                             }
                         }
                         else//player.sozai
                         {
                             int depth2 = y - 4;
-                            int y_plus = (apdat_.drawCounter_ / SCALE_MAX_ZENTAI) % 2;
+                            int y_plus = (apdat_.drawCounter_ / 20) % 2;
 
 
                             int[] brect = (apdat_.GetBRectSeb(apdat_.resCom_.seb[170], x, depth2, sozai.icon_, 1));
@@ -1132,17 +1132,17 @@ namespace form
 
                         if (drop.state_ == 5)
                         {
-                            apdat_.InsertGameObject(2, 23, 0, depth + 1, 0, (int)drop.second_, x, y - SCALE_MAX_ZENTAI, 0);
+                            apdat_.InsertGameObject(2, 23, 0, depth + 1, 0, (int)drop.second_, x, y - 20, 0);
                         }
                         else if (drop.state_ == 0 && state_ == 0)
                         {
-                            apdat_.InsertGameObject(2, 4, 0, depth + 1, 82, 0, x, y - SCALE_MAX_ZENTAI - (apdat_.drawCounter_ / 10) % 2, 0);
+                            apdat_.InsertGameObject(2, 4, 0, depth + 1, 82, 0, x, y - 20 - (apdat_.drawCounter_ / 10) % 2, 0);
                         }
 
                     }
 
                 }
-                errLine_ = SCALE_MAX_DEFFALT;
+                errLine_ = 200;
                 if (scene_mode)
                 {
                     for (int i = 0; i < center_map.buildings_.Size(); i++)
@@ -1472,7 +1472,7 @@ namespace form
                             continue;
                         }
                         int depth = mapchip.drawY_ - k;
-                        apdat.InsertGameObject(1, 9, obj.model_.id_ * 10000 + y * DLGID_TESTLIMIT + x, depth, obj.model_.seb_, obj.frame_, mapchip.drawX_, mapchip.drawY_, 0, -1, 255);
+                        apdat.InsertGameObject(1, 9, obj.model_.id_ * 10000 + y * 100 + x, depth, obj.model_.seb_, obj.frame_, mapchip.drawX_, mapchip.drawY_, 0, -1, 255);
                         if (k == 0 && (obj.model_.type_ == data.ChipModel.TYPE_RIVER || obj.model_.type_ == data.ChipModel.TYPE_GROUND_RIVER))
                         {
                             AddRiverCornerGObject(0, 0, mapchip, depth);

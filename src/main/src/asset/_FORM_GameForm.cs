@@ -542,7 +542,7 @@ public partial class GameForm : MyFormBase {
 						int dx = bx + (i) * ofsX;
 						int dy = drawX + ofsY;
 						apdat_.DrawSebScale2(g, (float)(dx), (float)(dy),
-							apdat_.resCom_.seb[192], i, DLGID_TESTLIMIT, null, null);
+							apdat_.resCom_.seb[192], i, 100, null, null);
 						apdat_.DrawNumImage(g, 8, "", apdat_.GetBuildParamAll(i),
 							"", dx + eachW / 2, dy + eachH - 2,
 							0, 66);
@@ -588,8 +588,8 @@ public partial class GameForm : MyFormBase {
 					if (human.state_ == 14 || human.state_ == 20) {
 						continue;
 					}
-					float lwd = view_.GetGameWidth() * DLGID_TESTLIMIT / scale_;
-					float lhd = (view_.GetGameHeight() - BOTTOM_INFO_BAR) * DLGID_TESTLIMIT / scale_;
+					float lwd = view_.GetGameWidth() * 100 / scale_;
+					float lhd = (view_.GetGameHeight() - BOTTOM_INFO_BAR) * 100 / scale_;
 					float lx = camX_;
 					float ly = camY_;
 					float cx = camX_ + lwd / 2;
@@ -607,20 +607,20 @@ public partial class GameForm : MyFormBase {
 						index += 8;
 					}
 					int[] peinPos = apdat_.resGame_.seb[46].GetSprite(0, 1);
-					int peinW = peinPos[4] * 30 / DLGID_TESTLIMIT;
-					int peinH = peinPos[5] * 30 / DLGID_TESTLIMIT;
+					int peinW = peinPos[4] * 30 / 100;
+					int peinH = peinPos[5] * 30 / 100;
 					
 					if (BririlinMath.CheckHitLine(human.x_, human.y_,
 						cx, cy, lx + lwd, ly, lx + lwd, ly + lhd, intersectP)) {
 						// 右
-						int drawX2 = (int)((intersectP[0] + ll) * scale_) / DLGID_TESTLIMIT - 18;
-						int drawY2 = (int)((intersectP[1] + mm) * scale_) / DLGID_TESTLIMIT - 18;
+						int drawX2 = (int)((intersectP[0] + ll) * scale_) / 100 - 18;
+						int drawY2 = (int)((intersectP[1] + mm) * scale_) / 100 - 18;
 						apdat_.DrawSebScale2(g,
 							(intersectP[0] + ll) * scale_ / 100f - 35 - 32,
 							(intersectP[1] + mm) * scale_ / 100f,
 							apdat_.resGame_.seb[46], index, 30, null, null);
 						
-						apdat_.resCom_.seb[DLGID_TESTLIMIT].DrawFrame(g,
+						apdat_.resCom_.seb[100].DrawFrame(g,
 							drawX2 - 35 - 32 + 18,
 							drawY2 + 18 + (draw_ / 10 % 2),
 							apdat_.resCom_.img, 0, -1);
@@ -633,14 +633,14 @@ public partial class GameForm : MyFormBase {
 					} else if (BririlinMath.CheckHitLine(human.x_, human.y_,
 						cx, cy, lx, ly, lx, ly + lhd, intersectP)) {
 						// 左
-						int drawX2 = (int)((intersectP[0] + ll) * scale_) / DLGID_TESTLIMIT - 18;
-						int drawY2 = (int)((intersectP[1] + mm) * scale_) / DLGID_TESTLIMIT - 18;
+						int drawX2 = (int)((intersectP[0] + ll) * scale_) / 100 - 18;
+						int drawY2 = (int)((intersectP[1] + mm) * scale_) / 100 - 18;
 						apdat_.DrawSebScale2(g,
 							(intersectP[0] + ll) * scale_ / 100f + 35 + 32,
 							(intersectP[1] + mm) * scale_ / 100f,
 							apdat_.resGame_.seb[46], index, 30, null, null);
 						
-						apdat_.resCom_.seb[DLGID_TESTLIMIT].DrawFrame(g,
+						apdat_.resCom_.seb[100].DrawFrame(g,
 							drawX2 + 35 + 32 + 18,
 							drawY2 + 18 + (draw_ / 10 % 2),
 							apdat_.resCom_.img, 0, -1);
@@ -653,14 +653,14 @@ public partial class GameForm : MyFormBase {
 					} else if (BririlinMath.CheckHitLine(human.x_, human.y_ - 20,
 						cx, cy, lx, ly, lx + lwd, ly, intersectP)) {
 						// 上
-						int drawX2 = (int)((intersectP[0] + ll) * scale_) / DLGID_TESTLIMIT - 18;
-						int drawY2 = (int)((intersectP[1] + mm) * scale_) / DLGID_TESTLIMIT - 18;
+						int drawX2 = (int)((intersectP[0] + ll) * scale_) / 100 - 18;
+						int drawY2 = (int)((intersectP[1] + mm) * scale_) / 100 - 18;
 						apdat_.DrawSebScale2(g,
 							(intersectP[0] + ll) * scale_ / 100f,
 							(intersectP[1] + mm) * scale_ / 100f + 32,
 							apdat_.resGame_.seb[46], index, 30, null, null);
 						
-						apdat_.resCom_.seb[DLGID_TESTLIMIT].DrawFrame(g,
+						apdat_.resCom_.seb[100].DrawFrame(g,
 							drawX2 + 18,
 							drawY2 + 32 + 18 + (draw_ / 10 % 2),
 							apdat_.resCom_.img, 0, -1);
@@ -673,14 +673,14 @@ public partial class GameForm : MyFormBase {
 					} else if (BririlinMath.CheckHitLine(human.x_, human.y_,
 						cx, cy, lx, ly + lhd, lx + lwd, ly + lhd, intersectP)) {
 						// 下
-						int drawX2 = (int)((intersectP[0] + ll) * scale_) / DLGID_TESTLIMIT - 18;
-						int drawY2 = (int)((intersectP[1] + mm) * scale_) / DLGID_TESTLIMIT - 18;
+						int drawX2 = (int)((intersectP[0] + ll) * scale_) / 100 - 18;
+						int drawY2 = (int)((intersectP[1] + mm) * scale_) / 100 - 18;
 						apdat_.DrawSebScale2(g,
 							(intersectP[0] + ll) * scale_ / 100f,
 							(intersectP[1] + mm) * scale_ / 100f - 32,
 							apdat_.resGame_.seb[46], index, 30, null, null);
 						
-						apdat_.resCom_.seb[DLGID_TESTLIMIT].DrawFrame(g,
+						apdat_.resCom_.seb[100].DrawFrame(g,
 							drawX2 + 18,
 							drawY2 - 32 + 18 + (draw_ / 10 % 2),
 							apdat_.resCom_.img, 0, -1);
@@ -696,8 +696,8 @@ public partial class GameForm : MyFormBase {
 						if (human.IsBoss()) {
 							index += 8;
 						}
-						int drawX2 = (int)((human.x_ + ll) * scale_) / DLGID_TESTLIMIT - 18;
-						int drawY2 = (int)((human.y_ + mm + human.headOffY_) * scale_) / DLGID_TESTLIMIT - 36;
+						int drawX2 = (int)((human.x_ + ll) * scale_) / 100 - 18;
+						int drawY2 = (int)((human.y_ + mm + human.headOffY_) * scale_) / 100 - 36;
 						apdat_.DrawSebScale2(g,
 							(human.x_ + ll) * scale_ / 100f,
 							(human.y_ + mm + human.headOffY_) * scale_ / 100f - 16,
