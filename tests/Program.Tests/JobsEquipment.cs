@@ -114,7 +114,7 @@ namespace Program.Tests
 			return r;
 		}
 
-		// Job 13: the hero's vehicle slot → equipment list → change → 装備する; the list's tabs switch the slot kind; 解除 takes it off.
+		// The hero's vehicle slot → equipment list → change → 装備する; the list's tabs switch the slot kind; 解除 takes it off.
 		[Fact]
 		public void EquipAndUnequipFromTheResidentInfo()
 		{
@@ -162,7 +162,7 @@ namespace Program.Tests
 			}
 		}
 
-		// Job 13 rule: more equipment than the box holds → the town opens 120; +10 slots for 100 medals.
+		// More equipment than the box holds → the town opens 120; +10 slots for 100 medals.
 		[Fact]
 		public void FullBoxBuysTenMoreSlotsWithMedals()
 		{
@@ -188,7 +188,7 @@ namespace Program.Tests
 			}
 		}
 
-		// Job 13 rules: a full box without medals asks for medals and keeps the limit; discarding (121) frees the box and closes 120.
+		// A full box without medals asks for medals and keeps the limit; discarding (121) frees the box and closes 120.
 		[Fact]
 		public void FullBoxWithoutMedalsKeepsItsLimitAndDiscardingFreesIt()
 		{
@@ -228,7 +228,7 @@ namespace Program.Tests
 			}
 		}
 
-		// Job 14: base → doctor → strengthen → a suit → レベルアップ!! uses its materials and raises its level.
+		// Base → doctor → strengthen → a suit → レベルアップ!! uses its materials and raises its level.
 		[Fact]
 		public void StrengthenASuitUsesMaterialsAndRaisesItsLevel()
 		{
@@ -251,7 +251,7 @@ namespace Program.Tests
 			}
 		}
 
-		// Job 14 rule: without the materials the level stays and the game says so.
+		// Without the materials the level stays and the game says so.
 		[Fact]
 		public void StrengthenWithoutMaterialsKeepsTheLevel()
 		{
@@ -272,7 +272,7 @@ namespace Program.Tests
 			}
 		}
 
-		// Job 14 rule: at its evolution level (5) a suit evolves only by using up a second one of its kind, never itself, even
+		// At its evolution level (5) a suit evolves only by using up a second one of its kind, never itself, even
 		// where the second is grown as far; then it may grow to 10.
 		[Fact]
 		public void EvolveASuitByUsingASecondOne()
@@ -353,7 +353,7 @@ namespace Program.Tests
 			return r;
 		}
 
-		// Job 15: ten friends who are good at it develop a helmet in one run; the new helmet joins the equipment (91).
+		// Ten friends who are good at it develop a helmet in one run; the new helmet joins the equipment (91).
 		[Fact]
 		public void DevelopAHelmetWithVisitingFriends()
 		{
@@ -385,7 +385,7 @@ namespace Program.Tests
 			}
 		}
 
-		// Job 15 rule: an unfinished run (90) offers one more round for meat (research points): rank × helpers; then it ends.
+		// An unfinished run (90) offers one more round for meat (research points): rank × helpers; then it ends.
 		[Fact]
 		public void UnfinishedDevelopmentCanGoOnForMeat()
 		{
@@ -454,7 +454,7 @@ namespace Program.Tests
 			}
 		}
 
-		// Job 16: strengthen screen → 改造する → a modification paid with kaizou points teaches the suit its skill.
+		// Strengthen screen → 改造する → a modification paid with kaizou points teaches the suit its skill.
 		[Fact]
 		public void ModifyASuitWithKaizouPoints()
 		{
@@ -481,7 +481,7 @@ namespace Program.Tests
 			}
 		}
 
-		// Job 16 rules: too few points, or a modification above the suit's star level, change nothing.
+		// Too few points, or a modification above the suit's star level, change nothing.
 		[Fact]
 		public void ModificationNeedsPointsAndStarLevel()
 		{
@@ -525,7 +525,7 @@ namespace Program.Tests
 			return r;
 		}
 
-		// Job 17: buying a suit from the catalogue costs its medals and adds the suit.
+		// Buying a suit from the catalogue costs its medals and adds the suit.
 		[Fact]
 		public void BuyASuitWithMedals()
 		{
@@ -548,7 +548,7 @@ namespace Program.Tests
 			}
 		}
 
-		// Job 17 rule: without enough medals nothing is bought.
+		// Without enough medals nothing is bought.
 		[Fact]
 		public void SuitNotBoughtWithoutMedals()
 		{
@@ -569,7 +569,7 @@ namespace Program.Tests
 			}
 		}
 
-		// Job 18: base → お助けコマンド → an empty slot → a command from the list goes into the slot.
+		// Base → お助けコマンド → an empty slot → a command from the list goes into the slot.
 		[Fact]
 		public void SetABaseCommandInAnEmptySlot()
 		{
@@ -596,7 +596,7 @@ namespace Program.Tests
 			}
 		}
 
-		// Job 18: doctor (rank 3) → assemble → a command → equipment as material → 強化する: money down, the command's level up, materials gone;
+		// Doctor (rank 3) → assemble → a command → equipment as material → 強化する: money down, the command's level up, materials gone;
 		// without the money nothing changes.
 		[Fact]
 		public void AssembleABaseCommandFromEquipment()
