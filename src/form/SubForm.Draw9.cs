@@ -863,8 +863,8 @@ namespace form
 					surface.GameView.AddTouch(g, 37, tabRect[0], tabRect[1], tabRect[2], tabRect[3], 917504 | tab, TouchOption.Create().Margin(0, 0, 0, 0));
 					bool hasNew = false;
 					java.util.Vector tabEquips = (java.util.Vector)categories.ElementAt(tab);
-					for (int k = 0; k < ((java.util.Vector<object>)tabEquips).Size(); k++) {
-						data.EquipData tabEquip = (data.EquipData)((java.util.Vector<object>)tabEquips).ElementAt(k);
+					for (int k = 0; k < tabEquips.Size(); k++) {
+						data.EquipData tabEquip = (data.EquipData)tabEquips.ElementAt(k);
 						if (tabEquip.new_) {
 							hasNew = true;
 							break;
@@ -873,13 +873,13 @@ namespace form
 					if (hasNew) {
 						apdat_.resCom_.seb[49].DrawFrame(g, (float)(tabRect[0] + 2), (float)(tabRect[1] + 6), apdat_.resCom_.img, draw_ / 10 % 2, -1);
 					}
-					if (((java.util.Vector<object>)tabEquips).Size() > 0) {
+					if (tabEquips.Size() > 0) {
 						apdat_.resInterface_.seb[4].DrawFrame(g, (float)(tabRect[0] + tabRect[2] - 12), (float)(tabRect[1] + 14), apdat_.resInterface_.img, 0, -1);
-						apdat_.DrawNumImage(g, 21, string.Empty, (long)((java.util.Vector<object>)tabEquips).Size(), string.Empty, tabRect[0] + tabRect[2] - 12, tabRect[1] + 14, 0, 34);
+						apdat_.DrawNumImage(g, 21, string.Empty, (long)tabEquips.Size(), string.Empty, tabRect[0] + tabRect[2] - 12, tabRect[1] + 14, 0, 34);
 					}
 				}
 				java.util.Vector pageEquips = (java.util.Vector)categories.ElementAt(page_);
-				if (((java.util.Vector<object>)pageEquips).Size() <= 0) {
+				if (pageEquips.Size() <= 0) {
 					string emptyText = MyFormBase.LT("開発できる装備品がありません。\n企業買収をこなすと見つかるかも");
 					int[] message = apdat_.FillCaption2(g, (VIEW_W - 220) / 2, (VIEW_H - 50) / 2, 220f, 50f, Graphics.GetColorOfRGB(228, 241, 255), Graphics.GetColorOfRGB(123, 162, 255));
 					TextLayout.Draw(g, emptyText, (float)(message[0] + 12), (float)message[1], (float)(message[2] - 24), (float)message[3], Graphics.GetColorOfRGB(54, 55, 55), 4, 34);
@@ -905,7 +905,7 @@ namespace form
 					if (n / numMaxViewW_ < scrollValue_ - 1 || n / numMaxViewW_ > scrollValue_ + numMaxViewH_ + 1) {
 						continue;
 					}
-					data.EquipData equip = (data.EquipData)((java.util.Vector<object>)pageEquips).ElementAt(n);
+					data.EquipData equip = (data.EquipData)pageEquips.ElementAt(n);
 					int[] rect = apdat_.DrawWindow01(g, x, y, SOUBI_KAIHATSU_LIST_W, SOUBI_KAIHATSU_LIST_H, main.AppData.COLOR_BLACK, main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(255, 235, 215), Graphics.GetColorOfRGB(255, 190, 100));
 					int weakOffset = 0;
 					if (main.AppData.IsWeakDrawDevice()) {

@@ -11,13 +11,13 @@ namespace form
 			{
 				if (canvas_.CheckKeyRepeat(65536))
 				{
-					page_ = (page_ - 1 + ((java.util.Vector<object>) ary1_).Size()) % ((java.util.Vector<object>) ary1_).Size();
-					human_ = (Human) ((java.util.Vector<object>) ary1_).ElementAt(page_);
+					page_ = (page_ - 1 + ary1_.Size()) % ary1_.Size();
+					human_ = (Human) ary1_.ElementAt(page_);
 				}
 				else if (canvas_.CheckKeyRepeat(262144))
 				{
-					page_ = (page_ + 1 + ((java.util.Vector<object>) ary1_).Size()) % ((java.util.Vector<object>) ary1_).Size();
-					human_ = (Human) ((java.util.Vector<object>) ary1_).ElementAt(page_);
+					page_ = (page_ + 1 + ary1_.Size()) % ary1_.Size();
+					human_ = (Human) ary1_.ElementAt(page_);
 				}
 				else if (apdat_.IsPushSoftLabel(3, 1048576))
 				{
@@ -511,21 +511,21 @@ namespace form
 			{
 				if (canvas_.CheckKeyPulse(1048576))
 				{
-					game.Equip be = (game.Equip) ((java.util.Vector<object>) ary1_).ElementAt(select_);
-					if (((java.util.Vector<object>) ary3_).Contains(be))
+					game.Equip be = (game.Equip) ary1_.ElementAt(select_);
+					if (ary3_.Contains(be))
 					{
-						((java.util.Vector<object>) ary3_).RemoveElement(be);
+						ary3_.RemoveElement(be);
 					}
 					else
 					{
-						((java.util.Vector<object>) ary3_).AddElement(be);
+						ary3_.AddElement(be);
 					}
 				}
 				else if (apdat_.IsPushSoftLabel(1))
 				{
-					for (int aa = 0; aa < ((java.util.Vector<object>) ary3_).Size(); aa ++)
+					for (int aa = 0; aa < ary3_.Size(); aa ++)
 					{
-						game.Equip equip = (game.Equip) ((java.util.Vector<object>) ary3_).ElementAt(aa);
+						game.Equip equip = (game.Equip) ary3_.ElementAt(aa);
 						for (int i = 0; i < apdat_.humans_.Size(); i ++)
 						{
 							game.Human h = apdat_.humans_.ElementAt(i);
@@ -564,7 +564,7 @@ namespace form
 				}
 				if (!apdat_.CheckAlreadyEvent(151) && page_ == 0)
 				{
-					java.util.Vector<object> ary2_ii = (java.util.Vector<object>) ((java.util.Vector<object>) ary2_).ElementAt(page_);
+					java.util.Vector<object> ary2_ii = (java.util.Vector<object>) ary2_.ElementAt(page_);
 					for (int k = 0; k < ary2_ii.Size(); k ++)
 					{
 						game.Equip e = (game.Equip) ary2_ii.ElementAt(k);
@@ -617,7 +617,7 @@ namespace form
 					dialog_ = new form.SubForm(TYPE_SOUBI_KYOUKA);
 					dialog_.page_ = select_;
 					dialog_.ary1_ = ary1_;
-					game.Equip ce = (game.Equip) ((java.util.Vector<object>) ary1_).ElementAt(select_);
+					game.Equip ce = (game.Equip) ary1_.ElementAt(select_);
 					return Push(dialog_);
 				}
 				int ak = menuCommand_;
@@ -635,17 +635,17 @@ namespace form
 			{
 				if (canvas_.CheckKeyRepeat(65536))
 				{
-					page_ = (page_ - 1 + ((java.util.Vector<object>) ary1_).Size()) % ((java.util.Vector<object>) ary1_).Size();
+					page_ = (page_ - 1 + ary1_.Size()) % ary1_.Size();
 				}
 				if (canvas_.CheckKeyRepeat(262144))
 				{
-					page_ = (page_ + 1 + ((java.util.Vector<object>) ary1_).Size()) % ((java.util.Vector<object>) ary1_).Size();
+					page_ = (page_ + 1 + ary1_.Size()) % ary1_.Size();
 				}
 				if (canvas_.CheckKeyPulse(1048576))
 				{
 					if (select_ == 0)
 					{
-						game.Equip e = (game.Equip) ((java.util.Vector<object>) ary1_).ElementAt(page_);
+						game.Equip e = (game.Equip) ary1_.ElementAt(page_);
 						game.Human h = null;
 						for (int i = 0; i < apdat_.humans_.Size(); i ++)
 						{
@@ -745,13 +745,13 @@ namespace form
 				}
 				if (canvas_.CheckKeyRepeat(65536))
 				{
-					page_ = (page_ - 1 + ((java.util.Vector<object>) ary1_).Size()) % ((java.util.Vector<object>) ary1_).Size();
+					page_ = (page_ - 1 + ary1_.Size()) % ary1_.Size();
 				}
 				if (canvas_.CheckKeyRepeat(262144))
 				{
-					page_ = (page_ + 1 + ((java.util.Vector<object>) ary1_).Size()) % ((java.util.Vector<object>) ary1_).Size();
+					page_ = (page_ + 1 + ary1_.Size()) % ary1_.Size();
 				}
-				game.Equip e = (game.Equip) ((java.util.Vector<object>) ary1_).ElementAt(page_);
+				game.Equip e = (game.Equip) ary1_.ElementAt(page_);
 				if (e.kakusei_ && !apdat_.CheckAlreadyEvent(39))
 				{
 					apdat_.ExecEvent(39, null, null);
@@ -1239,7 +1239,7 @@ namespace form
 					canvas_.GetSurfaceManager().AdjustSurfaceLayout();
 					VIEW_H = view_.GetGameHeight();
 					listViewH_ = VIEW_H - 64 - 36 - 2;
-					java.util.Vector<object> ary1_ii = (java.util.Vector<object>) ((java.util.Vector<object>) ary1_).ElementAt(page_);
+					java.util.Vector<object> ary1_ii = (java.util.Vector<object>) ary1_.ElementAt(page_);
 					numElements_ = ary1_ii.Size();
 					numMaxElements_ = numElements_;
 					numMaxViewW_ = 3;
@@ -1274,14 +1274,14 @@ namespace form
 					select_ = -1;
 				}
 				value4_ = touchScroll_;
-				java.util.Vector<object> ary1_i = (java.util.Vector<object>) ((java.util.Vector<object>) ary1_).ElementAt(page_);
+				java.util.Vector<object> ary1_i = (java.util.Vector<object>) ary1_.ElementAt(page_);
 				if (select_ != -1)
 				{
 					if (apdat_.IsPushSoftLabel(48))
 					{
 						if (value2_ == 0)
 						{
-							data.ItemData item = (data.ItemData) ((java.util.Vector<object>) ary1_i).ElementAt(select_);
+							data.ItemData item = (data.ItemData) ary1_i.ElementAt(select_);
 							dialog_ = new form.SubForm(TYPE_ITEM_MATOMEGAI);
 							dialog_.item_ = item;
 							return Push(dialog_);
@@ -1291,7 +1291,7 @@ namespace form
 					{
 						if (value2_ == 0)
 						{
-							data.ItemData item = (data.ItemData) ((java.util.Vector<object>) ary1_i).ElementAt(select_);
+							data.ItemData item = (data.ItemData) ary1_i.ElementAt(select_);
 							if (item.kounyuuType_ == 2)
 							{
 								if (item.Check(33554432) && item.GetStock() != 0)
@@ -1352,12 +1352,12 @@ namespace form
 						}
 						else
 						{
-							data.ItemData item = (data.ItemData) ((java.util.Vector<object>) ary1_i).ElementAt(select_);
+							data.ItemData item = (data.ItemData) ary1_i.ElementAt(select_);
 							if (item.Check(33554432))
 							{
 								scrollValue_ = 0;
 								select_ = -1;
-								((java.util.Vector<object>) ary1_i).RemoveElement(item);
+								ary1_i.RemoveElement(item);
 								touchScroll_ = 0;
 								numElements_ = ary1_i.Size();
 								numMaxElements_ = numElements_;
@@ -1383,7 +1383,7 @@ namespace form
 				}
 				else if (select_ != -1)
 				{
-					data.ItemData item = (data.ItemData) ((java.util.Vector<object>) ary1_i).ElementAt(select_);
+					data.ItemData item = (data.ItemData) ary1_i.ElementAt(select_);
 					if (item.haveMax_ > 1)
 					{
 						SetSoftLabel(main.AppData.softLabels_[48], main.AppData.softLabels_[configData_[type_][1]], null, null);
