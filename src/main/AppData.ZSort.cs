@@ -71,7 +71,7 @@ namespace main
 						{
 							newr[i] = new int[15];
 						}
-						_zsort_tmp_buffer = _zsort_tmp_buffer = newr;
+						_zsort_tmp_buffer = newr;
 					}
 					int[] tmp = _zsort_tmp_buffer[ _zsort_tmp_buffer_size ];
 					tmp[ 0 ]  = type;
