@@ -436,46 +436,46 @@ public partial class GameForm : MyFormBase {
 					}
 				}
 			} else if (state_ == 8 || state_ == 2) {
-				float fooX = (apdat_.save_.ints[4] + ll) * scale_ / 100f;
-				float fooY = (apdat_.save_.ints[5] + mm) * scale_ / 100f + 30;
+				float buttonX = (apdat_.save_.ints[4] + ll) * scale_ / 100f;
+				float buttonY = (apdat_.save_.ints[5] + mm) * scale_ / 100f + 30;
 				// アイコンは重ねずに下にずらす
-				fooX -= 35;
+				buttonX -= 35;
 				apdat_.resInterface_.seb[10].DrawFrame(g,
-					fooX, fooY, apdat_.resInterface_.img, 0, -1);
+					buttonX, buttonY, apdat_.resInterface_.img, 0, -1);
 				surface.GameView.AddTouch(g, 27,
-					(int)fooX - 0, (int)fooY - 0, 30, 30,
+					(int)buttonX - 0, (int)buttonY - 0, 30, 30,
 					851971,
 					kairo.unity.surface.TouchOption.Create(4)
 					.Margin(0, 0, 0, 0));
 				
 				// ＯＫボタン
-				fooX += 35;
+				buttonX += 35;
 				apdat_.resInterface_.seb[10].DrawFrame(g,
-					fooX, fooY, apdat_.resInterface_.img, 1, -1);
+					buttonX, buttonY, apdat_.resInterface_.img, 1, -1);
 				surface.GameView.AddTouch(g, 35,
-					(int)(fooX), (int)(fooY), 30, 30, 20,
+					(int)(buttonX), (int)(buttonY), 30, 30, 20,
 					kairo.unity.surface.TouchOption.Create(4)
 					.Margin(0, 0, 0, 0));
 			} else if (state_ == STATE_ITEM_USE) {
 				
-				float fooX = (apdat_.save_.ints[4] + ll) * scale_ / 100f;
-				float fooY = (apdat_.save_.ints[5] + mm) * scale_ / 100f + 30;
+				float buttonX = (apdat_.save_.ints[4] + ll) * scale_ / 100f;
+				float buttonY = (apdat_.save_.ints[5] + mm) * scale_ / 100f + 30;
 				// アイコンは重ねずに下にずらす
-				fooX -= 35;
+				buttonX -= 35;
 				apdat_.resInterface_.seb[10].DrawFrame(g,	
-					fooX, fooY, apdat_.resInterface_.img, 0, -1);
+					buttonX, buttonY, apdat_.resInterface_.img, 0, -1);
 				surface.GameView.AddTouch(g, 27,
-					(int)fooX - 0, (int)fooY - 0, 30, 30,
+					(int)buttonX - 0, (int)buttonY - 0, 30, 30,
 					851971,
 					kairo.unity.surface.TouchOption.Create(4)
 					.Margin(0, 0, 0, 0));
 				
 				// ＯＫボタン
-				fooX += 35;
+				buttonX += 35;
 				apdat_.resInterface_.seb[10].DrawFrame(g,
-					fooX, fooY, apdat_.resInterface_.img, 1, -1);
+					buttonX, buttonY, apdat_.resInterface_.img, 1, -1);
 				surface.GameView.AddTouch(g, 35,
-					(int)fooX, (int)fooY, 30, 30, 20,
+					(int)buttonX, (int)buttonY, 30, 30, 20,
 					kairo.unity.surface.TouchOption.Create(4)
 					.Margin(0, 0, 0, 0));
 			}

@@ -84,11 +84,11 @@ public partial class SubForm : MyFormBase
 
 			int ticket_y=wnd[WNDRET_TOP] + 92;
 
-			int xxx = (frame_-ani_start) % apdat_.resCom_.seb[41].GetMaxFrame();
-			if(xxx<0)xxx=0;
+			int arrow_frame = (frame_-ani_start) % apdat_.resCom_.seb[41].GetMaxFrame();
+			if(arrow_frame<0)arrow_frame=0;
 
-			apdat_.DrawSebScale2(g, wnd[WNDRET_LEFT] + 20+16, ticket_y, apdat_.resCom_.seb[41], xxx, 100, null, null);
-			apdat_.DrawSebScale2(g, wnd[WNDRET_LEFT] + wnd[WNDRET_WIDTH] -20-16, ticket_y, apdat_.resCom_.seb[42], xxx, 100, null, null);
+			apdat_.DrawSebScale2(g, wnd[WNDRET_LEFT] + 20+16, ticket_y, apdat_.resCom_.seb[41], arrow_frame, 100, null, null);
+			apdat_.DrawSebScale2(g, wnd[WNDRET_LEFT] + wnd[WNDRET_WIDTH] -20-16, ticket_y, apdat_.resCom_.seb[42], arrow_frame, 100, null, null);
 
 			int revival_frame= frame_-ani_start;
 			if(revival_frame<0) revival_frame=0;
@@ -390,12 +390,12 @@ public partial class SubForm : MyFormBase
 			//----------------------------------------------
 			//建物のフレームと現在所属チームのズレ
 			//----------------------------------------------
-			int zzz_x=window_left;
-			int zzz_y=window_top;
-			int zzz_w=title_h+3;
-			int zzz_h=window_height-1;
+			int clip_x=window_left;
+			int clip_y=window_top;
+			int clip_w=title_h+3;
+			int clip_h=window_height-1;
 
-			g.ClipRect(zzz_x, zzz_y, zzz_w, zzz_h, true);
+			g.ClipRect(clip_x, clip_y, clip_w, clip_h, true);
 
 			apdat_.DrawArcBox(g, window_left, window_top, title_h+10, window_height, Graphics.GetColorOfRGB(58,41,25), Graphics.GetColorOfRGB(255,255,255), tyokkin, tyokkin);
 

@@ -682,15 +682,15 @@ namespace form {
                     int hy1 = 15;
                     int hmx1 = backRect[0] + backRect[2] / 2 - hx1 / 2;
                     int hmy1 = backRect[1] + backRect[3] - hy1 - 3 + 12;
-                    int foo1 = 50;
+                    int scale = 50;
                     if (chipModel_.sizeHeight_ == 1) {
                         hmx1 = backRect[0] + backRect[2] / 2 - hx1;
                         hmy1 = backRect[1] + backRect[3] / 2;
-                        foo1 = 100;
+                        scale = 100;
                     } else if (chipModel_.sizeHeight_ == 2) {
                         hmx1 = backRect[0] + backRect[2] / 2 - hx1;
                         hmy1 = backRect[1] + backRect[3] - hy1;
-                        foo1 = 100;
+                        scale = 100;
                     }
                     int frm = main.AppData.ClampMin(chipModel_.frame_, 0);
                     if (mapchip_ != null) {
@@ -700,9 +700,9 @@ namespace form {
                     g.ClipRect(backRect[0] + 3, backRect[1] + 3, backRect[2] - 6, backRect[3] - 6, true);
 
                     if (mapchip_ != null && mapchip_.GetBuilding() != null) {
-                        apdat_.DrawBuilding(g, mapchip_.GetBuilding(), hmx1, hmy1, frm, foo1);
+                        apdat_.DrawBuilding(g, mapchip_.GetBuilding(), hmx1, hmy1, frm, scale);
                     } else {
-                        apdat_.DrawChipModel(g, chipModel_, hmx1, hmy1, frm, foo1);
+                        apdat_.DrawChipModel(g, chipModel_, hmx1, hmy1, frm, scale);
                     }
 
                     g.PopClip();

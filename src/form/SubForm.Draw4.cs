@@ -437,34 +437,34 @@ namespace form {
 				if (page_ == 0) {
 					
 					//ランク、あと○○経験値
-					int kk_ = 55;
-					int qq_ = 55;
+					int iconX_ = 55;
+					int textRight_ = 55;
 					
 					if (kairo.unity.util.Language.English()) {
-						kk_ = 25;
-						qq_ = 45;
+						iconX_ = 25;
+						textRight_ = 45;
 					}
 					
 					
 					g.SetColor(main.AppData.COLOR_BLACK);
-					apdat_.resCom_.seb[90].DrawFrame(g, rect2_[0]+kk_, rect2_[1]+24+1, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[90].DrawFrame(g, rect2_[0]+iconX_, rect2_[1]+24+1, apdat_.resCom_.img, 0, -1);
 					int[] rankParam = apdat_.resCom_.seb[90].GetSprite(0, 0);
 					int rankParamW = rankParam[4];
 					int rankParamW2 = rankParamW - 19;
 					
-					apdat_.DrawNumImage(g, 21, "", apdat_.GetRank(), "", rect2_[0]+kk_+38+rankParamW2, rect2_[1]+24, 0, 4);
+					apdat_.DrawNumImage(g, 21, "", apdat_.GetRank(), "", rect2_[0]+iconX_+38+rankParamW2, rect2_[1]+24, 0, 4);
 					str_ = kairo.unity.util.StringUtil.Replace(LT("ｱﾄ <0>"), main.AppData.CommaSeparate(apdat_.GetNextExp()));
-					g.DrawString(str_, rect2_[0]+rect2_[2]-qq_,rect2_[1]+24, 4);
+					g.DrawString(str_, rect2_[0]+rect2_[2]-textRight_,rect2_[1]+24, 4);
 					
 					//所持金
-					apdat_.resCom_.seb[92].DrawFrame(g, rect2_[0]+kk_, rect2_[1]+24+15, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[92].DrawFrame(g, rect2_[0]+iconX_, rect2_[1]+24+15, apdat_.resCom_.img, 0, -1);
 					str_ = kairo.unity.util.StringUtil.Replace("<0>/<1>", main.AppData.CommaSeparate(apdat_.GetMoney())+"\t"+ main.AppData.CommaSeparate(apdat_.GetMoneyMax()));
-					g.DrawString(str_, rect2_[0]+rect2_[2]-qq_,rect2_[1]+24+15,4);
+					g.DrawString(str_, rect2_[0]+rect2_[2]-textRight_,rect2_[1]+24+15,4);
 					
 					//開発ポイント
-					apdat_.resCom_.seb[50].DrawFrame(g, rect2_[0]+kk_, rect2_[1]+24+30-2, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[50].DrawFrame(g, rect2_[0]+iconX_, rect2_[1]+24+30-2, apdat_.resCom_.img, 0, -1);
 					str_ = kairo.unity.util.StringUtil.Replace("<0>/<1>", apdat_.GetResearchPoint()+"\t"+apdat_.GetResearchPointMax());
-					g.DrawString(str_, rect2_[0]+rect2_[2]-qq_,rect2_[1]+24+30,4);
+					g.DrawString(str_, rect2_[0]+rect2_[2]-textRight_,rect2_[1]+24+30,4);
 					
 					int wndW2_ = rect2_[2]-30;
 					int wndH2_ = 64;

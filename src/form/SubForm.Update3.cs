@@ -317,10 +317,10 @@ namespace form
 						main.AppData.Random4battle_init();
 						for (int k = 0; k < apdat_.humans_.Size(); k ++)
 						{
-							game.Human hoge = apdat_.humans_.ElementAt(k);
-							if (hoge.state_ == 13)
+							game.Human human = apdat_.humans_.ElementAt(k);
+							if (human.state_ == 13)
 							{
-								hoge.ChangeState(0);
+								human.ChangeState(0);
 							}
 						}
 						if (apdat_.currentStage_ != null && apdat_.battleHumans_ != null && apdat_.battleHumans_.Size() > 0)
@@ -330,29 +330,29 @@ namespace form
 								java.util.Vector<object> editResident_ii = (java.util.Vector<object>)(java.util.Vector)apdat_.editResidents_[k];
 								for (int i = 0; i < editResident_ii.Size(); i ++)
 								{
-									game.Human hoge = (game.Human) editResident_ii.ElementAt(i);
-									hoge.hp_ = hoge.GetBattleHp(true);
-									if (hoge.state_ == 13)
+									game.Human human = (game.Human) editResident_ii.ElementAt(i);
+									human.hp_ = human.GetBattleHp(true);
+									if (human.state_ == 13)
 									{
-										hoge.ChangeState(0);
+										human.ChangeState(0);
 									}
 								}
 							}
 							for (int i = 0; i < apdat_.battleHumans_.Size(); i ++)
 							{
-								game.StageHuman hoge = apdat_.battleHumans_.ElementAt(i);
-								if (hoge.type_ == 1)
+								game.StageHuman stageHuman = apdat_.battleHumans_.ElementAt(i);
+								if (stageHuman.type_ == 1)
 								{
 									continue;
 								}
-								hoge.InitBattle();
-								hoge.InitSkill();
-								hoge.SetHp(hoge.GetHpMax());
-								if (kairo.unity.util.BitUtil.Check(hoge.flag_, 32768))
+								stageHuman.InitBattle();
+								stageHuman.InitSkill();
+								stageHuman.SetHp(stageHuman.GetHpMax());
+								if (kairo.unity.util.BitUtil.Check(stageHuman.flag_, 32768))
 								{
-									hoge.ChangeState(2);
-									hoge.InitRobot();
-									hoge.SetHp(hoge.GetHpMax());
+									stageHuman.ChangeState(2);
+									stageHuman.InitRobot();
+									stageHuman.SetHp(stageHuman.GetHpMax());
 								}
 								else
 								{
@@ -362,12 +362,12 @@ namespace form
 										int left = apdat_.frmStage_.GetSideBarLeft();
 										int bottom = apdat_.frmStage_.GetBottomBarTop();
 										pos = apdat_.stageMap_.GetResidentPosKyodaika(left, bottom, i, apdat_.battleResidents_.Size());
-										hoge.overwriteScale_ = hoge.GetScale() * 50/100;
+										stageHuman.overwriteScale_ = stageHuman.GetScale() * 50/100;
 									}
-									hoge.x_ = pos[0];
-									hoge.y_ = pos[1];
-									hoge.skillKouka_.RemoveAllElements();
-									hoge.ChangeState(2);
+									stageHuman.x_ = pos[0];
+									stageHuman.y_ = pos[1];
+									stageHuman.skillKouka_.RemoveAllElements();
+									stageHuman.ChangeState(2);
 								}
 							}
 							if (	apdat_.stageMap_ != null)
@@ -393,11 +393,11 @@ namespace form
 								java.util.Vector<object> editResident_ii = (java.util.Vector<object>)(java.util.Vector)apdat_.editResidents_[k];
 								for (int i = 0; i < editResident_ii.Size(); i ++)
 								{
-									game.Human hoge = (game.Human) editResident_ii.ElementAt(i);
-									hoge.hp_ = hoge.GetBattleHp(true);
-									if (hoge.state_ == 13)
+									game.Human human = (game.Human) editResident_ii.ElementAt(i);
+									human.hp_ = human.GetBattleHp(true);
+									if (human.state_ == 13)
 									{
-										hoge.ChangeState(0);
+										human.ChangeState(0);
 									}
 								}
 							}
@@ -405,20 +405,20 @@ namespace form
 							{
 								for (int i = 0; i < apdat_.battleHumans_.Size(); i ++)
 								{
-									game.StageHuman hoge = apdat_.battleHumans_.ElementAt(i);
-									if (hoge.type_ == 0)
+									game.StageHuman stageHuman = apdat_.battleHumans_.ElementAt(i);
+									if (stageHuman.type_ == 0)
 									{
-										hoge.InitBattle();
-										hoge.SetHp(hoge.GetHpMax());
+										stageHuman.InitBattle();
+										stageHuman.SetHp(stageHuman.GetHpMax());
 									}
 								}
 							}
 							for (int i = 0; i < apdat_.humans_.Size(); i ++)
 							{
-								game.Human hoge = apdat_.humans_.ElementAt(i);
-								if (hoge.type_ == 3)
+								game.Human human = apdat_.humans_.ElementAt(i);
+								if (human.type_ == 3)
 								{
-									hoge.hp_ = hoge.GetBattleHp(true);
+									human.hp_ = human.GetBattleHp(true);
 									break;
 								}
 							}

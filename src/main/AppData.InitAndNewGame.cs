@@ -452,24 +452,24 @@ namespace main{
 			
 		}
 		public void NewGameFinish(){
-			Human building = new Human( 0,10 );
-			building.map_ = scene_.GetTownMap();			
-			humans_.AddElement(building);
-			int[]  _loc = building.map_.GetCellLocation(building.x_,building.y_);
-			building.ChangeState(1);
-			building.RecoveryStamina();
+			Human hero = new Human( 0,10 );
+			hero.map_ = scene_.GetTownMap();			
+			humans_.AddElement(hero);
+			int[]  _loc = hero.map_.GetCellLocation(hero.x_,hero.y_);
+			hero.ChangeState(1);
+			hero.RecoveryStamina();
 			if(humans_.Size() <= 1){
-				building.gender_ = system.friend.MyFriend.GetInstance().friSave_.ints[6].Get();
-				building.kosei_  = system.friend.MyFriend.GetInstance().friSave_.ints[7].Get();
-				building.syumi_  = system.friend.MyFriend.GetInstance().friSave_.ints[8].Get();
-				building.clothHair_ = system.friend.MyFriend.GetInstance().friSave_.ints[10].Get();
-				building.clothBody_ = system.friend.MyFriend.GetInstance().friSave_.ints[11].Get();
-				building.clothFoot_ = system.friend.MyFriend.GetInstance().friSave_.ints[12].Get();
+				hero.gender_ = system.friend.MyFriend.GetInstance().friSave_.ints[6].Get();
+				hero.kosei_  = system.friend.MyFriend.GetInstance().friSave_.ints[7].Get();
+				hero.syumi_  = system.friend.MyFriend.GetInstance().friSave_.ints[8].Get();
+				hero.clothHair_ = system.friend.MyFriend.GetInstance().friSave_.ints[10].Get();
+				hero.clothBody_ = system.friend.MyFriend.GetInstance().friSave_.ints[11].Get();
+				hero.clothFoot_ = system.friend.MyFriend.GetInstance().friSave_.ints[12].Get();
 				int hensin = system.friend.MyFriend.GetInstance().friSave_.ints[9].Get();
 				EquipData equdt = equipData_[EquipData.INIT_HENSHIN[hensin]];
 				Equip equ = new Equip(equdt);
-				building.equip_[0] = equ;
-				building.hp_ = building.GetBattleHp();
+				hero.equip_[0] = equ;
+				hero.hp_ = hero.GetBattleHp();
 				equdt.new_ = false;
 				equips_.AddElement( equ );
 			}
