@@ -682,7 +682,7 @@ namespace form
 						result_ = 1;
 						if (apdat_.CheckAlreadyEvent(25) && !apdat_.CheckAlreadyEvent(26))
 						{
-							bool nagabakama = true;
+							bool allSuited = true;
 							for (int i = 0; i < apdat_.humans_.Size(); i ++)
 							{
 								game.Human h0 = apdat_.humans_.ElementAt(i);
@@ -692,11 +692,11 @@ namespace form
 								}
 								if (h0.equip_[0] == null)
 								{
-									nagabakama = false;
+									allSuited = false;
 									break;
 								}
 							}
-							if (nagabakama)
+							if (allSuited)
 							{
 								apdat_.RemoveAllSubForms();
 								apdat_.ExecEvent(26, null, null);
