@@ -320,6 +320,8 @@ namespace Program.Tests
 			main.AppData a = fx_.Apdat;
 			var team = StartPatrol(ClearedArea(), SpareHero());
 			var r = fx_.Town();
+			// the price falls as each hour runs out: a patrol of whole hours is let past its first second, so the price shown holds
+			for (int i = 0; i < 300 && team.second_ % 3600 == 0; i++) { r.Step(); System.Threading.Thread.Sleep(10); }
 			int ticket = team.GetTansyukuTicket();
 			// without the coins, the coin shop opens and the patrol goes on
 			a.SubMedal(a.GetMedal());
