@@ -350,7 +350,7 @@ namespace main
 						continue;
 				    }
 
-				    result += building.GetModel().GetPrice();
+				    result += building.children_[k].GetModel().GetPrice();
 			    }
 			}
 
@@ -896,7 +896,7 @@ namespace main
 
 				list.AddElement(building);
 
-				for( int k=0; k<building.children_.Length; ++k )
+				for( int k=0; building.children_ != null && k<building.children_.Length; ++k )
 			    {
 				    Building child = building.children_[k];
 				    if ( child == null )

@@ -348,6 +348,7 @@ namespace Program.Tests
 		{
 			game.Building home = Home();
 			int children = System.Linq.Enumerable.Count(home.children_, c => c != null);
+			int cost = A.GetTotalBuildingCost();
 			var r = OpenBuildList(3);
 			ChooseToBuild(r, RowOf(3, 18), "Solar Panel");
 			Assert.Equal(8, G.state_);
@@ -358,6 +359,8 @@ namespace Program.Tests
 			r.Step(5);
 			Assert.Equal(A.chipModels_[18].GetPrice(), before - A.GetMoney());
 			Assert.Equal(children + 1, System.Linq.Enumerable.Count(home.children_, c => c != null));
+			// the town's building value counts the add-on at its own price
+			Assert.Equal(cost + A.chipModels_[18].GetPrice(), A.GetTotalBuildingCost());
 			LeaveMode(r);
 		}
 
