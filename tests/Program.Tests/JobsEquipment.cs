@@ -114,6 +114,18 @@ namespace Program.Tests
 			return r;
 		}
 
+		// Event term 31 counts the suits that no resident wears: with a second resident, the hero's suit is still not free.
+		[Fact]
+		public void FreeSuitsAreTheOnesNoResidentWears()
+		{
+			fx_.Town();
+			var residents = new JobsResidentsTests(fx_);
+			if (A.humans_.Size() < 2) residents.HireNew(residents.EmptyHouse());
+			Assert.NotNull(Hero.equip_[0]);
+			int free = A.equips_.ToArray().Count(e => e.equipData_.type_ == 0 && !A.humans_.ToArray().Any(h => h.equip_[0] == e));
+			Assert.True(A.CheckTermScript(new[] { 0, 31, free, free }, null), "free suits " + free);
+		}
+
 		// The hero's vehicle slot → equipment list → change → 装備する; the list's tabs switch the slot kind; 解除 takes it off.
 		[Fact]
 		public void EquipAndUnequipFromTheResidentInfo()
