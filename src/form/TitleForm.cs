@@ -319,6 +319,7 @@ namespace form {
                                 Log.Info(originalException);
                             }
                             this.formMan_.Push(SubForm.MakeDialog(LT("ロードに失敗しました")));
+                            return;
                         }
                     }
                 }

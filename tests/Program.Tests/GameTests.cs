@@ -26,6 +26,31 @@ namespace Program.Tests
 			Assert.Equal(saved, apdat.GetMoney());
 		}
 
+		// With the save and both its backups unreadable, the title's start says the load failed and stays on the title.
+		[Fact]
+		public void ContinueFromAnUnreadableSaveStaysOnTheTitle()
+		{
+			var r = ToTitle(fx_.Town());
+			form.FormManager fm = form.FormManager.GetInstance();
+			int[] records = { 1, 3, 5 };
+			byte[][] kept = records.Select(rec => kairo.unity.io.RecordStore.ReadRecord(0, rec)).ToArray();
+			try
+			{
+				foreach (int rec in records) kairo.unity.io.RecordStore.WriteRecord(0, rec, new byte[] { 1, 2, 3 });
+				r.Step(10);
+				r.Tap(240, 160);
+				r.Step(10);
+				r.Tap(240, 160);
+				Assert.True(r.WaitFor("ロードに失敗しました"), r.ScreenText());
+				r.Step(60);
+				Assert.Same(fx_.Apdat.frmTitle_, fm.GetForm(0));
+				Assert.DoesNotContain(Enumerable.Range(0, fm.GetFormsNum()), i => fm.GetForm(i) is system.form.FriendForm);
+			}
+			finally { for (int i = 0; i < records.Length; i++) kairo.unity.io.RecordStore.WriteRecord(0, records[i], kept[i]); }
+			while (fm.GetFormsNum() > 1) fm.Pop(fm.GetTopForm());
+			Continue(r);
+		}
+
 		// The title's language button (LanguageForm, the native panel) picks the English pack: the game starts again with its
 		// texts on the title and in the main menu; picking 日本語 brings the Japanese back.
 		[Fact]
